@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Open Achievements
+/// </summary>
+public class AchievementsButton : MonoBehaviour
+{
+	private void OnClick()
+	{
+		BuildUIController.OpenAchievementsClicked();
+	}
+}

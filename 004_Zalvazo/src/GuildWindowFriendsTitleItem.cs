@@ -1,0 +1,52 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Header row for one social service; clicking it raises an invite for that service.
+/// </summary>
+public class GuildWindowFriendsTitleItem : MonoBehaviour
+{
+	public Action<GuildWindowFriendsTitleItem, dkprotocol.GuildInviteRequest.ThirdParty> OnInviteButtonClick;
+
+	public UILabel DisplayName;
+	public UIDragPanelContents DragPanelContents;
+	public UISprite Icon;
+
+	private dkprotocol.GuildInviteRequest.ThirdParty m_service = dkprotocol.GuildInviteRequest.ThirdParty.FACEBOOK;
+	public dkprotocol.GuildInviteRequest.ThirdParty Service
+	{
+		get
+		{
+			return m_service;
+		}
+	}
+
+	public void OnClick()
+	{
+		if(OnInviteButtonClick != null)
+			OnInviteButtonClick(this, m_service);
+	}
+
+	public void SetService(dkprotocol.GuildInviteRequest.ThirdParty service)
+	{
+		// Stored before the switch so Service and OnClick reflect the latest call even for
+		// unlisted values.
+		m_service = service;
+
+		switch (service)
+		{
+			case dkprotocol.GuildInviteRequest.ThirdParty.FACEBOOK:
+				Icon.spriteName = "icon_facebook";
+				break;
+			case dkprotocol.GuildInviteRequest.ThirdParty.GOOGLE_PLUS:
+				Icon.spriteName = ""; // No valid Google icon
+				// Hidden here, but the other services never reactivate the icon, so reusing a
+				// header after GOOGLE_PLUS leaves the icon hidden.
+				Icon.gameObject.SetActive(false);
+				break;
+			case dkprotocol.GuildInviteRequest.ThirdParty.GOOGLE_PLAY:
+				Icon.spriteName = "icon_google_play";
+				break;
+		}
+	}
+}

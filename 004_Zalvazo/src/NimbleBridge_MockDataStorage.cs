@@ -1,0 +1,7 @@
+/// <summary>
+/// Declares an empty class with no fields, members or behaviour.
+/// </summary>
+public class NimbleBridge_MockDataStorage
+{
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class QuestButton : MonoBehaviour {
+
+	/// <summary>
+	/// Opens the quest window on click.
+	/// </summary>
+	void OnClick () {
+		BuildUIController.OpenQuestClicked();
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RaidButton : MonoBehaviour {
+
+	/// <summary>
+	/// Opens the raid window on click.
+	/// </summary>
+	void OnClick () {
+		BuildUIController.OpenRaidClicked();
+	}
+}

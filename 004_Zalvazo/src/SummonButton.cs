@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SummonButton : MonoBehaviour
+{
+    void OnClick()
+    {
+        // Opens the summon window through BuildUIController.
+        BuildUIController.OpenSummonClicked();
+    }
+}

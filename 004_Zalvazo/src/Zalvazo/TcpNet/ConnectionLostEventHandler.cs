@@ -1,0 +1,4 @@
+namespace Zalvazo.TcpNet
+{
+    public delegate void ConnectionLostEventHandler(Connection sender);
+}
