@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using System;
-using Dungeoneering;
 using ProtoBuf;
-using SqlColumnAttribute = DK.SqlColumnAttribute;
-using SqlIgnoreAttribute = DK.SqlIgnoreAttribute;
-using SqlNameAttribute = DK.SqlNameAttribute;
-using SqlTableAttribute = DK.SqlTableAttribute;
 
 using UnityEngine;
 
