@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine: the Android JNI bridge. There is no Java VM: every call is recorded in
+// AndroidJavaObject.calls; object results are new stand-in objects, the locale and time zone come from
+// this machine, other results are the type's default.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		// "class.method" of every call, in order (what the game asked the device to do).
+		public static readonly List<string> calls = new List<string>();
+
+		static int s_NextHandle = 1;
+		static readonly Dictionary<IntPtr, AndroidJavaObject> s_Handles = new Dictionary<IntPtr, AndroidJavaObject>();
+
+		internal readonly string m_ClassName;
+		internal readonly object[] m_Args;
+		readonly IntPtr m_Handle;
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			m_ClassName = className;
+			m_Args = args;
+			m_Handle = new IntPtr(s_NextHandle++);
+			s_Handles[m_Handle] = this;
+		}
+
+		internal static AndroidJavaObject FromHandle(IntPtr handle)
+		{
+			AndroidJavaObject o;
+			return s_Handles.TryGetValue(handle, out o) ? o : null;
+		}
+
+		public IntPtr GetRawObject() { return m_Handle; }
+		public IntPtr GetRawClass() { return m_Handle; }
+
+		public void Call(string methodName, params object[] args) { Answer<object>(methodName); }
+		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName); }
+		public void CallStatic(string methodName, params object[] args) { Answer<object>(methodName); }
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName); }
+		public FieldType GetStatic<FieldType>(string fieldName) { return Answer<FieldType>(fieldName); }
+
+		ReturnType Answer<ReturnType>(string member)
+		{
+			calls.Add(m_ClassName + "." + member);
+			object result = null;
+			if (typeof(ReturnType) == typeof(AndroidJavaObject))
+				result = new AndroidJavaObject(m_ClassName == "java.util.Locale" || m_ClassName == "java.util.TimeZone" ? m_ClassName : m_ClassName + "." + member);
+			else if (typeof(ReturnType) == typeof(string))
+			{
+				if (m_ClassName == "java.util.Locale" && member == "toString") result = CultureInfo.CurrentCulture.Name.Replace('-', '_');
+				else if (m_ClassName == "java.util.TimeZone" && member == "getDisplayName") result = TimeZoneInfo.Local.StandardName;
+				else if (m_ClassName == "java.lang.String" && m_Args != null && m_Args.Length > 0) result = Convert.ToString(m_Args[0]);
+			}
+			return result == null ? default(ReturnType) : (ReturnType)result;
+		}
+
+		public void Dispose() { s_Handles.Remove(m_Handle); }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	public struct jvalue
+	{
+		public object l;
+	}
+
+	public sealed class AndroidJNIHelper
+	{
+		public static IntPtr GetMethodID(IntPtr javaClass, string methodName, string signature)
+		{
+			AndroidJavaObject o = AndroidJavaObject.FromHandle(javaClass);
+			AndroidJavaObject.calls.Add((o != null ? o.m_ClassName : "?") + "#" + methodName);
+			return new IntPtr(methodName.GetHashCode() & 0x7fffffff);
+		}
+
+		public static jvalue[] CreateJNIArgArray(object[] args)
+		{
+			jvalue[] values = new jvalue[args.Length];
+			for (int i = 0; i < args.Length; i++) values[i].l = args[i];
+			return values;
+		}
+	}
+
+	public sealed class AndroidJNI
+	{
+		public static IntPtr CallObjectMethod(IntPtr obj, IntPtr methodID, jvalue[] args)
+		{
+			AndroidJavaObject o = AndroidJavaObject.FromHandle(obj);
+			AndroidJavaObject.calls.Add((o != null ? o.m_ClassName : "?") + ".CallObjectMethod");
+			return IntPtr.Zero;
+		}
+	}
+}

@@ -1,2 +1,0 @@
-// Stand-in for the Unity engine: being written (see README).
-namespace UnityEngine { }
