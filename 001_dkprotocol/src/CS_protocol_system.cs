@@ -500,7 +500,13 @@ public enum ChatNotificationType {
   [global::ProtoBuf.ProtoEnum(Name=@"NOTIFICATION_TYPE_MEMBER_JOINED", Value=8)]
   NOTIFICATION_TYPE_MEMBER_JOINED = 8,
   [global::ProtoBuf.ProtoEnum(Name=@"NOTIFICATION_TYPE_LEADER_IDLE_REPLACE", Value=9)]
-  NOTIFICATION_TYPE_LEADER_IDLE_REPLACE = 9
+  NOTIFICATION_TYPE_LEADER_IDLE_REPLACE = 9,
+  [global::ProtoBuf.ProtoEnum(Name=@"NOTIFICATION_TYPE_PERK_EXPIRE_SOON", Value=10)]
+  NOTIFICATION_TYPE_PERK_EXPIRE_SOON = 10,
+  [global::ProtoBuf.ProtoEnum(Name=@"NOTIFICATION_TYPE_PERK_EXPIRED", Value=11)]
+  NOTIFICATION_TYPE_PERK_EXPIRED = 11,
+  [global::ProtoBuf.ProtoEnum(Name=@"NOTIFICATION_TYPE_MEMBER_RENAME", Value=12)]
+  NOTIFICATION_TYPE_MEMBER_RENAME = 12
 }
 
 /*=============================================================================

@@ -328,7 +328,7 @@ namespace dkprotocol
     {
       // An absent tournament state reads as COMPLETE, not as the enum's zero value unless they
       // coincide.
-      get => _tournament_state ?? TournamentState.COMPLETE;
+      get => _tournament_state ?? TournamentState.TOURNAMENT_CLOSED;
       set => _tournament_state = value;
       }
 

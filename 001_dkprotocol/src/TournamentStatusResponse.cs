@@ -44,7 +44,7 @@ namespace dkprotocol {
     public TournamentState state {
       // An unset state reads as TOURNAMENT_STATE_DEFAULT; check stateSpecified to tell "absent"
       // from an explicit default.
-      get { return _state ?? TournamentState.TOURNAMENT_STATE_DEFAULT; }
+      get { return _state ?? TournamentState.TOURNAMENT_NONE; }
       set { _state = value; }
     }
     [global::System.ComponentModel.Browsable(false)]

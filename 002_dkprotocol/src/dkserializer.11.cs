@@ -9,7 +9,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         // Subclasses are refused because this writer only knows this type's fields and would
         // silently lose a derived type's data.
         if (((object)a).GetType()!=typeof(dkprotocol.GuildInviteAcceptDeclineResponse)) TypeModel.ThrowUnexpectedSubtype(typeof(dkprotocol.GuildInviteAcceptDeclineResponse), ((object)a).GetType());
-        ProtoWriter.WriteFieldHeader(1,WireType.Varint,b);
+        ProtoWriter.WriteFieldHeader(1,WireType.Variant,b);
         dkprotocol.GuildInviteAcceptDeclineResponse.ResponseStatus c=a.status;
         int v=(int)c;
         // The same 0 to 8 range is enforced on write, so a cast integer outside the enum can never
@@ -68,7 +68,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     /// </summary>
     private static void Write(dkprotocol.GuildInviteAcceptDeclineResponse.ResponseStatus a, ProtoBuf.ProtoWriter b)
     {
-        ProtoWriter.WriteFieldHeader(1,WireType.Varint,b);
+        ProtoWriter.WriteFieldHeader(1,WireType.Variant,b);
         dkprotocol.GuildInviteAcceptDeclineResponse.ResponseStatus c=a;
         int v=(int)c;
         if(v>=0&&v<=8)
@@ -99,7 +99,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         if (((object)a).GetType()!=typeof(dkprotocol.GuildInviteRequest)) TypeModel.ThrowUnexpectedSubtype(typeof(dkprotocol.GuildInviteRequest), ((object)a).GetType());
         // The type is always written, even at its default value, so the reader never has to guess
         // an absent type.
-        ProtoWriter.WriteFieldHeader(1,WireType.Varint,b);
+        ProtoWriter.WriteFieldHeader(1,WireType.Variant,b);
         dkprotocol.GuildInviteRequest.ThirdParty c=a.type;
         int v=(int)c;
         // Account type is limited to 0 through 2 on both write and read.
@@ -166,7 +166,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 
     private static void Write(dkprotocol.GuildInviteRequest.ThirdParty a, ProtoBuf.ProtoWriter b)
     {
-        ProtoWriter.WriteFieldHeader(1,WireType.Varint,b);
+        ProtoWriter.WriteFieldHeader(1,WireType.Variant,b);
         dkprotocol.GuildInviteRequest.ThirdParty c=a;
         int v=(int)c;
         if(v>=0&&v<=2)
@@ -193,7 +193,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     {
         // Derived types are rejected here too, for the same reason as the other message writers.
         if (((object)a).GetType()!=typeof(dkprotocol.GuildInviteResponse)) TypeModel.ThrowUnexpectedSubtype(typeof(dkprotocol.GuildInviteResponse), ((object)a).GetType());
-        ProtoWriter.WriteFieldHeader(1,WireType.Varint,b);
+        ProtoWriter.WriteFieldHeader(1,WireType.Variant,b);
         dkprotocol.GuildInviteResponse.ResponseStatus c=a.status;
         int v=(int)c;
         // Invite results accept 0 through 14, a wider range than accept or decline results.
@@ -236,7 +236,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 
     private static void Write(dkprotocol.GuildInviteResponse.ResponseStatus a, ProtoBuf.ProtoWriter b)
     {
-        ProtoWriter.WriteFieldHeader(1,WireType.Varint,b);
+        ProtoWriter.WriteFieldHeader(1,WireType.Variant,b);
         dkprotocol.GuildInviteResponse.ResponseStatus c=a;
         int v=(int)c;
         if(v>=0&&v<=14)
@@ -268,7 +268,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         if(a.dummySpecified)
         {
             bool c=a.dummy;
-            ProtoWriter.WriteFieldHeader(1,WireType.Varint,b);
+            ProtoWriter.WriteFieldHeader(1,WireType.Variant,b);
             ProtoWriter.WriteBoolean(c,b);
         }
         ProtoWriter.AppendExtensionData((IExtensible)a,b);

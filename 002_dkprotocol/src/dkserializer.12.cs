@@ -9,37 +9,37 @@ public sealed partial class dkserializer : TypeModel {
         GuildPlayerQuitResponse.ResponseStatus status = value.status;
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (status) {
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_SUCCESS:
+            case GuildPlayerQuitResponse.ResponseStatus.SUCCESS:
                 ProtoWriter.WriteInt32(0, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_WRONG_STATE:
+            case GuildPlayerQuitResponse.ResponseStatus.DB_ADD_REQUEST_FAILED:
                 ProtoWriter.WriteInt32(1, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_NOT_IN_GUILD:
+            case GuildPlayerQuitResponse.ResponseStatus.QUERY_NOT_PROCESSED:
                 ProtoWriter.WriteInt32(2, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_CHARACTER_DISABLED:
+            case GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_FOUND:
                 ProtoWriter.WriteInt32(3, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_ILLEGAL_NEW_NAME:
+            case GuildPlayerQuitResponse.ResponseStatus.NO_RANK_TO_QUIT_GUILD:
                 ProtoWriter.WriteInt32(4, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_REQUEST_ERR_TOO_LONG_AGO:
+            case GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_UPDATED:
                 ProtoWriter.WriteInt32(5, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_TIMEOUT:
+            case GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_UPDATED:
                 ProtoWriter.WriteInt32(6, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_LOW_PERMISSION:
+            case GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_DELETED:
                 ProtoWriter.WriteInt32(7, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_EACH_MSG_REQ_SESSION:
+            case GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_FOUND:
                 ProtoWriter.WriteInt32(8, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_NOT_SESSION_OWNER:
+            case GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_DELETED:
                 ProtoWriter.WriteInt32(9, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERR_LAST_IN_ROOM:
+            case GuildPlayerQuitResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
                 ProtoWriter.WriteInt32(10, dest);
                 break;
             default:
@@ -63,37 +63,37 @@ public sealed partial class dkserializer : TypeModel {
                     int raw = source.ReadInt32();
                     switch (raw) {
                         case 0:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_SUCCESS;
+                            status = GuildPlayerQuitResponse.ResponseStatus.SUCCESS;
                             break;
                         case 1:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_WRONG_STATE;
+                            status = GuildPlayerQuitResponse.ResponseStatus.DB_ADD_REQUEST_FAILED;
                             break;
                         case 2:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_NOT_IN_GUILD;
+                            status = GuildPlayerQuitResponse.ResponseStatus.QUERY_NOT_PROCESSED;
                             break;
                         case 3:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_CHARACTER_DISABLED;
+                            status = GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_FOUND;
                             break;
                         case 4:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_ILLEGAL_NEW_NAME;
+                            status = GuildPlayerQuitResponse.ResponseStatus.NO_RANK_TO_QUIT_GUILD;
                             break;
                         case 5:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_REQUEST_ERR_TOO_LONG_AGO;
+                            status = GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_UPDATED;
                             break;
                         case 6:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_TIMEOUT;
+                            status = GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_UPDATED;
                             break;
                         case 7:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_LOW_PERMISSION;
+                            status = GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_DELETED;
                             break;
                         case 8:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_EACH_MSG_REQ_SESSION;
+                            status = GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_FOUND;
                             break;
                         case 9:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_NOT_SESSION_OWNER;
+                            status = GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_DELETED;
                             break;
                         case 10:
-                            status = GuildPlayerQuitResponse.ResponseStatus.BOING_ERR_LAST_IN_ROOM;
+                            status = GuildPlayerQuitResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
                             break;
                         default:
                             source.ThrowEnumException(typeof(GuildPlayerQuitResponse.ResponseStatus), raw);
@@ -122,37 +122,37 @@ public sealed partial class dkserializer : TypeModel {
     private static void Write(GuildPlayerQuitResponse.ResponseStatus value, ProtoWriter dest) {
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value) {
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_SUCCESS:
+            case GuildPlayerQuitResponse.ResponseStatus.SUCCESS:
                 ProtoWriter.WriteInt32(0, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_WRONG_STATE:
+            case GuildPlayerQuitResponse.ResponseStatus.DB_ADD_REQUEST_FAILED:
                 ProtoWriter.WriteInt32(1, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_NOT_IN_GUILD:
+            case GuildPlayerQuitResponse.ResponseStatus.QUERY_NOT_PROCESSED:
                 ProtoWriter.WriteInt32(2, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_CHARACTER_DISABLED:
+            case GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_FOUND:
                 ProtoWriter.WriteInt32(3, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_ILLEGAL_NEW_NAME:
+            case GuildPlayerQuitResponse.ResponseStatus.NO_RANK_TO_QUIT_GUILD:
                 ProtoWriter.WriteInt32(4, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_REQUEST_ERR_TOO_LONG_AGO:
+            case GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_UPDATED:
                 ProtoWriter.WriteInt32(5, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_TIMEOUT:
+            case GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_UPDATED:
                 ProtoWriter.WriteInt32(6, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_LOW_PERMISSION:
+            case GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_DELETED:
                 ProtoWriter.WriteInt32(7, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_EACH_MSG_REQ_SESSION:
+            case GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_FOUND:
                 ProtoWriter.WriteInt32(8, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_NOT_SESSION_OWNER:
+            case GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_DELETED:
                 ProtoWriter.WriteInt32(9, dest);
                 break;
-            case GuildPlayerQuitResponse.ResponseStatus.BOING_ERR_LAST_IN_ROOM:
+            case GuildPlayerQuitResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
                 ProtoWriter.WriteInt32(10, dest);
                 break;
             default:
@@ -165,27 +165,27 @@ public sealed partial class dkserializer : TypeModel {
         int raw = source.ReadInt32();
         switch (raw) {
             case 0:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_SUCCESS;
+                return GuildPlayerQuitResponse.ResponseStatus.SUCCESS;
             case 1:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_WRONG_STATE;
+                return GuildPlayerQuitResponse.ResponseStatus.DB_ADD_REQUEST_FAILED;
             case 2:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_NOT_IN_GUILD;
+                return GuildPlayerQuitResponse.ResponseStatus.QUERY_NOT_PROCESSED;
             case 3:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_CHARACTER_DISABLED;
+                return GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_FOUND;
             case 4:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_ILLEGAL_NEW_NAME;
+                return GuildPlayerQuitResponse.ResponseStatus.NO_RANK_TO_QUIT_GUILD;
             case 5:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_REQUEST_ERR_TOO_LONG_AGO;
+                return GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_UPDATED;
             case 6:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_TIMEOUT;
+                return GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_UPDATED;
             case 7:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_LOW_PERMISSION;
+                return GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_DELETED;
             case 8:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_EACH_MSG_REQ_SESSION;
+                return GuildPlayerQuitResponse.ResponseStatus.GUILD_RECORD_NOT_FOUND;
             case 9:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_ERROR_NOT_SESSION_OWNER;
+                return GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_DELETED;
             case 10:
-                return GuildPlayerQuitResponse.ResponseStatus.BOING_ERR_LAST_IN_ROOM;
+                return GuildPlayerQuitResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
             default:
                 source.ThrowEnumException(typeof(GuildPlayerQuitResponse.ResponseStatus), raw);
                 return new GuildPlayerQuitResponse.ResponseStatus();
@@ -206,19 +206,19 @@ public sealed partial class dkserializer : TypeModel {
         GuildPlayerRecord.GuildPlayerRank rank = value.playerGuildRank;
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
         switch (rank) {
-            case GuildPlayerRecord.GuildPlayerRank.RANK_PRIVATE:
+            case GuildPlayerRecord.GuildPlayerRank.REQUESTOR:
                 ProtoWriter.WriteInt32(1, dest);
                 break;
-            case GuildPlayerRecord.GuildPlayerRank.RANK_SERGEANT:
+            case GuildPlayerRecord.GuildPlayerRank.INVITEE:
                 ProtoWriter.WriteInt32(2, dest);
                 break;
-            case GuildPlayerRecord.GuildPlayerRank.RANK_LIEUTENANT:
+            case GuildPlayerRecord.GuildPlayerRank.MEMBER:
                 ProtoWriter.WriteInt32(3, dest);
                 break;
-            case GuildPlayerRecord.GuildPlayerRank.RANK_GENERAL:
+            case GuildPlayerRecord.GuildPlayerRank.LIEUTENANT:
                 ProtoWriter.WriteInt32(4, dest);
                 break;
-            case GuildPlayerRecord.GuildPlayerRank.RANK_LEADER:
+            case GuildPlayerRecord.GuildPlayerRank.LEADER:
                 ProtoWriter.WriteInt32(5, dest);
                 break;
             default:
@@ -281,19 +281,19 @@ public sealed partial class dkserializer : TypeModel {
                     int raw = source.ReadInt32();
                     switch (raw) {
                         case 1:
-                            rank = GuildPlayerRecord.GuildPlayerRank.RANK_PRIVATE;
+                            rank = GuildPlayerRecord.GuildPlayerRank.REQUESTOR;
                             break;
                         case 2:
-                            rank = GuildPlayerRecord.GuildPlayerRank.RANK_SERGEANT;
+                            rank = GuildPlayerRecord.GuildPlayerRank.INVITEE;
                             break;
                         case 3:
-                            rank = GuildPlayerRecord.GuildPlayerRank.RANK_LIEUTENANT;
+                            rank = GuildPlayerRecord.GuildPlayerRank.MEMBER;
                             break;
                         case 4:
-                            rank = GuildPlayerRecord.GuildPlayerRank.RANK_GENERAL;
+                            rank = GuildPlayerRecord.GuildPlayerRank.LIEUTENANT;
                             break;
                         case 5:
-                            rank = GuildPlayerRecord.GuildPlayerRank.RANK_LEADER;
+                            rank = GuildPlayerRecord.GuildPlayerRank.LEADER;
                             break;
                         default:
                             source.ThrowEnumException(typeof(GuildPlayerRecord.GuildPlayerRank), raw);
@@ -370,19 +370,19 @@ public sealed partial class dkserializer : TypeModel {
     private static void Write(GuildPlayerRecord.GuildPlayerRank value, ProtoWriter dest) {
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value) {
-            case GuildPlayerRecord.GuildPlayerRank.RANK_PRIVATE:
+            case GuildPlayerRecord.GuildPlayerRank.REQUESTOR:
                 ProtoWriter.WriteInt32(1, dest);
                 break;
-            case GuildPlayerRecord.GuildPlayerRank.RANK_SERGEANT:
+            case GuildPlayerRecord.GuildPlayerRank.INVITEE:
                 ProtoWriter.WriteInt32(2, dest);
                 break;
-            case GuildPlayerRecord.GuildPlayerRank.RANK_LIEUTENANT:
+            case GuildPlayerRecord.GuildPlayerRank.MEMBER:
                 ProtoWriter.WriteInt32(3, dest);
                 break;
-            case GuildPlayerRecord.GuildPlayerRank.RANK_GENERAL:
+            case GuildPlayerRecord.GuildPlayerRank.LIEUTENANT:
                 ProtoWriter.WriteInt32(4, dest);
                 break;
-            case GuildPlayerRecord.GuildPlayerRank.RANK_LEADER:
+            case GuildPlayerRecord.GuildPlayerRank.LEADER:
                 ProtoWriter.WriteInt32(5, dest);
                 break;
             default:
@@ -395,15 +395,15 @@ public sealed partial class dkserializer : TypeModel {
         int raw = source.ReadInt32();
         switch (raw) {
             case 1:
-                return GuildPlayerRecord.GuildPlayerRank.RANK_PRIVATE;
+                return GuildPlayerRecord.GuildPlayerRank.REQUESTOR;
             case 2:
-                return GuildPlayerRecord.GuildPlayerRank.RANK_SERGEANT;
+                return GuildPlayerRecord.GuildPlayerRank.INVITEE;
             case 3:
-                return GuildPlayerRecord.GuildPlayerRank.RANK_LIEUTENANT;
+                return GuildPlayerRecord.GuildPlayerRank.MEMBER;
             case 4:
-                return GuildPlayerRecord.GuildPlayerRank.RANK_GENERAL;
+                return GuildPlayerRecord.GuildPlayerRank.LIEUTENANT;
             case 5:
-                return GuildPlayerRecord.GuildPlayerRank.RANK_LEADER;
+                return GuildPlayerRecord.GuildPlayerRank.LEADER;
             default:
                 source.ThrowEnumException(typeof(GuildPlayerRecord.GuildPlayerRank), raw);
                 return new GuildPlayerRecord.GuildPlayerRank();
@@ -542,13 +542,13 @@ public sealed partial class dkserializer : TypeModel {
         GuildRecord.GuildRecruitingStatus recruitingStatus = value.guildRecruitingStatus;
         ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
         switch (recruitingStatus) {
-            case GuildRecord.GuildRecruitingStatus.RECRUITING_ALL:
+            case GuildRecord.GuildRecruitingStatus.OPEN:
                 ProtoWriter.WriteInt32(1, dest);
                 break;
-            case GuildRecord.GuildRecruitingStatus.RECRUITING_QUIET:
+            case GuildRecord.GuildRecruitingStatus.INVITE_ONLY:
                 ProtoWriter.WriteInt32(2, dest);
                 break;
-            case GuildRecord.GuildRecruitingStatus.RECRUITING_NORECRUIT:
+            case GuildRecord.GuildRecruitingStatus.CLOSED:
                 ProtoWriter.WriteInt32(3, dest);
                 break;
             default:
@@ -593,13 +593,13 @@ public sealed partial class dkserializer : TypeModel {
                     int raw = source.ReadInt32();
                     switch (raw) {
                         case 1:
-                            recruitingStatus = GuildRecord.GuildRecruitingStatus.RECRUITING_ALL;
+                            recruitingStatus = GuildRecord.GuildRecruitingStatus.OPEN;
                             break;
                         case 2:
-                            recruitingStatus = GuildRecord.GuildRecruitingStatus.RECRUITING_QUIET;
+                            recruitingStatus = GuildRecord.GuildRecruitingStatus.INVITE_ONLY;
                             break;
                         case 3:
-                            recruitingStatus = GuildRecord.GuildRecruitingStatus.RECRUITING_NORECRUIT;
+                            recruitingStatus = GuildRecord.GuildRecruitingStatus.CLOSED;
                             break;
                         default:
                             source.ThrowEnumException(typeof(GuildRecord.GuildRecruitingStatus), raw);

@@ -9,15 +9,15 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
   private static void Write(global::dkprotocol.GuildRecord.GuildRecruitingStatus value, global::ProtoBuf.ProtoWriter writer)
   {
     global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
-    if(value == global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_CLOSED)
+    if(value == global::dkprotocol.GuildRecord.GuildRecruitingStatus.OPEN)
     {
       global::ProtoBuf.ProtoWriter.WriteInt32(1, writer);
     }
-    else if(value == global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_OPEN)
+    else if(value == global::dkprotocol.GuildRecord.GuildRecruitingStatus.INVITE_ONLY)
     {
       global::ProtoBuf.ProtoWriter.WriteInt32(2, writer);
     }
-    else if(value == global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_INVITE_ONLY)
+    else if(value == global::dkprotocol.GuildRecord.GuildRecruitingStatus.CLOSED)
     {
       global::ProtoBuf.ProtoWriter.WriteInt32(3, writer);
     }
@@ -37,15 +37,15 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     int raw = reader.ReadInt32();
     if(raw == 1)
     {
-      result = global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_CLOSED;
+      result = global::dkprotocol.GuildRecord.GuildRecruitingStatus.OPEN;
     }
     else if(raw == 2)
     {
-      result = global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_OPEN;
+      result = global::dkprotocol.GuildRecord.GuildRecruitingStatus.INVITE_ONLY;
     }
     else if(raw == 3)
     {
-      result = global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_INVITE_ONLY;
+      result = global::dkprotocol.GuildRecord.GuildRecruitingStatus.CLOSED;
     }
     else
     {
@@ -91,15 +91,15 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     // whole guild fail to serialise.
     global::dkprotocol.GuildRecord.GuildRecruitingStatus recruitingStatus = value.recruiting_status;
     global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.Variant, writer);
-    if(recruitingStatus == global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_CLOSED)
+    if(recruitingStatus == global::dkprotocol.GuildRecord.GuildRecruitingStatus.OPEN)
     {
       global::ProtoBuf.ProtoWriter.WriteInt32(1, writer);
     }
-    else if(recruitingStatus == global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_OPEN)
+    else if(recruitingStatus == global::dkprotocol.GuildRecord.GuildRecruitingStatus.INVITE_ONLY)
     {
       global::ProtoBuf.ProtoWriter.WriteInt32(2, writer);
     }
-    else if(recruitingStatus == global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_INVITE_ONLY)
+    else if(recruitingStatus == global::dkprotocol.GuildRecord.GuildRecruitingStatus.CLOSED)
     {
       global::ProtoBuf.ProtoWriter.WriteInt32(3, writer);
     }
@@ -207,15 +207,15 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         int raw = reader.ReadInt32();
         if(raw == 1)
         {
-          recruitingStatus = global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_CLOSED;
+          recruitingStatus = global::dkprotocol.GuildRecord.GuildRecruitingStatus.OPEN;
         }
         else if(raw == 2)
         {
-          recruitingStatus = global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_OPEN;
+          recruitingStatus = global::dkprotocol.GuildRecord.GuildRecruitingStatus.INVITE_ONLY;
         }
         else if(raw == 3)
         {
-          recruitingStatus = global::dkprotocol.GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_STATUS_INVITE_ONLY;
+          recruitingStatus = global::dkprotocol.GuildRecord.GuildRecruitingStatus.CLOSED;
         }
         else
         {

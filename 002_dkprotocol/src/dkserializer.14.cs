@@ -33,23 +33,23 @@ public sealed partial class dkserializer : TypeModel
     // Each known status becomes its wire integer. For example, NOT_IN_GUILD produces the bytes 08
     // 01 (header for field 1 as a varint, then 1). A cast value outside 0 to 8 throws instead of
     // being written.
-    if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.INVALID_REQUEST)
+    if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.SUCCESS)
       ProtoBuf.ProtoWriter.WriteInt32(0, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.NOT_IN_GUILD)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.DB_ADD_REQUEST_FAILED)
       ProtoBuf.ProtoWriter.WriteInt32(1, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.ALREADY_IN_GUILD)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.PLAYER_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(2, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.PERMISSION_DENIED)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(3, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_EMPTY)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_PLAYERS_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(4, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_TOO_LONG)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE)
       ProtoBuf.ProtoWriter.WriteInt32(5, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_INAPPROPRIATE)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_SERVER_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(6, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_TAKEN)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.USER_CONNECTION_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(7, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_TOO_FEW_MEMBERS)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(8, writer);
     else
       ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) statusValue);
@@ -190,15 +190,15 @@ public sealed partial class dkserializer : TypeModel
       dkprotocol.TournamentState tournamentState = obj.tournament_state;
       ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.Variant, writer);
       dkprotocol.TournamentState tournamentValue = tournamentState;
-      if (tournamentValue == dkprotocol.TournamentState.None)
+      if (tournamentValue == dkprotocol.TournamentState.TOURNAMENT_QUALIFYING)
         ProtoBuf.ProtoWriter.WriteInt32(1, writer);
-      else if (tournamentValue == dkprotocol.TournamentState.Registration)
+      else if (tournamentValue == dkprotocol.TournamentState.TOURNAMENT_QUALIFIED)
         ProtoBuf.ProtoWriter.WriteInt32(2, writer);
-      else if (tournamentValue == dkprotocol.TournamentState.Playoffs)
+      else if (tournamentValue == dkprotocol.TournamentState.TOURNAMENT_ACTIVE)
         ProtoBuf.ProtoWriter.WriteInt32(3, writer);
-      else if (tournamentValue == dkprotocol.TournamentState.Completed)
+      else if (tournamentValue == dkprotocol.TournamentState.TOURNAMENT_CLOSED)
         ProtoBuf.ProtoWriter.WriteInt32(4, writer);
-      else if (tournamentValue == dkprotocol.TournamentState.Locked)
+      else if (tournamentValue == dkprotocol.TournamentState.TOURNAMENT_NONE)
         ProtoBuf.ProtoWriter.WriteInt32(5, writer);
       else
         ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) tournamentValue);
@@ -275,31 +275,31 @@ public sealed partial class dkserializer : TypeModel
         switch (enumValue = reader.ReadInt32())
         {
           case 0:
-            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.INVALID_REQUEST;
+            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.SUCCESS;
             break;
           case 1:
-            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.NOT_IN_GUILD;
+            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.DB_ADD_REQUEST_FAILED;
             break;
           case 2:
-            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.ALREADY_IN_GUILD;
+            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.PLAYER_NOT_FOUND;
             break;
           case 3:
-            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.PERMISSION_DENIED;
+            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NOT_FOUND;
             break;
           case 4:
-            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_EMPTY;
+            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_PLAYERS_NOT_FOUND;
             break;
           case 5:
-            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_TOO_LONG;
+            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
             break;
           case 6:
-            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_INAPPROPRIATE;
+            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_SERVER_NOT_FOUND;
             break;
           case 7:
-            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_TAKEN;
+            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.USER_CONNECTION_NOT_FOUND;
             break;
           case 8:
-            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_TOO_FEW_MEMBERS;
+            responseStatus = dkprotocol.GuildStatusResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND;
             break;
           default:
             reader.ThrowEnumException(typeof (dkprotocol.GuildStatusResponse.ResponseStatus), enumValue);
@@ -557,19 +557,19 @@ public sealed partial class dkserializer : TypeModel
         switch (enumValue = reader.ReadInt32())
         {
           case 1:
-            tournamentState = dkprotocol.TournamentState.None;
+            tournamentState = dkprotocol.TournamentState.TOURNAMENT_QUALIFYING;
             break;
           case 2:
-            tournamentState = dkprotocol.TournamentState.Registration;
+            tournamentState = dkprotocol.TournamentState.TOURNAMENT_QUALIFIED;
             break;
           case 3:
-            tournamentState = dkprotocol.TournamentState.Playoffs;
+            tournamentState = dkprotocol.TournamentState.TOURNAMENT_ACTIVE;
             break;
           case 4:
-            tournamentState = dkprotocol.TournamentState.Completed;
+            tournamentState = dkprotocol.TournamentState.TOURNAMENT_CLOSED;
             break;
           case 5:
-            tournamentState = dkprotocol.TournamentState.Locked;
+            tournamentState = dkprotocol.TournamentState.TOURNAMENT_NONE;
             break;
           default:
             reader.ThrowEnumException(typeof (dkprotocol.TournamentState), enumValue);
@@ -667,23 +667,23 @@ public sealed partial class dkserializer : TypeModel
   {
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
     dkprotocol.GuildStatusResponse.ResponseStatus statusValue = obj;
-    if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.INVALID_REQUEST)
+    if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.SUCCESS)
       ProtoBuf.ProtoWriter.WriteInt32(0, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.NOT_IN_GUILD)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.DB_ADD_REQUEST_FAILED)
       ProtoBuf.ProtoWriter.WriteInt32(1, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.ALREADY_IN_GUILD)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.PLAYER_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(2, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.PERMISSION_DENIED)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(3, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_EMPTY)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_PLAYERS_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(4, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_TOO_LONG)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE)
       ProtoBuf.ProtoWriter.WriteInt32(5, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_INAPPROPRIATE)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_SERVER_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(6, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_TAKEN)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.USER_CONNECTION_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(7, writer);
-    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_TOO_FEW_MEMBERS)
+    else if (statusValue == dkprotocol.GuildStatusResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND)
       ProtoBuf.ProtoWriter.WriteInt32(8, writer);
     else
       ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) statusValue);
@@ -702,23 +702,23 @@ public sealed partial class dkserializer : TypeModel
     switch (value)
     {
       case 0:
-        return dkprotocol.GuildStatusResponse.ResponseStatus.INVALID_REQUEST;
+        return dkprotocol.GuildStatusResponse.ResponseStatus.SUCCESS;
       case 1:
-        return dkprotocol.GuildStatusResponse.ResponseStatus.NOT_IN_GUILD;
+        return dkprotocol.GuildStatusResponse.ResponseStatus.DB_ADD_REQUEST_FAILED;
       case 2:
-        return dkprotocol.GuildStatusResponse.ResponseStatus.ALREADY_IN_GUILD;
+        return dkprotocol.GuildStatusResponse.ResponseStatus.PLAYER_NOT_FOUND;
       case 3:
-        return dkprotocol.GuildStatusResponse.ResponseStatus.PERMISSION_DENIED;
+        return dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NOT_FOUND;
       case 4:
-        return dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_EMPTY;
+        return dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_PLAYERS_NOT_FOUND;
       case 5:
-        return dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_TOO_LONG;
+        return dkprotocol.GuildStatusResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
       case 6:
-        return dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_INAPPROPRIATE;
+        return dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_SERVER_NOT_FOUND;
       case 7:
-        return dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_NAME_TAKEN;
+        return dkprotocol.GuildStatusResponse.ResponseStatus.USER_CONNECTION_NOT_FOUND;
       case 8:
-        return dkprotocol.GuildStatusResponse.ResponseStatus.GUILD_TOO_FEW_MEMBERS;
+        return dkprotocol.GuildStatusResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND;
       default:
         reader.ThrowEnumException(typeof (dkprotocol.GuildStatusResponse.ResponseStatus), value);
         return responseStatus;

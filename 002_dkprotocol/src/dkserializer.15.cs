@@ -53,13 +53,13 @@ public sealed partial class dkserializer : TypeModel
                     switch (value)
                     {
                         case 1:
-                            status = GuildRecord.GuildRecruitingStatus.Open;
+                            status = GuildRecord.GuildRecruitingStatus.OPEN;
                             break;
                         case 2:
-                            status = GuildRecord.GuildRecruitingStatus.ApplicationOnly;
+                            status = GuildRecord.GuildRecruitingStatus.INVITE_ONLY;
                             break;
                         case 3:
-                            status = GuildRecord.GuildRecruitingStatus.Closed;
+                            status = GuildRecord.GuildRecruitingStatus.CLOSED;
                             break;
                         default:
                             reader.ThrowEnumException(typeof(GuildRecord.GuildRecruitingStatus), value);
@@ -145,14 +145,14 @@ public sealed partial class dkserializer : TypeModel
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
         switch (status)
         {
-            case GuildUpdateResponse.ResponseStatus.Ok:
-            case GuildUpdateResponse.ResponseStatus.InvalidIconRequested:
-            case GuildUpdateResponse.ResponseStatus.InvalidRecruitStatusRequested:
-            case GuildUpdateResponse.ResponseStatus.SelectedIconIsNoLongerValid:
-            case GuildUpdateResponse.ResponseStatus.SelectedIconIsNoLongerUnlocked:
-            case GuildUpdateResponse.ResponseStatus.PlayerIsNoLongerLeaderOfTargetGuild:
-            case GuildUpdateResponse.ResponseStatus.PlayerIsNoLongerAffiliated:
-            case GuildUpdateResponse.ResponseStatus.TargetIsNotMemberOfGuild:
+            case GuildUpdateResponse.ResponseStatus.SUCCESS:
+            case GuildUpdateResponse.ResponseStatus.NO_UPDATES_FOUND:
+            case GuildUpdateResponse.ResponseStatus.DB_ADD_REQUEST_FAILED:
+            case GuildUpdateResponse.ResponseStatus.PLAYER_NOT_FOUND:
+            case GuildUpdateResponse.ResponseStatus.PLAYER_NOT_LEADER:
+            case GuildUpdateResponse.ResponseStatus.GUILD_NOT_FOUND:
+            case GuildUpdateResponse.ResponseStatus.DB_GUILD_UPDATE_FAILED:
+            case GuildUpdateResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
                 // The member's underlying integer is written as a varint. The reader accepts only
                 // wire values 0 to 7, so a round trip needs each listed member's underlying value
                 // to fall in that table.
@@ -173,14 +173,14 @@ public sealed partial class dkserializer : TypeModel
         switch (value)
         {
             // Example: a wire value of 5 returns PlayerIsNoLongerLeaderOfTargetGuild.
-            case 0: return GuildUpdateResponse.ResponseStatus.Ok;
-            case 1: return GuildUpdateResponse.ResponseStatus.InvalidIconRequested;
-            case 2: return GuildUpdateResponse.ResponseStatus.InvalidRecruitStatusRequested;
-            case 3: return GuildUpdateResponse.ResponseStatus.SelectedIconIsNoLongerValid;
-            case 4: return GuildUpdateResponse.ResponseStatus.SelectedIconIsNoLongerUnlocked;
-            case 5: return GuildUpdateResponse.ResponseStatus.PlayerIsNoLongerLeaderOfTargetGuild;
-            case 6: return GuildUpdateResponse.ResponseStatus.PlayerIsNoLongerAffiliated;
-            case 7: return GuildUpdateResponse.ResponseStatus.TargetIsNotMemberOfGuild;
+            case 0: return GuildUpdateResponse.ResponseStatus.SUCCESS;
+            case 1: return GuildUpdateResponse.ResponseStatus.NO_UPDATES_FOUND;
+            case 2: return GuildUpdateResponse.ResponseStatus.DB_ADD_REQUEST_FAILED;
+            case 3: return GuildUpdateResponse.ResponseStatus.PLAYER_NOT_FOUND;
+            case 4: return GuildUpdateResponse.ResponseStatus.PLAYER_NOT_LEADER;
+            case 5: return GuildUpdateResponse.ResponseStatus.GUILD_NOT_FOUND;
+            case 6: return GuildUpdateResponse.ResponseStatus.DB_GUILD_UPDATE_FAILED;
+            case 7: return GuildUpdateResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
         }
         // Any value outside 0 to 7 reaches ThrowEnumException. The return after it only gives the
         // method a value on every path.
@@ -472,21 +472,21 @@ public sealed partial class dkserializer : TypeModel
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
         switch (status)
         {
-            case JoinGuildResponse.ResponseStatus.Ok:
-            case JoinGuildResponse.ResponseStatus.CannotJoinMoreGuilds:
-            case JoinGuildResponse.ResponseStatus.GuildFull:
-            case JoinGuildResponse.ResponseStatus.GuildDoesNotHaveOpenApplications:
-            case JoinGuildResponse.ResponseStatus.GuildStillHasReservations:
-            case JoinGuildResponse.ResponseStatus.PlayerIsBanned:
-            case JoinGuildResponse.ResponseStatus.PlayerIsAlreadyMemberOfPermanentGuild:
-            case JoinGuildResponse.ResponseStatus.GuildNotFound:
-            case JoinGuildResponse.ResponseStatus.PlayerIsAlreadyMemberOfSpecificGuild:
-            case JoinGuildResponse.ResponseStatus.PlayerIsAlreadyMemberAndPendingApproval:
-            case JoinGuildResponse.ResponseStatus.PlayerCannotJoinAPendingApplication:
-            case JoinGuildResponse.ResponseStatus.GuildDoesNotPermitJoinGuild:
-            case JoinGuildResponse.ResponseStatus.CannotRemoveLastLeader:
-            case JoinGuildResponse.ResponseStatus.PlayerActionNotPermittedForUnapprovedStatus:
-            case JoinGuildResponse.ResponseStatus.TargetPlayerActionNotPermittedForUnapprovedStatus:
+            case JoinGuildResponse.ResponseStatus.JOIN_SUCCESS:
+            case JoinGuildResponse.ResponseStatus.JOIN_FAIL_AUTHORIZATION_ERROR:
+            case JoinGuildResponse.ResponseStatus.JOIN_FAIL_NOT_FOUND:
+            case JoinGuildResponse.ResponseStatus.JOIN_FAIL_GUILD_FULL:
+            case JoinGuildResponse.ResponseStatus.JOIN_FAIL_INTERNAL_ERROR:
+            case JoinGuildResponse.ResponseStatus.JOIN_FAIL_BAD_ALTANOR_ID:
+            case JoinGuildResponse.ResponseStatus.JOIN_FAIL_AUTO_MODERATION:
+            case JoinGuildResponse.ResponseStatus.JOIN_FAIL_NO_USER_SESSION:
+            case JoinGuildResponse.ResponseStatus.JOIN_FAIL_BANNED:
+            case JoinGuildResponse.ResponseStatus.PETITION_SENT:
+            case JoinGuildResponse.ResponseStatus.PETITION_DECLINED:
+            case JoinGuildResponse.ResponseStatus.PETITION_APPROVED:
+            case JoinGuildResponse.ResponseStatus.PETITION_FAIL_ALREADY_SENT:
+            case JoinGuildResponse.ResponseStatus.PETITION_FAIL_AUTHORIZATION_ERROR:
+            case JoinGuildResponse.ResponseStatus.PETITION_FAIL_NOT_ENOUGH_EVENT_POINTS:
                 // Fifteen members are accepted, and each is written as its underlying integer. The
                 // reader maps wire values 0 to 14 back in the listed order.
                 ProtoWriter.WriteInt32((int)status, writer);
@@ -516,21 +516,21 @@ public sealed partial class dkserializer : TypeModel
                 JoinGuildResponse.ResponseStatus status = default(JoinGuildResponse.ResponseStatus);
                 switch (value)
                 {
-                    case 0: status = JoinGuildResponse.ResponseStatus.Ok; break;
-                    case 1: status = JoinGuildResponse.ResponseStatus.CannotJoinMoreGuilds; break;
-                    case 2: status = JoinGuildResponse.ResponseStatus.GuildFull; break;
-                    case 3: status = JoinGuildResponse.ResponseStatus.GuildDoesNotHaveOpenApplications; break;
-                    case 4: status = JoinGuildResponse.ResponseStatus.GuildStillHasReservations; break;
-                    case 5: status = JoinGuildResponse.ResponseStatus.PlayerIsBanned; break;
-                    case 6: status = JoinGuildResponse.ResponseStatus.PlayerIsAlreadyMemberOfPermanentGuild; break;
-                    case 7: status = JoinGuildResponse.ResponseStatus.GuildNotFound; break;
-                    case 8: status = JoinGuildResponse.ResponseStatus.PlayerIsAlreadyMemberOfSpecificGuild; break;
-                    case 9: status = JoinGuildResponse.ResponseStatus.PlayerIsAlreadyMemberAndPendingApproval; break;
-                    case 10: status = JoinGuildResponse.ResponseStatus.PlayerCannotJoinAPendingApplication; break;
-                    case 11: status = JoinGuildResponse.ResponseStatus.GuildDoesNotPermitJoinGuild; break;
-                    case 12: status = JoinGuildResponse.ResponseStatus.CannotRemoveLastLeader; break;
-                    case 13: status = JoinGuildResponse.ResponseStatus.PlayerActionNotPermittedForUnapprovedStatus; break;
-                    case 14: status = JoinGuildResponse.ResponseStatus.TargetPlayerActionNotPermittedForUnapprovedStatus; break;
+                    case 0: status = JoinGuildResponse.ResponseStatus.JOIN_SUCCESS; break;
+                    case 1: status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_AUTHORIZATION_ERROR; break;
+                    case 2: status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_NOT_FOUND; break;
+                    case 3: status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_GUILD_FULL; break;
+                    case 4: status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_INTERNAL_ERROR; break;
+                    case 5: status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_BAD_ALTANOR_ID; break;
+                    case 6: status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_AUTO_MODERATION; break;
+                    case 7: status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_NO_USER_SESSION; break;
+                    case 8: status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_BANNED; break;
+                    case 9: status = JoinGuildResponse.ResponseStatus.PETITION_SENT; break;
+                    case 10: status = JoinGuildResponse.ResponseStatus.PETITION_DECLINED; break;
+                    case 11: status = JoinGuildResponse.ResponseStatus.PETITION_APPROVED; break;
+                    case 12: status = JoinGuildResponse.ResponseStatus.PETITION_FAIL_ALREADY_SENT; break;
+                    case 13: status = JoinGuildResponse.ResponseStatus.PETITION_FAIL_AUTHORIZATION_ERROR; break;
+                    case 14: status = JoinGuildResponse.ResponseStatus.PETITION_FAIL_NOT_ENOUGH_EVENT_POINTS; break;
                     default:
                         reader.ThrowEnumException(typeof(JoinGuildResponse.ResponseStatus), value);
                         break;

@@ -12,7 +12,7 @@ public sealed partial class dkserializer : TypeModel
         static void Write (dkprotocol.JoinGuildResponse.ResponseStatus a, ProtoWriter b)
         {
             {
-                ProtoWriter.WriteFieldHeader (1, WireType.Varint, b);
+                ProtoWriter.WriteFieldHeader (1, WireType.Variant, b);
 
                 if (a == dkprotocol.JoinGuildResponse.ResponseStatus.JOIN_SUCCESS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.JoinGuildResponse.ResponseStatus.JOIN_SUCCESS, b);
                 else if (a == dkprotocol.JoinGuildResponse.ResponseStatus.JOIN_FAIL_AUTHORIZATION_ERROR) ProtoWriter.WriteInt32 ((Int32) dkprotocol.JoinGuildResponse.ResponseStatus.JOIN_FAIL_AUTHORIZATION_ERROR, b);
@@ -117,21 +117,21 @@ public sealed partial class dkserializer : TypeModel
             {
                 dkprotocol.LeaderboardType d = a.leaderboard_type;
                 {
-                    ProtoWriter.WriteFieldHeader (1, WireType.Varint, b);
-                    if (d == dkprotocol.LeaderboardType.LEADERBOARD_STANDARD) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.LEADERBOARD_STANDARD, b);
-                    else if (d == dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT, b);
-                    else if (d == dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING, b);
+                    ProtoWriter.WriteFieldHeader (1, WireType.Variant, b);
+                    if (d == dkprotocol.LeaderboardType.TOP_PLAYERS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.TOP_PLAYERS, b);
+                    else if (d == dkprotocol.LeaderboardType.TOP_GUILDS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.TOP_GUILDS, b);
+                    else if (d == dkprotocol.LeaderboardType.TOURNAMENT_GUILD) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.TOURNAMENT_GUILD, b);
                     else ProtoWriter.ThrowEnumException (b, d);
                 }
                 dkprotocol.ScoreType e = a.score_type;
                 {
-                    ProtoWriter.WriteFieldHeader (2, WireType.Varint, b);
-                    if (e == dkprotocol.ScoreType.SCORE_TOP_ALLTIME) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TOP_ALLTIME, b);
-                    else if (e == dkprotocol.ScoreType.SCORE_TOP_WEEK) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TOP_WEEK, b);
-                    else if (e == dkprotocol.ScoreType.SCORE_TOP_DAY) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TOP_DAY, b);
-                    else if (e == dkprotocol.ScoreType.SCORE_TIME_ALLTIME) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TIME_ALLTIME, b);
-                    else if (e == dkprotocol.ScoreType.SCORE_TIME_WEEK) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TIME_WEEK, b);
-                    else if (e == dkprotocol.ScoreType.SCORE_TIME_DAY) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TIME_DAY, b);
+                    ProtoWriter.WriteFieldHeader (2, WireType.Variant, b);
+                    if (e == dkprotocol.ScoreType.PLAYER_EVIL) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.PLAYER_EVIL, b);
+                    else if (e == dkprotocol.ScoreType.PLAYER_COMBAT_POINTS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.PLAYER_COMBAT_POINTS, b);
+                    else if (e == dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED, b);
+                    else if (e == dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED, b);
+                    else if (e == dkprotocol.ScoreType.GUILD_EVIL) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.GUILD_EVIL, b);
+                    else if (e == dkprotocol.ScoreType.TOURNAMENT_POINTS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.TOURNAMENT_POINTS, b);
                     else ProtoWriter.ThrowEnumException (b, e);
                 }
                 UInt64 f = a.id;
@@ -148,7 +148,7 @@ public sealed partial class dkserializer : TypeModel
                 {
                     UInt32 g = a.bracket_id;
                     {
-                        ProtoWriter.WriteFieldHeader (4, WireType.Varint, b);
+                        ProtoWriter.WriteFieldHeader (4, WireType.Variant, b);
                         ProtoWriter.WriteUInt32 (g, b);
                     }
                 }
@@ -173,9 +173,9 @@ public sealed partial class dkserializer : TypeModel
                         // An unknown leaderboard type throws rather than being kept as an unnamed
                         // number. A peer sending a newer enum value makes the whole message fail
                         // to decode.
-                        if (c == (Int32) dkprotocol.LeaderboardType.LEADERBOARD_STANDARD) d.leaderboard_type = dkprotocol.LeaderboardType.LEADERBOARD_STANDARD;
-                        else if (c == (Int32) dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT) d.leaderboard_type = dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT;
-                        else if (c == (Int32) dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING) d.leaderboard_type = dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING;
+                        if (c == (Int32) dkprotocol.LeaderboardType.TOP_PLAYERS) d.leaderboard_type = dkprotocol.LeaderboardType.TOP_PLAYERS;
+                        else if (c == (Int32) dkprotocol.LeaderboardType.TOP_GUILDS) d.leaderboard_type = dkprotocol.LeaderboardType.TOP_GUILDS;
+                        else if (c == (Int32) dkprotocol.LeaderboardType.TOURNAMENT_GUILD) d.leaderboard_type = dkprotocol.LeaderboardType.TOURNAMENT_GUILD;
                         else b.ThrowEnumException (typeof (dkprotocol.LeaderboardType), c);
                     }
                 }
@@ -185,12 +185,12 @@ public sealed partial class dkserializer : TypeModel
                     {
                         dkprotocol.LeaderboardRequest d = (dkprotocol.LeaderboardRequest) a;
                         Int32 c = b.ReadInt32 ();
-                        if (c == (Int32) dkprotocol.ScoreType.SCORE_TOP_ALLTIME) d.score_type = dkprotocol.ScoreType.SCORE_TOP_ALLTIME;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TOP_WEEK) d.score_type = dkprotocol.ScoreType.SCORE_TOP_WEEK;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TOP_DAY) d.score_type = dkprotocol.ScoreType.SCORE_TOP_DAY;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TIME_ALLTIME) d.score_type = dkprotocol.ScoreType.SCORE_TIME_ALLTIME;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TIME_WEEK) d.score_type = dkprotocol.ScoreType.SCORE_TIME_WEEK;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TIME_DAY) d.score_type = dkprotocol.ScoreType.SCORE_TIME_DAY;
+                        if (c == (Int32) dkprotocol.ScoreType.PLAYER_EVIL) d.score_type = dkprotocol.ScoreType.PLAYER_EVIL;
+                        else if (c == (Int32) dkprotocol.ScoreType.PLAYER_COMBAT_POINTS) d.score_type = dkprotocol.ScoreType.PLAYER_COMBAT_POINTS;
+                        else if (c == (Int32) dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED) d.score_type = dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED;
+                        else if (c == (Int32) dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED) d.score_type = dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED;
+                        else if (c == (Int32) dkprotocol.ScoreType.GUILD_EVIL) d.score_type = dkprotocol.ScoreType.GUILD_EVIL;
+                        else if (c == (Int32) dkprotocol.ScoreType.TOURNAMENT_POINTS) d.score_type = dkprotocol.ScoreType.TOURNAMENT_POINTS;
                         else b.ThrowEnumException (typeof (dkprotocol.ScoreType), c);
                     }
                 }
@@ -228,7 +228,7 @@ public sealed partial class dkserializer : TypeModel
                 // raw number the reader would reject.
                 dkprotocol.LeaderboardResponse.ResponseStatus f = a.status;
                 {
-                    ProtoWriter.WriteFieldHeader (1, WireType.Varint, b);
+                    ProtoWriter.WriteFieldHeader (1, WireType.Variant, b);
                     if (f == dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_OK) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_OK, b);
                     else if (f == dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_ERROR) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_ERROR, b);
                     else if (f == dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_ERROR_AUTHORIZATION) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_ERROR_AUTHORIZATION, b);
@@ -238,10 +238,10 @@ public sealed partial class dkserializer : TypeModel
                 {
                     dkprotocol.LeaderboardType g = a.leaderboard_type;
                     {
-                        ProtoWriter.WriteFieldHeader (2, WireType.Varint, b);
-                        if (g == dkprotocol.LeaderboardType.LEADERBOARD_STANDARD) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.LEADERBOARD_STANDARD, b);
-                        else if (g == dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT, b);
-                        else if (g == dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING, b);
+                        ProtoWriter.WriteFieldHeader (2, WireType.Variant, b);
+                        if (g == dkprotocol.LeaderboardType.TOP_PLAYERS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.TOP_PLAYERS, b);
+                        else if (g == dkprotocol.LeaderboardType.TOP_GUILDS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.TOP_GUILDS, b);
+                        else if (g == dkprotocol.LeaderboardType.TOURNAMENT_GUILD) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.TOURNAMENT_GUILD, b);
                         else ProtoWriter.ThrowEnumException (b, g);
                     }
                 }
@@ -249,13 +249,13 @@ public sealed partial class dkserializer : TypeModel
                 {
                     dkprotocol.ScoreType h = a.score_type;
                     {
-                        ProtoWriter.WriteFieldHeader (3, WireType.Varint, b);
-                        if (h == dkprotocol.ScoreType.SCORE_TOP_ALLTIME) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TOP_ALLTIME, b);
-                        else if (h == dkprotocol.ScoreType.SCORE_TOP_WEEK) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TOP_WEEK, b);
-                        else if (h == dkprotocol.ScoreType.SCORE_TOP_DAY) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TOP_DAY, b);
-                        else if (h == dkprotocol.ScoreType.SCORE_TIME_ALLTIME) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TIME_ALLTIME, b);
-                        else if (h == dkprotocol.ScoreType.SCORE_TIME_WEEK) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TIME_WEEK, b);
-                        else if (h == dkprotocol.ScoreType.SCORE_TIME_DAY) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.SCORE_TIME_DAY, b);
+                        ProtoWriter.WriteFieldHeader (3, WireType.Variant, b);
+                        if (h == dkprotocol.ScoreType.PLAYER_EVIL) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.PLAYER_EVIL, b);
+                        else if (h == dkprotocol.ScoreType.PLAYER_COMBAT_POINTS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.PLAYER_COMBAT_POINTS, b);
+                        else if (h == dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED, b);
+                        else if (h == dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED, b);
+                        else if (h == dkprotocol.ScoreType.GUILD_EVIL) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.GUILD_EVIL, b);
+                        else if (h == dkprotocol.ScoreType.TOURNAMENT_POINTS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.ScoreType.TOURNAMENT_POINTS, b);
                         else ProtoWriter.ThrowEnumException (b, h);
                     }
                 }
@@ -277,7 +277,7 @@ public sealed partial class dkserializer : TypeModel
                 {
                     Int32 j = a.rank;
                     {
-                        ProtoWriter.WriteFieldHeader (5, WireType.Varint, b);
+                        ProtoWriter.WriteFieldHeader (5, WireType.Variant, b);
                         ProtoWriter.WriteInt32 (j, b);
                     }
                 }
@@ -285,7 +285,7 @@ public sealed partial class dkserializer : TypeModel
                 {
                     UInt32 k = a.bracket_id;
                     {
-                        ProtoWriter.WriteFieldHeader (6, WireType.Varint, b);
+                        ProtoWriter.WriteFieldHeader (6, WireType.Variant, b);
                         ProtoWriter.WriteUInt32 (k, b);
                     }
                 }
@@ -295,7 +295,7 @@ public sealed partial class dkserializer : TypeModel
                 {
                     Int64 l = a.last_update_time_ms;
                     {
-                        ProtoWriter.WriteFieldHeader (7, WireType.Varint, b);
+                        ProtoWriter.WriteFieldHeader (7, WireType.Variant, b);
                         ProtoWriter.WriteInt64 (l, b);
                     }
                 }
@@ -335,9 +335,9 @@ public sealed partial class dkserializer : TypeModel
                     {
                         dkprotocol.LeaderboardResponse d = (dkprotocol.LeaderboardResponse) a;
                         Int32 c = b.ReadInt32 ();
-                        if (c == (Int32) dkprotocol.LeaderboardType.LEADERBOARD_STANDARD) d.leaderboard_type = dkprotocol.LeaderboardType.LEADERBOARD_STANDARD;
-                        else if (c == (Int32) dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT) d.leaderboard_type = dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT;
-                        else if (c == (Int32) dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING) d.leaderboard_type = dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING;
+                        if (c == (Int32) dkprotocol.LeaderboardType.TOP_PLAYERS) d.leaderboard_type = dkprotocol.LeaderboardType.TOP_PLAYERS;
+                        else if (c == (Int32) dkprotocol.LeaderboardType.TOP_GUILDS) d.leaderboard_type = dkprotocol.LeaderboardType.TOP_GUILDS;
+                        else if (c == (Int32) dkprotocol.LeaderboardType.TOURNAMENT_GUILD) d.leaderboard_type = dkprotocol.LeaderboardType.TOURNAMENT_GUILD;
                         else b.ThrowEnumException (typeof (dkprotocol.LeaderboardType), c);
                         // This flag is set only after the code has been checked, because
                         // ThrowEnumException throws on an unknown value. An invalid type never
@@ -351,12 +351,12 @@ public sealed partial class dkserializer : TypeModel
                     {
                         dkprotocol.LeaderboardResponse d = (dkprotocol.LeaderboardResponse) a;
                         Int32 c = b.ReadInt32 ();
-                        if (c == (Int32) dkprotocol.ScoreType.SCORE_TOP_ALLTIME) d.score_type = dkprotocol.ScoreType.SCORE_TOP_ALLTIME;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TOP_WEEK) d.score_type = dkprotocol.ScoreType.SCORE_TOP_WEEK;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TOP_DAY) d.score_type = dkprotocol.ScoreType.SCORE_TOP_DAY;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TIME_ALLTIME) d.score_type = dkprotocol.ScoreType.SCORE_TIME_ALLTIME;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TIME_WEEK) d.score_type = dkprotocol.ScoreType.SCORE_TIME_WEEK;
-                        else if (c == (Int32) dkprotocol.ScoreType.SCORE_TIME_DAY) d.score_type = dkprotocol.ScoreType.SCORE_TIME_DAY;
+                        if (c == (Int32) dkprotocol.ScoreType.PLAYER_EVIL) d.score_type = dkprotocol.ScoreType.PLAYER_EVIL;
+                        else if (c == (Int32) dkprotocol.ScoreType.PLAYER_COMBAT_POINTS) d.score_type = dkprotocol.ScoreType.PLAYER_COMBAT_POINTS;
+                        else if (c == (Int32) dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED) d.score_type = dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED;
+                        else if (c == (Int32) dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED) d.score_type = dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED;
+                        else if (c == (Int32) dkprotocol.ScoreType.GUILD_EVIL) d.score_type = dkprotocol.ScoreType.GUILD_EVIL;
+                        else if (c == (Int32) dkprotocol.ScoreType.TOURNAMENT_POINTS) d.score_type = dkprotocol.ScoreType.TOURNAMENT_POINTS;
                         else b.ThrowEnumException (typeof (dkprotocol.ScoreType), c);
                         // The same ordering as field 2 applies here: score_typeSpecified becomes
                         // true only once score_type holds a recognised ScoreType.
@@ -413,7 +413,7 @@ public sealed partial class dkserializer : TypeModel
         static void Write (dkprotocol.LeaderboardResponse.ResponseStatus a, ProtoWriter b)
         {
             {
-                ProtoWriter.WriteFieldHeader (1, WireType.Varint, b);
+                ProtoWriter.WriteFieldHeader (1, WireType.Variant, b);
 
                 if (a == dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_OK) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_OK, b);
                 else if (a == dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_ERROR) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardResponse.ResponseStatus.LEADERBOARD_STATUS_ERROR, b);
@@ -444,11 +444,11 @@ public sealed partial class dkserializer : TypeModel
         static void Write (dkprotocol.LeaderboardType a, ProtoWriter b)
         {
             {
-                ProtoWriter.WriteFieldHeader (1, WireType.Varint, b);
+                ProtoWriter.WriteFieldHeader (1, WireType.Variant, b);
 
-                if (a == dkprotocol.LeaderboardType.LEADERBOARD_STANDARD) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.LEADERBOARD_STANDARD, b);
-                else if (a == dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT, b);
-                else if (a == dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING, b);
+                if (a == dkprotocol.LeaderboardType.TOP_PLAYERS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.TOP_PLAYERS, b);
+                else if (a == dkprotocol.LeaderboardType.TOP_GUILDS) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.TOP_GUILDS, b);
+                else if (a == dkprotocol.LeaderboardType.TOURNAMENT_GUILD) ProtoWriter.WriteInt32 ((Int32) dkprotocol.LeaderboardType.TOURNAMENT_GUILD, b);
                 else ProtoWriter.ThrowEnumException (b, a);
             }
         }
@@ -461,9 +461,9 @@ public sealed partial class dkserializer : TypeModel
             dkprotocol.LeaderboardType result = default(dkprotocol.LeaderboardType);
             Int32 num = b.ReadInt32 ();
             {
-                if (num == (Int32) dkprotocol.LeaderboardType.LEADERBOARD_STANDARD) result = dkprotocol.LeaderboardType.LEADERBOARD_STANDARD;
-                else if (num == (Int32) dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT) result = dkprotocol.LeaderboardType.LEADERBOARD_TOURNAMENT;
-                else if (num == (Int32) dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING) result = dkprotocol.LeaderboardType.LEADERBOARD_BRACKETING;
+                if (num == (Int32) dkprotocol.LeaderboardType.TOP_PLAYERS) result = dkprotocol.LeaderboardType.TOP_PLAYERS;
+                else if (num == (Int32) dkprotocol.LeaderboardType.TOP_GUILDS) result = dkprotocol.LeaderboardType.TOP_GUILDS;
+                else if (num == (Int32) dkprotocol.LeaderboardType.TOURNAMENT_GUILD) result = dkprotocol.LeaderboardType.TOURNAMENT_GUILD;
                 else b.ThrowEnumException (typeof (dkprotocol.LeaderboardType), num);
             }
             return result;

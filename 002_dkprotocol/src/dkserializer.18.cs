@@ -47,7 +47,7 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
       // Field 1 is always written because there is no presence flag, so even an amount of zero
       // goes out as header byte 0x08 followed by 0x00. For example, amount 300 is written as 0x08,
       // then the two varint bytes 0xAC 0x02.
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.amount;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }
@@ -116,13 +116,13 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
     // receiver then sees the field as absent rather than as zero.
     if (instance.goldSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.gold;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }
     if (instance.stoneSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.stone;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }
@@ -235,13 +235,13 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
     }
     if (instance.goldSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.gold;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }
     if (instance.stoneSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.stone;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }
@@ -249,13 +249,13 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
     // clear, nothing is written, even when gem is non-zero.
     if (instance.gemSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.gem;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }
     if (instance.dreadstoneSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.dreadstone;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }
@@ -356,30 +356,30 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
   {
     // The header is written before the switch, so an invalid value fails only after field 1's
     // header has already been emitted.
-    global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+    global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
     switch (instance)
     {
-      case global::dkprotocol.PveMatchType.NEW_SOLO_DUNGEON:
+      case global::dkprotocol.PveMatchType.PVE_MATCH_NONE:
       {
         global::ProtoBuf.ProtoWriter.WriteInt32(0, writer);
         break;
       }
-      case global::dkprotocol.PveMatchType.REPLAY_SOLO_DUNGEON:
+      case global::dkprotocol.PveMatchType.PVE_MATCH_SELF:
       {
         global::ProtoBuf.ProtoWriter.WriteInt32(1, writer);
         break;
       }
-      case global::dkprotocol.PveMatchType.DEFAULT_DEFEND:
+      case global::dkprotocol.PveMatchType.PVE_MATCH_DEFENSE:
       {
         global::ProtoBuf.ProtoWriter.WriteInt32(2, writer);
         break;
       }
-      case global::dkprotocol.PveMatchType.PRACTICE_DEFEND:
+      case global::dkprotocol.PveMatchType.PVE_MATCH_ATTACK:
       {
         global::ProtoBuf.ProtoWriter.WriteInt32(3, writer);
         break;
       }
-      case global::dkprotocol.PveMatchType.ALTERNATE_DEFEND:
+      case global::dkprotocol.PveMatchType.PVE_MATCH_SCHEDULED_RAID:
       {
         global::ProtoBuf.ProtoWriter.WriteInt32(4, writer);
         break;
@@ -409,27 +409,27 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
     {
       case 0:
       {
-        result = global::dkprotocol.PveMatchType.NEW_SOLO_DUNGEON;
+        result = global::dkprotocol.PveMatchType.PVE_MATCH_NONE;
         break;
       }
       case 1:
       {
-        result = global::dkprotocol.PveMatchType.REPLAY_SOLO_DUNGEON;
+        result = global::dkprotocol.PveMatchType.PVE_MATCH_SELF;
         break;
       }
       case 2:
       {
-        result = global::dkprotocol.PveMatchType.DEFAULT_DEFEND;
+        result = global::dkprotocol.PveMatchType.PVE_MATCH_DEFENSE;
         break;
       }
       case 3:
       {
-        result = global::dkprotocol.PveMatchType.PRACTICE_DEFEND;
+        result = global::dkprotocol.PveMatchType.PVE_MATCH_ATTACK;
         break;
       }
       case 4:
       {
-        result = global::dkprotocol.PveMatchType.ALTERNATE_DEFEND;
+        result = global::dkprotocol.PveMatchType.PVE_MATCH_SCHEDULED_RAID;
         break;
       }
       default:
@@ -570,25 +570,25 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
     // is the only way to leave field 6 out.
     if (instance.league_promotionSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Variant, writer);
       bool value = instance.league_promotion;
       global::ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
     }
     if (instance.league_demotionSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.Variant, writer);
       bool value = instance.league_demotion;
       global::ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
     }
     if (instance.clear_shown_hintsSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.Variant, writer);
       bool value = instance.clear_shown_hints;
       global::ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
     }
     if (instance.unlock_challengesSpecified)
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, global::ProtoBuf.WireType.Variant, writer);
       bool value = instance.unlock_challenges;
       global::ProtoBuf.ProtoWriter.WriteBoolean(value, writer);
     }
@@ -812,7 +812,7 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
   {
     if (((object)instance).GetType() != typeof(global::dkprotocol.QAHack.GrantAttackPoints)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::dkprotocol.QAHack.GrantAttackPoints), ((object)instance).GetType());
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.amount;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }
@@ -869,7 +869,7 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
   {
     if (((object)instance).GetType() != typeof(global::dkprotocol.QAHack.GrantDefendPoints)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::dkprotocol.QAHack.GrantDefendPoints), ((object)instance).GetType());
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.amount;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }
@@ -923,7 +923,7 @@ public sealed partial class @dkserializer : global::ProtoBuf.Meta.TypeModel
   {
     if (((object)instance).GetType() != typeof(global::dkprotocol.QAHack.GrantDreadstones)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::dkprotocol.QAHack.GrantDreadstones), ((object)instance).GetType());
     {
-      global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+      global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
       uint value = instance.amount;
       global::ProtoBuf.ProtoWriter.WriteUInt32(value, writer);
     }

@@ -185,16 +185,16 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.Variant, dest);
 		switch (option)
 		{
-			case dkprotocol.QAHack.QuestInformation.QuestOption.StartQuest:
+			case dkprotocol.QAHack.QuestInformation.QuestOption.ABANDON_QUEST:
 				ProtoBuf.ProtoWriter.WriteInt32((int)0, dest);
 				break;
-			case dkprotocol.QAHack.QuestInformation.QuestOption.ResignAndStartNew:
+			case dkprotocol.QAHack.QuestInformation.QuestOption.RETRIEVE_RANDOM_QUEST:
 				ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
 				break;
-			case dkprotocol.QAHack.QuestInformation.QuestOption.MarkFailed:
+			case dkprotocol.QAHack.QuestInformation.QuestOption.RETRIEVE_SPECIFIC_QUEST:
 				ProtoBuf.ProtoWriter.WriteInt32((int)2, dest);
 				break;
-			case dkprotocol.QAHack.QuestInformation.QuestOption.MarkCompleted:
+			case dkprotocol.QAHack.QuestInformation.QuestOption.COMPLETE_QUEST:
 				ProtoBuf.ProtoWriter.WriteInt32((int)3, dest);
 				break;
 			default:
@@ -259,16 +259,16 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 					switch (optionValue)
 					{
 						case 0:
-							instance.option = dkprotocol.QAHack.QuestInformation.QuestOption.StartQuest;
+							instance.option = dkprotocol.QAHack.QuestInformation.QuestOption.ABANDON_QUEST;
 							break;
 						case 1:
-							instance.option = dkprotocol.QAHack.QuestInformation.QuestOption.ResignAndStartNew;
+							instance.option = dkprotocol.QAHack.QuestInformation.QuestOption.RETRIEVE_RANDOM_QUEST;
 							break;
 						case 2:
-							instance.option = dkprotocol.QAHack.QuestInformation.QuestOption.MarkFailed;
+							instance.option = dkprotocol.QAHack.QuestInformation.QuestOption.RETRIEVE_SPECIFIC_QUEST;
 							break;
 						case 3:
-							instance.option = dkprotocol.QAHack.QuestInformation.QuestOption.MarkCompleted;
+							instance.option = dkprotocol.QAHack.QuestInformation.QuestOption.COMPLETE_QUEST;
 							break;
 						default:
 							source.ThrowEnumException(typeof(dkprotocol.QAHack.QuestInformation.QuestOption), optionValue);
@@ -330,16 +330,16 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		ProtoBuf.ProtoWriter.WriteFieldHeader((int)1, ProtoBuf.WireType.Variant, dest);
 		switch (value)
 		{
-			case dkprotocol.QAHack.QuestInformation.QuestOption.StartQuest:
+			case dkprotocol.QAHack.QuestInformation.QuestOption.ABANDON_QUEST:
 				ProtoBuf.ProtoWriter.WriteInt32((int)0, dest);
 				break;
-			case dkprotocol.QAHack.QuestInformation.QuestOption.ResignAndStartNew:
+			case dkprotocol.QAHack.QuestInformation.QuestOption.RETRIEVE_RANDOM_QUEST:
 				ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
 				break;
-			case dkprotocol.QAHack.QuestInformation.QuestOption.MarkFailed:
+			case dkprotocol.QAHack.QuestInformation.QuestOption.RETRIEVE_SPECIFIC_QUEST:
 				ProtoBuf.ProtoWriter.WriteInt32((int)2, dest);
 				break;
-			case dkprotocol.QAHack.QuestInformation.QuestOption.MarkCompleted:
+			case dkprotocol.QAHack.QuestInformation.QuestOption.COMPLETE_QUEST:
 				ProtoBuf.ProtoWriter.WriteInt32((int)3, dest);
 				break;
 			default:
@@ -360,16 +360,16 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		switch (num)
 		{
 			case 0:
-				result = dkprotocol.QAHack.QuestInformation.QuestOption.StartQuest;
+				result = dkprotocol.QAHack.QuestInformation.QuestOption.ABANDON_QUEST;
 				break;
 			case 1:
-				result = dkprotocol.QAHack.QuestInformation.QuestOption.ResignAndStartNew;
+				result = dkprotocol.QAHack.QuestInformation.QuestOption.RETRIEVE_RANDOM_QUEST;
 				break;
 			case 2:
-				result = dkprotocol.QAHack.QuestInformation.QuestOption.MarkFailed;
+				result = dkprotocol.QAHack.QuestInformation.QuestOption.RETRIEVE_SPECIFIC_QUEST;
 				break;
 			case 3:
-				result = dkprotocol.QAHack.QuestInformation.QuestOption.MarkCompleted;
+				result = dkprotocol.QAHack.QuestInformation.QuestOption.COMPLETE_QUEST;
 				break;
 			default:
 				// For a number outside 0 to 3 the result stays at its default, and the reader's
@@ -855,13 +855,13 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		// value is rejected through the enum exception.
 		switch (leaderboardType)
 		{
-			case dkprotocol.LeaderboardType.HighestScore:
+			case dkprotocol.LeaderboardType.TOP_PLAYERS:
 				ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
 				break;
-			case dkprotocol.LeaderboardType.PercentRank:
+			case dkprotocol.LeaderboardType.TOP_GUILDS:
 				ProtoBuf.ProtoWriter.WriteInt32((int)2, dest);
 				break;
-			case dkprotocol.LeaderboardType.RankedElo:
+			case dkprotocol.LeaderboardType.TOURNAMENT_GUILD:
 				ProtoBuf.ProtoWriter.WriteInt32((int)3, dest);
 				break;
 			default:
@@ -876,22 +876,22 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		// with anything else rejected the same way.
 		switch (scoreType)
 		{
-			case dkprotocol.ScoreType.CashEarned:
+			case dkprotocol.ScoreType.PLAYER_EVIL:
 				ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
 				break;
-			case dkprotocol.ScoreType.TutorialComplete:
+			case dkprotocol.ScoreType.PLAYER_COMBAT_POINTS:
 				ProtoBuf.ProtoWriter.WriteInt32((int)2, dest);
 				break;
-			case dkprotocol.ScoreType.ManaLeeched:
+			case dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED:
 				ProtoBuf.ProtoWriter.WriteInt32((int)3, dest);
 				break;
-			case dkprotocol.ScoreType.CreaturesKilled:
+			case dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED:
 				ProtoBuf.ProtoWriter.WriteInt32((int)4, dest);
 				break;
-			case dkprotocol.ScoreType.DungeonWins:
+			case dkprotocol.ScoreType.GUILD_EVIL:
 				ProtoBuf.ProtoWriter.WriteInt32((int)5, dest);
 				break;
-			case dkprotocol.ScoreType.RankedKizorsWin:
+			case dkprotocol.ScoreType.TOURNAMENT_POINTS:
 				ProtoBuf.ProtoWriter.WriteInt32((int)6, dest);
 				break;
 			default:

@@ -9,15 +9,15 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     global::dkprotocol.LeaderboardType leaderboardType = obj.leaderboard_type;
     // The header goes out before the value is checked, so an out-of-range enum throws after field
     // 1's header is already in the stream; the writer's output is unusable once that happens.
-    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
     global::dkprotocol.LeaderboardType leaderboardType1 = leaderboardType;
     // Only the three named leaderboard types are written; any other numeric value cast into the
     // enum is rejected, not passed through as a raw integer.
-    if (leaderboardType1 != global::dkprotocol.LeaderboardType.LEADERBOARD_TYPE_LOCAL)
+    if (leaderboardType1 != global::dkprotocol.LeaderboardType.TOP_PLAYERS)
     {
-      if (leaderboardType1 != global::dkprotocol.LeaderboardType.LEADERBOARD_TYPE_GLOBAL)
+      if (leaderboardType1 != global::dkprotocol.LeaderboardType.TOP_GUILDS)
       {
-        if (leaderboardType1 != global::dkprotocol.LeaderboardType.LEADERBOARD_TYPE_LEAGUE)
+        if (leaderboardType1 != global::dkprotocol.LeaderboardType.TOURNAMENT_GUILD)
           ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) leaderboardType1);
         else
           ProtoBuf.ProtoWriter.WriteInt32((int) leaderboardType1, writer);
@@ -28,21 +28,21 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     else
       ProtoBuf.ProtoWriter.WriteInt32((int) leaderboardType1, writer);
     global::dkprotocol.ScoreType scoreType = obj.score_type;
-    ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Varint, writer);
+    ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
     global::dkprotocol.ScoreType scoreType1 = scoreType;
     // The six named score types are the only values allowed; anything else throws, so adding a
     // ScoreType member means adding a branch here and in Read.
-    if (scoreType1 != global::dkprotocol.ScoreType.SCORE_TYPE_POINTS)
+    if (scoreType1 != global::dkprotocol.ScoreType.PLAYER_EVIL)
     {
-      if (scoreType1 != global::dkprotocol.ScoreType.SCORE_TYPE_SINGLE_BAND)
+      if (scoreType1 != global::dkprotocol.ScoreType.PLAYER_COMBAT_POINTS)
       {
-        if (scoreType1 != global::dkprotocol.ScoreType.SCORE_TYPE_ALL_BOARD)
+        if (scoreType1 != global::dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED)
         {
-          if (scoreType1 != global::dkprotocol.ScoreType.SCORE_TYPE_SHOUTOUTS)
+          if (scoreType1 != global::dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED)
           {
-            if (scoreType1 != global::dkprotocol.ScoreType.SCORE_TYPE_ALL_BOARD_ROUNDS)
+            if (scoreType1 != global::dkprotocol.ScoreType.GUILD_EVIL)
             {
-              if (scoreType1 != global::dkprotocol.ScoreType.SCORE_TYPE_SINGLE_BOARD)
+              if (scoreType1 != global::dkprotocol.ScoreType.TOURNAMENT_POINTS)
                 ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) scoreType1);
               else
                 ProtoBuf.ProtoWriter.WriteInt32((int) scoreType1, writer);
@@ -62,7 +62,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     else
       ProtoBuf.ProtoWriter.WriteInt32((int) scoreType1, writer);
     uint score = obj.score;
-    ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Varint, writer);
+    ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, writer);
     ProtoBuf.ProtoWriter.WriteUInt32(score, writer);
     string name = obj.name;
     // A null name writes no field 4; an empty string still writes the header and a zero length.
@@ -90,25 +90,25 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     if (obj.iconSpecified)
     {
       uint icon = obj.icon;
-      ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Varint, writer);
+      ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, writer);
       ProtoBuf.ProtoWriter.WriteUInt32(icon, writer);
     }
     if (obj.membersSpecified)
     {
       uint members = obj.members;
-      ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Varint, writer);
+      ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, writer);
       ProtoBuf.ProtoWriter.WriteUInt32(members, writer);
     }
     if (obj.winsSpecified)
     {
       uint wins = obj.wins;
-      ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Varint, writer);
+      ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, writer);
       ProtoBuf.ProtoWriter.WriteUInt32(wins, writer);
     }
     if (obj.bracket_idSpecified)
     {
       uint bracketId = obj.bracket_id;
-      ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Varint, writer);
+      ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, writer);
       ProtoBuf.ProtoWriter.WriteUInt32(bracketId, writer);
     }
     // Extension data collected on read is appended after the known fields, so unknown fields keep
@@ -150,13 +150,13 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
               if (num2 != 3)
                 reader.ThrowEnumException(typeof (global::dkprotocol.LeaderboardType), num2);
               else
-                leaderboardType = global::dkprotocol.LeaderboardType.LEADERBOARD_TYPE_LEAGUE;
+                leaderboardType = global::dkprotocol.LeaderboardType.TOURNAMENT_GUILD;
             }
             else
-              leaderboardType = global::dkprotocol.LeaderboardType.LEADERBOARD_TYPE_GLOBAL;
+              leaderboardType = global::dkprotocol.LeaderboardType.TOP_GUILDS;
           }
           else
-            leaderboardType = global::dkprotocol.LeaderboardType.LEADERBOARD_TYPE_LOCAL;
+            leaderboardType = global::dkprotocol.LeaderboardType.TOP_PLAYERS;
           instance1.leaderboard_type = leaderboardType;
           continue;
         case 2:
@@ -183,22 +183,22 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     if (num3 != 6)
                       reader.ThrowEnumException(typeof (global::dkprotocol.ScoreType), num3);
                     else
-                      scoreType = global::dkprotocol.ScoreType.SCORE_TYPE_SINGLE_BOARD;
+                      scoreType = global::dkprotocol.ScoreType.TOURNAMENT_POINTS;
                   }
                   else
-                    scoreType = global::dkprotocol.ScoreType.SCORE_TYPE_ALL_BOARD_ROUNDS;
+                    scoreType = global::dkprotocol.ScoreType.GUILD_EVIL;
                 }
                 else
-                  scoreType = global::dkprotocol.ScoreType.SCORE_TYPE_SHOUTOUTS;
+                  scoreType = global::dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED;
               }
               else
-                scoreType = global::dkprotocol.ScoreType.SCORE_TYPE_ALL_BOARD;
+                scoreType = global::dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED;
             }
             else
-              scoreType = global::dkprotocol.ScoreType.SCORE_TYPE_SINGLE_BAND;
+              scoreType = global::dkprotocol.ScoreType.PLAYER_COMBAT_POINTS;
           }
           else
-            scoreType = global::dkprotocol.ScoreType.SCORE_TYPE_POINTS;
+            scoreType = global::dkprotocol.ScoreType.PLAYER_EVIL;
           instance2.score_type = scoreType;
           continue;
         case 3:
@@ -323,7 +323,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     ulong banisheeAccountId = obj.banishee_account_id;
     // Here the 64-bit account id goes out as a varint, unlike the fixed 8-byte id in a leaderboard
     // entry; small ids take fewer bytes, while ids with the high bit set take up to 10.
-    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
     ProtoBuf.ProtoWriter.WriteUInt64(banisheeAccountId, writer);
     ProtoBuf.ProtoWriter.AppendExtensionData((ProtoBuf.IExtensible) obj, writer);
   }
@@ -370,7 +370,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     if (obj.GetType() != typeof (global::dkprotocol.BanishGuildMemberResponse))
       ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (global::dkprotocol.BanishGuildMemberResponse), obj.GetType());
     global::dkprotocol.BanishGuildMemberResponse.ResponseStatus status = obj.status;
-    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
     global::dkprotocol.BanishGuildMemberResponse.ResponseStatus responseStatus = status;
     // The status numbers 0 to 11 are the only ones written; zero is a valid value here, unlike the
     // leaderboard and override enums, which start at 1.
@@ -485,7 +485,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
   /// </summary>
   private static void Write(global::dkprotocol.BanishGuildMemberResponse.ResponseStatus value, ProtoBuf.ProtoWriter writer)
   {
-    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
     switch (value)
     {
       case global::dkprotocol.BanishGuildMemberResponse.ResponseStatus.STATUS_SUCCESS:
@@ -566,15 +566,15 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     if (obj.GetType() != typeof (global::dkprotocol.BotOverride))
       ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof (global::dkprotocol.BotOverride), obj.GetType());
     global::dkprotocol.BotOverride.OverrideType overrideType = obj.override_type;
-    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
     global::dkprotocol.BotOverride.OverrideType overrideType1 = overrideType;
     // Override types 1 to 3 are the only values written; others, including 0, throw after the
     // header is already out.
-    if (overrideType1 != global::dkprotocol.BotOverride.OverrideType.OVERRIDE_EXTEND_TIME)
+    if (overrideType1 != global::dkprotocol.BotOverride.OverrideType.MAX_RESOURCE)
     {
-      if (overrideType1 != global::dkprotocol.BotOverride.OverrideType.OVERRIDE_SKIP_ROUND)
+      if (overrideType1 != global::dkprotocol.BotOverride.OverrideType.REQUIREMENTS)
       {
-        if (overrideType1 != global::dkprotocol.BotOverride.OverrideType.OVERRIDE_WIN_TIE_BREAKER)
+        if (overrideType1 != global::dkprotocol.BotOverride.OverrideType.MAX_POPULATION)
           ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) overrideType1);
         else
           ProtoBuf.ProtoWriter.WriteInt32((int) overrideType1, writer);
@@ -621,13 +621,13 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
             if (num2 != 3)
               reader.ThrowEnumException(typeof (global::dkprotocol.BotOverride.OverrideType), num2);
             else
-              overrideType = global::dkprotocol.BotOverride.OverrideType.OVERRIDE_WIN_TIE_BREAKER;
+              overrideType = global::dkprotocol.BotOverride.OverrideType.MAX_POPULATION;
           }
           else
-            overrideType = global::dkprotocol.BotOverride.OverrideType.OVERRIDE_SKIP_ROUND;
+            overrideType = global::dkprotocol.BotOverride.OverrideType.REQUIREMENTS;
         }
         else
-          overrideType = global::dkprotocol.BotOverride.OverrideType.OVERRIDE_EXTEND_TIME;
+          overrideType = global::dkprotocol.BotOverride.OverrideType.MAX_RESOURCE;
         instance1.override_type = overrideType;
       }
     }
@@ -646,12 +646,12 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
   /// </summary>
   private static void Write(global::dkprotocol.BotOverride.OverrideType value, ProtoBuf.ProtoWriter writer)
   {
-    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
-    if (value != global::dkprotocol.BotOverride.OverrideType.OVERRIDE_EXTEND_TIME)
+    ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
+    if (value != global::dkprotocol.BotOverride.OverrideType.MAX_RESOURCE)
     {
-      if (value != global::dkprotocol.BotOverride.OverrideType.OVERRIDE_SKIP_ROUND)
+      if (value != global::dkprotocol.BotOverride.OverrideType.REQUIREMENTS)
       {
-        if (value != global::dkprotocol.BotOverride.OverrideType.OVERRIDE_WIN_TIE_BREAKER)
+        if (value != global::dkprotocol.BotOverride.OverrideType.MAX_POPULATION)
           ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) value);
         else
           ProtoBuf.ProtoWriter.WriteInt32((int) value, writer);
@@ -673,13 +673,13 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     switch (num)
     {
       case 1:
-        overrideType = global::dkprotocol.BotOverride.OverrideType.OVERRIDE_EXTEND_TIME;
+        overrideType = global::dkprotocol.BotOverride.OverrideType.MAX_RESOURCE;
         break;
       case 2:
-        overrideType = global::dkprotocol.BotOverride.OverrideType.OVERRIDE_SKIP_ROUND;
+        overrideType = global::dkprotocol.BotOverride.OverrideType.REQUIREMENTS;
         break;
       case 3:
-        overrideType = global::dkprotocol.BotOverride.OverrideType.OVERRIDE_WIN_TIE_BREAKER;
+        overrideType = global::dkprotocol.BotOverride.OverrideType.MAX_POPULATION;
         break;
       default:
         reader.ThrowEnumException(typeof (global::dkprotocol.BotOverride.OverrideType), num);
@@ -706,7 +706,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
       ProtoBuf.ProtoWriter.EndSubItem(token, writer);
     }
     long cancelTime = obj.cancel_time;
-    ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Varint, writer);
+    ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
     // The cancel time is a signed varint without zigzag encoding, so a negative value always takes
     // 10 bytes.
     ProtoBuf.ProtoWriter.WriteInt64(cancelTime, writer);

@@ -15,23 +15,23 @@ public sealed partial class dkserializer: TypeModel
 		{
 			ProtoWriter.WriteInt32((int)(0), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.INVALID_UDID)
+		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.NO_PLAYER_FOUND)
 		{
 			ProtoWriter.WriteInt32((int)(1), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.NOT_ENOUGH_CASH)
+		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND)
 		{
 			ProtoWriter.WriteInt32((int)(2), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.USER_NOT_IN_AN_ARMY)
+		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.INSUFFICIENT_GEMS)
 		{
 			ProtoWriter.WriteInt32((int)(3), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.DATABASE_UPDATE_FAILURE)
+		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT)
 		{
 			ProtoWriter.WriteInt32((int)(4), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.FEATURE_DISABLED)
+		else if(a == global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.CORE_DATA_NOT_FOUND)
 		{
 			ProtoWriter.WriteInt32((int)(5), b);
 		}
@@ -56,23 +56,23 @@ public sealed partial class dkserializer: TypeModel
 		}
 		else if(d == (int)(1))
 		{
-			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.INVALID_UDID;
+			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.NO_PLAYER_FOUND;
 		}
 		else if(d == (int)(2))
 		{
-			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.NOT_ENOUGH_CASH;
+			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND;
 		}
 		else if(d == (int)(3))
 		{
-			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.USER_NOT_IN_AN_ARMY;
+			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.INSUFFICIENT_GEMS;
 		}
 		else if(d == (int)(4))
 		{
-			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.DATABASE_UPDATE_FAILURE;
+			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT;
 		}
 		else if(d == (int)(5))
 		{
-			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.FEATURE_DISABLED;
+			c = global::dkprotocol.ResetArmyDonationCooldownResponse.ResponseStatus.CORE_DATA_NOT_FOUND;
 		}
 		else
 		{
@@ -158,23 +158,23 @@ public sealed partial class dkserializer: TypeModel
 			{
 				ProtoWriter.WriteInt32((int)(0), b);
 			}
-			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.INVALID_UDID)
+			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_PLAYER_FOUND)
 			{
 				ProtoWriter.WriteInt32((int)(1), b);
 			}
-			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NOT_ENOUGH_CASH)
+			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND)
 			{
 				ProtoWriter.WriteInt32((int)(2), b);
 			}
-			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.USER_NOT_IN_AN_ARMY)
+			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.INSUFFICIENT_GEMS)
 			{
 				ProtoWriter.WriteInt32((int)(3), b);
 			}
-			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.DATABASE_UPDATE_FAILURE)
+			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT)
 			{
 				ProtoWriter.WriteInt32((int)(4), b);
 			}
-			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.FEATURE_DISABLED)
+			else if(c == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.CORE_DATA_NOT_FOUND)
 			{
 				ProtoWriter.WriteInt32((int)(5), b);
 			}
@@ -208,23 +208,23 @@ public sealed partial class dkserializer: TypeModel
 				}
 				else if(f == (int)(1))
 				{
-					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.INVALID_UDID;
+					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_PLAYER_FOUND;
 				}
 				else if(f == (int)(2))
 				{
-					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NOT_ENOUGH_CASH;
+					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND;
 				}
 				else if(f == (int)(3))
 				{
-					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.USER_NOT_IN_AN_ARMY;
+					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.INSUFFICIENT_GEMS;
 				}
 				else if(f == (int)(4))
 				{
-					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.DATABASE_UPDATE_FAILURE;
+					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT;
 				}
 				else if(f == (int)(5))
 				{
-					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.FEATURE_DISABLED;
+					d = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.CORE_DATA_NOT_FOUND;
 				}
 				else
 				{
@@ -256,23 +256,23 @@ public sealed partial class dkserializer: TypeModel
 		{
 			ProtoWriter.WriteInt32((int)(0), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.INVALID_UDID)
+		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_PLAYER_FOUND)
 		{
 			ProtoWriter.WriteInt32((int)(1), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NOT_ENOUGH_CASH)
+		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND)
 		{
 			ProtoWriter.WriteInt32((int)(2), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.USER_NOT_IN_AN_ARMY)
+		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.INSUFFICIENT_GEMS)
 		{
 			ProtoWriter.WriteInt32((int)(3), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.DATABASE_UPDATE_FAILURE)
+		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT)
 		{
 			ProtoWriter.WriteInt32((int)(4), b);
 		}
-		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.FEATURE_DISABLED)
+		else if(a == global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.CORE_DATA_NOT_FOUND)
 		{
 			ProtoWriter.WriteInt32((int)(5), b);
 		}
@@ -291,23 +291,23 @@ public sealed partial class dkserializer: TypeModel
 		}
 		else if(d == (int)(1))
 		{
-			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.INVALID_UDID;
+			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_PLAYER_FOUND;
 		}
 		else if(d == (int)(2))
 		{
-			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NOT_ENOUGH_CASH;
+			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.DUNGEON_SIM_NOT_FOUND;
 		}
 		else if(d == (int)(3))
 		{
-			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.USER_NOT_IN_AN_ARMY;
+			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.INSUFFICIENT_GEMS;
 		}
 		else if(d == (int)(4))
 		{
-			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.DATABASE_UPDATE_FAILURE;
+			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT;
 		}
 		else if(d == (int)(5))
 		{
-			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.FEATURE_DISABLED;
+			c = global::dkprotocol.ResetArmyWithdrawalCooldownResponse.ResponseStatus.CORE_DATA_NOT_FOUND;
 		}
 		else
 		{
@@ -322,11 +322,11 @@ public sealed partial class dkserializer: TypeModel
 	private static void Write(global::dkprotocol.ResourceChangeType a, ProtoWriter b)
 	{
 		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-		if(a == global::dkprotocol.ResourceChangeType.BATTLE_REWARD)
+		if(a == global::dkprotocol.ResourceChangeType.RESOURCE_CHANGE_GRANT)
 		{
 			ProtoWriter.WriteInt32((int)(0), b);
 		}
-		else if(a == global::dkprotocol.ResourceChangeType.BUILDING)
+		else if(a == global::dkprotocol.ResourceChangeType.RESOURCE_CHANGE_TOTAL)
 		{
 			ProtoWriter.WriteInt32((int)(1), b);
 		}
@@ -341,11 +341,11 @@ public sealed partial class dkserializer: TypeModel
 		int d = b.ReadInt32();
 		if(d == (int)(0))
 		{
-			c = global::dkprotocol.ResourceChangeType.BATTLE_REWARD;
+			c = global::dkprotocol.ResourceChangeType.RESOURCE_CHANGE_GRANT;
 		}
 		else if(d == (int)(1))
 		{
-			c = global::dkprotocol.ResourceChangeType.BUILDING;
+			c = global::dkprotocol.ResourceChangeType.RESOURCE_CHANGE_TOTAL;
 		}
 		else
 		{
@@ -420,11 +420,11 @@ public sealed partial class dkserializer: TypeModel
 		ProtoWriter.WriteFieldHeader(9, WireType.Variant, b);
 		{
 			global::dkprotocol.ResourceChangeType c = k;
-			if(c == global::dkprotocol.ResourceChangeType.BATTLE_REWARD)
+			if(c == global::dkprotocol.ResourceChangeType.RESOURCE_CHANGE_GRANT)
 			{
 				ProtoWriter.WriteInt32((int)(0), b);
 			}
-			else if(c == global::dkprotocol.ResourceChangeType.BUILDING)
+			else if(c == global::dkprotocol.ResourceChangeType.RESOURCE_CHANGE_TOTAL)
 			{
 				ProtoWriter.WriteInt32((int)(1), b);
 			}
@@ -549,11 +549,11 @@ public sealed partial class dkserializer: TypeModel
 				int f = b.ReadInt32();
 				if(f == (int)(0))
 				{
-					e = global::dkprotocol.ResourceChangeType.BATTLE_REWARD;
+					e = global::dkprotocol.ResourceChangeType.RESOURCE_CHANGE_GRANT;
 				}
 				else if(f == (int)(1))
 				{
-					e = global::dkprotocol.ResourceChangeType.BUILDING;
+					e = global::dkprotocol.ResourceChangeType.RESOURCE_CHANGE_TOTAL;
 				}
 				else
 				{
@@ -715,27 +715,27 @@ public sealed partial class dkserializer: TypeModel
 	private static void Write(global::dkprotocol.ScoreType a, ProtoWriter b)
 	{
 		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
-		if(a == global::dkprotocol.ScoreType.PLAYER)
+		if(a == global::dkprotocol.ScoreType.PLAYER_EVIL)
 		{
 			ProtoWriter.WriteInt32((int)(1), b);
 		}
-		else if(a == global::dkprotocol.ScoreType.PLAYER_LEAGUE)
+		else if(a == global::dkprotocol.ScoreType.PLAYER_COMBAT_POINTS)
 		{
 			ProtoWriter.WriteInt32((int)(2), b);
 		}
-		else if(a == global::dkprotocol.ScoreType.ARMY)
+		else if(a == global::dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED)
 		{
 			ProtoWriter.WriteInt32((int)(3), b);
 		}
-		else if(a == global::dkprotocol.ScoreType.ARMY_LEAGUE)
+		else if(a == global::dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED)
 		{
 			ProtoWriter.WriteInt32((int)(4), b);
 		}
-		else if(a == global::dkprotocol.ScoreType.CLAN)
+		else if(a == global::dkprotocol.ScoreType.GUILD_EVIL)
 		{
 			ProtoWriter.WriteInt32((int)(5), b);
 		}
-		else if(a == global::dkprotocol.ScoreType.CLAN_LEAGUE)
+		else if(a == global::dkprotocol.ScoreType.TOURNAMENT_POINTS)
 		{
 			ProtoWriter.WriteInt32((int)(6), b);
 		}
@@ -752,27 +752,27 @@ public sealed partial class dkserializer: TypeModel
 		int d = b.ReadInt32();
 		if(d == (int)(1))
 		{
-			c = global::dkprotocol.ScoreType.PLAYER;
+			c = global::dkprotocol.ScoreType.PLAYER_EVIL;
 		}
 		else if(d == (int)(2))
 		{
-			c = global::dkprotocol.ScoreType.PLAYER_LEAGUE;
+			c = global::dkprotocol.ScoreType.PLAYER_COMBAT_POINTS;
 		}
 		else if(d == (int)(3))
 		{
-			c = global::dkprotocol.ScoreType.ARMY;
+			c = global::dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED;
 		}
 		else if(d == (int)(4))
 		{
-			c = global::dkprotocol.ScoreType.ARMY_LEAGUE;
+			c = global::dkprotocol.ScoreType.PLAYER_RESOURCES_PLUNDERED;
 		}
 		else if(d == (int)(5))
 		{
-			c = global::dkprotocol.ScoreType.CLAN;
+			c = global::dkprotocol.ScoreType.GUILD_EVIL;
 		}
 		else if(d == (int)(6))
 		{
-			c = global::dkprotocol.ScoreType.CLAN_LEAGUE;
+			c = global::dkprotocol.ScoreType.TOURNAMENT_POINTS;
 		}
 		else
 		{

@@ -10,21 +10,21 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		global::dkprotocol.ServerStatus.ServerProcessType processType = (global::dkprotocol.ServerStatus.ServerProcessType)value.process_type;
 		// The field header goes out before the value is checked. An invalid value throws after the
 		// header is already in the stream, so that output must be thrown away.
-		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 		// Wire numbers 1-4 are mapped by name rather than by casting. The protocol values stay
 		// fixed even if the C# enum is renumbered or reordered.
 		switch (processType)
 		{
-		case global::dkprotocol.ServerStatus.ServerProcessType.WEB:
+		case global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_LEADERBOARD:
 			global::ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessType.SWF:
+		case global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_COMBATSIM:
 			global::ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessType.LANGUAGE:
+		case global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_GUILD_SERVER:
 			global::ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessType.CACHE:
+		case global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_TOURNAMENT_SYSTEM:
 			global::ProtoBuf.ProtoWriter.WriteInt32(4, writer);
 			break;
 		default:
@@ -35,22 +35,22 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		}
 		global::dkprotocol.ServerStatus.ServerProcessStatus processStatus = (global::dkprotocol.ServerStatus.ServerProcessStatus)value.process_status;
 		// process_status is always written, like process_type, even when it was never set.
-		global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+		global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
 		switch (processStatus)
 		{
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.RUNNING:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_AVAILABLE:
 			global::ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.RESTART_ON_FAILURE:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_UNAVAILABLE:
 			global::ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.FAILED:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_MAINTENANCE:
 			global::ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.FAILED_TEMP:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_RESTART_REQUIRED:
 			global::ProtoBuf.ProtoWriter.WriteInt32(4, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.REFUSED:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_UPDATE_REQUIRED:
 			global::ProtoBuf.ProtoWriter.WriteInt32(5, writer);
 			break;
 		default:
@@ -92,16 +92,16 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 				switch (enumValue)
 				{
 				case 1:
-					processType = global::dkprotocol.ServerStatus.ServerProcessType.WEB;
+					processType = global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_LEADERBOARD;
 					break;
 				case 2:
-					processType = global::dkprotocol.ServerStatus.ServerProcessType.SWF;
+					processType = global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_COMBATSIM;
 					break;
 				case 3:
-					processType = global::dkprotocol.ServerStatus.ServerProcessType.LANGUAGE;
+					processType = global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_GUILD_SERVER;
 					break;
 				case 4:
-					processType = global::dkprotocol.ServerStatus.ServerProcessType.CACHE;
+					processType = global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_TOURNAMENT_SYSTEM;
 					break;
 				default:
 					// An unknown wire number throws rather than storing an undefined enum value.
@@ -125,19 +125,19 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 				switch (enumValue)
 				{
 				case 1:
-					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.RUNNING;
+					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_AVAILABLE;
 					break;
 				case 2:
-					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.RESTART_ON_FAILURE;
+					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_UNAVAILABLE;
 					break;
 				case 3:
-					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.FAILED;
+					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_MAINTENANCE;
 					break;
 				case 4:
-					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.FAILED_TEMP;
+					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_RESTART_REQUIRED;
 					break;
 				case 5:
-					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.REFUSED;
+					processStatus = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_UPDATE_REQUIRED;
 					break;
 				default:
 					reader.ThrowEnumException(typeof(global::dkprotocol.ServerStatus.ServerProcessStatus), enumValue);
@@ -174,22 +174,22 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 	/// </summary>
 	private static void Write(global::dkprotocol.ServerStatus.ServerProcessStatus value, global::ProtoBuf.ProtoWriter writer)
 	{
-		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 		switch (value)
 		{
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.RUNNING:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_AVAILABLE:
 			global::ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.RESTART_ON_FAILURE:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_UNAVAILABLE:
 			global::ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.FAILED:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_MAINTENANCE:
 			global::ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.FAILED_TEMP:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_RESTART_REQUIRED:
 			global::ProtoBuf.ProtoWriter.WriteInt32(4, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessStatus.REFUSED:
+		case global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_UPDATE_REQUIRED:
 			global::ProtoBuf.ProtoWriter.WriteInt32(5, writer);
 			break;
 		default:
@@ -208,19 +208,19 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		switch (enumValue)
 		{
 		case 1:
-			result = global::dkprotocol.ServerStatus.ServerProcessStatus.RUNNING;
+			result = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_AVAILABLE;
 			break;
 		case 2:
-			result = global::dkprotocol.ServerStatus.ServerProcessStatus.RESTART_ON_FAILURE;
+			result = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_UNAVAILABLE;
 			break;
 		case 3:
-			result = global::dkprotocol.ServerStatus.ServerProcessStatus.FAILED;
+			result = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_MAINTENANCE;
 			break;
 		case 4:
-			result = global::dkprotocol.ServerStatus.ServerProcessStatus.FAILED_TEMP;
+			result = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_RESTART_REQUIRED;
 			break;
 		case 5:
-			result = global::dkprotocol.ServerStatus.ServerProcessStatus.REFUSED;
+			result = global::dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_UPDATE_REQUIRED;
 			break;
 		default:
 			reader.ThrowEnumException(typeof(global::dkprotocol.ServerStatus.ServerProcessStatus), enumValue);
@@ -233,19 +233,19 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 	/// </summary>
 	private static void Write(global::dkprotocol.ServerStatus.ServerProcessType value, global::ProtoBuf.ProtoWriter writer)
 	{
-		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 		switch (value)
 		{
-		case global::dkprotocol.ServerStatus.ServerProcessType.WEB:
+		case global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_LEADERBOARD:
 			global::ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessType.SWF:
+		case global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_COMBATSIM:
 			global::ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessType.LANGUAGE:
+		case global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_GUILD_SERVER:
 			global::ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 			break;
-		case global::dkprotocol.ServerStatus.ServerProcessType.CACHE:
+		case global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_TOURNAMENT_SYSTEM:
 			global::ProtoBuf.ProtoWriter.WriteInt32(4, writer);
 			break;
 		default:
@@ -264,16 +264,16 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		switch (enumValue)
 		{
 		case 1:
-			result = global::dkprotocol.ServerStatus.ServerProcessType.WEB;
+			result = global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_LEADERBOARD;
 			break;
 		case 2:
-			result = global::dkprotocol.ServerStatus.ServerProcessType.SWF;
+			result = global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_COMBATSIM;
 			break;
 		case 3:
-			result = global::dkprotocol.ServerStatus.ServerProcessType.LANGUAGE;
+			result = global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_GUILD_SERVER;
 			break;
 		case 4:
-			result = global::dkprotocol.ServerStatus.ServerProcessType.CACHE;
+			result = global::dkprotocol.ServerStatus.ServerProcessType.PROCESS_TYPE_TOURNAMENT_SYSTEM;
 			break;
 		default:
 			reader.ThrowEnumException(typeof(global::dkprotocol.ServerStatus.ServerProcessType), enumValue);
@@ -289,7 +289,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		if (value.dummySpecified)
 		{
 			bool dummy = (bool)value.dummy;
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 			global::ProtoBuf.ProtoWriter.WriteBoolean(dummy, writer);
 		}
 		global::ProtoBuf.ProtoWriter.AppendExtensionData(value, writer);
@@ -462,7 +462,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		{
 			foreach (uint hintId in value.hint_id)
 			{
-				global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+				global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 				global::ProtoBuf.ProtoWriter.WriteUInt32(hintId, writer);
 			}
 		}
@@ -499,7 +499,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 				{
 					global::ProtoBuf.SubItemToken val2 = global::ProtoBuf.ProtoReader.StartSubItem(reader);
 					// HasSubValue reads varints until the end of the packed block's length.
-					while (global::ProtoBuf.ProtoReader.HasSubValue(global::ProtoBuf.WireType.Varint, reader))
+					while (global::ProtoBuf.ProtoReader.HasSubValue(global::ProtoBuf.WireType.Variant, reader))
 						val.Add(reader.ReadUInt32());
 					global::ProtoBuf.ProtoReader.EndSubItem(val2, reader);
 				}
@@ -530,10 +530,10 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		// Both times are always written, even when zero. The reader only sets them when the field
 		// is present, so an absent field leaves the target's previous value.
 		long offerStartTime = (long)value.offer_start_time_ms;
-		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 		global::ProtoBuf.ProtoWriter.WriteInt64(offerStartTime, writer);
 		long offerDuration = (long)value.offer_duration_ms;
-		global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+		global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
 		global::ProtoBuf.ProtoWriter.WriteInt64(offerDuration, writer);
 		global::ProtoBuf.ProtoWriter.AppendExtensionData(value, writer);
 	}
@@ -594,13 +594,13 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		if (value.minion_typeSpecified)
 		{
 			uint minionType = (uint)value.minion_type;
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
 			global::ProtoBuf.ProtoWriter.WriteUInt32(minionType, writer);
 		}
 		if (value.spawn_typeSpecified)
 		{
 			uint spawnType = (uint)value.spawn_type;
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Varint, writer);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
 			global::ProtoBuf.ProtoWriter.WriteUInt32(spawnType, writer);
 		}
 		global::ProtoBuf.ProtoWriter.AppendExtensionData(value, writer);
@@ -670,12 +670,12 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		if (value.GetType() != typeof(global::dkprotocol.SpawnPortal)) ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::dkprotocol.SpawnPortal), value.GetType());
 		// portal_index and spawn_time are always written, even when zero.
 		uint portalIndex = (uint)value.portal_index;
-		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+		global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 		global::ProtoBuf.ProtoWriter.WriteUInt32(portalIndex, writer);
 		// spawn_time is written as a signed varint. A negative value takes the full ten bytes on
 		// the wire.
 		long spawnTime = (long)value.spawn_time;
-		global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+		global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
 		global::ProtoBuf.ProtoWriter.WriteInt64(spawnTime, writer);
 		global::ProtoBuf.ProtoWriter.AppendExtensionData(value, writer);
 	}
@@ -734,7 +734,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 			global::ProtoBuf.ProtoWriter.WriteString(value.name, writer);
 		}
 		uint tier = (uint)value.tier;
-		global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Varint, writer);
+		global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
 		global::ProtoBuf.ProtoWriter.WriteUInt32(tier, writer);
 		global::ProtoBuf.ProtoWriter.AppendExtensionData(value, writer);
 	}
@@ -794,7 +794,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
 		if (value.dummySpecified)
 		{
 			bool dummy = (bool)value.dummy;
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Varint, writer);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
 			global::ProtoBuf.ProtoWriter.WriteBoolean(dummy, writer);
 		}
 		global::ProtoBuf.ProtoWriter.AppendExtensionData(value, writer);

@@ -36,7 +36,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     // Consecutive field-2 records are consumed together here. Records that arrive
                     // later, after other fields, come back through the switch and reach this same
                     // branch.
-                    do { System.Collections.Generic.List<dkprotocol.SpinGamblingWheelResult.GamblingWheelResult> _ = tmp2; var tmp = ProtoBuf.ProtoReader.StartSubItem(source); var item = Read(null, source); ProtoBuf.ProtoReader.EndSubItem(tmp, source); _.Add(item);} while (source.TryReadFieldHeader(fieldNumber));
+                    do { System.Collections.Generic.List<dkprotocol.SpinGamblingWheelResult.GamblingWheelResult> _ = tmp2; var tmp = ProtoBuf.ProtoReader.StartSubItem(source); var item = Read((dkprotocol.SpinGamblingWheelResult.GamblingWheelResult)null, source); ProtoBuf.ProtoReader.EndSubItem(tmp, source); _.Add(item);} while (source.TryReadFieldHeader(fieldNumber));
                   break;
                 }
                 default: {
@@ -111,11 +111,11 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         // Exact-type check, as in the other Write methods.
         if (obj.GetType() != typeof(dkprotocol.SubmitCSTicket)) ThrowUnexpectedSubtype(typeof(dkprotocol.SubmitCSTicket), obj.GetType());
         {var tmp = obj.issue_type; ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest); switch (tmp) {
-        	case dkprotocol.SubmitCSTicket.CSTicketType.CHARGE_ORDER: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
-            case dkprotocol.SubmitCSTicket.CSTicketType.CUSTOMER_SERVICE: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
-            case dkprotocol.SubmitCSTicket.CSTicketType.ACCOUNT_SECURITY: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
-            case dkprotocol.SubmitCSTicket.CSTicketType.BUG: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
-            case dkprotocol.SubmitCSTicket.CSTicketType.PROMOTION: ProtoBuf.ProtoWriter.WriteInt32(5, dest);break;
+        	case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_STORE_PURCHASE_ISSUE: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
+            case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_SPEND_ISSUE: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
+            case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_HARASSMENT_REPORT: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
+            case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_OFFENSIVE_CONTENT_REPORT: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
+            case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_FEEDBACK_REPORT: ProtoBuf.ProtoWriter.WriteInt32(5, dest);break;
             // Any value without a case, including a default(CSTicketType) that matches no member,
             // throws here. By then the field header is already in dest, so a failed Write leaves
             // partial output behind.
@@ -129,10 +129,10 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         if (obj.language != null) { ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, dest); ProtoBuf.ProtoWriter.WriteString(obj.language, dest);}
         if (obj.client_version != null) { ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, dest); ProtoBuf.ProtoWriter.WriteString(obj.client_version, dest);}
         {var tmp = obj.platform; ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, dest); switch (tmp) {
-        	case dkprotocol.SubmitCSTicket.PlatformType.PT_IOS: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
-            case dkprotocol.SubmitCSTicket.PlatformType.PT_ANDROID: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
-            case dkprotocol.SubmitCSTicket.PlatformType.PT_AWP: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
-            case dkprotocol.SubmitCSTicket.PlatformType.PT_PC: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
+        	case dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_APPLE: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
+            case dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_GOOGLE: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
+            case dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_AMAZON: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
+            case dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_UNKNOWN: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
             default: ProtoBuf.ProtoWriter.ThrowEnumException(dest, tmp); break; 
         } }
         {long tmp = obj.mobile_id; ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Fixed64, dest); ProtoBuf.ProtoWriter.WriteInt64(tmp, dest); }
@@ -142,39 +142,39 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         // Wire values for the optional category enums start at 1, and 0 is never produced. The
         // same holds for fields 11 to 14.
         if (obj.store_issue_typeSpecified) { var tmp = obj.store_issue_type; ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, dest); switch (tmp) {
-        	case dkprotocol.SubmitCSTicket.StoreIssueType.Order_Timeout: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
-            case dkprotocol.SubmitCSTicket.StoreIssueType.Order_Number: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
-            case dkprotocol.SubmitCSTicket.StoreIssueType.Order_No_Reward: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
-            case dkprotocol.SubmitCSTicket.StoreIssueType.Order_Issue: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
-            case dkprotocol.SubmitCSTicket.StoreIssueType.Order_Other: ProtoBuf.ProtoWriter.WriteInt32(5, dest);break;
-            case dkprotocol.SubmitCSTicket.StoreIssueType.System_payment_error: ProtoBuf.ProtoWriter.WriteInt32(6, dest);break;
+        	case dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_GEMS: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
+            case dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_BOOSTS: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
+            case dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_IMPS: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
+            case dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RESOURCES: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
+            case dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RUSH: ProtoBuf.ProtoWriter.WriteInt32(5, dest);break;
+            case dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RAID: ProtoBuf.ProtoWriter.WriteInt32(6, dest);break;
             default: ProtoBuf.ProtoWriter.ThrowEnumException(dest, tmp); break; 
         } }
         if (obj.spend_issue_typeSpecified) { var tmp = obj.spend_issue_type; ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, dest); switch (tmp) {
-        	case dkprotocol.SubmitCSTicket.SpendIssueType.update_error: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
-            case dkprotocol.SubmitCSTicket.SpendIssueType.update_data_error: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
-            case dkprotocol.SubmitCSTicket.SpendIssueType.data_reduce: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
-            case dkprotocol.SubmitCSTicket.SpendIssueType.cant_login: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
+        	case dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_ROOM_TRAP: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
+            case dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_SPELL: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
+            case dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_MINION: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
+            case dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_RAID: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
             default: ProtoBuf.ProtoWriter.ThrowEnumException(dest, tmp); break; 
         } }
         if (obj.harassment_typeSpecified) { var tmp = obj.harassment_type; ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, dest); switch (tmp) {
-        	case dkprotocol.SubmitCSTicket.HarassmentType.hese_online: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
-            case dkprotocol.SubmitCSTicket.HarassmentType.hese_scene: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
-            case dkprotocol.SubmitCSTicket.HarassmentType.hese_server: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
-            case dkprotocol.SubmitCSTicket.HarassmentType.hese_threat: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
-            case dkprotocol.SubmitCSTicket.HarassmentType.hese_personname: ProtoBuf.ProtoWriter.WriteInt32(5, dest);break;
-            case dkprotocol.SubmitCSTicket.HarassmentType.hese_other: ProtoBuf.ProtoWriter.WriteInt32(6, dest);break;
+        	case dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_VIOLENCE: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
+            case dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_TERRORISM: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
+            case dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_SUICIDE: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
+            case dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_ENDANGERMENT: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
+            case dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_SOLICITATION: ProtoBuf.ProtoWriter.WriteInt32(5, dest);break;
+            case dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_GENERAL: ProtoBuf.ProtoWriter.WriteInt32(6, dest);break;
             default: ProtoBuf.ProtoWriter.ThrowEnumException(dest, tmp); break; 
         } }
         if (obj.offensive_content_typeSpecified) { var tmp = obj.offensive_content_type; ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.Variant, dest); switch (tmp) {
-        	case dkprotocol.SubmitCSTicket.OffensiveContentType.cheat_notfound: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
-            case dkprotocol.SubmitCSTicket.OffensiveContentType.cheat_status: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
+        	case dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_BAD_DUNGEON_NAME: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
+            case dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_GENERAL: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
             default: ProtoBuf.ProtoWriter.ThrowEnumException(dest, tmp); break; 
         } }
         if (obj.feedback_typeSpecified) { var tmp = obj.feedback_type; ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.Variant, dest); switch (tmp) {
-        	case dkprotocol.SubmitCSTicket.FeedbackType.good_experience: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
-            case dkprotocol.SubmitCSTicket.FeedbackType.bad_experience: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
-            case dkprotocol.SubmitCSTicket.FeedbackType.suggestions: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
+        	case dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_BUG_REPORT: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
+            case dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_POSITIVE: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
+            case dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_NEGATIVE: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
             default: ProtoBuf.ProtoWriter.ThrowEnumException(dest, tmp); break; 
         } }
         if (obj.target_dungeon_nameSpecified) { string tmp = obj.target_dungeon_name; if (tmp != null) { ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.String, dest); ProtoBuf.ProtoWriter.WriteString(tmp, dest); } }
@@ -198,11 +198,11 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     obj=tmp;
                     }
                     {int tmp = source.ReadInt32(); switch (tmp) {
-                        case 1: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.CHARGE_ORDER; break;
-                        case 2: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.CUSTOMER_SERVICE; break;
-                        case 3: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.ACCOUNT_SECURITY; break;
-                        case 4: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.BUG; break;
-                        case 5: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.PROMOTION; break;
+                        case 1: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_STORE_PURCHASE_ISSUE; break;
+                        case 2: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_SPEND_ISSUE; break;
+                        case 3: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_HARASSMENT_REPORT; break;
+                        case 4: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_OFFENSIVE_CONTENT_REPORT; break;
+                        case 5: obj.issue_type = dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_FEEDBACK_REPORT; break;
                         default: source.ThrowEnumException(typeof(dkprotocol.SubmitCSTicket.CSTicketType), tmp); break;
                     } }
                   break;
@@ -253,10 +253,10 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     obj=tmp;
                     }
                     {int tmp = source.ReadInt32(); switch (tmp) {
-                        case 1: obj.platform = dkprotocol.SubmitCSTicket.PlatformType.PT_IOS; break;
-                        case 2: obj.platform = dkprotocol.SubmitCSTicket.PlatformType.PT_ANDROID; break;
-                        case 3: obj.platform = dkprotocol.SubmitCSTicket.PlatformType.PT_AWP; break;
-                        case 4: obj.platform = dkprotocol.SubmitCSTicket.PlatformType.PT_PC; break;
+                        case 1: obj.platform = dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_APPLE; break;
+                        case 2: obj.platform = dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_GOOGLE; break;
+                        case 3: obj.platform = dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_AMAZON; break;
+                        case 4: obj.platform = dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_UNKNOWN; break;
                         default: source.ThrowEnumException(typeof(dkprotocol.SubmitCSTicket.PlatformType), tmp); break;
                     } }
                   break;
@@ -288,12 +288,12 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     obj=tmp;
                     }
                     {int tmp = source.ReadInt32(); switch (tmp) {
-                        case 1: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.Order_Timeout; break;
-                        case 2: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.Order_Number; break;
-                        case 3: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.Order_No_Reward; break;
-                        case 4: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.Order_Issue; break;
-                        case 5: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.Order_Other; break;
-                        case 6: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.System_payment_error; break;
+                        case 1: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_GEMS; break;
+                        case 2: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_BOOSTS; break;
+                        case 3: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_IMPS; break;
+                        case 4: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RESOURCES; break;
+                        case 5: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RUSH; break;
+                        case 6: obj.store_issue_type = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RAID; break;
                         default: source.ThrowEnumException(typeof(dkprotocol.SubmitCSTicket.StoreIssueType), tmp); break;
                     } }
                     // As with description, setting the flag here keeps store_issue_type in a later
@@ -307,10 +307,10 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     obj=tmp;
                     }
                     {int tmp = source.ReadInt32(); switch (tmp) {
-                        case 1: obj.spend_issue_type = dkprotocol.SubmitCSTicket.SpendIssueType.update_error; break;
-                        case 2: obj.spend_issue_type = dkprotocol.SubmitCSTicket.SpendIssueType.update_data_error; break;
-                        case 3: obj.spend_issue_type = dkprotocol.SubmitCSTicket.SpendIssueType.data_reduce; break;
-                        case 4: obj.spend_issue_type = dkprotocol.SubmitCSTicket.SpendIssueType.cant_login; break;
+                        case 1: obj.spend_issue_type = dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_ROOM_TRAP; break;
+                        case 2: obj.spend_issue_type = dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_SPELL; break;
+                        case 3: obj.spend_issue_type = dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_MINION; break;
+                        case 4: obj.spend_issue_type = dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_RAID; break;
                         default: source.ThrowEnumException(typeof(dkprotocol.SubmitCSTicket.SpendIssueType), tmp); break;
                     } }
                     obj.spend_issue_typeSpecified = true;
@@ -322,12 +322,12 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     obj=tmp;
                     }
                     {int tmp = source.ReadInt32(); switch (tmp) {
-                        case 1: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.hese_online; break;
-                        case 2: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.hese_scene; break;
-                        case 3: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.hese_server; break;
-                        case 4: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.hese_threat; break;
-                        case 5: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.hese_personname; break;
-                        case 6: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.hese_other; break;
+                        case 1: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_VIOLENCE; break;
+                        case 2: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_TERRORISM; break;
+                        case 3: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_SUICIDE; break;
+                        case 4: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_ENDANGERMENT; break;
+                        case 5: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_SOLICITATION; break;
+                        case 6: obj.harassment_type = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_GENERAL; break;
                         default: source.ThrowEnumException(typeof(dkprotocol.SubmitCSTicket.HarassmentType), tmp); break;
                     } }
                     obj.harassment_typeSpecified = true;
@@ -339,8 +339,8 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     obj=tmp;
                     }
                     {int tmp = source.ReadInt32(); switch (tmp) {
-                        case 1: obj.offensive_content_type = dkprotocol.SubmitCSTicket.OffensiveContentType.cheat_notfound; break;
-                        case 2: obj.offensive_content_type = dkprotocol.SubmitCSTicket.OffensiveContentType.cheat_status; break;
+                        case 1: obj.offensive_content_type = dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_BAD_DUNGEON_NAME; break;
+                        case 2: obj.offensive_content_type = dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_GENERAL; break;
                         default: source.ThrowEnumException(typeof(dkprotocol.SubmitCSTicket.OffensiveContentType), tmp); break;
                     } }
                     obj.offensive_content_typeSpecified = true;
@@ -352,9 +352,9 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     obj=tmp;
                     }
                     {int tmp = source.ReadInt32(); switch (tmp) {
-                        case 1: obj.feedback_type = dkprotocol.SubmitCSTicket.FeedbackType.good_experience; break;
-                        case 2: obj.feedback_type = dkprotocol.SubmitCSTicket.FeedbackType.bad_experience; break;
-                        case 3: obj.feedback_type = dkprotocol.SubmitCSTicket.FeedbackType.suggestions; break;
+                        case 1: obj.feedback_type = dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_BUG_REPORT; break;
+                        case 2: obj.feedback_type = dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_POSITIVE; break;
+                        case 3: obj.feedback_type = dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_NEGATIVE; break;
                         default: source.ThrowEnumException(typeof(dkprotocol.SubmitCSTicket.FeedbackType), tmp); break;
                     } }
                     obj.feedback_typeSpecified = true;
@@ -393,11 +393,11 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     /// issue_type field of SubmitCSTicket. The two switches must be kept identical.
     /// </summary>
     private static void Write(dkprotocol.SubmitCSTicket.CSTicketType obj, ProtoBuf.ProtoWriter dest) { ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest); switch (obj) {
-    	case dkprotocol.SubmitCSTicket.CSTicketType.CHARGE_ORDER: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
-        case dkprotocol.SubmitCSTicket.CSTicketType.CUSTOMER_SERVICE: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
-        case dkprotocol.SubmitCSTicket.CSTicketType.ACCOUNT_SECURITY: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
-        case dkprotocol.SubmitCSTicket.CSTicketType.BUG: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
-        case dkprotocol.SubmitCSTicket.CSTicketType.PROMOTION: ProtoBuf.ProtoWriter.WriteInt32(5, dest);break;
+    	case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_STORE_PURCHASE_ISSUE: ProtoBuf.ProtoWriter.WriteInt32(1, dest);break;
+        case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_SPEND_ISSUE: ProtoBuf.ProtoWriter.WriteInt32(2, dest);break;
+        case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_HARASSMENT_REPORT: ProtoBuf.ProtoWriter.WriteInt32(3, dest);break;
+        case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_OFFENSIVE_CONTENT_REPORT: ProtoBuf.ProtoWriter.WriteInt32(4, dest);break;
+        case dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_FEEDBACK_REPORT: ProtoBuf.ProtoWriter.WriteInt32(5, dest);break;
         // Unmapped values throw here, after the field header has already been written.
         default: ProtoBuf.ProtoWriter.ThrowEnumException(dest, obj); break; 
     } }

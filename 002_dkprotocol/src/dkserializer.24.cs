@@ -12,11 +12,11 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int raw = source.ReadInt32();
         switch (raw)
         {
-            case 1: return global::dkprotocol.SubmitCSTicket.CSTicketType.CHARACTER_ISSUE;
-            case 2: return global::dkprotocol.SubmitCSTicket.CSTicketType.LEAVE_HOME_STOPED;
-            case 3: return global::dkprotocol.SubmitCSTicket.CSTicketType.SYS_ERROR;
-            case 4: return global::dkprotocol.SubmitCSTicket.CSTicketType.PURCHASE_ISSUE;
-            case 5: return global::dkprotocol.SubmitCSTicket.CSTicketType.ACCOUNT_ISSUE;
+            case 1: return global::dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_STORE_PURCHASE_ISSUE;
+            case 2: return global::dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_SPEND_ISSUE;
+            case 3: return global::dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_HARASSMENT_REPORT;
+            case 4: return global::dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_OFFENSIVE_CONTENT_REPORT;
+            case 5: return global::dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_FEEDBACK_REPORT;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitCSTicket.CSTicketType), raw);
                 // This line is unreachable after the throw. It is kept only to satisfy the
@@ -34,9 +34,9 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, source);
         switch (value)
         {
-            case global::dkprotocol.SubmitCSTicket.FeedbackType.SUGGEST: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitCSTicket.FeedbackType.RECOMMENT: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
-            case global::dkprotocol.SubmitCSTicket.FeedbackType.COMPLIMENT: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
+            case global::dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_BUG_REPORT: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_POSITIVE: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_NEGATIVE: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
             // An undefined value, such as a cast integer, throws here rather than being sent as a
             // raw number.
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, value); break;
@@ -51,9 +51,9 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int raw = source.ReadInt32();
         switch (raw)
         {
-            case 1: return global::dkprotocol.SubmitCSTicket.FeedbackType.SUGGEST;
-            case 2: return global::dkprotocol.SubmitCSTicket.FeedbackType.RECOMMENT;
-            case 3: return global::dkprotocol.SubmitCSTicket.FeedbackType.COMPLIMENT;
+            case 1: return global::dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_BUG_REPORT;
+            case 2: return global::dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_POSITIVE;
+            case 3: return global::dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_NEGATIVE;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitCSTicket.FeedbackType), raw);
                 return default(global::dkprotocol.SubmitCSTicket.FeedbackType);
@@ -69,12 +69,12 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, source);
         switch (value)
         {
-            case global::dkprotocol.SubmitCSTicket.HarassmentType.ARRIVE_BATTLEFIELD: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitCSTicket.HarassmentType.ROAMING_REST: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
-            case global::dkprotocol.SubmitCSTicket.HarassmentType.BACK_TOWN: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
-            case global::dkprotocol.SubmitCSTicket.HarassmentType.ROAMING: global::ProtoBuf.ProtoWriter.WriteInt32((int)4, source); break;
-            case global::dkprotocol.SubmitCSTicket.HarassmentType.ATTACK: global::ProtoBuf.ProtoWriter.WriteInt32((int)5, source); break;
-            case global::dkprotocol.SubmitCSTicket.HarassmentType.SKILL: global::ProtoBuf.ProtoWriter.WriteInt32((int)6, source); break;
+            case global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_VIOLENCE: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_TERRORISM: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_SUICIDE: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
+            case global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_ENDANGERMENT: global::ProtoBuf.ProtoWriter.WriteInt32((int)4, source); break;
+            case global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_SOLICITATION: global::ProtoBuf.ProtoWriter.WriteInt32((int)5, source); break;
+            case global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_GENERAL: global::ProtoBuf.ProtoWriter.WriteInt32((int)6, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, value); break;
         }
     }
@@ -87,12 +87,12 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int raw = source.ReadInt32();
         switch (raw)
         {
-            case 1: return global::dkprotocol.SubmitCSTicket.HarassmentType.ARRIVE_BATTLEFIELD;
-            case 2: return global::dkprotocol.SubmitCSTicket.HarassmentType.ROAMING_REST;
-            case 3: return global::dkprotocol.SubmitCSTicket.HarassmentType.BACK_TOWN;
-            case 4: return global::dkprotocol.SubmitCSTicket.HarassmentType.ROAMING;
-            case 5: return global::dkprotocol.SubmitCSTicket.HarassmentType.ATTACK;
-            case 6: return global::dkprotocol.SubmitCSTicket.HarassmentType.SKILL;
+            case 1: return global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_VIOLENCE;
+            case 2: return global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_TERRORISM;
+            case 3: return global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_SUICIDE;
+            case 4: return global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_ENDANGERMENT;
+            case 5: return global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_SOLICITATION;
+            case 6: return global::dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_GENERAL;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitCSTicket.HarassmentType), raw);
                 return default(global::dkprotocol.SubmitCSTicket.HarassmentType);
@@ -107,8 +107,8 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, source);
         switch (value)
         {
-            case global::dkprotocol.SubmitCSTicket.OffensiveContentType.ENVIRONMENTAL_PERSISTENCE: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitCSTicket.OffensiveContentType.ENVIRONMENTAL_INFRINGEMENT: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_BAD_DUNGEON_NAME: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_GENERAL: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, value); break;
         }
     }
@@ -120,8 +120,8 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int raw = source.ReadInt32();
         switch (raw)
         {
-            case 1: return global::dkprotocol.SubmitCSTicket.OffensiveContentType.ENVIRONMENTAL_PERSISTENCE;
-            case 2: return global::dkprotocol.SubmitCSTicket.OffensiveContentType.ENVIRONMENTAL_INFRINGEMENT;
+            case 1: return global::dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_BAD_DUNGEON_NAME;
+            case 2: return global::dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_GENERAL;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitCSTicket.OffensiveContentType), raw);
                 return default(global::dkprotocol.SubmitCSTicket.OffensiveContentType);
@@ -136,10 +136,10 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, source);
         switch (value)
         {
-            case global::dkprotocol.SubmitCSTicket.PlatformType.IOS: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitCSTicket.PlatformType.ANDROID: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
-            case global::dkprotocol.SubmitCSTicket.PlatformType.WINDOWS: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
-            case global::dkprotocol.SubmitCSTicket.PlatformType.WEB: global::ProtoBuf.ProtoWriter.WriteInt32((int)4, source); break;
+            case global::dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_APPLE: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_GOOGLE: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_AMAZON: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
+            case global::dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_UNKNOWN: global::ProtoBuf.ProtoWriter.WriteInt32((int)4, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, value); break;
         }
     }
@@ -151,10 +151,10 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int raw = source.ReadInt32();
         switch (raw)
         {
-            case 1: return global::dkprotocol.SubmitCSTicket.PlatformType.IOS;
-            case 2: return global::dkprotocol.SubmitCSTicket.PlatformType.ANDROID;
-            case 3: return global::dkprotocol.SubmitCSTicket.PlatformType.WINDOWS;
-            case 4: return global::dkprotocol.SubmitCSTicket.PlatformType.WEB;
+            case 1: return global::dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_APPLE;
+            case 2: return global::dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_GOOGLE;
+            case 3: return global::dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_AMAZON;
+            case 4: return global::dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_UNKNOWN;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitCSTicket.PlatformType), raw);
                 return default(global::dkprotocol.SubmitCSTicket.PlatformType);
@@ -169,10 +169,10 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, source);
         switch (value)
         {
-            case global::dkprotocol.SubmitCSTicket.SpendIssueType.GOLD: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitCSTicket.SpendIssueType.DIAMOND: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
-            case global::dkprotocol.SubmitCSTicket.SpendIssueType.GUILDCONTRIBUTION: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
-            case global::dkprotocol.SubmitCSTicket.SpendIssueType.TRAINNING_POINTS: global::ProtoBuf.ProtoWriter.WriteInt32((int)4, source); break;
+            case global::dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_ROOM_TRAP: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_SPELL: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_MINION: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
+            case global::dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_RAID: global::ProtoBuf.ProtoWriter.WriteInt32((int)4, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, value); break;
         }
     }
@@ -184,10 +184,10 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int raw = source.ReadInt32();
         switch (raw)
         {
-            case 1: return global::dkprotocol.SubmitCSTicket.SpendIssueType.GOLD;
-            case 2: return global::dkprotocol.SubmitCSTicket.SpendIssueType.DIAMOND;
-            case 3: return global::dkprotocol.SubmitCSTicket.SpendIssueType.GUILDCONTRIBUTION;
-            case 4: return global::dkprotocol.SubmitCSTicket.SpendIssueType.TRAINNING_POINTS;
+            case 1: return global::dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_ROOM_TRAP;
+            case 2: return global::dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_SPELL;
+            case 3: return global::dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_MINION;
+            case 4: return global::dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_RAID;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitCSTicket.SpendIssueType), raw);
                 return default(global::dkprotocol.SubmitCSTicket.SpendIssueType);
@@ -202,12 +202,12 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, source);
         switch (value)
         {
-            case global::dkprotocol.SubmitCSTicket.StoreIssueType.EQUIPMENT_STORE: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitCSTicket.StoreIssueType.ADVANCED_BAG: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
-            case global::dkprotocol.SubmitCSTicket.StoreIssueType.EQUIPMENT_STORE2: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
-            case global::dkprotocol.SubmitCSTicket.StoreIssueType.REWARD_STORE: global::ProtoBuf.ProtoWriter.WriteInt32((int)4, source); break;
-            case global::dkprotocol.SubmitCSTicket.StoreIssueType.DIAMONDSTROE: global::ProtoBuf.ProtoWriter.WriteInt32((int)5, source); break;
-            case global::dkprotocol.SubmitCSTicket.StoreIssueType.FIGHTINGSPIRITSTROE: global::ProtoBuf.ProtoWriter.WriteInt32((int)6, source); break;
+            case global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_GEMS: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_BOOSTS: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_IMPS: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
+            case global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RESOURCES: global::ProtoBuf.ProtoWriter.WriteInt32((int)4, source); break;
+            case global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RUSH: global::ProtoBuf.ProtoWriter.WriteInt32((int)5, source); break;
+            case global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RAID: global::ProtoBuf.ProtoWriter.WriteInt32((int)6, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, value); break;
         }
     }
@@ -219,12 +219,12 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int raw = source.ReadInt32();
         switch (raw)
         {
-            case 1: return global::dkprotocol.SubmitCSTicket.StoreIssueType.EQUIPMENT_STORE;
-            case 2: return global::dkprotocol.SubmitCSTicket.StoreIssueType.ADVANCED_BAG;
-            case 3: return global::dkprotocol.SubmitCSTicket.StoreIssueType.EQUIPMENT_STORE2;
-            case 4: return global::dkprotocol.SubmitCSTicket.StoreIssueType.REWARD_STORE;
-            case 5: return global::dkprotocol.SubmitCSTicket.StoreIssueType.DIAMONDSTROE;
-            case 6: return global::dkprotocol.SubmitCSTicket.StoreIssueType.FIGHTINGSPIRITSTROE;
+            case 1: return global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_GEMS;
+            case 2: return global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_BOOSTS;
+            case 3: return global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_IMPS;
+            case 4: return global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RESOURCES;
+            case 5: return global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RUSH;
+            case 6: return global::dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RAID;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitCSTicket.StoreIssueType), raw);
                 return default(global::dkprotocol.SubmitCSTicket.StoreIssueType);
@@ -312,10 +312,10 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         {
             // Here UNBOUND_UPDATE_CODE is written as 0, so the default member of this enum still
             // produces an explicit field 2 on the wire.
-            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.UNBOUND_UPDATE_CODE: global::ProtoBuf.ProtoWriter.WriteInt32((int)0, source); break;
-            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.UNBOUND_CHANGE_BIND: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.UNBOUND_RESETPASSWORD: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
-            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.TERRACE_BIND: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_NONE: global::ProtoBuf.ProtoWriter.WriteInt32((int)0, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_DK_ONLY: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_EA_ONLY: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_EA_DK: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, enun); break;
         }
         global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource enun2 = value.source;
@@ -324,8 +324,8 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         {
             // SubmitEmailSource numbers start at 1, so a value of 0 is not in the switch. It falls
             // to the default branch and throws.
-            case global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.unbound: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.terrace: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.TICKET: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.FREE_GEMS_SIGN_UP: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, enun2); break;
         }
         // Extension data goes last, after fields 1 to 3, matching the order used by the other
@@ -407,10 +407,10 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, source);
         switch (value)
         {
-            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.UNBOUND_UPDATE_CODE: global::ProtoBuf.ProtoWriter.WriteInt32((int)0, source); break;
-            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.UNBOUND_CHANGE_BIND: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.UNBOUND_RESETPASSWORD: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
-            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.TERRACE_BIND: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_NONE: global::ProtoBuf.ProtoWriter.WriteInt32((int)0, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_DK_ONLY: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_EA_ONLY: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_EA_DK: global::ProtoBuf.ProtoWriter.WriteInt32((int)3, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, value); break;
         }
     }
@@ -423,10 +423,10 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int raw = source.ReadInt32();
         switch (raw)
         {
-            case 0: return global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.UNBOUND_UPDATE_CODE;
-            case 1: return global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.UNBOUND_CHANGE_BIND;
-            case 2: return global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.UNBOUND_RESETPASSWORD;
-            case 3: return global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.TERRACE_BIND;
+            case 0: return global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_NONE;
+            case 1: return global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_DK_ONLY;
+            case 2: return global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_EA_ONLY;
+            case 3: return global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_EA_DK;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType), raw);
                 // This return is never reached, because ThrowEnumException always throws. It
@@ -444,8 +444,8 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, source);
         switch (value)
         {
-            case global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.unbound: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
-            case global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.terrace: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.TICKET: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.FREE_GEMS_SIGN_UP: global::ProtoBuf.ProtoWriter.WriteInt32((int)2, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, value); break;
         }
     }
@@ -458,8 +458,8 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int raw = source.ReadInt32();
         switch (raw)
         {
-            case 1: return global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.unbound;
-            case 2: return global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.terrace;
+            case 1: return global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.TICKET;
+            case 2: return global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.FREE_GEMS_SIGN_UP;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource), raw);
                 return default(global::dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource);
@@ -480,7 +480,7 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
             // SUCCESS maps to 0, so a default-constructed response is written as an explicit
             // success status rather than left out.
             case global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus.SUCCESS: global::ProtoBuf.ProtoWriter.WriteInt32((int)0, source); break;
-            case global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus.FAIL: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus.ERROR: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, enun); break;
         }
         global::ProtoBuf.ProtoWriter.AppendExtensionData(value, source);
@@ -534,7 +534,7 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         switch (value)
         {
             case global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus.SUCCESS: global::ProtoBuf.ProtoWriter.WriteInt32((int)0, source); break;
-            case global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus.FAIL: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
+            case global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus.ERROR: global::ProtoBuf.ProtoWriter.WriteInt32((int)1, source); break;
             default: global::ProtoBuf.ProtoWriter.ThrowEnumException(source, value); break;
         }
     }
@@ -547,7 +547,7 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         switch (raw)
         {
             case 0: return global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus.SUCCESS;
-            case 1: return global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus.FAIL;
+            case 1: return global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus.ERROR;
             default:
                 source.ThrowEnumException(typeof(global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus), raw);
                 return default(global::dkprotocol.SubmitEmailAddressResponse.ResponseStatus);

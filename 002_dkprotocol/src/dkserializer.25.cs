@@ -581,23 +581,23 @@ public sealed partial class dkserializer : TypeModel {
 		/// </summary>
 		private static void Write(TournamentState obj, ProtoWriter dest){
 			ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-			if (obj == TournamentState.UPCOMING)
+			if (obj == TournamentState.TOURNAMENT_QUALIFYING)
 			{
 				ProtoWriter.WriteInt32(1, dest);
 			}
-			else if (obj == TournamentState.QUALIFYING)
+			else if (obj == TournamentState.TOURNAMENT_QUALIFIED)
 			{
 				ProtoWriter.WriteInt32(2, dest);
 			}
-			else if (obj == TournamentState.IN_PROGRESS)
+			else if (obj == TournamentState.TOURNAMENT_ACTIVE)
 			{
 				ProtoWriter.WriteInt32(3, dest);
 			}
-			else if (obj == TournamentState.FINISHED)
+			else if (obj == TournamentState.TOURNAMENT_CLOSED)
 			{
 				ProtoWriter.WriteInt32(4, dest);
 			}
-			else if (obj == TournamentState.CLOSED)
+			else if (obj == TournamentState.TOURNAMENT_NONE)
 			{
 				ProtoWriter.WriteInt32(5, dest);
 			}
@@ -627,27 +627,27 @@ public sealed partial class dkserializer : TypeModel {
 							}
 							else
 							{
-								result = TournamentState.CLOSED;
+								result = TournamentState.TOURNAMENT_NONE;
 							}
 						}
 						else
 						{
-							result = TournamentState.FINISHED;
+							result = TournamentState.TOURNAMENT_CLOSED;
 						}
 					}
 					else
 					{
-						result = TournamentState.IN_PROGRESS;
+						result = TournamentState.TOURNAMENT_ACTIVE;
 					}
 				}
 				else
 				{
-					result = TournamentState.QUALIFYING;
+					result = TournamentState.TOURNAMENT_QUALIFIED;
 				}
 			}
 			else
 			{
-				result = TournamentState.UPCOMING;
+				result = TournamentState.TOURNAMENT_QUALIFYING;
 			}
 			return result;
 		}
@@ -724,7 +724,7 @@ public sealed partial class dkserializer : TypeModel {
 			{
 				ProtoWriter.WriteInt32(1, dest);
 			}
-			else if (responseStatus == TournamentStatusResponse.ResponseStatus.FAILURE)
+			else if (responseStatus == TournamentStatusResponse.ResponseStatus.NO_ACTIVE_TOURNAMENT)
 			{
 				ProtoWriter.WriteInt32(2, dest);
 			}
@@ -745,23 +745,23 @@ public sealed partial class dkserializer : TypeModel {
 				TournamentState state = obj.state;
 				ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
 				TournamentState tournamentState = state;
-				if (tournamentState == TournamentState.UPCOMING)
+				if (tournamentState == TournamentState.TOURNAMENT_QUALIFYING)
 				{
 					ProtoWriter.WriteInt32(1, dest);
 				}
-				else if (tournamentState == TournamentState.QUALIFYING)
+				else if (tournamentState == TournamentState.TOURNAMENT_QUALIFIED)
 				{
 					ProtoWriter.WriteInt32(2, dest);
 				}
-				else if (tournamentState == TournamentState.IN_PROGRESS)
+				else if (tournamentState == TournamentState.TOURNAMENT_ACTIVE)
 				{
 					ProtoWriter.WriteInt32(3, dest);
 				}
-				else if (tournamentState == TournamentState.FINISHED)
+				else if (tournamentState == TournamentState.TOURNAMENT_CLOSED)
 				{
 					ProtoWriter.WriteInt32(4, dest);
 				}
-				else if (tournamentState == TournamentState.CLOSED)
+				else if (tournamentState == TournamentState.TOURNAMENT_NONE)
 				{
 					ProtoWriter.WriteInt32(5, dest);
 				}

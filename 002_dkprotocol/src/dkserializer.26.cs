@@ -31,7 +31,7 @@ public sealed partial class dkserializer : TypeModel
                         switch (wireValue)
                         {
                             case 1: value = dkprotocol.TournamentStatusResponse.ResponseStatus.SUCCESS; break;
-                            case 2: value = dkprotocol.TournamentStatusResponse.ResponseStatus.FAILURE; break;
+                            case 2: value = dkprotocol.TournamentStatusResponse.ResponseStatus.NO_ACTIVE_TOURNAMENT; break;
                             // ThrowEnumException throws for any value not listed. The assignment
                             // after it only satisfies the compiler's definite-assignment rule.
                             default: source.ThrowEnumException(typeof(dkprotocol.TournamentStatusResponse.ResponseStatus), wireValue); value = default(dkprotocol.TournamentStatusResponse.ResponseStatus); break;
@@ -59,11 +59,11 @@ public sealed partial class dkserializer : TypeModel
                         int wireValue = source.ReadInt32();
                         switch (wireValue)
                         {
-                            case 1: value = dkprotocol.TournamentState.UPCOMING; break;
-                            case 2: value = dkprotocol.TournamentState.QUALIFYING; break;
-                            case 3: value = dkprotocol.TournamentState.ACTIVE; break;
-                            case 4: value = dkprotocol.TournamentState.ENDED; break;
-                            case 5: value = dkprotocol.TournamentState.CLOSED; break;
+                            case 1: value = dkprotocol.TournamentState.TOURNAMENT_QUALIFYING; break;
+                            case 2: value = dkprotocol.TournamentState.TOURNAMENT_QUALIFIED; break;
+                            case 3: value = dkprotocol.TournamentState.TOURNAMENT_ACTIVE; break;
+                            case 4: value = dkprotocol.TournamentState.TOURNAMENT_CLOSED; break;
+                            case 5: value = dkprotocol.TournamentState.TOURNAMENT_NONE; break;
                             default: source.ThrowEnumException(typeof(dkprotocol.TournamentState), wireValue); value = default(dkprotocol.TournamentState); break;
                         }
                         instance.state = value;
@@ -221,11 +221,11 @@ public sealed partial class dkserializer : TypeModel
     /// </summary>
     private static void Write(dkprotocol.TournamentStatusResponse.ResponseStatus value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
             case dkprotocol.TournamentStatusResponse.ResponseStatus.SUCCESS: ProtoWriter.WriteInt32(1, dest); break;
-            case dkprotocol.TournamentStatusResponse.ResponseStatus.FAILURE: ProtoWriter.WriteInt32(2, dest); break;
+            case dkprotocol.TournamentStatusResponse.ResponseStatus.NO_ACTIVE_TOURNAMENT: ProtoWriter.WriteInt32(2, dest); break;
             // A value outside the listed members throws instead of writing an undefined number.
             default: ProtoWriter.ThrowEnumException(dest, value); break;
         }
@@ -241,7 +241,7 @@ public sealed partial class dkserializer : TypeModel
         switch (wireValue)
         {
             case 1: result = dkprotocol.TournamentStatusResponse.ResponseStatus.SUCCESS; break;
-            case 2: result = dkprotocol.TournamentStatusResponse.ResponseStatus.FAILURE; break;
+            case 2: result = dkprotocol.TournamentStatusResponse.ResponseStatus.NO_ACTIVE_TOURNAMENT; break;
             default: source.ThrowEnumException(typeof(dkprotocol.TournamentStatusResponse.ResponseStatus), wireValue); result = default(dkprotocol.TournamentStatusResponse.ResponseStatus); break;
         }
         return result;
@@ -259,7 +259,7 @@ public sealed partial class dkserializer : TypeModel
         // train_time is always written, even when it is 0, so the peer always gets field 2. Field
         // 1 is left out when creature_type is null.
         long num = instance.train_time;
-        ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
         ProtoWriter.WriteInt64(num, dest);
         ProtoWriter.AppendExtensionData(instance, dest);
     }
@@ -300,13 +300,13 @@ public sealed partial class dkserializer : TypeModel
     }
     private static void Write(dkprotocol.TutorialRaidType value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
             // This enum is zero-based on the wire (FIRST_RAID is 0 and SECOND_RAID is 1), unlike
             // the tournament enums, which start at 1.
-            case dkprotocol.TutorialRaidType.FIRST_RAID: ProtoWriter.WriteInt32(0, dest); break;
-            case dkprotocol.TutorialRaidType.SECOND_RAID: ProtoWriter.WriteInt32(1, dest); break;
+            case dkprotocol.TutorialRaidType.TUTORIAL_ATTACK_RAID: ProtoWriter.WriteInt32(0, dest); break;
+            case dkprotocol.TutorialRaidType.TUTORIAL_DEFENSE_RAID: ProtoWriter.WriteInt32(1, dest); break;
             default: ProtoWriter.ThrowEnumException(dest, value); break;
         }
     }
@@ -315,8 +315,8 @@ public sealed partial class dkserializer : TypeModel
         int wireValue = source.ReadInt32();
         switch (wireValue)
         {
-            case 0: return dkprotocol.TutorialRaidType.FIRST_RAID;
-            case 1: return dkprotocol.TutorialRaidType.SECOND_RAID;
+            case 0: return dkprotocol.TutorialRaidType.TUTORIAL_ATTACK_RAID;
+            case 1: return dkprotocol.TutorialRaidType.TUTORIAL_DEFENSE_RAID;
             default: source.ThrowEnumException(typeof(dkprotocol.TutorialRaidType), wireValue); return default(dkprotocol.TutorialRaidType);
         }
     }
@@ -364,7 +364,7 @@ public sealed partial class dkserializer : TypeModel
         // new_value is always written as field 1, so a false value is sent explicitly and is not
         // left to the default.
         bool value = instance.new_value;
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         ProtoWriter.WriteBoolean(value, dest);
         List<dkprotocol.Coordinates> items = instance.cube_positions;
         if (items != null)
@@ -438,7 +438,7 @@ public sealed partial class dkserializer : TypeModel
         if (instance.GetType() != typeof(dkprotocol.UpdateGamblingWheelSpins)) { TypeModel.ThrowUnexpectedSubtype(typeof(dkprotocol.UpdateGamblingWheelSpins), instance.GetType()); }
         // spins is always written, including 0.
         uint value = instance.spins;
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         ProtoWriter.WriteUInt32(value, dest);
         ProtoWriter.AppendExtensionData(instance, dest);
     }
@@ -474,7 +474,7 @@ public sealed partial class dkserializer : TypeModel
         dkprotocol.ClientLogin.LoginMethod loginMethod;
         string gameCenter;
         string googlePlay;
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         // The LoginMethod values are zero-based on the wire, from DEVICE_ID as 0 to GUEST as 4.
         // The Read method below must use the same table.
         switch ((loginMethod = instance.login_method))
@@ -570,16 +570,16 @@ public sealed partial class dkserializer : TypeModel
         if (instance.GetType() != typeof(dkprotocol.UpgradeAccountResult)) { TypeModel.ThrowUnexpectedSubtype(typeof(dkprotocol.UpgradeAccountResult), instance.GetType()); }
         dkprotocol.UpgradeAccountResult.UpgradeAccountResultType value;
         value = instance.upgrade_result;
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         // The result codes are zero-based on the wire, with SUCCESS as 0 and FAILURE as 4. This
         // must match the table in the Read method below.
         switch (value)
         {
-            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.SUCCESS: ProtoWriter.WriteInt32(0, dest); break;
-            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.ALREADY_UPGRADED: ProtoWriter.WriteInt32(1, dest); break;
-            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.ID_IN_USE: ProtoWriter.WriteInt32(2, dest); break;
-            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.INVALID_ID: ProtoWriter.WriteInt32(3, dest); break;
-            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.FAILURE: ProtoWriter.WriteInt32(4, dest); break;
+            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_SUCCESS: ProtoWriter.WriteInt32(0, dest); break;
+            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_FAILURE: ProtoWriter.WriteInt32(1, dest); break;
+            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_UNSUPPORTED: ProtoWriter.WriteInt32(2, dest); break;
+            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_SYSTEM_UNAVAILABLE: ProtoWriter.WriteInt32(3, dest); break;
+            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.NUM_UPGRADE_ACCOUNT_RESULT_TYPES: ProtoWriter.WriteInt32(4, dest); break;
             default: ProtoWriter.ThrowEnumException(dest, value); break;
         }
         ProtoWriter.AppendExtensionData(instance, dest);
@@ -600,11 +600,11 @@ public sealed partial class dkserializer : TypeModel
                         int wireValue = source.ReadInt32();
                         switch (wireValue)
                         {
-                            case 0: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.SUCCESS; break;
-                            case 1: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.ALREADY_UPGRADED; break;
-                            case 2: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.ID_IN_USE; break;
-                            case 3: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.INVALID_ID; break;
-                            case 4: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.FAILURE; break;
+                            case 0: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_SUCCESS; break;
+                            case 1: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_FAILURE; break;
+                            case 2: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_UNSUPPORTED; break;
+                            case 3: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_SYSTEM_UNAVAILABLE; break;
+                            case 4: value = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.NUM_UPGRADE_ACCOUNT_RESULT_TYPES; break;
                             default: source.ThrowEnumException(typeof(dkprotocol.UpgradeAccountResult.UpgradeAccountResultType), wireValue); value = default(dkprotocol.UpgradeAccountResult.UpgradeAccountResultType); break;
                         }
                         instance.upgrade_result = value;

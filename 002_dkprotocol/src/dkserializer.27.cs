@@ -26,16 +26,16 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
             case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_SUCCESS:
                 ProtoBuf.ProtoWriter.WriteInt32(0, b);
                 break;
-            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ALREADY_UPGRADED:
+            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_FAILURE:
                 ProtoBuf.ProtoWriter.WriteInt32(1, b);
                 break;
-            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_USER_LEVEL_TOO_LOW:
+            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_UNSUPPORTED:
                 ProtoBuf.ProtoWriter.WriteInt32(2, b);
                 break;
-            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_VIRTUAL_CREDITS_TOO_LOW:
+            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_SYSTEM_UNAVAILABLE:
                 ProtoBuf.ProtoWriter.WriteInt32(3, b);
                 break;
-            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_UNAUTHORIZED_ACCESS:
+            case dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.NUM_UPGRADE_ACCOUNT_RESULT_TYPES:
                 ProtoBuf.ProtoWriter.WriteInt32(4, b);
                 break;
             // Any value not in the table, such as an integer cast to the enum, throws instead of
@@ -61,16 +61,16 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                 type = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_SUCCESS;
                 break;
             case 1:
-                type = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ALREADY_UPGRADED;
+                type = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_FAILURE;
                 break;
             case 2:
-                type = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_USER_LEVEL_TOO_LOW;
+                type = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_UNSUPPORTED;
                 break;
             case 3:
-                type = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_VIRTUAL_CREDITS_TOO_LOW;
+                type = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_ACCOUNT_SYSTEM_UNAVAILABLE;
                 break;
             case 4:
-                type = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.UPGRADE_UNAUTHORIZED_ACCESS;
+                type = dkprotocol.UpgradeAccountResult.UpgradeAccountResultType.NUM_UPGRADE_ACCOUNT_RESULT_TYPES;
                 break;
             default:
                 b.ThrowEnumException(typeof(dkprotocol.UpgradeAccountResult.UpgradeAccountResultType), num);
@@ -181,19 +181,19 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType resolutionDataType = a.resolution_data_type;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
         switch (resolutionDataType) {
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_GOOGLE_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.INVALID_RESOLUTION_DATA_TYPE:
                 ProtoBuf.ProtoWriter.WriteInt32(0, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_AMAZON_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.RAW_OFFER:
                 ProtoBuf.ProtoWriter.WriteInt32(1, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_APPLE_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.APPLE_RECEIPT:
                 ProtoBuf.ProtoWriter.WriteInt32(2, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_WIN_STORE_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.GOOGLE_RECEIPT:
                 ProtoBuf.ProtoWriter.WriteInt32(3, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_PAY_PAL_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.AMAZON_RECEIPT:
                 ProtoBuf.ProtoWriter.WriteInt32(4, b);
                 break;
             // An unlisted store value throws here, after the field 1 header is already in the
@@ -243,19 +243,19 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     int num = b.ReadInt32();
                     switch (num) {
                         case 0:
-                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_GOOGLE_IAP;
+                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.INVALID_RESOLUTION_DATA_TYPE;
                             break;
                         case 1:
-                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_AMAZON_IAP;
+                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.RAW_OFFER;
                             break;
                         case 2:
-                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_APPLE_IAP;
+                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.APPLE_RECEIPT;
                             break;
                         case 3:
-                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_WIN_STORE_IAP;
+                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.GOOGLE_RECEIPT;
                             break;
                         case 4:
-                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_PAY_PAL_IAP;
+                            type3 = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.AMAZON_RECEIPT;
                             break;
                         default:
                             b.ThrowEnumException(typeof(dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType), num);
@@ -312,19 +312,19 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     {
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
         switch (a) {
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_GOOGLE_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.INVALID_RESOLUTION_DATA_TYPE:
                 ProtoBuf.ProtoWriter.WriteInt32(0, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_AMAZON_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.RAW_OFFER:
                 ProtoBuf.ProtoWriter.WriteInt32(1, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_APPLE_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.APPLE_RECEIPT:
                 ProtoBuf.ProtoWriter.WriteInt32(2, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_WIN_STORE_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.GOOGLE_RECEIPT:
                 ProtoBuf.ProtoWriter.WriteInt32(3, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_PAY_PAL_IAP:
+            case dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.AMAZON_RECEIPT:
                 ProtoBuf.ProtoWriter.WriteInt32(4, b);
                 break;
             default:
@@ -344,19 +344,19 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         int num = b.ReadInt32();
         switch (num) {
             case 0:
-                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_GOOGLE_IAP;
+                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.INVALID_RESOLUTION_DATA_TYPE;
                 break;
             case 1:
-                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_AMAZON_IAP;
+                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.RAW_OFFER;
                 break;
             case 2:
-                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_APPLE_IAP;
+                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.APPLE_RECEIPT;
                 break;
             case 3:
-                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_WIN_STORE_IAP;
+                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.GOOGLE_RECEIPT;
                 break;
             case 4:
-                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.FULFILLMENT_RESOLUTION_DATA_PAY_PAL_IAP;
+                type = dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType.AMAZON_RECEIPT;
                 break;
             default:
                 b.ThrowEnumException(typeof(dkprotocol.ValidatePurchaseReceipt.FulfillmentResolutionDataType), num);
@@ -378,22 +378,22 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult result = a.result;
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
         switch (result) {
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_SUCCESSFUL:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_SUCCESS:
                 ProtoBuf.ProtoWriter.WriteInt32(1, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_NOT_AUTHORIZED:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_SUCCESS_NO_RESULT:
                 ProtoBuf.ProtoWriter.WriteInt32(2, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_INVALID_RECEIPT:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_FAILURE:
                 ProtoBuf.ProtoWriter.WriteInt32(3, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_STORE_NOT_ENABLED:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.DUPLICATE_TRANSACTION:
                 ProtoBuf.ProtoWriter.WriteInt32(4, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_TRANSACTION_FINALIZED:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.DATA_RESOLUTION_FAILURE:
                 ProtoBuf.ProtoWriter.WriteInt32(5, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_ERROR:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.INVALID_OFFER:
                 ProtoBuf.ProtoWriter.WriteInt32(6, b);
                 break;
             // An outcome outside the six cases throws after the field 1 header has already been
@@ -432,22 +432,22 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
                     int num = b.ReadInt32();
                     switch (num) {
                         case 1:
-                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_SUCCESSFUL;
+                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_SUCCESS;
                             break;
                         case 2:
-                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_NOT_AUTHORIZED;
+                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_SUCCESS_NO_RESULT;
                             break;
                         case 3:
-                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_INVALID_RECEIPT;
+                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_FAILURE;
                             break;
                         case 4:
-                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_STORE_NOT_ENABLED;
+                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.DUPLICATE_TRANSACTION;
                             break;
                         case 5:
-                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_TRANSACTION_FINALIZED;
+                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.DATA_RESOLUTION_FAILURE;
                             break;
                         case 6:
-                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_ERROR;
+                            type2 = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.INVALID_OFFER;
                             break;
                         default:
                             b.ThrowEnumException(typeof(dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult), num);
@@ -494,22 +494,22 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     {
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
         switch (a) {
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_SUCCESSFUL:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_SUCCESS:
                 ProtoBuf.ProtoWriter.WriteInt32(1, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_NOT_AUTHORIZED:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_SUCCESS_NO_RESULT:
                 ProtoBuf.ProtoWriter.WriteInt32(2, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_INVALID_RECEIPT:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_FAILURE:
                 ProtoBuf.ProtoWriter.WriteInt32(3, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_STORE_NOT_ENABLED:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.DUPLICATE_TRANSACTION:
                 ProtoBuf.ProtoWriter.WriteInt32(4, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_TRANSACTION_FINALIZED:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.DATA_RESOLUTION_FAILURE:
                 ProtoBuf.ProtoWriter.WriteInt32(5, b);
                 break;
-            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_ERROR:
+            case dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.INVALID_OFFER:
                 ProtoBuf.ProtoWriter.WriteInt32(6, b);
                 break;
             default:
@@ -527,22 +527,22 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         int num = b.ReadInt32();
         switch (num) {
             case 1:
-                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_SUCCESSFUL;
+                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_SUCCESS;
                 break;
             case 2:
-                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_NOT_AUTHORIZED;
+                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_SUCCESS_NO_RESULT;
                 break;
             case 3:
-                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_INVALID_RECEIPT;
+                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_FAILURE;
                 break;
             case 4:
-                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_STORE_NOT_ENABLED;
+                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.DUPLICATE_TRANSACTION;
                 break;
             case 5:
-                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_TRANSACTION_FINALIZED;
+                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.DATA_RESOLUTION_FAILURE;
                 break;
             case 6:
-                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.FULFILLMENT_REQUEST_ERROR;
+                type = dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult.INVALID_OFFER;
                 break;
             default:
                 b.ThrowEnumException(typeof(dkprotocol.ValidatePurchaseReceiptResult.FulfillmentRequestResult), num);

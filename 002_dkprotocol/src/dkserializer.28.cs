@@ -8,7 +8,7 @@ public sealed partial class dkserializer : TypeModel {
     if (knownTypes.TryGetValue(type, out key)) return key;
     return -1;
   }
-  protected internal override void Serialize(int key, object value, ProtoWriter writer) {
+  protected override void Serialize(int key, object value, ProtoWriter writer) {
     switch (key) {
       default: break;
       case 0: Write((dkprotocol.AccelerateSummon)value, writer); break;
@@ -275,7 +275,7 @@ public sealed partial class dkserializer : TypeModel {
   private static void Write(dkprotocol.ViewDungeonResponse obj, ProtoBuf.ProtoWriter writer) {
     if(obj.GetType() != typeof(dkprotocol.ViewDungeonResponse)) TypeModel.ThrowUnexpectedSubtype(typeof(dkprotocol.ViewDungeonResponse), obj.GetType());
     bool field1 = obj.success;
-    ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+    ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
     ProtoWriter.WriteBoolean(field1, writer);
     if (obj.jsonSpecified) {
       string field2 = obj.json;

@@ -5,7 +5,7 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     /// the existing instance to read into, or null. The result is returned as object, so callers
     /// must cast it back to the type that matches the key.
     /// </summary>
-    protected internal object Deserialize(int __key, object value, ProtoBuf.ProtoReader source)
+    protected override object Deserialize(int __key, object value, ProtoBuf.ProtoReader source)
     {
 // Each key maps to one fixed type, so the numbering must stay in step with whatever assigned these
 // keys. Changing the type behind a key silently changes what that key decodes. Message types cast

@@ -2,7 +2,7 @@ using System;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using dkprotocol;
-public sealed class dkserializer : TypeModel {
+public sealed partial class dkserializer : TypeModel {
     private static void Write(dkprotocol.CancelGuildInviteRequest dkForValue, ProtoWriter dkForWriter) {
         // A subclass is rejected because only the fields of this exact type are written, so any
         // extra state it carried would be lost without notice.
@@ -13,7 +13,7 @@ public sealed class dkserializer : TypeModel {
         // invitee field. Example: id 300 goes out as header byte 0x08 (field 1, varint) followed
         // by 0xAC 0x02.
         ulong invitee_account_id = dkForValue.invitee_account_id;
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dkForWriter);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dkForWriter);
         ProtoWriter.WriteUInt64(invitee_account_id, dkForWriter);
         // Unknown fields kept by Read are written back here, after the known fields. This lets a
         // message pass through this code without dropping fields that newer peers added.
@@ -71,7 +71,7 @@ public sealed class dkserializer : TypeModel {
         // The status is always written. OK maps to 0, so even a success status takes two bytes on
         // the wire.
         dkprotocol.CancelGuildInviteResponse.ResponseStatus status = dkForValue.status;
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dkForWriter);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dkForWriter);
         // Wire numbers are assigned here per member rather than taken from the enum's numeric
         // values. Reordering or renumbering the C# enum therefore does not change the wire format,
         // but a new member needs a case here, in every Read switch and in the standalone Write.
@@ -207,7 +207,7 @@ public sealed class dkserializer : TypeModel {
     /// differently.
     /// </summary>
     private static void Write(dkprotocol.CancelGuildInviteResponse.ResponseStatus dkForValue, ProtoWriter dkForWriter) {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dkForWriter);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dkForWriter);
         switch (dkForValue) {
         case dkprotocol.CancelGuildInviteResponse.ResponseStatus.OK:
             ProtoWriter.WriteInt32(0, dkForWriter);
@@ -304,7 +304,7 @@ public sealed class dkserializer : TypeModel {
         // flag set is still written, and an unset flag sends an empty message.
         if (dkForValue.dummySpecified) {
             bool dummy = dkForValue.dummy;
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dkForWriter);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dkForWriter);
             ProtoWriter.WriteBoolean(dummy, dkForWriter);
         }
         ProtoWriter.AppendExtensionData(dkForValue, dkForWriter);
@@ -355,7 +355,7 @@ public sealed class dkserializer : TypeModel {
         // the bool value.
         if (dkForValue.dummySpecified) {
             bool dummy = dkForValue.dummy;
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dkForWriter);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dkForWriter);
             ProtoWriter.WriteBoolean(dummy, dkForWriter);
         }
         ProtoWriter.AppendExtensionData(dkForValue, dkForWriter);
@@ -507,7 +507,7 @@ public sealed class dkserializer : TypeModel {
         // success is always written, even when false, so this field is always present, unlike the
         // optional json field.
         bool success = dkForValue.success;
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dkForWriter);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dkForWriter);
         ProtoWriter.WriteBoolean(success, dkForWriter);
         // json is sent only when both the flag is set and the string is non-null. A flag with a
         // null string writes nothing.
@@ -577,36 +577,36 @@ public sealed class dkserializer : TypeModel {
     /// kind is added.
     /// </summary>
     private static void Write(dkprotocol.ChatNotificationType dkForValue, ProtoWriter dkForWriter) {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dkForWriter);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dkForWriter);
         switch (dkForValue) {
-        case ChatNotificationType.GUILD_INVITE:
+        case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_NONE:
             ProtoWriter.WriteInt32(0, dkForWriter);
             break;
-        case ChatNotificationType.GUILD_INVITE_ACCEPTED:
+        case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_JOIN_ACCEPTED:
             ProtoWriter.WriteInt32(1, dkForWriter);
             break;
-        case ChatNotificationType.GUILD_INVITE_REJECTED:
+        case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_PROMOTION:
             ProtoWriter.WriteInt32(2, dkForWriter);
             break;
-        case ChatNotificationType.GUILD_INVITE_CANCELED:
+        case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_KICK:
             ProtoWriter.WriteInt32(3, dkForWriter);
             break;
-        case ChatNotificationType.GUILD_CONTRIBUTIONS:
+        case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_LEAVE:
             ProtoWriter.WriteInt32(4, dkForWriter);
             break;
-        case ChatNotificationType.INVENTORY_ADDITION:
+        case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_DEMOTION:
             ProtoWriter.WriteInt32(5, dkForWriter);
             break;
-        case ChatNotificationType.INVENTORY_ADDITION_ERROR:
+        case ChatNotificationType.NOTIFICATION_TYPE_GUILD_LEVEL_UP:
             ProtoWriter.WriteInt32(6, dkForWriter);
             break;
-        case ChatNotificationType.INVENTORY_UPGRADE_SUCCESS:
+        case ChatNotificationType.NOTIFICATION_TYPE_NEW_PERK:
             ProtoWriter.WriteInt32(7, dkForWriter);
             break;
-        case ChatNotificationType.INVENTORY_UPGRADE_FAILED:
+        case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_JOINED:
             ProtoWriter.WriteInt32(8, dkForWriter);
             break;
-        case ChatNotificationType.INVENTORY_UPGRADE_ERROR:
+        case ChatNotificationType.NOTIFICATION_TYPE_LEADER_IDLE_REPLACE:
             ProtoWriter.WriteInt32(9, dkForWriter);
             break;
         default:
@@ -621,34 +621,34 @@ public sealed class dkserializer : TypeModel {
     int raw = dkForReader.ReadInt32();
     switch (raw) {
     case 0:
-        notificationType = ChatNotificationType.GUILD_INVITE;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_MEMBER_NONE;
         break;
     case 1:
-        notificationType = ChatNotificationType.GUILD_INVITE_ACCEPTED;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_MEMBER_JOIN_ACCEPTED;
         break;
     case 2:
-        notificationType = ChatNotificationType.GUILD_INVITE_REJECTED;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_MEMBER_PROMOTION;
         break;
     case 3:
-        notificationType = ChatNotificationType.GUILD_INVITE_CANCELED;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_MEMBER_KICK;
         break;
     case 4:
-        notificationType = ChatNotificationType.GUILD_CONTRIBUTIONS;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_MEMBER_LEAVE;
         break;
     case 5:
-        notificationType = ChatNotificationType.INVENTORY_ADDITION;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_MEMBER_DEMOTION;
         break;
     case 6:
-        notificationType = ChatNotificationType.INVENTORY_ADDITION_ERROR;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_GUILD_LEVEL_UP;
         break;
     case 7:
-        notificationType = ChatNotificationType.INVENTORY_UPGRADE_SUCCESS;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_NEW_PERK;
         break;
     case 8:
-        notificationType = ChatNotificationType.INVENTORY_UPGRADE_FAILED;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_MEMBER_JOINED;
         break;
     case 9:
-        notificationType = ChatNotificationType.INVENTORY_UPGRADE_ERROR;
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_LEADER_IDLE_REPLACE;
         break;
     default:
         dkForReader.ThrowEnumException(typeof(dkprotocol.ChatNotificationType), raw);
@@ -664,33 +664,33 @@ public sealed class dkserializer : TypeModel {
         // The drop reason is always written as field 1, before the optional fields. Fields are
         // emitted in ascending number order: 1, 2, 3, 4.
         dkprotocol.ClientDropped.DropReason drop_reason = dkForValue.drop_reason;
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dkForWriter);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dkForWriter);
         switch (drop_reason) {
-        case dkprotocol.ClientDropped.DropReason.BAD_VERSION:
+        case dkprotocol.ClientDropped.DropReason.OLD_CLIENT:
             ProtoWriter.WriteInt32(0, dkForWriter);
             break;
-        case dkprotocol.ClientDropped.DropReason.BAD_EMAIL:
+        case dkprotocol.ClientDropped.DropReason.DESYNC:
             ProtoWriter.WriteInt32(1, dkForWriter);
             break;
-        case dkprotocol.ClientDropped.DropReason.CONNECTION_BLAME:
+        case dkprotocol.ClientDropped.DropReason.RECORD_LOCK:
             ProtoWriter.WriteInt32(2, dkForWriter);
             break;
-        case dkprotocol.ClientDropped.DropReason.SERVER:
+        case dkprotocol.ClientDropped.DropReason.SERVICE_UNAVAILABLE:
             ProtoWriter.WriteInt32(3, dkForWriter);
             break;
-        case dkprotocol.ClientDropped.DropReason.TIMEOUT:
+        case dkprotocol.ClientDropped.DropReason.RECORD_FAILED_PARSE:
             ProtoWriter.WriteInt32(4, dkForWriter);
             break;
-        case dkprotocol.ClientDropped.DropReason.ACCOUNT_SUSPENDED:
+        case dkprotocol.ClientDropped.DropReason.ACCOUNT_IN_USE:
             ProtoWriter.WriteInt32(5, dkForWriter);
             break;
-        case dkprotocol.ClientDropped.DropReason.BAD_USERNAME:
+        case dkprotocol.ClientDropped.DropReason.NONE:
             ProtoWriter.WriteInt32(6, dkForWriter);
             break;
-        case dkprotocol.ClientDropped.DropReason.DUPLICATE_LOGIN:
+        case dkprotocol.ClientDropped.DropReason.SUSPENDED:
             ProtoWriter.WriteInt32(7, dkForWriter);
             break;
-        case dkprotocol.ClientDropped.DropReason.BAD_PASSWORD:
+        case dkprotocol.ClientDropped.DropReason.BANNED:
             ProtoWriter.WriteInt32(8, dkForWriter);
             break;
         default:
@@ -710,14 +710,14 @@ public sealed class dkserializer : TypeModel {
         }
         if (dkForValue.account_idSpecified) {
             ulong account_id = dkForValue.account_id;
-            ProtoWriter.WriteFieldHeader(3, WireType.Varint, dkForWriter);
+            ProtoWriter.WriteFieldHeader(3, WireType.Variant, dkForWriter);
             ProtoWriter.WriteUInt64(account_id, dkForWriter);
         }
         // Signed int64 is written as a plain varint, not zigzag. A negative time therefore takes
         // ten bytes, while for example 1000 takes two (0xE8 0x07).
         if (dkForValue.suspension_end_timeSpecified) {
             long suspension_end_time = dkForValue.suspension_end_time;
-            ProtoWriter.WriteFieldHeader(4, WireType.Varint, dkForWriter);
+            ProtoWriter.WriteFieldHeader(4, WireType.Variant, dkForWriter);
             ProtoWriter.WriteInt64(suspension_end_time, dkForWriter);
         }
         ProtoWriter.AppendExtensionData(dkForValue, dkForWriter);

@@ -9,74 +9,74 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
     private static void Write(dkprotocol.ClientLoginResult.LoginResult value, global::ProtoBuf.ProtoWriter writer)
     {
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
-                if(value == dkprotocol.ClientLoginResult.LoginResult.Success)
+                if(value == dkprotocol.ClientLoginResult.LoginResult.SUCCESS)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.Success, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.SUCCESS, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectTooManyClient)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.AUTH_FAILED)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectTooManyClient, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.AUTH_FAILED, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectUnsupportedVersion)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.NO_UEP)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectUnsupportedVersion, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.NO_UEP, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectLoginTimeout)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.BAD_CLIENT_VERSION)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectLoginTimeout, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.BAD_CLIENT_VERSION, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectUnknown)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.EMPTY_DEVICE_ID)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectUnknown, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.EMPTY_DEVICE_ID, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectWrongVersion)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.MISSING_SOCIAL_CREDENTIALS)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectWrongVersion, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.MISSING_SOCIAL_CREDENTIALS, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectBadData)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.UNSUPPORTED_LOGIN_METHOD)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectBadData, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.UNSUPPORTED_LOGIN_METHOD, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectRcToken)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.LAS_UNAVAILABLE)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectRcToken, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.LAS_UNAVAILABLE, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectTooManyLoggedInUser)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.LAS_ERROR)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectTooManyLoggedInUser, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.LAS_ERROR, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.AlreadyBanned)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.MM_UNAVAILABLE)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.AlreadyBanned, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.MM_UNAVAILABLE, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectOklBadRedirectUrl)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.ALREADY_LOGGED_IN)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectOklBadRedirectUrl, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.ALREADY_LOGGED_IN, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.SelectShow)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.IN_MATCH)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.SelectShow, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.IN_MATCH, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectMaintenance)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.LAS_REJECTED)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectMaintenance, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.LAS_REJECTED, writer);
         }
         else
-        if(value == dkprotocol.ClientLoginResult.LoginResult.RejectRcTokenNoLogin)
+        if(value == dkprotocol.ClientLoginResult.LoginResult.MAX_POPULATION)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.RejectRcTokenNoLogin, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientLoginResult.LoginResult.MAX_POPULATION, writer);
         }
         else
         {
@@ -93,20 +93,20 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int wireValue = reader.ReadInt32();
         switch (wireValue)
         {
-            case (int)dkprotocol.ClientLoginResult.LoginResult.Success: return dkprotocol.ClientLoginResult.LoginResult.Success;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectTooManyClient: return dkprotocol.ClientLoginResult.LoginResult.RejectTooManyClient;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectUnsupportedVersion: return dkprotocol.ClientLoginResult.LoginResult.RejectUnsupportedVersion;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectLoginTimeout: return dkprotocol.ClientLoginResult.LoginResult.RejectLoginTimeout;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectUnknown: return dkprotocol.ClientLoginResult.LoginResult.RejectUnknown;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectWrongVersion: return dkprotocol.ClientLoginResult.LoginResult.RejectWrongVersion;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectBadData: return dkprotocol.ClientLoginResult.LoginResult.RejectBadData;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectRcToken: return dkprotocol.ClientLoginResult.LoginResult.RejectRcToken;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectTooManyLoggedInUser: return dkprotocol.ClientLoginResult.LoginResult.RejectTooManyLoggedInUser;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.AlreadyBanned: return dkprotocol.ClientLoginResult.LoginResult.AlreadyBanned;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectOklBadRedirectUrl: return dkprotocol.ClientLoginResult.LoginResult.RejectOklBadRedirectUrl;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.SelectShow: return dkprotocol.ClientLoginResult.LoginResult.SelectShow;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectMaintenance: return dkprotocol.ClientLoginResult.LoginResult.RejectMaintenance;
-            case (int)dkprotocol.ClientLoginResult.LoginResult.RejectRcTokenNoLogin: return dkprotocol.ClientLoginResult.LoginResult.RejectRcTokenNoLogin;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.SUCCESS: return dkprotocol.ClientLoginResult.LoginResult.SUCCESS;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.AUTH_FAILED: return dkprotocol.ClientLoginResult.LoginResult.AUTH_FAILED;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.NO_UEP: return dkprotocol.ClientLoginResult.LoginResult.NO_UEP;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.BAD_CLIENT_VERSION: return dkprotocol.ClientLoginResult.LoginResult.BAD_CLIENT_VERSION;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.EMPTY_DEVICE_ID: return dkprotocol.ClientLoginResult.LoginResult.EMPTY_DEVICE_ID;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.MISSING_SOCIAL_CREDENTIALS: return dkprotocol.ClientLoginResult.LoginResult.MISSING_SOCIAL_CREDENTIALS;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.UNSUPPORTED_LOGIN_METHOD: return dkprotocol.ClientLoginResult.LoginResult.UNSUPPORTED_LOGIN_METHOD;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.LAS_UNAVAILABLE: return dkprotocol.ClientLoginResult.LoginResult.LAS_UNAVAILABLE;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.LAS_ERROR: return dkprotocol.ClientLoginResult.LoginResult.LAS_ERROR;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.MM_UNAVAILABLE: return dkprotocol.ClientLoginResult.LoginResult.MM_UNAVAILABLE;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.ALREADY_LOGGED_IN: return dkprotocol.ClientLoginResult.LoginResult.ALREADY_LOGGED_IN;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.IN_MATCH: return dkprotocol.ClientLoginResult.LoginResult.IN_MATCH;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.LAS_REJECTED: return dkprotocol.ClientLoginResult.LoginResult.LAS_REJECTED;
+            case (int)dkprotocol.ClientLoginResult.LoginResult.MAX_POPULATION: return dkprotocol.ClientLoginResult.LoginResult.MAX_POPULATION;
             // ThrowEnumException throws, so an unknown number never becomes a LoginResult.
             default: reader.ThrowEnumException(typeof(dkprotocol.ClientLoginResult.LoginResult), wireValue); break;
         }
@@ -134,11 +134,11 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
             // enum throws, so the receiver never sees a number it cannot map.
             switch(__request_type)
         {
-                case dkprotocol.ClientRequestGameData.RequestType.RequestType_DUNGEON:
-                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.RequestType.RequestType_DUNGEON, writer);
+                case dkprotocol.ClientRequestGameData.RequestType.GAME_DATA:
+                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.RequestType.GAME_DATA, writer);
                     break;
-                case dkprotocol.ClientRequestGameData.RequestType.RequestType_ADVENTURE_BOOK:
-                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.RequestType.RequestType_ADVENTURE_BOOK, writer);
+                case dkprotocol.ClientRequestGameData.RequestType.PLAYER_DATA:
+                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.RequestType.PLAYER_DATA, writer);
                     break;
                 default:
                     global::ProtoBuf.ProtoWriter.ThrowEnumException(writer, __request_type);
@@ -152,17 +152,17 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
                 global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
                     switch(obj.debug_override)
                 {
-                        case dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_NONE:
-                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_NONE, writer);
+                        case dkprotocol.ClientRequestGameData.DungeonOverrideType.NEW_DUNGEON:
+                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.NEW_DUNGEON, writer);
                             break;
-                        case dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_ALL:
-                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_ALL, writer);
+                        case dkprotocol.ClientRequestGameData.DungeonOverrideType.POST_FTUE_DUNGEON:
+                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.POST_FTUE_DUNGEON, writer);
                             break;
-                        case dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_BOTH:
-                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_BOTH, writer);
+                        case dkprotocol.ClientRequestGameData.DungeonOverrideType.ELDER_DUNGEON:
+                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.ELDER_DUNGEON, writer);
                             break;
-                        case dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_SPARE:
-                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_SPARE, writer);
+                        case dkprotocol.ClientRequestGameData.DungeonOverrideType.BOT_DUNGEON:
+                    global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.BOT_DUNGEON, writer);
                             break;
                         default:
                     global::ProtoBuf.ProtoWriter.ThrowEnumException(writer, obj.debug_override);
@@ -266,8 +266,8 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
                     int requestTypeValue = reader.ReadInt32();
                     switch (requestTypeValue)
                     {
-                        case (int)dkprotocol.ClientRequestGameData.RequestType.RequestType_DUNGEON: obj.request_type = dkprotocol.ClientRequestGameData.RequestType.RequestType_DUNGEON; break;
-                        case (int)dkprotocol.ClientRequestGameData.RequestType.RequestType_ADVENTURE_BOOK: obj.request_type = dkprotocol.ClientRequestGameData.RequestType.RequestType_ADVENTURE_BOOK; break;
+                        case (int)dkprotocol.ClientRequestGameData.RequestType.GAME_DATA: obj.request_type = dkprotocol.ClientRequestGameData.RequestType.GAME_DATA; break;
+                        case (int)dkprotocol.ClientRequestGameData.RequestType.PLAYER_DATA: obj.request_type = dkprotocol.ClientRequestGameData.RequestType.PLAYER_DATA; break;
                         // An unknown request type number throws instead of being stored, so
                         // request_type only ever holds a named member.
                         default: reader.ThrowEnumException(typeof(dkprotocol.ClientRequestGameData.RequestType), requestTypeValue); break;
@@ -282,10 +282,10 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
                     int overrideValue = reader.ReadInt32();
                     switch (overrideValue)
                     {
-                        case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_NONE: obj.debug_override = dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_NONE; break;
-                        case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_ALL: obj.debug_override = dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_ALL; break;
-                        case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_BOTH: obj.debug_override = dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_BOTH; break;
-                        case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_SPARE: obj.debug_override = dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_SPARE; break;
+                        case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.NEW_DUNGEON: obj.debug_override = dkprotocol.ClientRequestGameData.DungeonOverrideType.NEW_DUNGEON; break;
+                        case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.POST_FTUE_DUNGEON: obj.debug_override = dkprotocol.ClientRequestGameData.DungeonOverrideType.POST_FTUE_DUNGEON; break;
+                        case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.ELDER_DUNGEON: obj.debug_override = dkprotocol.ClientRequestGameData.DungeonOverrideType.ELDER_DUNGEON; break;
+                        case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.BOT_DUNGEON: obj.debug_override = dkprotocol.ClientRequestGameData.DungeonOverrideType.BOT_DUNGEON; break;
                         default: reader.ThrowEnumException(typeof(dkprotocol.ClientRequestGameData.DungeonOverrideType), overrideValue); break;
                     }
                     // The flag is set only after the value has been mapped. If the number was
@@ -427,24 +427,24 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
 	private static void Write(dkprotocol.ClientRequestGameData.DungeonOverrideType value, global::ProtoBuf.ProtoWriter writer)
 	{
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
-                if(value == dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_NONE)
+                if(value == dkprotocol.ClientRequestGameData.DungeonOverrideType.NEW_DUNGEON)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_NONE, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.NEW_DUNGEON, writer);
         }
         else
-        if(value == dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_ALL)
+        if(value == dkprotocol.ClientRequestGameData.DungeonOverrideType.POST_FTUE_DUNGEON)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_ALL, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.POST_FTUE_DUNGEON, writer);
         }
         else
-        if(value == dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_BOTH)
+        if(value == dkprotocol.ClientRequestGameData.DungeonOverrideType.ELDER_DUNGEON)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_BOTH, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.ELDER_DUNGEON, writer);
         }
         else
-        if(value == dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_SPARE)
+        if(value == dkprotocol.ClientRequestGameData.DungeonOverrideType.BOT_DUNGEON)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_SPARE, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.DungeonOverrideType.BOT_DUNGEON, writer);
         }
         else
         {
@@ -461,10 +461,10 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int wireValue = reader.ReadInt32();
         switch (wireValue)
         {
-            case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_NONE: return dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_NONE;
-            case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_ALL: return dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_ALL;
-            case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_BOTH: return dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_BOTH;
-            case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_SPARE: return dkprotocol.ClientRequestGameData.DungeonOverrideType.DungeonOverrideType_IMM_SPARE;
+            case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.NEW_DUNGEON: return dkprotocol.ClientRequestGameData.DungeonOverrideType.NEW_DUNGEON;
+            case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.POST_FTUE_DUNGEON: return dkprotocol.ClientRequestGameData.DungeonOverrideType.POST_FTUE_DUNGEON;
+            case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.ELDER_DUNGEON: return dkprotocol.ClientRequestGameData.DungeonOverrideType.ELDER_DUNGEON;
+            case (int)dkprotocol.ClientRequestGameData.DungeonOverrideType.BOT_DUNGEON: return dkprotocol.ClientRequestGameData.DungeonOverrideType.BOT_DUNGEON;
             default: reader.ThrowEnumException(typeof(dkprotocol.ClientRequestGameData.DungeonOverrideType), wireValue); break;
         }
         // Reached only if the throw above returns. It satisfies the compiler's requirement that
@@ -529,14 +529,14 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
 	private static void Write(dkprotocol.ClientRequestGameData.RequestType value, global::ProtoBuf.ProtoWriter writer)
 	{
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
-                if(value == dkprotocol.ClientRequestGameData.RequestType.RequestType_DUNGEON)
+                if(value == dkprotocol.ClientRequestGameData.RequestType.GAME_DATA)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.RequestType.RequestType_DUNGEON, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.RequestType.GAME_DATA, writer);
         }
         else
-        if(value == dkprotocol.ClientRequestGameData.RequestType.RequestType_ADVENTURE_BOOK)
+        if(value == dkprotocol.ClientRequestGameData.RequestType.PLAYER_DATA)
         {
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.RequestType.RequestType_ADVENTURE_BOOK, writer);
+            global::ProtoBuf.ProtoWriter.WriteInt32((int)dkprotocol.ClientRequestGameData.RequestType.PLAYER_DATA, writer);
         }
         else
         {
@@ -552,8 +552,8 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         int wireValue = reader.ReadInt32();
         switch (wireValue)
         {
-            case (int)dkprotocol.ClientRequestGameData.RequestType.RequestType_DUNGEON: return dkprotocol.ClientRequestGameData.RequestType.RequestType_DUNGEON;
-            case (int)dkprotocol.ClientRequestGameData.RequestType.RequestType_ADVENTURE_BOOK: return dkprotocol.ClientRequestGameData.RequestType.RequestType_ADVENTURE_BOOK;
+            case (int)dkprotocol.ClientRequestGameData.RequestType.GAME_DATA: return dkprotocol.ClientRequestGameData.RequestType.GAME_DATA;
+            case (int)dkprotocol.ClientRequestGameData.RequestType.PLAYER_DATA: return dkprotocol.ClientRequestGameData.RequestType.PLAYER_DATA;
             default: reader.ThrowEnumException(typeof(dkprotocol.ClientRequestGameData.RequestType), wireValue); break;
         }
         // Reached only if the throw above returns. It satisfies the compiler's requirement that

@@ -21,9 +21,9 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         // here, so the reader never receives a number it cannot map.
         switch (endType)
         {
-            case dkprotocol.CombatEndType.Success:
-            case dkprotocol.CombatEndType.Failure:
-            case dkprotocol.CombatEndType.Timeout:
+            case dkprotocol.CombatEndType.COMBAT_END_SKIP:
+            case dkprotocol.CombatEndType.COMBAT_END_NORMAL:
+            case dkprotocol.CombatEndType.COMBAT_END_UPDATE_NOT_END:
                 ProtoBuf.ProtoWriter.WriteInt32((int)endType, writer);
                 break;
             default:
@@ -181,9 +181,9 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
         switch (value)
         {
-            case dkprotocol.CombatEndType.Success:
-            case dkprotocol.CombatEndType.Failure:
-            case dkprotocol.CombatEndType.Timeout:
+            case dkprotocol.CombatEndType.COMBAT_END_SKIP:
+            case dkprotocol.CombatEndType.COMBAT_END_NORMAL:
+            case dkprotocol.CombatEndType.COMBAT_END_UPDATE_NOT_END:
                 ProtoBuf.ProtoWriter.WriteInt32((int)value, writer);
                 break;
             default:
@@ -200,11 +200,11 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         switch (raw)
         {
             case 0:
-                return dkprotocol.CombatEndType.Success;
+                return dkprotocol.CombatEndType.COMBAT_END_SKIP;
             case 1:
-                return dkprotocol.CombatEndType.Failure;
+                return dkprotocol.CombatEndType.COMBAT_END_NORMAL;
             case 2:
-                return dkprotocol.CombatEndType.Timeout;
+                return dkprotocol.CombatEndType.COMBAT_END_UPDATE_NOT_END;
             default:
                 reader.ThrowEnumException(typeof(dkprotocol.CombatEndType), raw);
                 // Not reached when ThrowEnumException throws; it only satisfies the compiler's
@@ -662,14 +662,14 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
         switch (value)
         {
-            case dkprotocol.CombatType.Unknown:
-            case dkprotocol.CombatType.ClearHomeBase:
-            case dkprotocol.CombatType.CollectionRaid:
-            case dkprotocol.CombatType.PvP:
-            case dkprotocol.CombatType.TutorialPvP:
-            case dkprotocol.CombatType.Immortal:
-            case dkprotocol.CombatType.Training:
-            case dkprotocol.CombatType.Trial:
+            case dkprotocol.CombatType.COMBAT_TYPE_NONE:
+            case dkprotocol.CombatType.PVP_RAID:
+            case dkprotocol.CombatType.PVE_ATTACK:
+            case dkprotocol.CombatType.PVE_DEFENSE:
+            case dkprotocol.CombatType.PVP_SELF:
+            case dkprotocol.CombatType.PVP_GUILD:
+            case dkprotocol.CombatType.PVP_FRIEND:
+            case dkprotocol.CombatType.PVE_CHALLENGE:
                 ProtoBuf.ProtoWriter.WriteInt32((int)value, writer);
                 break;
             default:
@@ -686,21 +686,21 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         switch (raw)
         {
             case 0:
-                return dkprotocol.CombatType.Unknown;
+                return dkprotocol.CombatType.COMBAT_TYPE_NONE;
             case 1:
-                return dkprotocol.CombatType.ClearHomeBase;
+                return dkprotocol.CombatType.PVP_RAID;
             case 2:
-                return dkprotocol.CombatType.CollectionRaid;
+                return dkprotocol.CombatType.PVE_ATTACK;
             case 3:
-                return dkprotocol.CombatType.PvP;
+                return dkprotocol.CombatType.PVE_DEFENSE;
             case 4:
-                return dkprotocol.CombatType.TutorialPvP;
+                return dkprotocol.CombatType.PVP_SELF;
             case 5:
-                return dkprotocol.CombatType.Immortal;
+                return dkprotocol.CombatType.PVP_GUILD;
             case 6:
-                return dkprotocol.CombatType.Training;
+                return dkprotocol.CombatType.PVP_FRIEND;
             case 7:
-                return dkprotocol.CombatType.Trial;
+                return dkprotocol.CombatType.PVE_CHALLENGE;
             default:
                 reader.ThrowEnumException(typeof(dkprotocol.CombatType), raw);
                 return default(dkprotocol.CombatType);
@@ -720,8 +720,8 @@ public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
         ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
         switch (raidType)
         {
-            case dkprotocol.TutorialRaidType.First:
-            case dkprotocol.TutorialRaidType.Second:
+            case dkprotocol.TutorialRaidType.TUTORIAL_ATTACK_RAID:
+            case dkprotocol.TutorialRaidType.TUTORIAL_DEFENSE_RAID:
                 ProtoBuf.ProtoWriter.WriteInt32((int)raidType, writer);
                 break;
             default:

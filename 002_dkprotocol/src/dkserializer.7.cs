@@ -29,10 +29,10 @@
                         switch(enumValue)
                         {
                             case 0:
-                                finalValue = TutorialRaidType.CATCH_MY_TRAP;
+                                finalValue = TutorialRaidType.TUTORIAL_ATTACK_RAID;
                                 break;
                             case 1:
-                                finalValue = TutorialRaidType.BOOST_MY_DEFENSE;
+                                finalValue = TutorialRaidType.TUTORIAL_DEFENSE_RAID;
                                 break;
                             default:
                                 source.ThrowEnumException(typeof(TutorialRaidType), enumValue);
@@ -205,58 +205,58 @@
             // ResponseStatus methods.
             switch(finalValue)
             {
-                case CreateGuildResponse.ResponseStatus.OK:
+                case CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY:
                     ProtoWriter.WriteInt32(0, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.UNKNOWN_ERROR:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_READ_MSG:
                     ProtoWriter.WriteInt32(1, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.INSUFFICIENT_CURRENCY:
+                case CreateGuildResponse.ResponseStatus.INVALID_PLAYER_NAME:
                     ProtoWriter.WriteInt32(2, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.API_DISABLED:
+                case CreateGuildResponse.ResponseStatus.INVALID_ACCOUNT_ID:
                     ProtoWriter.WriteInt32(3, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.ALREADY_IN_GUILD:
+                case CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME:
                     ProtoWriter.WriteInt32(4, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.BAD_NAME_STRING_LENGTH:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_RECORD:
                     ProtoWriter.WriteInt32(5, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.BAD_NAME_BANNED_WORD:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_PLAYER_RECORD:
                     ProtoWriter.WriteInt32(6, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.BAD_NAME_INVALID_CHARACTER:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_CHAT_ROWS:
                     ProtoWriter.WriteInt32(7, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.GUILD_NAME_TAKEN:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_DELETE_GUILD_RECORD:
                     ProtoWriter.WriteInt32(8, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.WARNING_GUILD_NAME_SWEARING:
+                case CreateGuildResponse.ResponseStatus.TEMP_NO_GUILD_CREATION_CLEARANCE:
                     ProtoWriter.WriteInt32(9, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.WARNING_GUILD_NAME_SENSITIVE_WORD:
+                case CreateGuildResponse.ResponseStatus.NOT_ENOUGH_GEMS:
                     ProtoWriter.WriteInt32(10, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.WARNING_BAD_GUILD_WORLD_TILE_CONTENT:
+                case CreateGuildResponse.ResponseStatus.GUILD_LAIR_NOT_FOUND:
                     ProtoWriter.WriteInt32(11, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.UNABLE_TO_ACCEPT_NEW_INVITE:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_INITIATE_PLAYER_SESSION:
                     ProtoWriter.WriteInt32(12, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.LOCKED_USER:
+                case CreateGuildResponse.ResponseStatus.UEP_UNABLE_TO_FIND_GUILD_SERVER:
                     ProtoWriter.WriteInt32(13, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.FILL_NAME_BLANKS_BAD_LOCATION:
+                case CreateGuildResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
                     ProtoWriter.WriteInt32(14, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_OUT_OF_MEMORY:
+                case CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME_LENGTH:
                     ProtoWriter.WriteInt32(15, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_UNEXPECTED_MODIFICATIONS:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_FOR_USER:
                     ProtoWriter.WriteInt32(16, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_LOADING_ERROR:
+                case CreateGuildResponse.ResponseStatus.GUILD_NAME_IN_USE:
                     ProtoWriter.WriteInt32(17, dest);
                     break;
                 default:
@@ -293,58 +293,58 @@
                         switch(enumValue)
                         {
                             case 0:
-                                finalValue = CreateGuildResponse.ResponseStatus.OK;
+                                finalValue = CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY;
                                 break;
                             case 1:
-                                finalValue = CreateGuildResponse.ResponseStatus.UNKNOWN_ERROR;
+                                finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_READ_MSG;
                                 break;
                             case 2:
-                                finalValue = CreateGuildResponse.ResponseStatus.INSUFFICIENT_CURRENCY;
+                                finalValue = CreateGuildResponse.ResponseStatus.INVALID_PLAYER_NAME;
                                 break;
                             case 3:
-                                finalValue = CreateGuildResponse.ResponseStatus.API_DISABLED;
+                                finalValue = CreateGuildResponse.ResponseStatus.INVALID_ACCOUNT_ID;
                                 break;
                             case 4:
-                                finalValue = CreateGuildResponse.ResponseStatus.ALREADY_IN_GUILD;
+                                finalValue = CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME;
                                 break;
                             case 5:
-                                finalValue = CreateGuildResponse.ResponseStatus.BAD_NAME_STRING_LENGTH;
+                                finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_RECORD;
                                 break;
                             case 6:
-                                finalValue = CreateGuildResponse.ResponseStatus.BAD_NAME_BANNED_WORD;
+                                finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_PLAYER_RECORD;
                                 break;
                             case 7:
-                                finalValue = CreateGuildResponse.ResponseStatus.BAD_NAME_INVALID_CHARACTER;
+                                finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_CHAT_ROWS;
                                 break;
                             case 8:
-                                finalValue = CreateGuildResponse.ResponseStatus.GUILD_NAME_TAKEN;
+                                finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_DELETE_GUILD_RECORD;
                                 break;
                             case 9:
-                                finalValue = CreateGuildResponse.ResponseStatus.WARNING_GUILD_NAME_SWEARING;
+                                finalValue = CreateGuildResponse.ResponseStatus.TEMP_NO_GUILD_CREATION_CLEARANCE;
                                 break;
                             case 10:
-                                finalValue = CreateGuildResponse.ResponseStatus.WARNING_GUILD_NAME_SENSITIVE_WORD;
+                                finalValue = CreateGuildResponse.ResponseStatus.NOT_ENOUGH_GEMS;
                                 break;
                             case 11:
-                                finalValue = CreateGuildResponse.ResponseStatus.WARNING_BAD_GUILD_WORLD_TILE_CONTENT;
+                                finalValue = CreateGuildResponse.ResponseStatus.GUILD_LAIR_NOT_FOUND;
                                 break;
                             case 12:
-                                finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_ACCEPT_NEW_INVITE;
+                                finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_INITIATE_PLAYER_SESSION;
                                 break;
                             case 13:
-                                finalValue = CreateGuildResponse.ResponseStatus.LOCKED_USER;
+                                finalValue = CreateGuildResponse.ResponseStatus.UEP_UNABLE_TO_FIND_GUILD_SERVER;
                                 break;
                             case 14:
-                                finalValue = CreateGuildResponse.ResponseStatus.FILL_NAME_BLANKS_BAD_LOCATION;
+                                finalValue = CreateGuildResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
                                 break;
                             case 15:
-                                finalValue = CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_OUT_OF_MEMORY;
+                                finalValue = CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME_LENGTH;
                                 break;
                             case 16:
-                                finalValue = CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_UNEXPECTED_MODIFICATIONS;
+                                finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_FOR_USER;
                                 break;
                             case 17:
-                                finalValue = CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_LOADING_ERROR;
+                                finalValue = CreateGuildResponse.ResponseStatus.GUILD_NAME_IN_USE;
                                 break;
                             default:
                                 source.ThrowEnumException(typeof(CreateGuildResponse.ResponseStatus), enumValue);
@@ -379,58 +379,58 @@
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             switch(finalValue)
             {
-                case CreateGuildResponse.ResponseStatus.OK:
+                case CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY:
                     ProtoWriter.WriteInt32(0, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.UNKNOWN_ERROR:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_READ_MSG:
                     ProtoWriter.WriteInt32(1, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.INSUFFICIENT_CURRENCY:
+                case CreateGuildResponse.ResponseStatus.INVALID_PLAYER_NAME:
                     ProtoWriter.WriteInt32(2, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.API_DISABLED:
+                case CreateGuildResponse.ResponseStatus.INVALID_ACCOUNT_ID:
                     ProtoWriter.WriteInt32(3, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.ALREADY_IN_GUILD:
+                case CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME:
                     ProtoWriter.WriteInt32(4, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.BAD_NAME_STRING_LENGTH:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_RECORD:
                     ProtoWriter.WriteInt32(5, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.BAD_NAME_BANNED_WORD:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_PLAYER_RECORD:
                     ProtoWriter.WriteInt32(6, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.BAD_NAME_INVALID_CHARACTER:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_CHAT_ROWS:
                     ProtoWriter.WriteInt32(7, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.GUILD_NAME_TAKEN:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_DELETE_GUILD_RECORD:
                     ProtoWriter.WriteInt32(8, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.WARNING_GUILD_NAME_SWEARING:
+                case CreateGuildResponse.ResponseStatus.TEMP_NO_GUILD_CREATION_CLEARANCE:
                     ProtoWriter.WriteInt32(9, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.WARNING_GUILD_NAME_SENSITIVE_WORD:
+                case CreateGuildResponse.ResponseStatus.NOT_ENOUGH_GEMS:
                     ProtoWriter.WriteInt32(10, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.WARNING_BAD_GUILD_WORLD_TILE_CONTENT:
+                case CreateGuildResponse.ResponseStatus.GUILD_LAIR_NOT_FOUND:
                     ProtoWriter.WriteInt32(11, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.UNABLE_TO_ACCEPT_NEW_INVITE:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_INITIATE_PLAYER_SESSION:
                     ProtoWriter.WriteInt32(12, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.LOCKED_USER:
+                case CreateGuildResponse.ResponseStatus.UEP_UNABLE_TO_FIND_GUILD_SERVER:
                     ProtoWriter.WriteInt32(13, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.FILL_NAME_BLANKS_BAD_LOCATION:
+                case CreateGuildResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
                     ProtoWriter.WriteInt32(14, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_OUT_OF_MEMORY:
+                case CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME_LENGTH:
                     ProtoWriter.WriteInt32(15, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_UNEXPECTED_MODIFICATIONS:
+                case CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_FOR_USER:
                     ProtoWriter.WriteInt32(16, dest);
                     break;
-                case CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_LOADING_ERROR:
+                case CreateGuildResponse.ResponseStatus.GUILD_NAME_IN_USE:
                     ProtoWriter.WriteInt32(17, dest);
                     break;
                 default:
@@ -450,58 +450,58 @@
             switch(enumValue)
             {
                 case 0:
-                    finalValue = CreateGuildResponse.ResponseStatus.OK;
+                    finalValue = CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY;
                     break;
                 case 1:
-                    finalValue = CreateGuildResponse.ResponseStatus.UNKNOWN_ERROR;
+                    finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_READ_MSG;
                     break;
                 case 2:
-                    finalValue = CreateGuildResponse.ResponseStatus.INSUFFICIENT_CURRENCY;
+                    finalValue = CreateGuildResponse.ResponseStatus.INVALID_PLAYER_NAME;
                     break;
                 case 3:
-                    finalValue = CreateGuildResponse.ResponseStatus.API_DISABLED;
+                    finalValue = CreateGuildResponse.ResponseStatus.INVALID_ACCOUNT_ID;
                     break;
                 case 4:
-                    finalValue = CreateGuildResponse.ResponseStatus.ALREADY_IN_GUILD;
+                    finalValue = CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME;
                     break;
                 case 5:
-                    finalValue = CreateGuildResponse.ResponseStatus.BAD_NAME_STRING_LENGTH;
+                    finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_RECORD;
                     break;
                 case 6:
-                    finalValue = CreateGuildResponse.ResponseStatus.BAD_NAME_BANNED_WORD;
+                    finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_PLAYER_RECORD;
                     break;
                 case 7:
-                    finalValue = CreateGuildResponse.ResponseStatus.BAD_NAME_INVALID_CHARACTER;
+                    finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_CHAT_ROWS;
                     break;
                 case 8:
-                    finalValue = CreateGuildResponse.ResponseStatus.GUILD_NAME_TAKEN;
+                    finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_DELETE_GUILD_RECORD;
                     break;
                 case 9:
-                    finalValue = CreateGuildResponse.ResponseStatus.WARNING_GUILD_NAME_SWEARING;
+                    finalValue = CreateGuildResponse.ResponseStatus.TEMP_NO_GUILD_CREATION_CLEARANCE;
                     break;
                 case 10:
-                    finalValue = CreateGuildResponse.ResponseStatus.WARNING_GUILD_NAME_SENSITIVE_WORD;
+                    finalValue = CreateGuildResponse.ResponseStatus.NOT_ENOUGH_GEMS;
                     break;
                 case 11:
-                    finalValue = CreateGuildResponse.ResponseStatus.WARNING_BAD_GUILD_WORLD_TILE_CONTENT;
+                    finalValue = CreateGuildResponse.ResponseStatus.GUILD_LAIR_NOT_FOUND;
                     break;
                 case 12:
-                    finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_ACCEPT_NEW_INVITE;
+                    finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_INITIATE_PLAYER_SESSION;
                     break;
                 case 13:
-                    finalValue = CreateGuildResponse.ResponseStatus.LOCKED_USER;
+                    finalValue = CreateGuildResponse.ResponseStatus.UEP_UNABLE_TO_FIND_GUILD_SERVER;
                     break;
                 case 14:
-                    finalValue = CreateGuildResponse.ResponseStatus.FILL_NAME_BLANKS_BAD_LOCATION;
+                    finalValue = CreateGuildResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
                     break;
                 case 15:
-                    finalValue = CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_OUT_OF_MEMORY;
+                    finalValue = CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME_LENGTH;
                     break;
                 case 16:
-                    finalValue = CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_UNEXPECTED_MODIFICATIONS;
+                    finalValue = CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_FOR_USER;
                     break;
                 case 17:
-                    finalValue = CreateGuildResponse.ResponseStatus.FILL_CONTENT_BLANKS_LOADING_ERROR;
+                    finalValue = CreateGuildResponse.ResponseStatus.GUILD_NAME_IN_USE;
                     break;
                 default:
                     source.ThrowEnumException(typeof(CreateGuildResponse.ResponseStatus), enumValue);

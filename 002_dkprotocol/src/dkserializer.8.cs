@@ -962,15 +962,15 @@ public sealed partial class dkserializer : TypeModel
 		dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus fulfillmentTransactionStatus = result;
 		// The mapping is DISPLAYED 1, ACKNOWLEDGED 2, SUCCEEDED 3, FAILED 4 and UNATTRIBUTED 5.
 		// Any other value throws.
-		if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.DISPLAYED)
+		if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.INVALID_FULFILLMENT_STATUS)
 		{
-			if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.ACKNOWLEDGED)
+			if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.FULFILLMENT_PENDING)
 			{
-				if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.SUCCEEDED)
+				if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.FULFILLMENT_COMPLETE)
 				{
-					if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.FAILED)
+					if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.PARTIAL_MODULE_FAILURE)
 					{
-						if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.UNATTRIBUTED)
+						if (fulfillmentTransactionStatus != dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus.COMPLETE_MODULE_FAILURE)
 						{
 							ProtoWriter.ThrowEnumException(b, fulfillmentTransactionStatus);
 						}

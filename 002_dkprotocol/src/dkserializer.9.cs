@@ -25,31 +25,31 @@ public sealed partial class dkserializer : TypeModel
 		// the switch in the matching Read method.
 		switch (val)
 		{
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.ok:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.SUCCESS:
 			ProtoBuf.ProtoWriter.WriteInt32(0, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.not_enough_currency:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT:
 			ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.send_cooldown:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.MAX_POPULATION_REACHED:
 			ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.not_in_base:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.NO_CREATURES_AVAILABLE:
 			ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.player_busy:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
 			ProtoBuf.ProtoWriter.WriteInt32(4, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.minion_array_empty:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.PLAYER_NOT_FOUND:
 			ProtoBuf.ProtoWriter.WriteInt32(5, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.minion_array_full:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.GUILD_NOT_FOUND:
 			ProtoBuf.ProtoWriter.WriteInt32(6, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.guild_id_unknown:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.GENERAL_ERROR:
 			ProtoBuf.ProtoWriter.WriteInt32(7, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.fail:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.NO_RANK_TO_MODIFY_CREATURES:
 			ProtoBuf.ProtoWriter.WriteInt32(8, writer);
 			break;
 		// A status outside the nine known members, for example a value cast from an int, throws
@@ -134,31 +134,31 @@ public sealed partial class dkserializer : TypeModel
 				switch (num2)
 				{
 				case 0:
-					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.ok;
+					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.SUCCESS;
 					break;
 				case 1:
-					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.not_enough_currency;
+					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT;
 					break;
 				case 2:
-					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.send_cooldown;
+					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.MAX_POPULATION_REACHED;
 					break;
 				case 3:
-					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.not_in_base;
+					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.NO_CREATURES_AVAILABLE;
 					break;
 				case 4:
-					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.player_busy;
+					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
 					break;
 				case 5:
-					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.minion_array_empty;
+					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.PLAYER_NOT_FOUND;
 					break;
 				case 6:
-					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.minion_array_full;
+					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.GUILD_NOT_FOUND;
 					break;
 				case 7:
-					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.guild_id_unknown;
+					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.GENERAL_ERROR;
 					break;
 				case 8:
-					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.fail;
+					status = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.NO_RANK_TO_MODIFY_CREATURES;
 					break;
 				// An unknown status number throws rather than falling back to a default, so a peer
 				// sending a newer status value fails the whole read.
@@ -271,31 +271,31 @@ public sealed partial class dkserializer : TypeModel
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 		switch (obj)
 		{
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.ok:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.SUCCESS:
 			ProtoBuf.ProtoWriter.WriteInt32(0, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.not_enough_currency:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT:
 			ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.send_cooldown:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.MAX_POPULATION_REACHED:
 			ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.not_in_base:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.NO_CREATURES_AVAILABLE:
 			ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.player_busy:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
 			ProtoBuf.ProtoWriter.WriteInt32(4, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.minion_array_empty:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.PLAYER_NOT_FOUND:
 			ProtoBuf.ProtoWriter.WriteInt32(5, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.minion_array_full:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.GUILD_NOT_FOUND:
 			ProtoBuf.ProtoWriter.WriteInt32(6, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.guild_id_unknown:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.GENERAL_ERROR:
 			ProtoBuf.ProtoWriter.WriteInt32(7, writer);
 			break;
-		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.fail:
+		case global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.NO_RANK_TO_MODIFY_CREATURES:
 			ProtoBuf.ProtoWriter.WriteInt32(8, writer);
 			break;
 		default:
@@ -315,31 +315,31 @@ public sealed partial class dkserializer : TypeModel
 		switch (num)
 		{
 		case 0:
-			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.ok;
+			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.SUCCESS;
 			break;
 		case 1:
-			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.not_enough_currency;
+			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT;
 			break;
 		case 2:
-			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.send_cooldown;
+			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.MAX_POPULATION_REACHED;
 			break;
 		case 3:
-			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.not_in_base;
+			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.NO_CREATURES_AVAILABLE;
 			break;
 		case 4:
-			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.player_busy;
+			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
 			break;
 		case 5:
-			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.minion_array_empty;
+			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.PLAYER_NOT_FOUND;
 			break;
 		case 6:
-			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.minion_array_full;
+			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.GUILD_NOT_FOUND;
 			break;
 		case 7:
-			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.guild_id_unknown;
+			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.GENERAL_ERROR;
 			break;
 		case 8:
-			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.fail;
+			result = global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus.NO_RANK_TO_MODIFY_CREATURES;
 			break;
 		default:
 			reader.ThrowEnumException(typeof(global::dkprotocol.GuildArmyTransactionResponse.ResponseStatus), num);
@@ -434,13 +434,13 @@ public sealed partial class dkserializer : TypeModel
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			switch (val)
 			{
-			case global::dkprotocol.GuildChatType.player_chat:
+			case global::dkprotocol.GuildChatType.CHAT_TYPE_MEMBER_CHAT:
 				ProtoBuf.ProtoWriter.WriteInt32(0, writer);
 				break;
 			// GuildChatType has only two wire values: player_chat as 0 and system as 1. Any other
 			// value throws.
 			default:
-				if (val != global::dkprotocol.GuildChatType.system)
+				if (val != global::dkprotocol.GuildChatType.CHAT_TYPE_NOTIFICATION)
 				{
 					ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object)val);
 					break;
@@ -457,34 +457,34 @@ public sealed partial class dkserializer : TypeModel
 			// to the switch in Read.
 			switch (val2)
 			{
-			case global::dkprotocol.ChatNotificationType.none:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_NONE:
 				ProtoBuf.ProtoWriter.WriteInt32(0, writer);
 				break;
-			case global::dkprotocol.ChatNotificationType.gg_request:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_JOIN_ACCEPTED:
 				ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 				break;
-			case global::dkprotocol.ChatNotificationType.gg_accepted:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_PROMOTION:
 				ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 				break;
-			case global::dkprotocol.ChatNotificationType.player_position_change:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_KICK:
 				ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 				break;
-			case global::dkprotocol.ChatNotificationType.player_promoted:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_LEAVE:
 				ProtoBuf.ProtoWriter.WriteInt32(4, writer);
 				break;
-			case global::dkprotocol.ChatNotificationType.gg_level_changed:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_DEMOTION:
 				ProtoBuf.ProtoWriter.WriteInt32(5, writer);
 				break;
-			case global::dkprotocol.ChatNotificationType.player_demoted:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_GUILD_LEVEL_UP:
 				ProtoBuf.ProtoWriter.WriteInt32(6, writer);
 				break;
-			case global::dkprotocol.ChatNotificationType.war_ended:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_NEW_PERK:
 				ProtoBuf.ProtoWriter.WriteInt32(7, writer);
 				break;
-			case global::dkprotocol.ChatNotificationType.gg_invitation_unsent:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_JOINED:
 				ProtoBuf.ProtoWriter.WriteInt32(8, writer);
 				break;
-			case global::dkprotocol.ChatNotificationType.offense_invite:
+			case global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_LEADER_IDLE_REPLACE:
 				ProtoBuf.ProtoWriter.WriteInt32(9, writer);
 				break;
 			default:
@@ -555,10 +555,10 @@ public sealed partial class dkserializer : TypeModel
 				switch (num2)
 				{
 				case 0:
-					guild_chat_type = global::dkprotocol.GuildChatType.player_chat;
+					guild_chat_type = global::dkprotocol.GuildChatType.CHAT_TYPE_MEMBER_CHAT;
 					break;
 				case 1:
-					guild_chat_type = global::dkprotocol.GuildChatType.system;
+					guild_chat_type = global::dkprotocol.GuildChatType.CHAT_TYPE_NOTIFICATION;
 					break;
 				default:
 					reader.ThrowEnumException(typeof(global::dkprotocol.GuildChatType), num2);
@@ -580,34 +580,34 @@ public sealed partial class dkserializer : TypeModel
 				switch (num2)
 				{
 				case 0:
-					notification_type = global::dkprotocol.ChatNotificationType.none;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_NONE;
 					break;
 				case 1:
-					notification_type = global::dkprotocol.ChatNotificationType.gg_request;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_JOIN_ACCEPTED;
 					break;
 				case 2:
-					notification_type = global::dkprotocol.ChatNotificationType.gg_accepted;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_PROMOTION;
 					break;
 				case 3:
-					notification_type = global::dkprotocol.ChatNotificationType.player_position_change;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_KICK;
 					break;
 				case 4:
-					notification_type = global::dkprotocol.ChatNotificationType.player_promoted;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_LEAVE;
 					break;
 				case 5:
-					notification_type = global::dkprotocol.ChatNotificationType.gg_level_changed;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_DEMOTION;
 					break;
 				case 6:
-					notification_type = global::dkprotocol.ChatNotificationType.player_demoted;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_GUILD_LEVEL_UP;
 					break;
 				case 7:
-					notification_type = global::dkprotocol.ChatNotificationType.war_ended;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_NEW_PERK;
 					break;
 				case 8:
-					notification_type = global::dkprotocol.ChatNotificationType.gg_invitation_unsent;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_MEMBER_JOINED;
 					break;
 				case 9:
-					notification_type = global::dkprotocol.ChatNotificationType.offense_invite;
+					notification_type = global::dkprotocol.ChatNotificationType.NOTIFICATION_TYPE_LEADER_IDLE_REPLACE;
 					break;
 				default:
 					reader.ThrowEnumException(typeof(global::dkprotocol.ChatNotificationType), num2);
@@ -779,34 +779,34 @@ public sealed partial class dkserializer : TypeModel
 		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 		switch (val)
 		{
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.ok:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.SUCCESS:
 			ProtoBuf.ProtoWriter.WriteInt32(0, writer);
 			break;
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.not_in_a_guild:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.CHAT_ADD_BEFORE_QUERY:
 			ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 			break;
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.version_mismatch:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.DB_ADD_REQUEST_FAILED:
 			ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 			break;
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.sender_admin_rights_lost:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.PLAYER_NOT_FOUND:
 			ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 			break;
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.recepient_admin_rights_lost:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.PLAYER_RANK_INSUFFICIENT:
 			ProtoBuf.ProtoWriter.WriteInt32(4, writer);
 			break;
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.message_too_long:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.GUILD_NOT_FOUND:
 			ProtoBuf.ProtoWriter.WriteInt32(5, writer);
 			break;
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.not_enough_gold:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.DB_GUILD_UPDATE_FAILED:
 			ProtoBuf.ProtoWriter.WriteInt32(6, writer);
 			break;
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.no_promotion_allowed:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.CHAT_TEXT_INVALID:
 			ProtoBuf.ProtoWriter.WriteInt32(7, writer);
 			break;
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.no_demotion_allowed:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.PARSE_FAILURE:
 			ProtoBuf.ProtoWriter.WriteInt32(8, writer);
 			break;
-		case global::dkprotocol.GuildChatResponse.ResponseStatus.fail:
+		case global::dkprotocol.GuildChatResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
 			ProtoBuf.ProtoWriter.WriteInt32(9, writer);
 			break;
 		// Status values map to wire values 0 through 9. Anything else throws before any later

@@ -87,7 +87,7 @@ public class BoostImpulsePurchaseButton : MonoBehaviour
       PurchaseButton.SetActive( true );
     }
 
-    if( GameManager.CombatType != dkprotocol.CombatType.COMBAT_PVP || DkUtil.IsCurrentGameState<PvpReplayState>() )
+    if( GameManager.CombatType != dkprotocol.CombatType.PVP_RAID || DkUtil.IsCurrentGameState<PvpReplayState>() )
     {
       PurchaseButton.SetActive( false );
     }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core;
 using dkprotocol;
-using DungeonData;
 using UnityEngine;
 
 /// <summary>

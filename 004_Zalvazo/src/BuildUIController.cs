@@ -15,7 +15,6 @@ using System.Collections.Generic;
 
 using dkprotocol;
 
-using MTXResolutionCache = TransactionHandler.MTXResolutionCache;
 
 /// <summary>
 /// Most static entry points dereference the singleton Instance without a null check, so they need

@@ -1031,13 +1031,13 @@ public class BuildingController : MonoBehaviour {
         // only once per controller.
         bool isCritical = (float)m_building.HitPoints / m_building.MaxHitPoints < 0.3f;
         if (isCritical) {
-          if (GameManager.s_combatType == dkprotocol.CombatType.BATTLE && !m_criticalCondition) {
+          if (GameManager.s_combatType == dkprotocol.CombatType.PVE_DEFENSE && !m_criticalCondition) {
             AudioController.PostEvent(AudioController.Global.HeartCritOn);
             m_criticalCondition = true;
           }
         }
 
-        if (GameManager.CombatType == dkprotocol.CombatType.BATTLE) {
+        if (GameManager.CombatType == dkprotocol.CombatType.PVE_DEFENSE) {
           AudioController.PostEvent(AudioController.BuildingVoice.VoiceHeartDamaged);
         }
         AudioController.PostEvent(AudioController.Music.RaidmodeHeartDamaging);
@@ -1203,7 +1203,7 @@ public class BuildingController : MonoBehaviour {
     }
 
     //show the banner when it needs to be shown
-    if (GameManager.CombatType == dkprotocol.CombatType.BATTLE) {
+    if (GameManager.CombatType == dkprotocol.CombatType.PVE_DEFENSE) {
       // Hide the spawn banner in battle mode.
       m_spawnBanner.gameObject.SetActive(false);
       m_claimBanner.gameObject.SetActive(true);
@@ -1222,7 +1222,7 @@ public class BuildingController : MonoBehaviour {
   }
 
   void OnReadyToDeploy(bool readyToDeploy) {
-    if (GameManager.CombatManager != null && GameManager.CombatType != dkprotocol.CombatType.BATTLE) {
+    if (GameManager.CombatManager != null && GameManager.CombatType != dkprotocol.CombatType.PVE_DEFENSE) {
       m_spawnBanner.gameObject.SetActive(readyToDeploy);
       m_claimBanner.gameObject.SetActive(!readyToDeploy);
     }
@@ -1259,7 +1259,7 @@ public class BuildingController : MonoBehaviour {
       return;// this is an invalid resource to claim
     }
     if (effect != null && resourceAmount > 0) {
-      if (GameManager.CombatType == dkprotocol.CombatType.AMBUSH || GameManager.CombatType == dkprotocol.CombatType.RAID) {
+      if (GameManager.CombatType == dkprotocol.CombatType.PVE_ATTACK || GameManager.CombatType == dkprotocol.CombatType.PVP_RAID) {
         m_resourceAwardEffects[resource] = EffectController.Play(effect, gameObject, EffectController.EffectPriority.DEFAULT);
         if (!DkUtil.IsCurrentGameState<PvpReplayState>()) {
           AudioController.PostEvent(audioEvent);

@@ -492,7 +492,7 @@ internal static class ClientNet
                     {
                         switch (response.login_result)
                         {
-                            case dkprotocol.ClientLoginResult.LoginResult.LOGIN_ALLOWED:
+                            case dkprotocol.ClientLoginResult.LoginResult.SUCCESS:
                                 {
                                     // The cached id is written only when none exists yet or when
                                     // this sign-in moved the account to a new device id. A cached
@@ -529,7 +529,7 @@ internal static class ClientNet
                                         OnLoginStateUpdate(LoginState.LoginAuthenticated);
                                     break;
                                 }
-                            case dkprotocol.ClientLoginResult.LoginResult.WRONG_VERSION:
+                            case dkprotocol.ClientLoginResult.LoginResult.BAD_CLIENT_VERSION:
                                 {
                                     if (OnLoginStateUpdate != null)
                                         OnLoginStateUpdate(LoginState.Fail_Version);
@@ -537,36 +537,36 @@ internal static class ClientNet
                                 }
                             // These server results all map to one generic authentication failure
                             // for listeners.
-                            case dkprotocol.ClientLoginResult.LoginResult.LOGIN_INVALID:
-                            case dkprotocol.ClientLoginResult.LoginResult.TRANSACTION_FAILED:
-                            case dkprotocol.ClientLoginResult.LoginResult.NEW_PLAYER_DATA_FAIL:
-                            case dkprotocol.ClientLoginResult.LoginResult.TOO_MANY_CONNECTIONS:
-                            case dkprotocol.ClientLoginResult.LoginResult.GENERAL_CONNECT_FAILURE:
-                            case dkprotocol.ClientLoginResult.LoginResult.RESERVED:
+                            case dkprotocol.ClientLoginResult.LoginResult.AUTH_FAILED:
+                            case dkprotocol.ClientLoginResult.LoginResult.LAS_ERROR:
+                            case dkprotocol.ClientLoginResult.LoginResult.EMPTY_DEVICE_ID:
+                            case dkprotocol.ClientLoginResult.LoginResult.LAS_REJECTED:
+                            case dkprotocol.ClientLoginResult.LoginResult.LAS_UNAVAILABLE:
+                            case dkprotocol.ClientLoginResult.LoginResult.MISSING_SOCIAL_CREDENTIALS:
                             {
                                 if (OnLoginStateUpdate != null)
                                     OnLoginStateUpdate(LoginState.Fail_Auth);
                                 break;
                             }
-                            case dkprotocol.ClientLoginResult.LoginResult.COULD_NOT_HOOKUP:
+                            case dkprotocol.ClientLoginResult.LoginResult.NO_UEP:
                             {
                                 if (OnLoginStateUpdate != null)
                                     OnLoginStateUpdate(LoginState.Fail_NoUEP);
                                 break;
                             }
-                            case dkprotocol.ClientLoginResult.LoginResult.ALREADY_LOGGED_IN_AND_HAS_MATCH:
+                            case dkprotocol.ClientLoginResult.LoginResult.IN_MATCH:
                             {
                                 if (OnLoginStateUpdate != null)
                                     OnLoginStateUpdate(LoginState.Fail_InMatch);
                                 break;
                             }
-                            case dkprotocol.ClientLoginResult.LoginResult.STUB_CONNECTION_EXISTS:
+                            case dkprotocol.ClientLoginResult.LoginResult.ALREADY_LOGGED_IN:
                             {
                                 if (OnLoginStateUpdate != null)
                                     OnLoginStateUpdate(LoginState.Fail_StubConnectionAlreadyExists);
                                 break;
                             }
-                            case dkprotocol.ClientLoginResult.LoginResult.CONNECTION_DROP_QUEUE_FULL:
+                            case dkprotocol.ClientLoginResult.LoginResult.MAX_POPULATION:
                             {
                                 if (OnLoginStateUpdate != null)
                                     OnLoginStateUpdate(LoginState.Fail_MaxPopulation);
@@ -933,7 +933,7 @@ internal static class ClientNet
                                     GameManager.PvpPlayer = player;
 
                                     // End any local cave ins
-                                    if (GameManager.CombatType == dkprotocol.CombatType.RAID_DEFENSE)
+                                    if (GameManager.CombatType == dkprotocol.CombatType.PVE_DEFENSE)
                                         GameManager.CurrentPlayer.EndCaveIn();
 
                                     // Resource values are applied in layers, and the last one
@@ -1116,7 +1116,7 @@ internal static class ClientNet
 
                         if (createdPvpPlayer && GameManager.ChallengeData != null)
                         {
-                            GameManager.CombatType = dkprotocol.CombatType.RAID_ATTACK_TEST;
+                            GameManager.CombatType = dkprotocol.CombatType.PVE_CHALLENGE;
                             GameManager.PvpPlayer.IsPVEAttackRaidPlayer = true;
 
                             GameStateMachine.GameState = new PvpRaidState();                       

@@ -74,7 +74,7 @@ public class CombatController : InputListener
 	{
 		get
 		{
-			return GameManager.CombatType == CombatType.PVE || GameManager.CombatType == CombatType.PVE_REPLAY ||
+			return GameManager.CombatType == CombatType.PVE_DEFENSE || GameManager.CombatType == CombatType.PVP_SELF ||
 			       ReplayWindow.CameFromDefenseMenu ||
 				   GameManager.CurrentPlayer == GameManager.PvpPlayer;
 		}
@@ -122,7 +122,7 @@ public class CombatController : InputListener
 
 		if (m_isMyDungeon)
 		{
-			if (GameManager.CombatType == CombatType.PVE_REPLAY)
+			if (GameManager.CombatType == CombatType.PVP_SELF)
 				AudioController.PostEvent(AudioController.Global.RaidSelf);
 			else
 				AudioController.PostEvent(AudioController.Global.RaidDomestic);

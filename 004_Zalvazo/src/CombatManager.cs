@@ -166,7 +166,7 @@ public class CombatManager
 
     // Tutorial, test and challenge combats open no server session, so the spawn, trap and update
     // sends stay silent for them.
-    if (!DkUtil.InMainTutorial && !GameManager.IsCombatTypeTest() && GameManager.CombatType != CombatType.COMBAT_TYPE_CHALLENGE)
+    if (!DkUtil.InMainTutorial && !GameManager.IsCombatTypeTest() && GameManager.CombatType != CombatType.PVE_CHALLENGE)
     {
       m_haveServerSession = true;
 
@@ -189,7 +189,7 @@ public class CombatManager
     }
 
     // A challenge sends no CombatEnd at all. A completion message goes out only on victory.
-    if (GameManager.CombatType == CombatType.COMBAT_TYPE_CHALLENGE)
+    if (GameManager.CombatType == CombatType.PVE_CHALLENGE)
     {
       if (AchievedVictory())
       {
@@ -229,14 +229,14 @@ public class CombatManager
       }
 
       // Attach the replay only if we successfully attacked
-      if (GameManager.CombatType == CombatType.COMBAT_TYPE_PVP && ReplayRecorder.Instance != null)
+      if (GameManager.CombatType == CombatType.PVP_RAID && ReplayRecorder.Instance != null)
       {
         // This replay format number must match what the replay reader expects.
         combatEnd.client_replay_version = 4;
         combatEnd.replay = ReplayRecorder.Instance.GetBufferForWriting();
       }
 
-      if (GameManager.CombatType == CombatType.COMBAT_TYPE_DEFENSE_RAID && GameManager.DefenseRaid != null)
+      if (GameManager.CombatType == CombatType.PVE_DEFENSE && GameManager.DefenseRaid != null)
       {
         combatEnd.num_waves_complete = GameManager.DefenseRaid.NumWavesCompleted;
       }
@@ -272,7 +272,7 @@ public class CombatManager
         }
       }
 
-      if (GameManager.CombatType == CombatType.COMBAT_TYPE_DEFENSE_RAID && GameManager.DefenseRaid != null)
+      if (GameManager.CombatType == CombatType.PVE_DEFENSE && GameManager.DefenseRaid != null)
       {
         combatUpdate.num_waves_complete = GameManager.DefenseRaid.NumWavesCompleted;
       }
@@ -352,7 +352,7 @@ public class CombatManager
       SendCombatEnd();
       MarkCombatForEnd();
   
-      if (DkUtil.IsCurrentGameState<PvpReplayState>() || GameManager.IsCombatTypeTest() || GameManager.CombatType == CombatType.COMBAT_TYPE_CHALLENGE)
+      if (DkUtil.IsCurrentGameState<PvpReplayState>() || GameManager.IsCombatTypeTest() || GameManager.CombatType == CombatType.PVE_CHALLENGE)
       {
         GameStateMachine.GameState = new SyncState(SyncState.SyncType.Build_Mode);
       }
@@ -386,11 +386,11 @@ public class CombatManager
         OnCombatEnd();
 
       // Immediately set combat results in tutorial
-      if (DkUtil.InMainTutorial || GameManager.IsCombatTypeTest() || GameManager.CombatType == CombatType.COMBAT_TYPE_CHALLENGE)
+      if (DkUtil.InMainTutorial || GameManager.IsCombatTypeTest() || GameManager.CombatType == CombatType.PVE_CHALLENGE)
       {
         CombatSummary summary = new CombatSummary();
 
-        if (GameManager.IsCombatTypeTest() || GameManager.CombatType == CombatType.COMBAT_TYPE_CHALLENGE)
+        if (GameManager.IsCombatTypeTest() || GameManager.CombatType == CombatType.PVE_CHALLENGE)
         {
           // Test and challenge combats award nothing.
           summary.gold = summary.stone = 0;
@@ -422,7 +422,7 @@ public class CombatManager
         summary.captured_immortal_used = m_capturedImmortalUsed;
         summary.used_guild_banner = m_usedGuildBanner;
 
-        if (GameManager.IsCombatTypeTest() || GameManager.CombatType == CombatType.COMBAT_TYPE_CHALLENGE)
+        if (GameManager.IsCombatTypeTest() || GameManager.CombatType == CombatType.PVE_CHALLENGE)
         {
           summary.victory = AchievedVictory();
           summary.destroyed_heart = DestroyedHeart();
@@ -451,12 +451,12 @@ public class CombatManager
     // deployed by the player are reported. Other combat types send nothing.
     switch(GameManager.CombatType)
     {
-      case CombatType.COMBAT_TYPE_REAL:
-      case CombatType.COMBAT_TYPE_PVP:
-      case CombatType.COMBAT_TYPE_CHALLENGE:
+      case CombatType.PVE_ATTACK:
+      case CombatType.PVP_RAID:
+      case CombatType.PVE_CHALLENGE:
         doSend = (team == Creature.TeamType.Offensive);
         break;
-      case CombatType.COMBAT_TYPE_DEFENSE_RAID:
+      case CombatType.PVE_DEFENSE:
         doSend = (team == Creature.TeamType.Defensive && spawnType == SpawnType.ST_DEPLOY);
         break;
     }
@@ -483,7 +483,7 @@ public class CombatManager
 
     if (!DkUtil.InMainTutorial)
     {
-      if (GameManager.CombatType == CombatType.COMBAT_TYPE_DEFENSE_RAID || GameManager.CombatType == CombatType.COMBAT_TYPE_PVP)
+      if (GameManager.CombatType == CombatType.PVE_DEFENSE || GameManager.CombatType == CombatType.PVP_RAID)
       {
         CombatCoord coord = new CombatCoord();
         coord.x = building.Tile.x;
@@ -504,18 +504,18 @@ public class CombatManager
 
       switch (GameManager.CombatType)
       {
-        case CombatType.COMBAT_TYPE_PVP_SELF     : boardSelection = "pvp_self";                 break;
-        case CombatType.COMBAT_TYPE_PVP_GUILD    : boardSelection = "pvp_guild: " + GameManager.PvpPlayer.dungeon_name; break;
-        case CombatType.COMBAT_TYPE_PVP_FRIEND   : boardSelection = "pvp_friend: " + GameManager.PvpPlayer.dungeon_name; break;
-        case CombatType.COMBAT_TYPE_REAL         : boardSelection = GameManager.PvpPlayer.dungeon_name;                   break;
-        case CombatType.COMBAT_TYPE_DEFENSE_RAID : boardSelection = GameManager.DefenseRaid.raid_name;   break;
-        case CombatType.COMBAT_TYPE_CHALLENGE    : boardSelection = "challenge: " + GameManager.ChallengeData.challenge_name; break;
-        case CombatType.COMBAT_TYPE_PVP          : boardSelection = "stolen_in_pvp";                   break;
+        case CombatType.PVP_SELF     : boardSelection = "pvp_self";                 break;
+        case CombatType.PVP_GUILD    : boardSelection = "pvp_guild: " + GameManager.PvpPlayer.dungeon_name; break;
+        case CombatType.PVP_FRIEND   : boardSelection = "pvp_friend: " + GameManager.PvpPlayer.dungeon_name; break;
+        case CombatType.PVE_ATTACK         : boardSelection = GameManager.PvpPlayer.dungeon_name;                   break;
+        case CombatType.PVE_DEFENSE : boardSelection = GameManager.DefenseRaid.raid_name;   break;
+        case CombatType.PVE_CHALLENGE    : boardSelection = "challenge: " + GameManager.ChallengeData.challenge_name; break;
+        case CombatType.PVP_RAID          : boardSelection = "stolen_in_pvp";                   break;
         default:                                   boardSelection = "unknown_combat_type";         break;
       }
 
       // Challenge and test combats store the summary but grant no resources.
-      if (GameManager.CombatType != CombatType.COMBAT_TYPE_CHALLENGE && !GameManager.IsCombatTypeTest())
+      if (GameManager.CombatType != CombatType.PVE_CHALLENGE && !GameManager.IsCombatTypeTest())
       {
         int goldAmount = summary.gold;
         int stoneAmount = summary.stone;
@@ -601,7 +601,7 @@ public class CombatManager
 
     // A challenge needs the heart destroyed. A defense raid is won by keeping the heart. Otherwise
     // at least one star is needed.
-    if( GameManager.CombatType == CombatType.COMBAT_TYPE_CHALLENGE )
+    if( GameManager.CombatType == CombatType.PVE_CHALLENGE )
     {
       return destroyedHeart;
     }
@@ -798,7 +798,7 @@ public class CombatManager
 
     // A PVP replay takes the storage share from the replay's lootable maximum, while the other
     // share still comes from the live player's maximum.
-    if (GameManager.CombatType == CombatType.COMBAT_TYPE_PVP && GameManager.ReplaySummary != null)
+    if (GameManager.CombatType == CombatType.PVP_RAID && GameManager.ReplaySummary != null)
     {
       m_totalStorageBuildingGold = m_totalDungeonGoldHP > 0 ? GameManager.ReplaySummary.max_lootable_gold * GameManager.CoreData.percent_gold_in_treasuries / 100 : 0;
       m_totalOtherBuildingGold = GameManager.PvpPlayer.MaxGold - m_totalStorageBuildingGold;

@@ -1476,7 +1476,7 @@ public class Creature : IDungeonObject, IStatusObject, ITurnObject
             return false;
         }
 
-        if (GameManager.CombatType == dkprotocol.CombatType.CT_CHALLENGE_DAILY && 
+        if (GameManager.CombatType == dkprotocol.CombatType.PVE_CHALLENGE && 
             !GameManager.CurrentPlayer.challenge_overrides.allow_immortal_revive)
         {
             return false;

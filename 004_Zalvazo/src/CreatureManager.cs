@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using dkmath;
-using dkprefab;
 
 /// <summary>
 /// Creature Manager
@@ -830,7 +828,7 @@ public class CreatureManager
                 newCreature.Position = position;
 
                 // We should not mess with the wander buildings of guild defenders, or of units deployed in a guild war.
-                bool dontOverWanderBuildings = ( GameManager.CombatType == dkprotocol.CombatType.TYPE_GUILD_WAR ) && ( spawnType == SpawnType.ST_DEPLOY );
+                bool dontOverWanderBuildings = ( GameManager.CombatType == dkprotocol.CombatType.PVP_GUILD ) && ( spawnType == SpawnType.ST_DEPLOY );
                 if( spawnType != SpawnType.ST_GUILD_DEFENDER && !dontOverWanderBuildings )
                     newCreature.UpdateWanderBuilding(spawnAtBuilding);
 

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using DarkTonic.MasterAudio;
 using Newtonsoft.Json;
-using dk.libgameclient;
 
 public class DeepLinkingController : MonoSingleton<DeepLinkingController>
 {

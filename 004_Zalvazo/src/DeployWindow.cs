@@ -110,7 +110,7 @@ public class DeployWindow : MonoBehaviour
         FastForward.gameObject.SetActive(false);
         // The next button only appears for PvP raids; the replay check repeats the early return
         // above, so it always holds here.
-        NextButton.gameObject.SetActive(!DkUtil.IsCurrentGameState<PvpReplayState>() && GameManager.CombatType == dkprotocol.CombatType.CT_PVP);
+        NextButton.gameObject.SetActive(!DkUtil.IsCurrentGameState<PvpReplayState>() && GameManager.CombatType == dkprotocol.CombatType.PVP_RAID);
 
         // Index 0 is provisional; CreateButton advances it once per non-minion button, and Start
         // or SetArmy may reset it to -1.

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using Facebook.MiniJSON;
-using Facebook.Unity;
-using dk.libgameclient;
 
 /// <summary>
 /// Adds an ELO rating to a wrapped social profile. Every IUserProfile member reads through to the

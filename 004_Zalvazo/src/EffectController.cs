@@ -1,4 +1,3 @@
-using DarkMillennium;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

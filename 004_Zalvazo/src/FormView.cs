@@ -329,7 +329,7 @@ public class FormView : MonoBehaviour
     /// <summary>
     /// This defaults to Both until one of the checkbox handlers reports an active box.
     /// </summary>
-    dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.Both;
+    dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_EA_DK;
 
     public FORM_TYPE FormType
     {
@@ -679,7 +679,7 @@ public class FormView : MonoBehaviour
     {
         if (isActive)
         {
-            m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.DK;
+            m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_DK_ONLY;
         }
     }
 
@@ -687,7 +687,7 @@ public class FormView : MonoBehaviour
     {
         if (isActive)
         {
-            m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.Other;
+            m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_EA_ONLY;
         }
     }
 
@@ -695,7 +695,7 @@ public class FormView : MonoBehaviour
     {
         if (isActive)
         {
-            m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.Both;
+            m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_FROM_EA_DK;
         }
     }
 
@@ -703,7 +703,7 @@ public class FormView : MonoBehaviour
     {
         if (isActive)
         {
-            m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.None;
+            m_emailType = dkprotocol.SubmitEmailAddressRequest.ReceiveEmailType.EMAIL_NONE;
         }
     }
 
@@ -890,16 +890,16 @@ public class FormView : MonoBehaviour
         switch (DKConsts.Platform)
         {
             case PlatformType.PT_AMAZON:
-                ticketMessage.platform = dkprotocol.SubmitCSTicket.PlatformType.Amazon;
+                ticketMessage.platform = dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_AMAZON;
                 break;
             case PlatformType.PT_ANDROID:
-                ticketMessage.platform = dkprotocol.SubmitCSTicket.PlatformType.Android;
+                ticketMessage.platform = dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_GOOGLE;
                 break;
             case PlatformType.PT_IOS:
-                ticketMessage.platform = dkprotocol.SubmitCSTicket.PlatformType.iOS;
+                ticketMessage.platform = dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_APPLE;
                 break;
             default:
-                ticketMessage.platform = dkprotocol.SubmitCSTicket.PlatformType.Windows;
+                ticketMessage.platform = dkprotocol.SubmitCSTicket.PlatformType.PLATFORM_UNKNOWN;
                 break;
         }
 
@@ -923,21 +923,21 @@ public class FormView : MonoBehaviour
         switch (m_ticketFormat.TicketType)
         {
             case TICKET_TYPE.STORE_PURCHASE_ISSUE:
-                return dkprotocol.SubmitCSTicket.CSTicketType.IssueWithStorePurchase;
+                return dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_STORE_PURCHASE_ISSUE;
             case TICKET_TYPE.RESOURCE_SPENDING_ISSUE:
-                return dkprotocol.SubmitCSTicket.CSTicketType.IssueWithResourceSpending;
+                return dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_SPEND_ISSUE;
             case TICKET_TYPE.HARRASSMENT_REPORT:
-                return dkprotocol.SubmitCSTicket.CSTicketType.SomeoneIsBeingHurt;
+                return dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_HARASSMENT_REPORT;
             case TICKET_TYPE.OFFENSIVE_CONTENT_REPORT:
-                return dkprotocol.SubmitCSTicket.CSTicketType.ReportingOffensiveContent;
+                return dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_OFFENSIVE_CONTENT_REPORT;
             case TICKET_TYPE.OFFENSIVE_CONTENT_REPORT_NAME:
-                return dkprotocol.SubmitCSTicket.CSTicketType.ReportingOffensiveContent;
+                return dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_OFFENSIVE_CONTENT_REPORT;
             case TICKET_TYPE.FEEDBACK_REPORT:
-                return dkprotocol.SubmitCSTicket.CSTicketType.Feedback;
+                return dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_FEEDBACK_REPORT;
             case TICKET_TYPE.FEEDBACK_REPORT_BUG:
-                return dkprotocol.SubmitCSTicket.CSTicketType.Feedback;
+                return dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_FEEDBACK_REPORT;
             default:
-                return dkprotocol.SubmitCSTicket.CSTicketType.TicketTypeUnknown;
+                return dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_FEEDBACK_REPORT;
         }
     }
 
@@ -953,22 +953,22 @@ public class FormView : MonoBehaviour
         switch (predefinedValue)
         {
             case STORE_ISSUE_TYPE.STORE_ISSUE_TYPE_GEMS:
-                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.Buy_Gems;
+                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_GEMS;
                 break;
             case STORE_ISSUE_TYPE.STORE_ISSUE_TYPE_BOOSTS:
-                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.Buy_Boosts;
+                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_BOOSTS;
                 break;
             case STORE_ISSUE_TYPE.STORE_ISSUE_TYPE_IMPS:
-                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.Buy_Imps;
+                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_IMPS;
                 break;
             case STORE_ISSUE_TYPE.STORE_ISSUE_TYPE_RESOURCES:
-                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.Buy_Resources;
+                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RESOURCES;
                 break;
             case STORE_ISSUE_TYPE.STORE_ISSUE_TYPE_RUSH:
-                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.Rush;
+                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RUSH;
                 break;
             case STORE_ISSUE_TYPE.STORE_ISSUE_TYPE_RAID:
-                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.Dailey_Raid;
+                messageValue = dkprotocol.SubmitCSTicket.StoreIssueType.STORE_ISSUE_TYPE_RAID;
                 break;
             default:
                 ticketMessage.store_issue_typeSpecified = false;
@@ -990,16 +990,16 @@ public class FormView : MonoBehaviour
         switch (predefinedValue)
         {
             case SPEND_ISSUE_TYPE.SPEND_ISSUE_TYPE_ROOM_TRAP:
-                messageValue = dkprotocol.SubmitCSTicket.SpendIssueType.Building_Trap;
+                messageValue = dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_ROOM_TRAP;
                 break;
             case SPEND_ISSUE_TYPE.SPEND_ISSUE_TYPE_SPELL:
-                messageValue = dkprotocol.SubmitCSTicket.SpendIssueType.Spells;
+                messageValue = dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_SPELL;
                 break;
             case SPEND_ISSUE_TYPE.SPEND_ISSUE_TYPE_MINION:
-                messageValue = dkprotocol.SubmitCSTicket.SpendIssueType.Minions;
+                messageValue = dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_MINION;
                 break;
             case SPEND_ISSUE_TYPE.SPEND_ISSUE_TYPE_RAID:
-                messageValue = dkprotocol.SubmitCSTicket.SpendIssueType.Raid;
+                messageValue = dkprotocol.SubmitCSTicket.SpendIssueType.SPEND_ISSUE_TYPE_RAID;
                 break;
             default:
                 ticketMessage.spend_issue_typeSpecified = false;
@@ -1025,22 +1025,22 @@ public class FormView : MonoBehaviour
         switch (predefinedValue)
         {
             case TICKET_SUBTYPE.HARASSMENT_TYPE_VIOLENCE:
-                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.Violence;
+                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_VIOLENCE;
                 break;
             case TICKET_SUBTYPE.HARASSMENT_TYPE_TERRORISM:
-                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.Terrorism;
+                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_TERRORISM;
                 break;
             case TICKET_SUBTYPE.HARASSMENT_TYPE_SUICIDE:
-                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.Suicide;
+                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_SUICIDE;
                 break;
             case TICKET_SUBTYPE.HARASSMENT_TYPE_CHILD_ENDANGERMENT:
-                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.Child_Endangerment;
+                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_ENDANGERMENT;
                 break;
             case TICKET_SUBTYPE.HARASSMENT_TYPE_CHILD_SOLICITATION:
-                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.Child_Solicitation;
+                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_CHILD_SOLICITATION;
                 break;
             case TICKET_SUBTYPE.HARASSMENT_TYPE_GENERAL:
-                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.General;
+                messageValue = dkprotocol.SubmitCSTicket.HarassmentType.HARASSMENT_TYPE_GENERAL;
                 break;
             default:
                 ticketMessage.harassment_typeSpecified = false;
@@ -1062,10 +1062,10 @@ public class FormView : MonoBehaviour
         switch (predefinedValue)
         {
             case TICKET_SUBTYPE.OFFENSIVE_TYPE_BAD_DUNGEON_NAME:
-                messageValue = dkprotocol.SubmitCSTicket.OffensiveContentType.Bad_Dungeon_Name;
+                messageValue = dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_BAD_DUNGEON_NAME;
                 break;
             case TICKET_SUBTYPE.OFFENSIVE_TYPE_GENERAL:
-                messageValue = dkprotocol.SubmitCSTicket.OffensiveContentType.General;
+                messageValue = dkprotocol.SubmitCSTicket.OffensiveContentType.OFFENSIVE_TYPE_GENERAL;
                 break;
             default:
                 ticketMessage.offensive_content_typeSpecified = false;
@@ -1087,13 +1087,13 @@ public class FormView : MonoBehaviour
         switch (predefinedValue)
         {
             case TICKET_SUBTYPE.FEEDBACK_TYPE_BUG_REPORT:
-                messageValue = dkprotocol.SubmitCSTicket.FeedbackType.Bug_Report;
+                messageValue = dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_BUG_REPORT;
                 break;
             case TICKET_SUBTYPE.FEEDBACK_TYPE_POSITIVE:
-                messageValue = dkprotocol.SubmitCSTicket.FeedbackType.Positive_Comment;
+                messageValue = dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_POSITIVE;
                 break;
             case TICKET_SUBTYPE.FEEDBACK_TYPE_NEGATIVE:
-                messageValue = dkprotocol.SubmitCSTicket.FeedbackType.Negative_Comment;
+                messageValue = dkprotocol.SubmitCSTicket.FeedbackType.FEEDBACK_TYPE_NEGATIVE;
                 break;
             default:
                 ticketMessage.feedback_typeSpecified = false;

@@ -313,7 +313,7 @@ public static class GameManager
     }
     //End PVP specific
 
-    public static CombatType s_combatType = CombatType.CombatType_None;
+    public static CombatType s_combatType = CombatType.COMBAT_TYPE_NONE;
     /// <summary>
     /// The backing field is also public, so code can change the combat type without going through
     /// this property.
@@ -330,9 +330,9 @@ public static class GameManager
     /// </summary>
     public static bool IsCombatTypeTest()
     {
-        return s_combatType == CombatType.CombatType_TimeTest
-            || s_combatType == CombatType.CombatType_KeyboardTest
-            || s_combatType == CombatType.CombatType_ControllerTest;
+        return s_combatType == CombatType.PVP_SELF
+            || s_combatType == CombatType.PVP_GUILD
+            || s_combatType == CombatType.PVP_FRIEND;
     }
 
     private static NotificationData s_csNotifications;
@@ -378,7 +378,7 @@ public static class GameManager
         s_buildController = null;
         s_combatController = null;
         s_projectileSpawnController = null;
-		s_combatType = CombatType.CombatType_None;
+		s_combatType = CombatType.COMBAT_TYPE_NONE;
         s_csNotifications = null;
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Dungeons.Tasks;
 
 using dkprotocol;
 
@@ -283,7 +282,7 @@ public class GuildController : MonoSingleton<GuildController> {
 
         if (accept && requestor != null)
         {
-            requestor.rank = GuildPlayerRecord.GuildPlayerRank.RECRUIT;
+            requestor.rank = GuildPlayerRecord.GuildPlayerRank.MEMBER;
             GameManager.PendingGuildData.AddMember(requestor);
         }
 
@@ -309,7 +308,7 @@ public class GuildController : MonoSingleton<GuildController> {
         // copies the pending members into GuildData or restores the pending copy.
         if (acceptDecline == GuildInviteAcceptDeclineMsg.AcceptDecline.ACCEPT)
         {
-            GameManager.PendingGuildData.thisPlayer.rank = GuildPlayerRecord.GuildPlayerRank.RECRUIT;
+            GameManager.PendingGuildData.thisPlayer.rank = GuildPlayerRecord.GuildPlayerRank.MEMBER;
             // The guild name comes from the live GuildData, which holds the inviting guild while
             // this player is INVITED.
             SetMembershipStatus(MembershipStatus.IN_GUILD, GameManager.GuildData.guildName);
@@ -447,7 +446,7 @@ public class GuildController : MonoSingleton<GuildController> {
 
         if (member != null)
         {
-            if (member.rank == GuildPlayerRecord.GuildPlayerRank.RECRUIT)
+            if (member.rank == GuildPlayerRecord.GuildPlayerRank.MEMBER)
             {
                 member.rank = GuildPlayerRecord.GuildPlayerRank.LIEUTENANT;
                 GameManager.PendingGuildData.AddLieutenant(member);
@@ -468,7 +467,7 @@ public class GuildController : MonoSingleton<GuildController> {
             }
             else
             {
-                member.rank = GuildPlayerRecord.GuildPlayerRank.RECRUIT;
+                member.rank = GuildPlayerRecord.GuildPlayerRank.MEMBER;
                 GameManager.PendingGuildData.AddMember(member);
             }
         }
@@ -678,14 +677,14 @@ public class GuildController : MonoSingleton<GuildController> {
     public static void HandleCreateGuildResponse(CreateGuildResponse msg)
     {
         // Any non-success status undoes the IN_GUILD status set when the request was sent.
-        if (msg.status != CreateGuildResponse.ResponseStatus.SUCCESS)
+        if (msg.status != CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY)
         {
             SetMembershipStatus(MembershipStatus.NOT_IN_GUILD, string.Empty);
         }
 
         switch (msg.status)
         {
-            case CreateGuildResponse.ResponseStatus.SUCCESS:
+            case CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY:
                 GameManager.GuildData = new GuildData();
                 GameManager.GuildData.Set(GameManager.PendingGuildData);
                 OnGuildDataReceived(GameManager.GuildData);
@@ -701,35 +700,33 @@ public class GuildController : MonoSingleton<GuildController> {
 
                 break;
 
-            case CreateGuildResponse.ResponseStatus.FAILURE_PLAYER_ALREADY_IN_GUILD:
-            case CreateGuildResponse.ResponseStatus.FAILURE_GENERAL:
-            case CreateGuildResponse.ResponseStatus.FAILURE_PROFILANITYFILTER_AGGRESSIVE:
-            case CreateGuildResponse.ResponseStatus.FAILURE_ADMIN_ROLE_NEEDED:
-            case CreateGuildResponse.ResponseStatus.FAILURE_ACCOUNT_TYPE_NEEDED:
-            case CreateGuildResponse.ResponseStatus.FAILURE_COMMUNITY_STUDIO_CERTIFICATION_REQUIRED:
+            case CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_FOR_USER:
+            case CreateGuildResponse.ResponseStatus.TEMP_NO_GUILD_CREATION_CLEARANCE:
+            case CreateGuildResponse.ResponseStatus.INVALID_ACCOUNT_ID:
+            default:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_GENERAL_GUILD_ERROR"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                 break;
-            case CreateGuildResponse.ResponseStatus.FAILURE_PLAYER_NAME_INVALID:
+            case CreateGuildResponse.ResponseStatus.INVALID_PLAYER_NAME:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_PLAYER_NAME_INVALID"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                  AudioController.PostEvent(AudioController.VoiceError.ErrorGeneric);
                 break;
-            case CreateGuildResponse.ResponseStatus.FAILURE_MALFORMED_GUILD_NAME:
+            case CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME:
                     DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"], 
                                        StringTables.Guild["DIALOG_CREATE_NAME_BAD"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                     AudioController.PostEvent(AudioController.VoiceError.ErrorGeneric);
                 break;
-            case CreateGuildResponse.ResponseStatus.FAILURE_INVALID_GUILD_NAME_LENGTH:
+            case CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME_LENGTH:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"], 
                                        StringTables.Guild["DIALOG_GUILD_NAME_LENGTH_TEXT", GameManager.CoreData.guild_name_min_length, GameManager.CoreData.guild_name_max_length], 
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                 AudioController.PostEvent(AudioController.VoiceError.ErrorGeneric);
                 break;
-            case CreateGuildResponse.ResponseStatus.FAILURE_NOT_ENOUGH_GEMS:
+            case CreateGuildResponse.ResponseStatus.NOT_ENOUGH_GEMS:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_NOT_ENOUGH_GEMS"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"], () =>
@@ -737,13 +734,13 @@ public class GuildController : MonoSingleton<GuildController> {
                             DialogWindow.ShowGemsPrompt();
                         }));
                 break;
-            case CreateGuildResponse.ResponseStatus.FAILURE_REQUIRED_GUILD_LAIR_TIER_NOT_FOUND:
+            case CreateGuildResponse.ResponseStatus.GUILD_LAIR_NOT_FOUND:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_NEED_GUILD_LAIR"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                 AudioController.PostEvent(AudioController.VoiceError.ErrorGeneric);
                 break;
-            case CreateGuildResponse.ResponseStatus.FAILURE_GUILD_NAME_TAKEN:
+            case CreateGuildResponse.ResponseStatus.GUILD_NAME_IN_USE:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"], 
                                        StringTables.Server["SERROR_DUNGEON_NAME_TAKEN"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
@@ -834,11 +831,11 @@ public class GuildController : MonoSingleton<GuildController> {
                 // The membership status is chosen from this player's rank: applicant becomes
                 // REQUESTED_TO_JOIN, invited becomes INVITED, and every other rank, including one
                 // left unset, counts as IN_GUILD.
-                if (GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.APPLICANT)
+                if (GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.REQUESTOR)
                 {
                     UpdateMembershipStatus(MembershipStatus.REQUESTED_TO_JOIN, GameManager.GuildData.guildName);
                 }
-                else if (GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITED)
+                else if (GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE)
                 {
                     UpdateMembershipStatus(MembershipStatus.INVITED, GameManager.GuildData.guildName);
                 }
@@ -850,19 +847,19 @@ public class GuildController : MonoSingleton<GuildController> {
                 break;
 
             // These failures keep all local guild data and membership status as they are.
-            case GuildStatusResponse.ResponseStatus.FAILURE_GENERAL:
-            case GuildStatusResponse.ResponseStatus.FAILURE_ADMIN_ROLE_NEEDED:
+            case GuildStatusResponse.ResponseStatus.DB_ADD_REQUEST_FAILED:
+            case GuildStatusResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
                 break;
 
             // Guild not found goes through UpdateMembershipStatus, so a player who was in a guild
             // sees the kicked message. Not-in-guild below stores the status silently with no
             // message.
-            case GuildStatusResponse.ResponseStatus.FAILURE_GUILD_NOT_FOUND:
+            case GuildStatusResponse.ResponseStatus.GUILD_NOT_FOUND:
                 resetGuildData = true;
                 UpdateMembershipStatus(MembershipStatus.NOT_IN_GUILD, string.Empty);
                 break;
 
-            case GuildStatusResponse.ResponseStatus.FAILURE_PLAYER_NOT_IN_GUILD:
+            case GuildStatusResponse.ResponseStatus.PLAYER_NOT_FOUND:
                 resetGuildData = true;
                 SetMembershipStatus(MembershipStatus.NOT_IN_GUILD, string.Empty);
                 break;
@@ -1052,31 +1049,29 @@ public class GuildController : MonoSingleton<GuildController> {
             case GuildArmyTransactionResponse.ResponseStatus.SUCCESS:
                 break;
 
-            case GuildArmyTransactionResponse.ResponseStatus.FAILURE_ACTION_ON_COOLDOWN:
+            case GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_GUILD_TROOP_COOLDOWN"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                 
                 break;
 
-            case GuildArmyTransactionResponse.ResponseStatus.FAILURE_MAX_POPULATION_REACHED:
+            case GuildArmyTransactionResponse.ResponseStatus.MAX_POPULATION_REACHED:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_MAX_POPULATION_REACHED"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
 
                 break;
 
-            case GuildArmyTransactionResponse.ResponseStatus.FAILURE_NO_CREATURES_AVAILABLE:
+            case GuildArmyTransactionResponse.ResponseStatus.NO_CREATURES_AVAILABLE:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_NO_CREATURES_AVAILABLE"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                 break;
-            case GuildArmyTransactionResponse.ResponseStatus.FAILURE_ALLIANCES_NOT_ENABLED:
 
-            case GuildArmyTransactionResponse.ResponseStatus.FAILURE_GENERAL:
-            case GuildArmyTransactionResponse.ResponseStatus.FAILURE_SERVER_CONFIG_ISSUE:
-            case GuildArmyTransactionResponse.ResponseStatus.FAILURE_NOT_IN_GUILD:
-            case GuildArmyTransactionResponse.ResponseStatus.FAILURE_GUILD_ARMY_LENGTH_MISMATCH:
+            case GuildArmyTransactionResponse.ResponseStatus.GENERAL_ERROR:
+            case GuildArmyTransactionResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
+            case GuildArmyTransactionResponse.ResponseStatus.GUILD_NOT_FOUND:
             default:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_GENERAL_GUILD_ERROR"],
@@ -1158,13 +1153,13 @@ public class GuildController : MonoSingleton<GuildController> {
                 GameManager.CurrentPlayer.DeductResource(ResourceMeter.Resource.Gems, GameManager.CoreData.guild_variables.withdrawal_accelerate_cost, "withdrawal_cooldown");
                 break;
 
-            case ResetArmyWithdrawalCooldownResponse.ResponseStatus.FAILURE_NOT_IN_GUILD:
+            case ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_PLAYER_FOUND:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_NOT_IN_GUILD"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                 break;
 
-            case ResetArmyWithdrawalCooldownResponse.ResponseStatus.FAILURE_NOT_ENOUGH_GEMS:
+            case ResetArmyWithdrawalCooldownResponse.ResponseStatus.INSUFFICIENT_GEMS:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_NOT_ENOUGH_GEMS_RESET_COOLDOWN"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"], () =>
@@ -1173,12 +1168,10 @@ public class GuildController : MonoSingleton<GuildController> {
                                        }));
                 break;
 
-            case ResetArmyWithdrawalCooldownResponse.ResponseStatus.FAILURE_COOLDOWN_ALREADY_COMPLETE:
+            case ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT:
                 GameManager.GuildArmy.WithdrawalCooldownRemainingMs = 0;
                 break;
 
-            case ResetArmyWithdrawalCooldownResponse.ResponseStatus.FAILURE_GENERAL:
-            case ResetArmyWithdrawalCooldownResponse.ResponseStatus.FAILURE_ALLIANCES_NOT_ENABLED:
             default:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_GENERAL_GUILD_ERROR"],
@@ -1202,13 +1195,13 @@ public class GuildController : MonoSingleton<GuildController> {
                 GameManager.CurrentPlayer.DeductResource(ResourceMeter.Resource.Gems, GameManager.CoreData.guild_variables.donation_accelerate_cost, "donation_cooldown");
                 break;
 
-            case ResetArmyDonationCooldownResponse.ResponseStatus.FAILURE_NOT_IN_GUILD:
+            case ResetArmyDonationCooldownResponse.ResponseStatus.NO_PLAYER_FOUND:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_NOT_IN_GUILD"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                 break;
 
-            case ResetArmyDonationCooldownResponse.ResponseStatus.FAILURE_NOT_ENOUGH_GEMS:
+            case ResetArmyDonationCooldownResponse.ResponseStatus.INSUFFICIENT_GEMS:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_NOT_ENOUGH_GEMS_RESET_COOLDOWN"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"], () =>
@@ -1217,12 +1210,10 @@ public class GuildController : MonoSingleton<GuildController> {
                                         }));
                 break;
 
-            case ResetArmyDonationCooldownResponse.ResponseStatus.FAILURE_COOLDOWN_ALREADY_COMPLETE:
+            case ResetArmyDonationCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT:
                 GameManager.GuildArmy.DonateCooldownRemainingMS = 0;
                 break;
 
-            case ResetArmyDonationCooldownResponse.ResponseStatus.FAILURE_GENERAL:
-            case ResetArmyDonationCooldownResponse.ResponseStatus.FAILURE_ALLIANCES_NOT_ENABLED:
             default:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_GENERAL_GUILD_ERROR"],

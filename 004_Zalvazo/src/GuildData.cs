@@ -213,7 +213,7 @@ public class GuildData
 	{
 		public string								playerName = string.Empty;
 		public ulong								playerAccountId;
-		public GuildPlayerRecord.GuildPlayerRank	rank = GuildPlayerRecord.GuildPlayerRank.GPR_REQUESTOR;
+		public GuildPlayerRecord.GuildPlayerRank	rank = GuildPlayerRecord.GuildPlayerRank.REQUESTOR;
 		public uint									elo;
 		public uint									minionsDonated;
 		public uint									goldDonated;
@@ -265,7 +265,7 @@ public class GuildData
 		public void Reset()
 		{
 			playerName = string.Empty;
-			rank = GuildPlayerRecord.GuildPlayerRank.GPR_REQUESTOR;
+			rank = GuildPlayerRecord.GuildPlayerRank.REQUESTOR;
 			playerAccountId = 0;
 			lastLogin = 0;
 			elo = 0;
@@ -285,7 +285,7 @@ public class GuildData
 		public uint					totalWins = 0;
 		public uint					points = 0;
 		public uint 				bracket = 0;
-		public TournamentState		state = TournamentState.TS_UNKNOWN;
+		public TournamentState		state = TournamentState.TOURNAMENT_NONE;
 
 		public TournamentStatus()
 		{
@@ -517,21 +517,21 @@ public class GuildData
 		// including an unknown one, is reported as a member.
 		if (leader.playerAccountId == playerAccountId)
 		{
-			return GuildPlayerRecord.GuildPlayerRank.GPR_LEADER;
+			return GuildPlayerRecord.GuildPlayerRank.LEADER;
 		}
 		if (FindLieutenantIndex(playerAccountId) != -1)
 		{
-			return GuildPlayerRecord.GuildPlayerRank.GPR_LIEUTENANT;
+			return GuildPlayerRecord.GuildPlayerRank.LIEUTENANT;
 		}
 		if (FindInviteeIndex(playerAccountId) != -1)
 		{
-			return GuildPlayerRecord.GuildPlayerRank.GPR_INVITEE;
+			return GuildPlayerRecord.GuildPlayerRank.INVITEE;
 		}
 		if( FindRequestorIndex( playerAccountId ) != -1 )
 		{
-			return GuildPlayerRecord.GuildPlayerRank.GPR_REQUESTOR;
+			return GuildPlayerRecord.GuildPlayerRank.REQUESTOR;
 		}
-		return GuildPlayerRecord.GuildPlayerRank.GPR_MEMBER;
+		return GuildPlayerRecord.GuildPlayerRank.MEMBER;
 	}
 
 	/// <summary>
@@ -733,7 +733,7 @@ public class GuildData
 	/// <returns>True if the current player is a requestor.</returns>
 	public bool IsGuildRequestor()
 	{
-		return thisPlayer.playerAccountId == ClientNet.PlayerAccountId && thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.GPR_REQUESTOR;
+		return thisPlayer.playerAccountId == ClientNet.PlayerAccountId && thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.REQUESTOR;
 	}
 
 	/// <summary>
@@ -742,7 +742,7 @@ public class GuildData
 	/// <returns>True if the current player is an invitee.</returns>
 	public bool IsGuildInvitee()
 	{
-		return thisPlayer.playerAccountId == ClientNet.PlayerAccountId && thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.GPR_INVITEE;
+		return thisPlayer.playerAccountId == ClientNet.PlayerAccountId && thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE;
 	}
 
 	/// <summary>
@@ -751,7 +751,7 @@ public class GuildData
 	/// <returns>True if the tournament state is known and not none.</returns>
 	public bool	HasTournamentData()
 	{
-		return (tournamentStatus.state != TournamentState.TS_UNKNOWN && tournamentStatus.state != TournamentState.TS_NONE);
+		return (tournamentStatus.state != TournamentState.TOURNAMENT_NONE && tournamentStatus.state != TournamentState.TOURNAMENT_NONE);
 	}
 
 	/// <summary>

@@ -32,7 +32,7 @@ public class GuildLeaderboardViewController : MonoBehaviour
 	{
 		// Repainted every frame while pending so the countdown keeps ticking between state
 		// updates.
-		if (m_data != null && m_data.state == dkprotocol.TournamentState.TOURNAMENT_STATE_PENDING)
+		if (m_data != null && m_data.state == dkprotocol.TournamentState.TOURNAMENT_QUALIFYING)
 		{
 			Description.text = StringTables.Tournament["GUILD_TOURNAMENT_GUILD_LEADERBOARD_DESCRIPTION_QUALIFIER",m_data.eliteAutoQualifyCount, DkUtil.FormatTimerTextMS( m_data.StateTimeRemainingMS, true)];
 		}
@@ -55,13 +55,13 @@ public class GuildLeaderboardViewController : MonoBehaviour
 	private void Refresh(GuildTournamentData.Status data)
 	{
 		// A null status or any response other than success shows the unavailable text.
-		if (data == null || data.responseStatus != dkprotocol.TournamentStatusResponse.ResponseStatus.RESPONSE_STATUS_SUCCESS)
+		if (data == null || data.responseStatus != dkprotocol.TournamentStatusResponse.ResponseStatus.SUCCESS)
 		{
 			Description.text = StringTables.Tournament["GUILD_TOURNAMENT_GUILD_LEADERBOARD_DESCRIPTION_UNAVAILABLE"];
 			return;
 		}
 		
-		if (data.state == dkprotocol.TournamentState.TOURNAMENT_STATE_PENDING)
+		if (data.state == dkprotocol.TournamentState.TOURNAMENT_QUALIFYING)
 		{
 			
 			Description.text = StringTables.Tournament["GUILD_TOURNAMENT_GUILD_LEADERBOARD_DESCRIPTION_QUALIFIER", data.eliteAutoQualifyCount, DkUtil.FormatTimerTextMS(data.StateTimeRemainingMS, true)];

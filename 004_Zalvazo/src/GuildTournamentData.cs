@@ -54,7 +54,7 @@ public class GuildTournamentData {
 	}
 
 	public class Status {
-		public TournamentState state = TournamentState.ENROLLMENT;
+		public TournamentState state = TournamentState.TOURNAMENT_QUALIFYING;
 		public long startTime;
 		public long endTime;
 		public List<Entry> previousEliteWinners;

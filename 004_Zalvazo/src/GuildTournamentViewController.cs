@@ -230,10 +230,10 @@ public class GuildTournamentViewController : MonoBehaviour
 		// Always show the heading
 		switch(data.state)
 		{
-			case TournamentState.QUALIFYING:
-			case TournamentState.QUALIFIED:
-			case TournamentState.CLOSED:
-			case TournamentState.NO_TOURNAMENT:
+			case TournamentState.TOURNAMENT_QUALIFYING:
+			case TournamentState.TOURNAMENT_QUALIFIED:
+			case TournamentState.TOURNAMENT_CLOSED:
+			case TournamentState.TOURNAMENT_NONE:
 			// Unknown states share the pre-tournament layout with QUALIFYING, QUALIFIED, CLOSED
 			// and NO_TOURNAMENT.
 			default:
@@ -248,7 +248,7 @@ public class GuildTournamentViewController : MonoBehaviour
 
 				Details.Refresh(data);
 				break;
-			case TournamentState.ACTIVE:
+			case TournamentState.TOURNAMENT_ACTIVE:
 				Heading.SetActive(true);
 				Heading.Refresh(data);
 
@@ -348,7 +348,7 @@ public class GuildTournamentViewController : MonoBehaviour
 
 			switch(data.state)
 			{
-				case TournamentState.QUALIFYING:
+				case TournamentState.TOURNAMENT_QUALIFYING:
 					Title.text = StringTables.Tournament["GUILD_TOURNAMENT_HEADING_QUALIFYING"];
 
 					// Players without a guild get a join prompt instead of qualification rules,
@@ -375,7 +375,7 @@ public class GuildTournamentViewController : MonoBehaviour
 					RemainingTimeParent.SetActive(true);
 					break;
 
-				case TournamentState.QUALIFIED:
+				case TournamentState.TOURNAMENT_QUALIFIED:
 					// Uses the player's own guild name, since the QUALIFIED state reports that
 					// this guild has qualified.
 					Title.text = StringTables.Tournament["GUILD_TOURNAMENT_HEADING_QUALIFIED", GameManager.GuildData.guildName];
@@ -388,7 +388,7 @@ public class GuildTournamentViewController : MonoBehaviour
 					AudioController.Voice.TournamentHolder = AudioController.Voice.TournamentShow;
 					break;
 
-				case TournamentState.CLOSED:
+				case TournamentState.TOURNAMENT_CLOSED:
 					Title.text = StringTables.Tournament["GUILD_TOURNAMENT_HEADING_CLOSED"];
 					if(GameManager.GuildData.IsInGuild())
 					{
@@ -406,7 +406,7 @@ public class GuildTournamentViewController : MonoBehaviour
 					RemainingTimeParent.SetActive(true);
 					break;
 
-				case TournamentState.ACTIVE:
+				case TournamentState.TOURNAMENT_ACTIVE:
 					// The bracket id decides between elite and standard wording. Both branches
 					// pick the same start voice.
 					bool isElite = TournamentUtil.GetBracketType(data.bracketId) == GuildTournamentData.BracketType.ELITE;
@@ -431,7 +431,7 @@ public class GuildTournamentViewController : MonoBehaviour
 					ProgressParent.SetActive(false);
 					break;
 
-				case TournamentState.NO_TOURNAMENT:
+				case TournamentState.TOURNAMENT_NONE:
 				default:
 					// The first tournament gets its own introductory text and does not assign the
 					// voice holder.
@@ -675,7 +675,7 @@ public class GuildTournamentViewController : MonoBehaviour
 			// for placeholder entries.
 			viewData.InfoText = data.guildMemberCount > 0 ? StringTables.Ui["LEADERBOARD_GUILD_MEMBER_COUNT", data.guildMemberCount] : string.Empty;
 			viewData.GuildIconId = data.guildIcon;
-			viewData.ScoreType = ScoreType.LEGACY_WALL_POINTS;
+			viewData.ScoreType = ScoreType.TOURNAMENT_POINTS;
 			viewData.ActionEnabled = false;
 			viewData.BackgroundColor = GetItemBackgroundColor(data, index);
 
@@ -734,8 +734,8 @@ public class GuildTournamentViewController : MonoBehaviour
 
 		public void Refresh(GuildTournamentData.Status data)
 		{
-			Leaderboard.LeaderboardType = LeaderboardType.TOURNAMENT;
-			Leaderboard.ScoreType = ScoreType.LEGACY_WALL_POINTS;
+			Leaderboard.LeaderboardType = LeaderboardType.TOURNAMENT_GUILD;
+			Leaderboard.ScoreType = ScoreType.TOURNAMENT_POINTS;
 			Leaderboard.BracketId = data.bracketId;
 			Leaderboard.GemPayouts = new List<uint>();
 			Leaderboard.DreadstonePayouts = new List<uint>();

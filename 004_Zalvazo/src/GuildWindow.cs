@@ -350,7 +350,7 @@ public class GuildWindow : FullScreenUIWindow
     /// </summary>
     private void GuildController_GuildCreated(CreateGuildResponse msg)
     {
-        if( msg.status == CreateGuildResponse.ResponseStatus.SUCCESS )
+        if( msg.status == CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY )
             SwitchView (SelectorButtonType.ROSTER);
 
         SearchView.DisableResponseLabel ();

@@ -19,8 +19,8 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
         public string text = string.Empty;
         public string icon = string.Empty;
         public UIAtlas iconAtlas = null;
-        public GuildChatType chatType = GuildChatType.GUILD_CHAT_TYPE_CHAT;
-        public ChatNotificationType notificationType = ChatNotificationType.CHAT_NOTIFICATION_TYPE_USER_MESSAGE;
+        public GuildChatType chatType = GuildChatType.CHAT_TYPE_MEMBER_CHAT;
+        public ChatNotificationType notificationType = ChatNotificationType.NOTIFICATION_TYPE_MEMBER_NONE;
         /// <summary>
         /// int.MaxValue marks that no data id or rank was supplied. PopulateChatItem hides the rank
         /// label on that value.
@@ -28,7 +28,7 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
         public int dataId = int.MaxValue;
         public int rank = int.MaxValue;
 
-        public GuildPlayerRecord.GuildPlayerRank playerRank = GuildPlayerRecord.GuildPlayerRank.GUILD_PLAYER_RANK_INVALID;
+        public GuildPlayerRecord.GuildPlayerRank playerRank = default(GuildPlayerRecord.GuildPlayerRank);
         public Action buttonAction = null;
     }
 
@@ -178,7 +178,7 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
                 double epochUnixTime = System.Convert.ToDouble(chatEvent.creation_time_ms);
                 DateTime utcCreationTime = DkUtil.UnixTimeToDateTime(epochUnixTime);
 
-                if (chatEvent.guild_chat_type == GuildChatType.GUILD_CHAT_TYPE_CHAT)
+                if (chatEvent.guild_chat_type == GuildChatType.CHAT_TYPE_MEMBER_CHAT)
                 {
                     // Player-written title and text are sanitised before display. Notifications
                     // take their text from string tables.
@@ -302,7 +302,7 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
             data.notificationType = guildChatEvent.notification_type;
             switch (guildChatEvent.notification_type)
             {
-                case ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_LEVEL_UP:
+                case ChatNotificationType.NOTIFICATION_TYPE_GUILD_LEVEL_UP:
                     {
                         data.text = StringTables.Chat[guildChatEvent.text];
                         if (guildChatEvent.@params.Count > 0)
@@ -315,13 +315,13 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
                         data.iconAtlas = this.IconAtlas;
                         break;
                     }
-                case ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_NEW_MEMBER:
-                case ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_MEMBER_DONATE:
-                case ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_PERK_EXPIRE:
-                case ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_PERK_UNLOCK:
-                case ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_LEAVE:
-                case ChatNotificationType.CHAT_NOTIFICATION_TYPE_USER_RENAME:
-                case ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_MEMBER_PROMOTED:
+                case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_JOINED:
+                case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_DEMOTION:
+                case ChatNotificationType.NOTIFICATION_TYPE_PERK_EXPIRED:
+                case ChatNotificationType.NOTIFICATION_TYPE_NEW_PERK:
+                case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_LEAVE:
+                case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_RENAME:
+                case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_PROMOTION:
                     {
                         // Every notification string takes three substitutions, and missing
                         // parameters become empty. More than three parameters would overflow this
@@ -332,8 +332,8 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
                             substitutions[i] = guildChatEvent.@params[i];
                         }
 
-                        if (guildChatEvent.notification_type == ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_MEMBER_PROMOTED ||
-                            guildChatEvent.notification_type == ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_MEMBER_DONATE)
+                        if (guildChatEvent.notification_type == ChatNotificationType.NOTIFICATION_TYPE_MEMBER_PROMOTION ||
+                            guildChatEvent.notification_type == ChatNotificationType.NOTIFICATION_TYPE_MEMBER_DEMOTION)
                         {
                             // For these types the third parameter is a numeric player rank, shown
                             // as its localised label. Any rank other than leader or lieutenant
@@ -343,10 +343,10 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
                                 GuildPlayerRecord.GuildPlayerRank rank = (GuildPlayerRecord.GuildPlayerRank)System.Convert.ToInt32(substitutions[2]);
                                 switch (rank)
                                 {
-                                    case GuildPlayerRecord.GuildPlayerRank.GUILD_PLAYER_RANK_LEADER:
+                                    case GuildPlayerRecord.GuildPlayerRank.LEADER:
                                         substitutions[2] = StringTables.Guild["LEADER_LABEL"];
                                         break;
-                                    case GuildPlayerRecord.GuildPlayerRank.GUILD_PLAYER_RANK_LIEUTENANT:
+                                    case GuildPlayerRecord.GuildPlayerRank.LIEUTENANT:
                                         substitutions[2] = StringTables.Guild["LIEUTENANT_LABEL"];
                                         break;
                                     default:
@@ -360,7 +360,7 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
 
                         break;
                     }
-                case ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_PERK_EXPIRE_SOON:
+                case ChatNotificationType.NOTIFICATION_TYPE_PERK_EXPIRE_SOON:
                     {
                         // The first parameter is the perk id and the second is its level. Either
                         // defaults when absent: dataId stays int.MaxValue and level 0.
@@ -507,18 +507,18 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
         item.Message.text = data.text;
 
         // Leader and lieutenant highlighting applies only to player chat, not to notifications.
-        if (data.chatType == GuildChatType.GUILD_CHAT_TYPE_CHAT && data.playerRank == GuildPlayerRecord.GuildPlayerRank.GUILD_PLAYER_RANK_LEADER)
+        if (data.chatType == GuildChatType.CHAT_TYPE_MEMBER_CHAT && data.playerRank == GuildPlayerRecord.GuildPlayerRank.LEADER)
         {
             item.Background.color = item.LeaderLieutenantBackgroundColor;
             item.Name.text += " (" + StringTables.Guild["LEADER_LABEL"] + ")";
         }
-        else if (data.chatType == GuildChatType.GUILD_CHAT_TYPE_CHAT && data.playerRank == GuildPlayerRecord.GuildPlayerRank.GUILD_PLAYER_RANK_LIEUTENANT)
+        else if (data.chatType == GuildChatType.CHAT_TYPE_MEMBER_CHAT && data.playerRank == GuildPlayerRecord.GuildPlayerRank.LIEUTENANT)
         {
             item.Background.color = item.LeaderLieutenantBackgroundColor;
             item.Name.text += " (" + StringTables.Guild["LIEUTENANT_LABEL"] + ")";
         }
-        else if (data.chatType == GuildChatType.GUILD_CHAT_TYPE_NOTIFICATION &&
-            data.notificationType == ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_LEVEL_UP)
+        else if (data.chatType == GuildChatType.CHAT_TYPE_NOTIFICATION &&
+            data.notificationType == ChatNotificationType.NOTIFICATION_TYPE_GUILD_LEVEL_UP)
         {
             item.Background.color = item.LevelUpBackgroundColor;
             item.OnDonateButtonClicked = data.buttonAction;
@@ -541,8 +541,8 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
         float scale = bgInitialYScale + ((item.Message.relativeSize.y - 1.0f) * item.Message.transform.localScale.y);
         item.Background.transform.localScale = new Vector3(item.Background.transform.localScale.x, scale, item.Background.transform.localScale.z);
 
-        bool isPerkExpired = data.chatType == GuildChatType.GUILD_CHAT_TYPE_NOTIFICATION &&
-            data.notificationType == ChatNotificationType.CHAT_NOTIFICATION_TYPE_GUILD_PERK_EXPIRE_SOON;
+        bool isPerkExpired = data.chatType == GuildChatType.CHAT_TYPE_NOTIFICATION &&
+            data.notificationType == ChatNotificationType.NOTIFICATION_TYPE_PERK_EXPIRE_SOON;
 
         item.PerksButton.SetActive(isPerkExpired);
         // The donate button stays hidden on every row, even though level-up rows set a donate

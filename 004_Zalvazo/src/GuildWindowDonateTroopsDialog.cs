@@ -207,7 +207,7 @@ public class GuildWindowDonateTroopsDialog : GuildWindowManageTroopsDialog
 
 	protected override void OnCreatureTransactionReceived(GuildArmyTransactionResponse msg)
 	{
-		if (msg.status == GuildArmyTransactionResponse.ResponseStatus.RESP_SUCCESS)
+		if (msg.status == GuildArmyTransactionResponse.ResponseStatus.SUCCESS)
 		{
 			TelemetryManager.LogGuildCreatureDonations(m_creatureQueue);
 			AudioController.PostEvent(AudioController.UiPanels.GuildDonate);
@@ -271,7 +271,7 @@ public class GuildWindowDonateTroopsDialog : GuildWindowManageTroopsDialog
 		{
 			// On a cooldown rejection the timer is synced to the server's; any other failure
 			// clears it. Either way the army total is requested again to resync.
-			if (msg.status == GuildArmyTransactionResponse.ResponseStatus.RESP_STILL_ON_COOLDOWN)
+			if (msg.status == GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT)
 			{
 				if(msg.cooldown_start_time_msSpecified)
 				{
@@ -334,7 +334,7 @@ public class GuildWindowDonateTroopsDialog : GuildWindowManageTroopsDialog
 	{
 		// RESP_NO_COOLDOWN also clears the local timer, since the server reports nothing left to
 		// skip.
-		if (msg.status == ResetArmyDonationCooldownResponse.ResponseStatus.RESP_SUCCESS || msg.status == ResetArmyDonationCooldownResponse.ResponseStatus.RESP_NO_COOLDOWN)
+		if (msg.status == ResetArmyDonationCooldownResponse.ResponseStatus.SUCCESS || msg.status == ResetArmyDonationCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT)
 		{
 			GameManager.CurrentPlayer.guild_minion_donation_cooldown_timer.Clear();
 			HideCoolDownOverlay();

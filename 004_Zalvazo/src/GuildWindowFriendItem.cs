@@ -90,8 +90,8 @@ public class GuildWindowFriendItem : MonoBehaviour
 
 		if (GameManager.GuildData.IsInGuild())
 		{
-			if (GameManager.GuildData.thisPlayer.rank == dkprotocol.GuildPlayerRecord.GuildPlayerRank.OWNER ||
-			    GameManager.GuildData.thisPlayer.rank == dkprotocol.GuildPlayerRecord.GuildPlayerRank.OFFICER)
+			if (GameManager.GuildData.thisPlayer.rank == dkprotocol.GuildPlayerRecord.GuildPlayerRank.LEADER ||
+			    GameManager.GuildData.thisPlayer.rank == dkprotocol.GuildPlayerRecord.GuildPlayerRank.LIEUTENANT)
 			{
 				showInviteGuildButton = true;
 			}

@@ -1,4 +1,3 @@
-using ValriRel.Protocol;
 using UnityEngine;
 
 /// <summary>

@@ -122,14 +122,14 @@ public class GuildWindowNotificationsView : MonoBehaviour, IGuildWindowView
 				// struct.
 				mems[0].playerName = data.guildName;
 
-				if (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITE)
+				if (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE)
 				{
 					DkUtil.PopulateGrid<GuildData.GuildMember, GuildWindowInviteeItem>(InviteesGrid.transform, InviteesPrefab, mems, populateInviteeAction);
 					InviteesGrid.Reposition();
 					InviteeNoPendingRequestsLabel.gameObject.SetActive(false);
 					RequesterNoPendingRequestsLabel.gameObject.SetActive(true);
 				}
-				else if (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.REQUEST)
+				else if (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.REQUESTOR)
 				{
 					DkUtil.PopulateGrid<GuildData.GuildMember, GuildWindowRequesterItem>(RequestersGrid.transform, RequestersPrefab, mems, populateRequesterAction);
 					RequestersGrid.Reposition();
@@ -334,7 +334,7 @@ public class GuildWindowNotificationsView : MonoBehaviour, IGuildWindowView
 		// Owner and officer can manage invitees only inside a guild; a player with a pending
 		// request can act on their own row.
 		bool canShowButtons = data.IsInGuild() &&
-				(data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.OWNER || data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.OFFICER) ||
+				(data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.LEADER || data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.LIEUTENANT) ||
 				data.IsGuildRequestor();
 
 		this.SetSelectedItem(invitee, canShowButtons, ref m_selectedInviteeAccountId, ref m_selectedInviteeItem);
@@ -369,8 +369,8 @@ public class GuildWindowNotificationsView : MonoBehaviour, IGuildWindowView
 		GuildData data = GameManager.GuildData;
 		// && binds tighter than ||: an officer or owner inside a guild, or any player holding an
 		// invite.
-		return data.IsInGuild() && (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.OWNER ||
-				data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.OFFICER) ||
+		return data.IsInGuild() && (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.LEADER ||
+				data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.LIEUTENANT) ||
 				data.IsGuildInvitee();
 	}
 }

@@ -123,10 +123,10 @@ public class GuildWindowRosterItem : MonoBehaviour
 		} else if(Rank == GuildPlayerRecord.GuildPlayerRank.LEADER)
 		{
 			canPromote = canDemote = canKick = false;
-		} else if(GameManager.GuildData.thisPlayer.rank != GuildPlayerRecord.GuildPlayerRank.LEADER && GameManager.GuildData.thisPlayer.rank != GuildPlayerRecord.GuildPlayerRank.COUNCIL)
+		} else if(GameManager.GuildData.thisPlayer.rank != GuildPlayerRecord.GuildPlayerRank.LEADER && GameManager.GuildData.thisPlayer.rank != GuildPlayerRecord.GuildPlayerRank.LIEUTENANT)
 		{
 			canPromote = canDemote = canKick = false;
-		} else if(GameManager.GuildData.thisPlayer.rank != GuildPlayerRecord.GuildPlayerRank.LEADER && Rank == GuildPlayerRecord.GuildPlayerRank.COUNCIL)
+		} else if(GameManager.GuildData.thisPlayer.rank != GuildPlayerRecord.GuildPlayerRank.LEADER && Rank == GuildPlayerRecord.GuildPlayerRank.LIEUTENANT)
 		{
 			canPromote = canDemote = canKick = false;
 		} else if(Rank == GuildPlayerRecord.GuildPlayerRank.MEMBER)

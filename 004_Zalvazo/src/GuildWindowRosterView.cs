@@ -158,7 +158,7 @@ public class GuildWindowRosterView : MonoBehaviour, IGuildWindowView
 		// instead of the points.
 		if(data.HasTournamentData())
 		{
-			if(data.tournamentStatus.state == TournamentState.TOURNAMENT_IN_PROGRESS)
+			if(data.tournamentStatus.state == TournamentState.TOURNAMENT_ACTIVE)
 			{
 				TournamentPoints.SetActive(false);
 				TournamentQualified.SetActive(true);
@@ -284,10 +284,10 @@ public class GuildWindowRosterView : MonoBehaviour, IGuildWindowView
 		
 		switch(data.rank)
 		{
-			case GuildPlayerRecord.GuildPlayerRank.PLAYER_LEADER:
+			case GuildPlayerRecord.GuildPlayerRank.LEADER:
 				item.RankLabel.text = StringTables.Guild["LEADER_LABEL"];
 				break;
-			case GuildPlayerRecord.GuildPlayerRank.PLAYER_LIEUTENANT:
+			case GuildPlayerRecord.GuildPlayerRank.LIEUTENANT:
 				item.RankLabel.text = StringTables.Guild["LIEUTENANT_LABEL"];
 				break;
 			default:
@@ -409,12 +409,12 @@ public class GuildWindowRosterView : MonoBehaviour, IGuildWindowView
 		Action okay = () => 
 		{		
 			// Promotion moves a member to lieutenant and anything else to leader.
-			GuildPlayerRecord.GuildPlayerRank rank = item.Rank == GuildPlayerRecord.GuildPlayerRank.PLAYER_MEMBER ? GuildPlayerRecord.GuildPlayerRank.PLAYER_LIEUTENANT : GuildPlayerRecord.GuildPlayerRank.PLAYER_LEADER;
+			GuildPlayerRecord.GuildPlayerRank rank = item.Rank == GuildPlayerRecord.GuildPlayerRank.MEMBER ? GuildPlayerRecord.GuildPlayerRank.LIEUTENANT : GuildPlayerRecord.GuildPlayerRank.LEADER;
 			GuildController.SendPromoteDemoteGuildMember(playerAccountId, PromoteDemoteRequest.PromoteDemote.PROMOTE, rank);
 		};
 		
 		//if promoting a lieutenant to leader, give a confirm message
-		if(item.Rank == GuildPlayerRecord.GuildPlayerRank.PLAYER_LIEUTENANT && GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.PLAYER_LEADER)
+		if(item.Rank == GuildPlayerRecord.GuildPlayerRank.LIEUTENANT && GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.LEADER)
 		{
 			
 			string genericTitleClickYes = StringTables.Guild["DIALOG_GUILD_WARNING_TITLE"];
@@ -437,7 +437,7 @@ public class GuildWindowRosterView : MonoBehaviour, IGuildWindowView
 	
 	private void OnDemoteButton(GuildWindowRosterItem item, ulong playerAccountId)
 	{
-		GuildController.SendPromoteDemoteGuildMember(playerAccountId, PromoteDemoteRequest.PromoteDemote.DEMOTE, GuildPlayerRecord.GuildPlayerRank.PLAYER_MEMBER);
+		GuildController.SendPromoteDemoteGuildMember(playerAccountId, PromoteDemoteRequest.PromoteDemote.DEMOTE, GuildPlayerRecord.GuildPlayerRank.MEMBER);
 		item.HideMoreInfo();
 	}
 	

@@ -2,13 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public interface IGuildWindowView
-{
-	void Refresh(GuildData guild);
-	void Show();
-	void Hide();
-}
-
 public class GuildWindowTroopView : MonoBehaviour, IGuildWindowView
 {
 	public const float ActionCountdownSeconds = 2.0f;

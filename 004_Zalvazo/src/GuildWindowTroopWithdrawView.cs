@@ -184,7 +184,7 @@ public class GuildWindowTroopWithdrawView : GuildWindowTroopView
 				SetCooldown((long) msg.remaining_cooldown_ms);
 			}
 		}
-		else if (msg.status == GuildArmyTransactionResponse.ResponseStatus.STATUS_COOLDOWN)
+		else if (msg.status == GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT)
 		{
 			if (msg.remaining_cooldown_msSpecified)
 			{
@@ -213,7 +213,7 @@ public class GuildWindowTroopWithdrawView : GuildWindowTroopView
 	public void GuildController_OnResetArmyWithdrawalCooldownResponse(ResetArmyWithdrawalCooldownResponse msg)
 	{
 		if (msg.status == ResetArmyWithdrawalCooldownResponse.ResponseStatus.SUCCESS	||
-			msg.status == ResetArmyWithdrawalCooldownResponse.ResponseStatus.STATUS_COOLDOWN_ALREADY_COMPLETE)
+			msg.status == ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT)
 		{
 			SetCooldown(0);
 			HideCoolDownOverlay();

@@ -263,7 +263,7 @@ public class GuildWindowWithdrawTroopsDialog : GuildWindowManageTroopsDialog
 				GameManager.CurrentPlayer.guild_minion_withdrawl_cooldown_timer.speed_change_time_ms = msg.cooldown_speed_change_timestamp_ms;
 			}
 		}
-		else if (msg.status == GuildArmyTransactionResponse.ResponseStatus.FAIL_COOLDOWN)
+		else if (msg.status == GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT)
 		{
 			if (msg.cooldown_start_time_msSpecified)
 			{
@@ -332,7 +332,7 @@ public class GuildWindowWithdrawTroopsDialog : GuildWindowManageTroopsDialog
 	{
 		// if the request was successful local data didn't match server and / or server data was reset so clear cooldown
 		if (msg.status == ResetArmyWithdrawalCooldownResponse.ResponseStatus.SUCCESS ||
-		    msg.status == ResetArmyWithdrawalCooldownResponse.ResponseStatus.FAIL_NOT_ON_CASH_COOLDOWN)
+		    msg.status == ResetArmyWithdrawalCooldownResponse.ResponseStatus.NO_COOLDOWN_IN_EFFECT)
 		{
 			GameManager.CurrentPlayer.guild_minion_withdrawl_cooldown_timer.Clear();
 			HideCoolDownOverlay();

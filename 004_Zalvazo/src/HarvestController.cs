@@ -1,6 +1,5 @@
 using dkprotocol;
 using UnityEngine;
-using Debug = MythDebug;
 
 [RequireComponent(typeof(DungeonLayoutController))]
 

@@ -22,7 +22,7 @@ public class ImmortalCaptureButton : ImmortalButton
             return;
         }
 
-        if (GameManager.CombatType == CombatType.CT_INSTANCE)
+        if (GameManager.CombatType == CombatType.PVE_CHALLENGE)
         {
             return;
         }
@@ -32,7 +32,7 @@ public class ImmortalCaptureButton : ImmortalButton
             return;
         }
 
-        if (GameManager.CombatType == CombatType.CT_PVE && GameManager.CompletedPveRecord != null && GameManager.CompletedPveRecord.immortal_captured)
+        if (GameManager.CombatType == CombatType.PVE_ATTACK && GameManager.CompletedPveRecord != null && GameManager.CompletedPveRecord.immortal_captured)
         {
             return; 
         }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using ArmyData;
-using DK;
 
 /// <summary>
 /// An interactable immortal button used for selecting this immortal.

@@ -17,7 +17,7 @@ public class ImmortalReviveButton : ImmortalButton
         }
 
         // Don't show button for challenge because we are not allowing revives for it
-        if (GameManager.CombatType == dkprotocol.CombatType.TEMPLE && !GameManager.CurrentPlayer.challenge_overrides.allow_immortal_revive)
+        if (GameManager.CombatType == dkprotocol.CombatType.PVE_CHALLENGE && !GameManager.CurrentPlayer.challenge_overrides.allow_immortal_revive)
         {
             return;
         }

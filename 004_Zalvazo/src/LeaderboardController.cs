@@ -251,8 +251,8 @@ public class LeaderboardController : MonoBehaviour
         viewData.GuildIconId = data.icon;
         switch (LeaderboardType)
         {
-            case LeaderboardType.GUILD:
-            case LeaderboardType.GUILD_TOURNAMENT:
+            case LeaderboardType.TOP_GUILDS:
+            case LeaderboardType.TOURNAMENT_GUILD:
                 viewData.Name = data.name;
                 viewData.InfoText = StringTables.Ui["LEADERBOARD_GUILD_MEMBER_COUNT", data.members];
                 break;
@@ -270,7 +270,7 @@ public class LeaderboardController : MonoBehaviour
                 viewData.RankIconName = IconSpriteFirst;
                 viewData.StandingText = StringTables.Ui["LEADERBOARD_STANDING_FIRST"];
                 // Only the winner of a primary-bracket guild tournament shows a ring payout.
-                if (LeaderboardType == LeaderboardType.GUILD_TOURNAMENT
+                if (LeaderboardType == LeaderboardType.TOURNAMENT_GUILD
                     && TournamentUtil.GetBracketType(BracketId) == BracketType.PRIMARY)
                 {
                     viewData.RingPayout = 1;
@@ -295,7 +295,7 @@ public class LeaderboardController : MonoBehaviour
         }
         // Visiting is only offered on the player board, when the system switch is on, and never
         // for the viewer's own row.
-        bool actionEnabled = (LeaderboardType == LeaderboardType.PLAYER) &&
+        bool actionEnabled = (LeaderboardType == LeaderboardType.TOP_PLAYERS) &&
             DkUtil.IsSystemEnabled(ManifestData.SystemSwitchType.VISIT_DUNGEON) &&
             data.accountId != ClientNet.PlayerAccountId;
         viewData.ActionEnabled = actionEnabled;
@@ -415,8 +415,8 @@ public class LeaderboardController : MonoBehaviour
                 yourScore.guildName = string.Empty;
             }
 
-            if (type == LeaderboardType.GUILD ||
-                type == LeaderboardType.GUILD_TOURNAMENT)
+            if (type == LeaderboardType.TOP_GUILDS ||
+                type == LeaderboardType.TOURNAMENT_GUILD)
             {
                 yourScore.name = yourScore.guildName;
             }
@@ -436,7 +436,7 @@ public class LeaderboardController : MonoBehaviour
         bool ownScore = true;
 
         // don't show your score on the guild board if you're not in a guild
-        if (leaderboardType == LeaderboardType.GUILD && 
+        if (leaderboardType == LeaderboardType.TOP_GUILDS && 
             !GameManager.GuildData.IsInGuild())
         {
             ownScore = false;

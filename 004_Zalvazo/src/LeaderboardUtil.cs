@@ -10,12 +10,12 @@ public class LeaderboardUtil
     /// </summary>
     public static bool IsYourScore(LeaderboardType type, LeaderboardData.Score score)
     {
-        if (type == LeaderboardType.PLAYER)
+        if (type == LeaderboardType.TOP_PLAYERS)
         {
             return score.accountId == ClientNet.PlayerAccountId;
         }
-        else if (type == LeaderboardType.GUILD ||
-            type == LeaderboardType.GUILD_TOURNAMENT)
+        else if (type == LeaderboardType.TOP_GUILDS ||
+            type == LeaderboardType.TOURNAMENT_GUILD)
         {
             if (GameManager.GuildData.IsInGuild())
             {
@@ -33,15 +33,15 @@ public class LeaderboardUtil
     {
         switch (type)
         {
-            case ScoreType.ELO:
+            case ScoreType.PLAYER_EVIL:
                 return GameManager.CurrentPlayer.elo_rating;
-            case ScoreType.COMBAT_POINTS:
+            case ScoreType.PLAYER_COMBAT_POINTS:
                 return (long)GameManager.CurrentPlayer.combat_points_lifetime;
-            case ScoreType.DUNGEON_HEARTS_DESTROYED:
+            case ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED:
                 return GameManager.CurrentPlayer.dungeon_hearts_destroyed;
-            case ScoreType.RESOURCES_PLUNDERED:
+            case ScoreType.PLAYER_RESOURCES_PLUNDERED:
                 return (long)GameManager.CurrentPlayer.resources_plundered;
-            case ScoreType.GUILD_ELO:
+            case ScoreType.GUILD_EVIL:
                 return (long)GameManager.GuildData.elo;
             default:
                 return 0;
@@ -55,18 +55,15 @@ public class LeaderboardUtil
     {
         switch (scoreType)
         {
-            case ScoreType.ELO:
-            case ScoreType.GUILD_ELO:
+            case ScoreType.PLAYER_EVIL:
+            case ScoreType.GUILD_EVIL:
                 return "icon_leader_trophy";
-            case ScoreType.COMBAT_POINTS:
+            case ScoreType.PLAYER_COMBAT_POINTS:
                 return "icon_leader_attack";
-            case ScoreType.DUNGEON_HEARTS_DESTROYED:
+            case ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED:
                 return "icon_leader_heart";
-            case ScoreType.RESOURCES_PLUNDERED:
+            case ScoreType.PLAYER_RESOURCES_PLUNDERED:
                 return "icon_leader_plunder";                
-            case ScoreType.GOLD_QUEST_CHALLENGE_RATING:
-                return "icon_starrating_sm";
-            case ScoreType.NONE:
             default:
                 return null;
         }

@@ -302,7 +302,7 @@ public class LoadingScreen : MonoBehaviour
     /// Static drop details filled by OnClientDroppedReceived and read by HandleDisconnect when it
     /// is called with error code 0; DoLogin resets only the reason.
     /// </summary>
-    private static dkprotocol.ClientDropped.DropReason m_dropReason = ClientDropped.DropReason.INVALID;
+    private static dkprotocol.ClientDropped.DropReason m_dropReason = ClientDropped.DropReason.NONE;
     private static ulong m_droppedAccountId = 0;
     private static long m_suspensionEndTimeMS = 0;
 
@@ -991,7 +991,7 @@ public class LoadingScreen : MonoBehaviour
         {
             NetworkController.Instance.InitIdleTimer();
         }
-        m_dropReason = ClientDropped.DropReason.INVALID;
+        m_dropReason = ClientDropped.DropReason.NONE;
         ProgressLabel.text = LoadingScreen.PrepatchStrings["LOADING_CONNECTING"];
 	    GameStateMachine.GameState = new LoginState(false);
     }
@@ -1458,7 +1458,7 @@ public class LoadingScreen : MonoBehaviour
                         retrybutton);
                     AudioController.PostEvent(AudioController.VoiceError.IdleConnection);
                 }
-                else if (m_dropReason == dkprotocol.ClientDropped.DropReason.ALREADY_LOGGED_IN)
+                else if (m_dropReason == dkprotocol.ClientDropped.DropReason.ACCOUNT_IN_USE)
                 {
                     // A drop for being logged in elsewhere shows the same message the retry limit
                     // below uses.
@@ -1469,7 +1469,7 @@ public class LoadingScreen : MonoBehaviour
                         LoadingScreen.PrepatchStrings["DIALOG_CONNECTION_FAIL_ALREADY_LOGGED_IN"],
                         retrybutton);
                 }
-                else if (m_dropReason == dkprotocol.ClientDropped.DropReason.ACCOUNT_SUSPENDED)
+                else if (m_dropReason == dkprotocol.ClientDropped.DropReason.SUSPENDED)
                 {
                     DialogWindow.DialogButtonParams retrybutton = new DialogWindow.DialogButtonParams(
                         LoadingScreen.PrepatchStrings["DIALOG_RETRY"],
@@ -1487,7 +1487,7 @@ public class LoadingScreen : MonoBehaviour
                         text,
                         retrybutton);
                 }
-                else if (m_dropReason == dkprotocol.ClientDropped.DropReason.ACCOUNT_BANNED)
+                else if (m_dropReason == dkprotocol.ClientDropped.DropReason.BANNED)
                 {
                     DialogWindow.DialogButtonParams retrybutton = new DialogWindow.DialogButtonParams(
                         LoadingScreen.PrepatchStrings["DIALOG_RETRY"],
@@ -1502,7 +1502,7 @@ public class LoadingScreen : MonoBehaviour
                 else if (AccountInUseCounter == 0)
                 {
                     // generic error
-                    if (m_dropReason == ClientDropped.DropReason.INCOMPATIBLE_VERSION)
+                    if (m_dropReason == ClientDropped.DropReason.OLD_CLIENT)
                     {
                         // Reached only when AccountInUseCounter is 0. An incompatible version gets
                         // the update dialog instead of the retry dialog.

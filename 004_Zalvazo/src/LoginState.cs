@@ -48,7 +48,7 @@ public class LoginState : IGameState
             // idle drop with ForceAutoLogin set still logs in automatically.
             bool isAutoLogin = !networkController.IsIdleDisconnect;
 
-            if( LoadingScreen.DropReason == ClientDropped.DropReason.NotEnoughSpace )
+            if( LoadingScreen.DropReason == ClientDropped.DropReason.SERVICE_UNAVAILABLE )
                 isAutoLogin = false;
 
             if( LoadingScreen.ForceAutoLogin )
@@ -285,7 +285,7 @@ public class LoginState : IGameState
         {
             GameManager.CoreData.AddDefenseRaidSummary( new DefenseRaidSummary( summary ) );
         }
-        foreach( PVEAttackRaidSummary summary in dataMsg.attack_raids )
+        foreach( dkprotocol.PVEAttackRaidSummary summary in dataMsg.attack_raids )
         {
             GameManager.CoreData.AddAttackRaidSummary( new PVEAttackRaidSummary( summary ) );
         }

@@ -48,7 +48,7 @@ public static class MTXManager
 
 	public static ValidatePurchaseReceipt.FulfillmentResolutionDataType PlatformResolutionType
 	{
-		get { return SocialController.isDeviceAmazon() ? ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_AmazonGooglePlay : ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_GooglePlay;}
+		get { return SocialController.isDeviceAmazon() ? ValidatePurchaseReceipt.FulfillmentResolutionDataType.AMAZON_RECEIPT : ValidatePurchaseReceipt.FulfillmentResolutionDataType.GOOGLE_RECEIPT;}
 	}
 
 	public static string DebugText
@@ -290,18 +290,18 @@ public static class MTXManager
 	{
 		switch (resolutionType)
 		{
-			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_GooglePlay:
+			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.GOOGLE_RECEIPT:
 				MTXManager.NimbleAdditionalInfo addOnInfo = JsonConvert.DeserializeObject<MTXManager.NimbleAdditionalInfo>(transaction.GetAdditionalInfo());
 				return !string.IsNullOrEmpty(addOnInfo.PurchaseData);
 
-			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_AmazonGooglePlay:
+			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.AMAZON_RECEIPT:
 				MTXManager.NimbleAdditionalInfoAmazon amazonAdditionalInfo = JsonConvert.DeserializeObject<MTXManager.NimbleAdditionalInfoAmazon>(transaction.GetAdditionalInfo());
 				return !string.IsNullOrEmpty(amazonAdditionalInfo.AmazonUserID) && !string.IsNullOrEmpty(transaction.GetReceipt());
 
-			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_IOS:
+			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.APPLE_RECEIPT:
 				return !string.IsNullOrEmpty(transaction.GetReceipt());
 
-			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_Web:
+			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.RAW_OFFER:
 				return true;
 		}
 
@@ -312,7 +312,7 @@ public static class MTXManager
 	{
 		switch (resolutionType)
 		{
-			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_GooglePlay:
+			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.GOOGLE_RECEIPT:
 				MTXManager.NimbleAdditionalInfo addOnInfo = JsonConvert.DeserializeObject<MTXManager.NimbleAdditionalInfo>(transaction.GetAdditionalInfo());
 				// Region 0 is sent as "na" and every other region as "row".
 				string country = ((int)SocialController.GetRegion() == 0) ? "na" : "row";
@@ -324,12 +324,12 @@ public static class MTXManager
 				// Sent as "country,base64Purchase,receipt"; the server splits on commas.
 				return String.Format("{0},{1},{2}", country, base64Purchase, receipt);
 
-			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_AmazonGooglePlay:
+			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.AMAZON_RECEIPT:
 				MTXManager.NimbleAdditionalInfoAmazon amazonAdditionalInfo = JsonConvert.DeserializeObject<MTXManager.NimbleAdditionalInfoAmazon>(transaction.GetAdditionalInfo());
 				return String.Format("{0},{1},{2}", amazonAdditionalInfo.AmazonUserID, transaction.GetItemSku(), transaction.GetReceipt());
 
-			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_IOS:
-			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_Web:
+			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.APPLE_RECEIPT:
+			case ValidatePurchaseReceipt.FulfillmentResolutionDataType.RAW_OFFER:
 				return transaction.GetReceipt();
 		}
 
@@ -352,7 +352,7 @@ public static class MTXManager
 	{
 		// Web receipts may be empty and are still sent. For any other platform, an empty id or
 		// receipt drops the cached entry so it is not retried forever.
-		if (resolutionType != ValidatePurchaseReceipt.FulfillmentResolutionDataType.FulfillmentResolutionDataType_Web)
+		if (resolutionType != ValidatePurchaseReceipt.FulfillmentResolutionDataType.RAW_OFFER)
 		{
 			if(string.IsNullOrEmpty(transactionID) || string.IsNullOrEmpty(resolution))
 			{

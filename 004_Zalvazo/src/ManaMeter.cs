@@ -36,7 +36,7 @@ public class ManaMeter : ResourceMeter
             transform.parent.gameObject.SetActive(false);
         }
 
-        if (DkUtil.IsCurrentGameState<PvpRaidState>() && GameManager.CombatType == dkprotocol.CombatType.Challenge)
+        if (DkUtil.IsCurrentGameState<PvpRaidState>() && GameManager.CombatType == dkprotocol.CombatType.PVE_CHALLENGE)
         {
             // In a challenge raid, mana exists only if the challenge grants some. Even then it
             // can't be refilled.
@@ -102,7 +102,7 @@ public class ManaMeter : ResourceMeter
 		HidePurchaseResourcesButton();
 		// The refill offer needs room below the cap. It is never shown in challenges, and in
 		// sandbox it is shown only until one purchase has been made.
-		AddResourceButton.gameObject.SetActive(Resources < MaxResources && (GameManager.CombatType != dkprotocol.CombatType.Sandbox || !m_previouslyPurchased) && GameManager.CombatType != dkprotocol.CombatType.Challenge);
+		AddResourceButton.gameObject.SetActive(Resources < MaxResources && (GameManager.CombatType != dkprotocol.CombatType.PVP_SELF || !m_previouslyPurchased) && GameManager.CombatType != dkprotocol.CombatType.PVE_CHALLENGE);
 	}
 
     protected override string FormatValueString(uint value)

@@ -1,4 +1,3 @@
-using CreatureDirective;
 using System.Collections.Generic;
 using UnityEngine;
 

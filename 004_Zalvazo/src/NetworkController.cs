@@ -192,7 +192,7 @@ public class NetworkController : MonoSingleton<NetworkController>
         // Sets a default drop reason before login. If the user cancelled platform sign-in before,
         // authentication starts directly; otherwise it follows platform sign-in, whatever its
         // result.
-        LoadingScreen.DropReason = ClientDropped.DropReason.DidNotStartCharacterInTutorial;
+        LoadingScreen.DropReason = ClientDropped.DropReason.NONE;
         if (SocialController.Instance.UserCanceledPreviousSignIn())
         {
             StartCoroutine(DoAuth());

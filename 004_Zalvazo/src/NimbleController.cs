@@ -1,5 +1,4 @@
 using Zalvazo;
-using Scene.Settings;
 using System;
 using System.Collections;
 using System.Collections.Generic;

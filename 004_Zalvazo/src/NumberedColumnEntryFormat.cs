@@ -1,4 +1,3 @@
-#if UNITY_IOS || UNITY_STANDALONE_OSX
 using UnityEngine;
 
 public class NumberedColumnEntryFormat : MonoBehaviour
@@ -6,4 +5,3 @@ public class NumberedColumnEntryFormat : MonoBehaviour
     public UISprite Background;
     public UILabel NumberLabel;
 }
-#endif

@@ -1,4 +1,3 @@
-#if UNITY_IOS || UNITY_STANDALONE_OSX
 using UnityEngine;
 
 public class NumberedColumns : UIGrid
@@ -42,4 +41,3 @@ public class NumberedColumns : UIGrid
         }
     }
 }
-#endif

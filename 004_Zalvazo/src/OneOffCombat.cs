@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using dkapi;
-using dkmodel;
-using dkfsm;
-using dkcommon;
 
 /// <summary>
 /// This behavior makes a monster able to do an instant, one off, special attack such as Mancuso's stomp

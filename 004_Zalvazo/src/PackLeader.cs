@@ -1,8 +1,3 @@
-using dkcommon;
-using dkmodel;
-using dkapi;
-using dkrawapi;
-using dkfsm;
 
 /// <summary>
 /// This behavior boosts the hit points of the defending buildings and the damage of traps, scaled by the player's number of imps.

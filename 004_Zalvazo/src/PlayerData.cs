@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using dkprotocol;
 using System.Linq;
-using DarkTonic.MasterAudio;
 
 public class PlayerData
 {
@@ -1059,7 +1058,7 @@ public class PlayerData
 
 		// In a replay the lootable caps come from the replay summary rather than the current
 		// stock, but mana always takes its current value.
-		if( GameManager.CombatType == CombatType.CT_REPLAY && GameManager.ReplaySummary != null )
+		if( GameManager.CombatType == CombatType.PVP_RAID && GameManager.ReplaySummary != null )
 		{
 			m_maxGold = GameManager.ReplaySummary.max_lootable_gold;
 			m_maxStone = GameManager.ReplaySummary.max_lootable_stone;

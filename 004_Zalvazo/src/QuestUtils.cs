@@ -4,8 +4,6 @@
  * in another table; the time helpers work on dates converted from unix times.
  */
 using System;
-using DK;
-using DK.Localization;
 
 public class QuestUtils
 {

@@ -24,7 +24,7 @@ public class RaidDamageMeter : MonoBehaviour
         }
         else
         {
-            if (GameManager.CombatType == dkprotocol.CombatType.TEMPLE)
+            if (GameManager.CombatType == dkprotocol.CombatType.PVE_CHALLENGE)
             {
                 // No damage meter for Challenge
                 gameObject.SetActive(false);

@@ -252,7 +252,7 @@ public class RaidSelectUtils
         {
             case SelectedRaid.RaidMode.PVP_RAID:
             {
-                GameManager.CombatType = CombatType.COMBAT_PVP;
+                GameManager.CombatType = CombatType.PVP_RAID;
 
                 // With the costs above this is always 0, so no gold is taken for matchmaking.
                 if (cost > 0)
@@ -280,13 +280,13 @@ public class RaidSelectUtils
             {
                 if (data.m_type == RaidType.RAID_ATTACK)
                 {
-                    GameManager.CombatType = CombatType.COMBAT_PVE_CAMPAIGN;
+                    GameManager.CombatType = CombatType.PVE_ATTACK;
                     GameManager.AttackRaid = GameManager.CoreData.GetAttackRaidSummary(data.m_name);
                     GameManager.CompletedPveRecord = GameManager.CurrentPlayer.GetCompletedPveRecord(RaidType.RAID_ATTACK, data.m_name);
                 }
                 else
                 {
-                    GameManager.CombatType = CombatType.COMBAT_PVE_DEFENDER;
+                    GameManager.CombatType = CombatType.PVE_DEFENSE;
                     GameManager.CompletedPveRecord = GameManager.CurrentPlayer.GetCompletedPveRecord(RaidType.RAID_DEFEND, data.m_name);
                 }
 
@@ -301,7 +301,7 @@ public class RaidSelectUtils
 
             case SelectedRaid.RaidMode.TEST_SELF:
                 {
-                    GameManager.CombatType = CombatType.COMBAT_TEST_SELF;
+                    GameManager.CombatType = CombatType.PVP_SELF;
 
                     // The gold is deducted locally before the server request is sent.
                     GameManager.CurrentPlayer.DeductResource(ResourceMeter.Resource.Gold, cost, "test_dungeon");
@@ -337,7 +337,7 @@ public class RaidSelectUtils
                         return;
                     }
 
-                    GameManager.CombatType = CombatType.COMBAT_TEST_GUILD;
+                    GameManager.CombatType = CombatType.PVP_GUILD;
 
                     GameManager.CurrentPlayer.DeductResource(ResourceMeter.Resource.Gold, cost, "test_guild_dungeon");
 
@@ -369,7 +369,7 @@ public class RaidSelectUtils
                         return;
                     }
 
-                    GameManager.CombatType = CombatType.COMBAT_TEST_FRIEND;
+                    GameManager.CombatType = CombatType.PVP_FRIEND;
 
                     GameManager.CurrentPlayer.DeductResource(ResourceMeter.Resource.Gold, cost, "test_friend_dungeon");
 
@@ -400,7 +400,7 @@ public class RaidSelectUtils
 
             case SelectedRaid.RaidMode.EXCLUSIVE_RAID:
             {
-                GameManager.CombatType = CombatType.COMBAT_PVE_DEFENDER;
+                GameManager.CombatType = CombatType.PVE_DEFENSE;
 
                 // This is 0 gems on a first try and retry_gem_cost after any recorded attempt.
                 GameManager.CurrentPlayer.DeductResource(ResourceMeter.Resource.Gems, cost, "scheduled_raid");

@@ -6,7 +6,6 @@
  * each second. At zero it hides itself and calls StartCombat; a combat start or end event, or an
  * ending combat manager, also hides it and deactivates this object.
  */
-using DK.Localization;
 using dkprotocol;
 using UnityEngine;
 
@@ -47,10 +46,10 @@ public class RaidStartTimerController : MonoBehaviour
             // player exist, starts combat at once.
             m_timeUntilCombatStartS = 0;
         }
-        else if(GameManager.CombatType == CombatType.Combat_ATTACK ||
-			GameManager.CombatType == CombatType.Combat_HEROIC ||
+        else if(GameManager.CombatType == CombatType.PVP_RAID ||
+			GameManager.CombatType == CombatType.PVE_ATTACK ||
 			GameManager.IsCombatTypeTest() ||
-			GameManager.CombatType == CombatType.Combat_GAUNTLETOFFENSE)
+			GameManager.CombatType == CombatType.PVE_CHALLENGE)
         {
             // Replays use their own length, whatever the attack type.
             if(DkUtil.IsCurrentGameState<PvpReplayState>())

@@ -12,7 +12,7 @@ public class RaidTrophyMeter : MonoBehaviour {
 
     void Start() {
         // Outside a PvP raid the whole parent group is hidden, and the labels are left unset.
-        if (!DkUtil.IsCurrentGameState<PvpRaidState>() || GameManager.CombatType != dkprotocol.CombatType.Pvp) {
+        if (!DkUtil.IsCurrentGameState<PvpRaidState>() || GameManager.CombatType != dkprotocol.CombatType.PVP_RAID) {
             transform.parent.gameObject.SetActive(false);
             return;
         }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using dkrawapi;
-using dkmodel;
-using dkcommon;
 
 /// <summary>
 /// This behavior allows the creature to intitiate a raise dead attack (i.e. Oozoo, Drify)

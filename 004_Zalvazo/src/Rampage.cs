@@ -1,6 +1,3 @@
-using dkrawapi;
-using dkapi;
-using dkmodel;
 using UnityEngine;
 
 /// <summary>

@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using dkapi;
-using dkmodel;
-using dkfsm;
-using dkcommon;
 
 /// <summary>
 /// This behalvior makes minions perform ranged attacks such as lobbing skulls (i.e. Vlaada Chasti) and throwing axes (i.e. Narg the Ogre).

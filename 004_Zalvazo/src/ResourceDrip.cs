@@ -1,6 +1,4 @@
 using System;
-using dkcommon;
-using dkmodel;
 
 /// <summary>
 /// This behavior controls the resource dripping (dripping gold or stone resources) that occurs for a building

@@ -54,7 +54,7 @@ public class ResupplyWindow : MonoBehaviour
 
         // PvP is tested before the daily raid, so a PvP fight keeps the PvP title even when a
         // daily raid is set; if no branch matches, the title keeps its previous text.
-        if (GameManager.CombatType == CombatType.COMBAT_PVP)
+        if (GameManager.CombatType == CombatType.PVP_RAID)
         {
             Title.text = StringTables.Ui["RESUPPLY_PVP"];
         }
@@ -62,7 +62,7 @@ public class ResupplyWindow : MonoBehaviour
         {
             Title.text = StringTables.Ui["RESUPPLY_EXCLUSIVE_WIN"];
         }
-        else if (GameManager.CombatType == CombatType.COMBAT_PVE || GameManager.CombatType == CombatType.COMBAT_PVE_RANDOM)
+        else if (GameManager.CombatType == CombatType.PVE_ATTACK || GameManager.CombatType == CombatType.PVE_DEFENSE)
         {
             Title.text = StringTables.Ui["RESUPPLY_PVE"];
         }

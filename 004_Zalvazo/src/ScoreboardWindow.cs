@@ -198,7 +198,7 @@ public class ScoreboardWindow : MonoBehaviour
 				VictoryDefeatLabel.text = StringTables.Ui["SCOREBOARD_HEADING_SCHEDULED_RAID_WIN"];
 			}
 			//Test Dungeon Win
-			else if(GameManager.CombatType == CombatType.CT_TEST_DUNGEON)
+			else if(GameManager.IsCombatTypeTest())
 			{
 				VictoryDefeatLabel.text = StringTables.Ui["SCOREBOARD_HEADING_TEST_DUNGEON_WIN"];
 			}
@@ -212,10 +212,10 @@ public class ScoreboardWindow : MonoBehaviour
 			// sandbag mode determined by either the dungeon having less than 10%
 			// damage in raids, or on defense by the player completing
 			// no waves out of more than four
-			if ( m_combatSummary.damage_percent < 10 && GameManager.CombatType != CombatType.CT_DUNGEON_DEFENSE )
+			if ( m_combatSummary.damage_percent < 10 && GameManager.CombatType != CombatType.PVE_DEFENSE )
 			{
 				AudioController.PostEvent(AudioController.Voice.RaidSandbag);
-			} else if (GameManager.CombatType == CombatType.CT_DUNGEON_DEFENSE
+			} else if (GameManager.CombatType == CombatType.PVE_DEFENSE
 					&& GameManager.DefenseRaid.NumWavesCompleted < 1 && GameManager.DefenseRaid.waves.Count > 4)
 			{
 				AudioController.PostEvent(AudioController.Voice.RaidSandbag);
@@ -229,7 +229,7 @@ public class ScoreboardWindow : MonoBehaviour
 				VictoryDefeatLabel.text = StringTables.Ui["SCOREBOARD_HEADING_SCHEDULED_RAID_LOSS"];
 			}
 			//Test Dungeon Loss
-			else if(GameManager.CombatType == CombatType.CT_TEST_DUNGEON)
+			else if(GameManager.IsCombatTypeTest())
 			{
 				VictoryDefeatLabel.text = StringTables.Ui["SCOREBOARD_HEADING_TEST_DUNGEON_LOSS"];
 			}
@@ -548,7 +548,7 @@ public class ScoreboardWindow : MonoBehaviour
 	bool ShowSpellProgress() {
 		// The XP bar is shown only outside tutorials, test dungeons and PvP replays;
 		// RevealSpellsHeader and RevealSpells both rely on this check.
-		return !DkUtil.IsInTutorial && GameManager.CombatType != CombatType.CT_TEST_DUNGEON && !DkUtil.IsCurrentGameState<PvpReplayState>();
+		return !DkUtil.IsInTutorial && !GameManager.IsCombatTypeTest() && !DkUtil.IsCurrentGameState<PvpReplayState>();
 	}
 
 	private IEnumerator RevealSpells()
@@ -850,7 +850,7 @@ public class ScoreboardWindow : MonoBehaviour
 		}
 		bonusResourceDisplays.Add(new ResourceDisplayVisibility(BonusStoneResourceDisplay, showBonusResourceDisplays));
 
-		if (GameManager.CombatType == CombatType.CT_ARENA_MATCH)
+		if (GameManager.CombatType == CombatType.PVP_RAID)
 		{
 			BattlePointsResourceDisplay.SetResource(ResourceMeter.Resource.Battle, (int)m_combatSummary.battle_points_delta);
 			BattlePointsResourceDisplay.GetComponent<TweenAlpha>().to = showBonusResourceDisplays && hasResourceBoost ? InactiveResourceAlpha : 1f;
@@ -954,7 +954,7 @@ public class ScoreboardWindow : MonoBehaviour
 
 	public void OnClose()
 	{
-		var DidWin = m_combatSummary != null && m_combatSummary.victory && GameManager.CombatType != CombatType.CT_TEST_DUNGEON && !DkUtil.IsInTutorial;
+		var DidWin = m_combatSummary != null && m_combatSummary.victory && !GameManager.IsCombatTypeTest() && !DkUtil.IsInTutorial;
 
 		// Runs only on a real win outside test dungeons and tutorials; the key makes it happen
 		// once, and zeroing the suppress counter allows the rating check on the next opportunity.

@@ -4,9 +4,6 @@
  * timer off.
  */
 using System;
-using DK;
-using DK.Identity;
-using DK.Scripting;
 using UnityEngine;
 
 public class SelfDestruct : MonoBehaviour

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using dkapi;
-using dkrawapi;
-using dkcommon;
-using dkmodel;
 
 /// <summary>
 /// This behavior controls the idle, countdown, and cooldown behaviors of reusable traps (e.g. tendril, contagion)

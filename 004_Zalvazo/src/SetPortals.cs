@@ -1,7 +1,4 @@
 using System;
-using dkapi;
-using dkmodel;
-using dkrawapi;
 
 /// <summary>
 /// This behavior limits the number of portals a player can have

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Evrivan.Dynasty;
 
 /// <summary>
 /// Shop entry button. The data setter calls Refresh, or defers it until the button is next enabled.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Shared;
 using System.Collections.Generic;
 
 /// <summary>

@@ -3,8 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using dkprotocol;
-using Myth;
-using Myth.NetworkCommon;
 
 public class SocialController 
     : MonoSingleton<SocialController>
@@ -98,7 +96,7 @@ public class SocialController
         // without any platform call.
         if(mSkipPlatformAuthOnceAfterSignOut)  
         {
-            DbgPrint.Log("AuthenticateAndroidPlatformServices() - SKIPPING because mSkipPlatformAuthOnceAfterSignOut");
+            Zalvazo.Debug.Log("AuthenticateAndroidPlatformServices() - SKIPPING because mSkipPlatformAuthOnceAfterSignOut");
             mSkipPlatformAuthOnceAfterSignOut = false;
             callback(false);
             return;
@@ -111,7 +109,7 @@ public class SocialController
 
     public void ReauthenticateAndroidPlatformServices()
     {
-        DbgPrint.Log("ReauthenticateAndroidPlatformServices() - platform:"+CurrentPlatform);
+        Zalvazo.Debug.Log("ReauthenticateAndroidPlatformServices() - platform:"+CurrentPlatform);
         mSigningIn = true;
         AndroidPlatformServicesController.Instance.SetSignInDefaultCallback(SocialController.Instance.DefaultSignInCallback);
         AndroidPlatformServicesController.Instance.SignIn(SocialController.Instance.Android_ProcessTaskSwitchAuthentication);
@@ -119,7 +117,7 @@ public class SocialController
 
     public void SignoutAndroidPlatform()
     {
-        DbgPrint.Log("SignoutAndroidPlatform() "+CurrentPlatform);
+        Zalvazo.Debug.Log("SignoutAndroidPlatform() "+CurrentPlatform);
         AndroidPlatformServicesController.Instance.SignOut();
     }
 
@@ -138,17 +136,17 @@ public class SocialController
         }
         else
         {
-            DbgPrint.Log("Android_ProcessStartupAuthentication() - SignIn with Google Play failed");
+            Zalvazo.Debug.Log("Android_ProcessStartupAuthentication() - SignIn with Google Play failed");
         }
         if (m_SignInCallbackAndroid != null)
         {
-            DbgPrint.Log("Android_ProcessStartupAuthentication() - calling m_SignInCallbackAndroid");
+            Zalvazo.Debug.Log("Android_ProcessStartupAuthentication() - calling m_SignInCallbackAndroid");
 
             m_SignInCallbackAndroid(success);
         }
         else
         {
-            DbgPrint.Log("Android_ProcessStartupAuthentication() - NOT calling m_SignInCallbackAndroid because it is null");
+            Zalvazo.Debug.Log("Android_ProcessStartupAuthentication() - NOT calling m_SignInCallbackAndroid because it is null");
         }
     }
 
@@ -167,11 +165,11 @@ public class SocialController
         {
             m_userIdAndroidPlatform = AndroidPlatformServicesController.Instance.CurrentPlayerId();
             GP_LoadGooglePlayServicesUser();
-            DbgPrint.Log("SocialController: Task Switch Authentication Success");
+            Zalvazo.Debug.Log("SocialController: Task Switch Authentication Success");
         }
         else
         {
-            DbgPrint.Log("SocialController: Task Switch Authentication Failed");
+            Zalvazo.Debug.Log("SocialController: Task Switch Authentication Failed");
         }
     }
 
@@ -186,7 +184,7 @@ public class SocialController
 
         if(!success)
         {
-            DbgPrint.Log("SocialController: GPS.SignIn canceled or disconnected.");
+            Zalvazo.Debug.Log("SocialController: GPS.SignIn canceled or disconnected.");
             if(UserCanceledPreviousSignIn())
                 ForceReauthenticationIfNeeded();
         }
@@ -209,15 +207,15 @@ public class SocialController
         {
             string currentUserId = AndroidPlatformServicesController.Instance.CurrentPlayerId();
 
-            DbgPrint.Log("DetectAndHandleUserSwitch() - lastPlayerId:"+m_userIdAndroidPlatform+" best:"+currentUserId);
+            Zalvazo.Debug.Log("DetectAndHandleUserSwitch() - lastPlayerId:"+m_userIdAndroidPlatform+" best:"+currentUserId);
 
             // The stored id starts empty, so the first signed-in check after a startup sign-in
             // that failed also counts as a switch and shuts down the connection.
             if(m_userIdAndroidPlatform != currentUserId)
             {
-                DbgPrint.Log("DetectAndHandleUserSwitch() - DETECTED USER SWITCH: lastPlayerId:"+m_userIdAndroidPlatform+" current:"+currentUserId);
+                Zalvazo.Debug.Log("DetectAndHandleUserSwitch() - DETECTED USER SWITCH: lastPlayerId:"+m_userIdAndroidPlatform+" current:"+currentUserId);
 
-                DbgPrint.Log("DetectAndHandleUserSwitch() - processing user switch - detected difference between "+m_userIdAndroidPlatform+" and "+currentUserId);
+                Zalvazo.Debug.Log("DetectAndHandleUserSwitch() - processing user switch - detected difference between "+m_userIdAndroidPlatform+" and "+currentUserId);
                 // The connection is shut down before the stored id is replaced, so it never stays
                 // open under the new account's id.
                 ClientNet.Shutdown();
@@ -235,8 +233,8 @@ public class SocialController
         // not treated as signing out.
         if(!AndroidPlatformServicesController.Instance.IsSignedIn() && !string.IsNullOrEmpty(m_userIdAndroidPlatform))
         {
-            DbgPrint.Log("DetectAndHandleUserSignOut() - USER SIGNED OUT");
-            DbgPrint.Log("DetectAndHandleUserSignOut() - processing signout: disconnect");
+            Zalvazo.Debug.Log("DetectAndHandleUserSignOut() - USER SIGNED OUT");
+            Zalvazo.Debug.Log("DetectAndHandleUserSignOut() - processing signout: disconnect");
             ClientNet.Shutdown();
             m_userIdAndroidPlatform = string.Empty;
 
@@ -275,7 +273,7 @@ public class SocialController
     {
         // need to wait one frame to show Loading Screen, otherwise GUI seems to be too far behind:
         yield return new WaitForEndOfFrame();
-        DbgPrint.Log("Sign out detected");
+        Zalvazo.Debug.Log("Sign out detected");
 
         LoadingScreen.HandleDisconnect(LoadingScreen.DisconnectMode.USER_LOGOUT_FROM_PLATFORM);
     }
@@ -331,19 +329,19 @@ public class SocialController
     {
         if(!mForceReauthenicateOnResume)
         {
-            DbgPrint.Log("ForceReauthenticationIfNeeded() - skipped because mForceReauthenicateOnResume not set");
+            Zalvazo.Debug.Log("ForceReauthenticationIfNeeded() - skipped because mForceReauthenicateOnResume not set");
         }
         else if(mSigningIn)
         {
-            DbgPrint.Log("ForceReauthenticationIfNeeded() - skipped because mSigningIn already set");
+            Zalvazo.Debug.Log("ForceReauthenticationIfNeeded() - skipped because mSigningIn already set");
         }
         else if(NeedToPreventReauthOnAppResume())
         {
-            DbgPrint.Log("ForceReauthenticationIfNeeded() - skipped because mReauthPreventionReason:"+ReauthPreventionReason());
+            Zalvazo.Debug.Log("ForceReauthenticationIfNeeded() - skipped because mReauthPreventionReason:"+ReauthPreventionReason());
         }
         else
         {
-            DbgPrint.Log("ForceReauthenticationIfNeeded() - launching forced reauthenticate once");
+            Zalvazo.Debug.Log("ForceReauthenticationIfNeeded() - launching forced reauthenticate once");
             ReauthenticateAndroidPlatformServices();
         }
 
@@ -353,7 +351,7 @@ public class SocialController
     // User check is only currently supported by Google Play Services on Android -- it doesn't work with PLS:
     void OnAppicationPauseAndroid(bool pause)
     {
-        DbgPrint.Log("OnAppicationPauseAndroid()  pause:"+pause);
+        Zalvazo.Debug.Log("OnAppicationPauseAndroid()  pause:"+pause);
         if(!pause)
             if(!UserCanceledPreviousSignIn()) //don't redisplay authentication window if user canceled it already
                 ScheduleUserAuthCheck();
@@ -363,13 +361,13 @@ public class SocialController
     {
         if ( GC_IsUserAuthenticated() )
         {
-            DbgPrint.Log("GP_LoadGooglePlayServicesUser()");
+            Zalvazo.Debug.Log("GP_LoadGooglePlayServicesUser()");
             GC_LoadFriends();
             GC_LoadAchievements();
         }
         else
         {
-            DbgPrint.Log("GP_LoadGooglePlayServicesUser() - not authorized");
+            Zalvazo.Debug.Log("GP_LoadGooglePlayServicesUser() - not authorized");
         }
     }
 
@@ -489,7 +487,7 @@ public class SocialController
 
     public void FacebookLogin()
     {
-        DbgPrint.Log("FACEBOOK LOGIN");
+        Zalvazo.Debug.Log("FACEBOOK LOGIN");
         if (m_watingOnFacebookLogin || !DkUtil.IsSystemEnabled(ManifestData.SystemSwitchType.FACEBOOK))
             return;
         m_facebookCallback = FacebookCallback;
@@ -558,11 +556,11 @@ public class SocialController
     {
         TelemetryManager.LogFacebookLogin(succeeded);
 
-        DbgPrint.Log("m_watingOnFacebookLogin = false; FacebookCallback");
+        Zalvazo.Debug.Log("m_watingOnFacebookLogin = false; FacebookCallback");
         m_watingOnFacebookLogin = false;
         if (succeeded)
         {
-            DbgPrint.Log(String.Format("Facebook ID: {0}", facebookId));
+            Zalvazo.Debug.Log(String.Format("Facebook ID: {0}", facebookId));
             //store the facebookId to the playerprefs
 
             string savedFacebookId = PlayerPrefs.GetString("FACEBOOK_ID_KEY");
@@ -584,7 +582,7 @@ public class SocialController
         }
         else
         {
-            DbgPrint.LogWarning("Facebook login was unsuccessful.");
+            Zalvazo.Debug.LogWarning("Facebook login was unsuccessful.");
         }
         if (OnFacebookLogin != null)
             OnFacebookLogin(succeeded);
@@ -623,7 +621,7 @@ public class SocialController
 
     public void HandleFacebookLoggedOut(string unused)
     {
-        DbgPrint.Log("FACEBOOK DISCONNECT");
+        Zalvazo.Debug.Log("FACEBOOK DISCONNECT");
         m_watingOnFacebookLogin = false;
         m_facebookFriends.Clear();
         if (OnFacebookLoggedOut != null)
@@ -667,7 +665,7 @@ public class SocialController
 
     public static void OnGuildCreated(CreateGuildResponse msg)
     {
-        if (msg.status == CreateGuildResponse.ResponseStatus.Success)
+        if (msg.status == CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY)
         {
         // The guild name comes from GameManager.GuildData rather than from the response message.
         FBPostCreatedGuild(GameManager.GuildData.guildName);
@@ -769,7 +767,7 @@ public class SocialController
     /// </summary>
     public void GameCenterLogin(Action<bool> callback)
     {
-        DbgPrint.Log("GameCenterLogin() first time");
+        Zalvazo.Debug.Log("GameCenterLogin() first time");
         m_gameCenterCallback = callback;
        UnityEngine.Social.localUser.Authenticate(GC_ProcessStartupAuthentication);
     }
@@ -779,7 +777,7 @@ public class SocialController
     /// </summary>
     public void GameCenterReAuthenticate()
     {
-        DbgPrint.Log("GameCenterReAuthenticate()");
+        Zalvazo.Debug.Log("GameCenterReAuthenticate()");
        UnityEngine.Social.localUser.Authenticate(SocialController.Instance.GC_ProcessTaskSwitchAuthentication);
     }
 
@@ -790,21 +788,21 @@ public class SocialController
 
     public void OnApplicationPause(bool pause)
     {
-        DbgPrint.Log("OnApplicationPause");
+        Zalvazo.Debug.Log("OnApplicationPause");
         OnAppicationPauseAndroid(pause);
     }
 
     private void GC_ProcessStartupAuthentication( bool success )
     {
-        DbgPrint.Log("GC_ProcessAuthentication");
+        Zalvazo.Debug.Log("GC_ProcessAuthentication");
         if (success)
         {
-            DbgPrint.Log("GameCenter login success");
+            Zalvazo.Debug.Log("GameCenter login success");
             GC_LoadGameCenterUser();
         }
         else
         {
-            DbgPrint.Log("GameCenter login failed");
+            Zalvazo.Debug.Log("GameCenter login failed");
         }
         
         if (m_gameCenterCallback != null)
@@ -816,7 +814,7 @@ public class SocialController
 
     void GC_ProcessTaskSwitchAuthentication( bool success )
     {
-        DbgPrint.Log("GC_ProcessTaskSwitchAuthentication: fromId: "+m_gameCenterUserId+" toId: "+UnityEngine.Social.localUser.id);
+        Zalvazo.Debug.Log("GC_ProcessTaskSwitchAuthentication: fromId: "+m_gameCenterUserId+" toId: "+UnityEngine.Social.localUser.id);
 
         // A changed Game Center id shuts down the connection and stores the new identity without
         // loading friends, whatever the success flag is.
@@ -832,14 +830,14 @@ public class SocialController
             
         if (success)
         {
-            DbgPrint.Log("Got authenticated for game center");
+            Zalvazo.Debug.Log("Got authenticated for game center");
             m_gameCenterUserId = UnityEngine.Social.localUser.id;
             m_gameCenterUsername = UnityEngine.Social.localUser.userName;
             GC_LoadGameCenterUser();
         }
         else
         {
-            DbgPrint.Log("Didn't get authenticated for game center.");
+            Zalvazo.Debug.Log("Didn't get authenticated for game center.");
         }
     }
     
@@ -1057,7 +1055,7 @@ public class SocialController
 
     public void AwardPlatformAchievement(string key, float progress = 100)
     {
-        DbgPrint.Log("AWARD ACHIEVEMENT: " + key + " " + progress);
+        Zalvazo.Debug.Log("AWARD ACHIEVEMENT: " + key + " " + progress);
         GC_ReportAchievementProgress(key, progress);
     }
     public enum REGION {NA, ROW}

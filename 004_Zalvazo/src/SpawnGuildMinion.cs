@@ -34,7 +34,7 @@ public class SpawnGuildMinion : Sensor
 		{
 			// Defense raids work on a copy of the guild list so drawing troops here does not
 			// consume entries in the PvP player's real army.
-			if( GameManager.CombatType == CombatType.CT_DEFENSE_RAID ) {
+			if( GameManager.CombatType == CombatType.PVE_DEFENSE ) {
 				m_army = new ArmyData();
 				m_army.guild_army_list = GameManager.PvpPlayer.army.GetGuildListCopy();
 			} else {

@@ -1,4 +1,3 @@
-using UEDeviceUtils;
 using Newtonsoft.Json;
 
 //The SyncState will load up and sync to the server, then load the BuildModeState

@@ -184,12 +184,12 @@ public class TelemetryManager : MonoBehaviour
 					LogPlayedDailyRaid( GameManager.DefenseRaid.NumWavesCompleted );
 					LogPvEBattle();
 				}
-				else if( GameManager.CombatType == dkprotocol.CombatType.CT_DEFENSE_SINGLEPLAYER ||
-						 GameManager.CombatType == dkprotocol.CombatType.CT_ATTACK_PVE )
+				else if( GameManager.CombatType == dkprotocol.CombatType.PVE_DEFENSE ||
+						 GameManager.CombatType == dkprotocol.CombatType.PVE_ATTACK )
 				{
 					LogPvEBattle();
 				}
-				else if( GameManager.CombatType == dkprotocol.CombatType.CT_DEFENSE_PVP )
+				else if( GameManager.CombatType == dkprotocol.CombatType.PVP_RAID )
 				{
 					LogDefendDungeonStrength();
 					LogStealResources();
@@ -243,11 +243,11 @@ public class TelemetryManager : MonoBehaviour
 
         // Only player leaderboards are logged. Each score type is logged at most once per process,
         // through its own m_logged flag.
-        if( data.leaderboard_type == dkprotocol.LeaderboardType.LB_PLAYER )
+        if( data.leaderboard_type == dkprotocol.LeaderboardType.TOP_PLAYERS )
         {
             switch( data.score_type )
             {
-                case dkprotocol.ScoreType.SCORE_EVIL:
+                case dkprotocol.ScoreType.PLAYER_EVIL:
                     if( !m_loggedEvil )
                     {
                         LogLeaderboardEvil( data.own_score.rank );
@@ -255,7 +255,7 @@ public class TelemetryManager : MonoBehaviour
                     }
                     break;
 
-                case dkprotocol.ScoreType.SCORE_COMBAT_POINTS:
+                case dkprotocol.ScoreType.PLAYER_COMBAT_POINTS:
                     if( !m_loggedCombatPoints )
                     {
                         LogLeaderboardAttackPoints( data.own_score.rank, GameManager.CurrentPlayer.combat_points_lifetime );
@@ -263,7 +263,7 @@ public class TelemetryManager : MonoBehaviour
                     }                        
                     break;
 
-                case dkprotocol.ScoreType.SCORE_HEARTS_DESTROYED:
+                case dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED:
                     if( !m_loggedHeartsDestroyed )
                     {
                         LogLeaderboardHeartsDestroyed( data.own_score.rank, GameManager.CurrentPlayer.dungeon_hearts_destroyed );
@@ -273,7 +273,7 @@ public class TelemetryManager : MonoBehaviour
 				
                 // The guild cases read GameManager.GuildData without a null check, so the player
                 // is expected to be in a guild when these responses arrive.
-                case dkprotocol.ScoreType.SCORE_GUILD_ELO:
+                case dkprotocol.ScoreType.GUILD_EVIL:
                     if( !m_loggedGuildEvil )
                     {
                         LogLeaderboardGuildEvil( data.own_score.rank, GameManager.GuildData.elo );
@@ -281,7 +281,7 @@ public class TelemetryManager : MonoBehaviour
                     }
 					break;
 
-                case dkprotocol.ScoreType.SCORE_TOURNAMENT_POINTS:
+                case dkprotocol.ScoreType.TOURNAMENT_POINTS:
                     if( !m_loggedTournamentPoints )
                     {
                         LogLeaderboardTournamentPoints( data.own_score.rank, GameManager.GuildData.tournamentStatus.points );
@@ -301,7 +301,7 @@ public class TelemetryManager : MonoBehaviour
 
     public static void OnGuildCreated( dkprotocol.CreateGuildResponse msg )
     {
-        if( msg.status == dkprotocol.CreateGuildResponse.ResponseStatus.Success )
+        if( msg.status == dkprotocol.CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY )
         {
             // An unset new_guild_id is logged as an empty string rather than as 0.
             string logGuildIdStr = msg.new_guild_idSpecified ? msg.new_guild_id.ToString() : string.Empty;
@@ -1549,16 +1549,16 @@ public class TelemetryManager : MonoBehaviour
     {
         dkprotocol.LeaderboardRequest request = new dkprotocol.LeaderboardRequest();
         request.id = ClientNet.PlayerAccountId;
-        request.leaderboard_type = dkprotocol.LeaderboardType.LB_PLAYER;
-        request.score_type = dkprotocol.ScoreType.SCORE_EVIL;
+        request.leaderboard_type = dkprotocol.LeaderboardType.TOP_PLAYERS;
+        request.score_type = dkprotocol.ScoreType.PLAYER_EVIL;
         ClientNet.SendMessageToUEP( dkprotocol.MessageType.MsgType_LeaderboardRequest, request, ClientNet.Compression.None );
-        request.score_type = dkprotocol.ScoreType.SCORE_COMBAT_POINTS;
+        request.score_type = dkprotocol.ScoreType.PLAYER_COMBAT_POINTS;
         ClientNet.SendMessageToUEP( dkprotocol.MessageType.MsgType_LeaderboardRequest, request, ClientNet.Compression.None );
-        request.score_type = dkprotocol.ScoreType.SCORE_HEARTS_DESTROYED;
+        request.score_type = dkprotocol.ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED;
         ClientNet.SendMessageToUEP( dkprotocol.MessageType.MsgType_LeaderboardRequest, request, ClientNet.Compression.None );
-        request.score_type = dkprotocol.ScoreType.SCORE_GUILD_ELO;
+        request.score_type = dkprotocol.ScoreType.GUILD_EVIL;
         ClientNet.SendMessageToUEP( dkprotocol.MessageType.MsgType_LeaderboardRequest, request, ClientNet.Compression.None );
-        request.score_type = dkprotocol.ScoreType.SCORE_TOURNAMENT_POINTS;
+        request.score_type = dkprotocol.ScoreType.TOURNAMENT_POINTS;
         ClientNet.SendMessageToUEP( dkprotocol.MessageType.MsgType_LeaderboardRequest, request, ClientNet.Compression.None );
     }
 
@@ -1835,7 +1835,7 @@ public class TelemetryManager : MonoBehaviour
     {
         // This runs once per process, and only while the player is in a guild and the tournament
         // is neither pending a win nor complete.
-        if( m_loggedTournamentLogin || status == null || !GameManager.GuildData.IsInGuild() || status.state == dkprotocol.TournamentState.WIN_PENDING || status.state == dkprotocol.TournamentState.COMPLETE )
+        if( m_loggedTournamentLogin || status == null || !GameManager.GuildData.IsInGuild() || status.state == dkprotocol.TournamentState.TOURNAMENT_NONE || status.state == dkprotocol.TournamentState.TOURNAMENT_CLOSED )
         {
             return;
         }

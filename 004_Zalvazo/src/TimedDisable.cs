@@ -1,4 +1,3 @@
-using DarkMillennium;
 using UnityEngine;
 
 public class TimedDisable : MonoBehaviour 

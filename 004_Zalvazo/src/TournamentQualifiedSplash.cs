@@ -45,7 +45,7 @@ public class TournamentQualifiedSplash : MonoBehaviour
     {
         // Only qualified and active states have text; for any other state both views keep whatever
         // they showed before.
-        if (data.state != TournamentState.TOURNAMENT_STATE_QUALIFIED && data.state != TournamentState.TOURNAMENT_STATE_ACTIVE)
+        if (data.state != TournamentState.TOURNAMENT_QUALIFIED && data.state != TournamentState.TOURNAMENT_ACTIVE)
         {
             return;
         }
@@ -75,11 +75,11 @@ public class TournamentQualifiedSplash : MonoBehaviour
         string key = null;
         switch (data.state)
         {
-            case TournamentState.TOURNAMENT_STATE_QUALIFIED:
+            case TournamentState.TOURNAMENT_QUALIFIED:
                 key = "last_qualified_tournament_id";
                 break;
 
-            case TournamentState.TOURNAMENT_STATE_ACTIVE:
+            case TournamentState.TOURNAMENT_ACTIVE:
                 key = "last_active_tournament_id";
                 break;
         }
@@ -93,7 +93,7 @@ public class TournamentQualifiedSplash : MonoBehaviour
         }
         else
         {
-            MythDebug.LogWarning("Cannot write tournament state to player prefs");
+            Zalvazo.Debug.LogWarning("Cannot write tournament state to player prefs");
         }
     }
 
@@ -116,13 +116,13 @@ public class TournamentQualifiedSplash : MonoBehaviour
         {
             switch (data.state)
             {
-                case TournamentState.TOURNAMENT_STATE_QUALIFIED:
+                case TournamentState.TOURNAMENT_QUALIFIED:
                     Title.text = StringTables.Tournament["GUILD_TOURNAMENT_QUALIFIED_TITLE_QUALIFIED"];
                     Message.text = StringTables.Tournament["GUILD_TOURNAMENT_QUALIFIED_MESSAGE_QUALIFIED_ELITE"];
                     AudioController.PostEvent(AudioController.Voice.TournamentQualify);
                     break;
 
-                case TournamentState.TOURNAMENT_STATE_ACTIVE:
+                case TournamentState.TOURNAMENT_ACTIVE:
                     Title.text = StringTables.Tournament["GUILD_TOURNAMENT_QUALIFIED_TITLE_ACTIVE"];
                     Message.text = StringTables.Tournament["GUILD_TOURNAMENT_QUALIFIED_MESSAGE_ACTIVE_ELITE"];
                     AudioController.PostEvent(AudioController.Voice.TournamentStart);
@@ -147,13 +147,13 @@ public class TournamentQualifiedSplash : MonoBehaviour
         {
             switch (data.state)
             {
-                case TournamentState.TOURNAMENT_STATE_QUALIFIED:
+                case TournamentState.TOURNAMENT_QUALIFIED:
                     Title.text = StringTables.Tournament["GUILD_TOURNAMENT_QUALIFIED_TITLE_QUALIFIED"];
                     Message.text = StringTables.Tournament["GUILD_TOURNAMENT_QUALIFIED_MESSAGE_QUALIFIED_STANDARD"];
                     AudioController.PostEvent(AudioController.Voice.TournamentQualify);
                     break;
 
-                case TournamentState.TOURNAMENT_STATE_ACTIVE:
+                case TournamentState.TOURNAMENT_ACTIVE:
                     Title.text = StringTables.Tournament["GUILD_TOURNAMENT_QUALIFIED_TITLE_ACTIVE"];
                     Message.text = StringTables.Tournament["GUILD_TOURNAMENT_QUALIFIED_MESSAGE_ACTIVE_STANDARD"];
                     AudioController.PostEvent(AudioController.Voice.TournamentStart);

@@ -107,8 +107,8 @@ public class TournamentStateTimer : MonoBehaviour
         }
         
         GuildTournamentData.Status status = new GuildTournamentData.Status();
-        status.responseStatus = TournamentStatusResponse.ResponseStatus.CLOSED;
-        status.state = TournamentState.TOURNAMENT_STATE_COMPLETED;
+        status.responseStatus = TournamentStatusResponse.ResponseStatus.NO_ACTIVE_TOURNAMENT;
+        status.state = TournamentState.TOURNAMENT_CLOSED;
         // uint.MaxValue marks that no bracket has been assigned.
         status.bracketId = uint.MaxValue;
         status.bracketSize = tournament.bracket_size;

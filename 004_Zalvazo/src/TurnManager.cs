@@ -8,14 +8,7 @@
  * subscribers receive the number of the turn just processed.
  */
 using System.Collections.Generic;
-using MythDebug;
 using dkprotocol;
-
-/// <summary>
-/// Receives the number of the turn just finished and its length in milliseconds; DoTurn always
-/// passes TURN_MS.
-/// </summary>
-public delegate void TurnTickHandler(uint turnNum, int turnMS);
 
 public class TurnManager
 {
@@ -177,7 +170,7 @@ public class TurnManager
 			if(  ( GameManager.DefenseRaid == null && GameManager.CombatManager.CheckForArmyDestroyed())      // our creature army is destroyed
               || GameManager.CombatManager.CheckForTotalDestruction() // everything is destroyed (creatures, spells, building)
               || ( GameManager.DefenseRaid != null && GameManager.CombatManager.DestroyedHeart())			  // our heart is destroyed so stop all defense
-			  || ( GameManager.CombatType == CombatType.CT_MEGA_DEF && GameManager.CombatManager.DestroyedHeart()) //or our mega defense heart
+			  || ( GameManager.CombatType == CombatType.PVE_DEFENSE && GameManager.CombatManager.DestroyedHeart()) //or our mega defense heart
 			)
 			{
 				// Reached only in live play outside the scouting tutorial; a replay ends instead

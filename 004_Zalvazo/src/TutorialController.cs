@@ -193,17 +193,17 @@ public class TutorialController : MonoSingleton<TutorialController>
 				{
 					bool started = false;
 					
-					if(GameManager.CombatType != CombatType.Defending
+					if(GameManager.CombatType != CombatType.PVE_DEFENSE
 						&& GameManager.CurrentPlayer.ActiveImmortal != null)
 						started = StartHintSequence(m_hintData.first_raid_with_immortal);
 					
 					// First raid with banner takes precedence over first raid
 					if(!started 
-						&& GameManager.CombatType != CombatType.Defending
+						&& GameManager.CombatType != CombatType.PVE_DEFENSE
 						&& GameManager.CurrentPlayer.army.HasAvailableTroops(ArmyType.ARMY_GUILD))
 						started = StartHintSequence(m_hintData.first_raid_with_guild_banner);
 					
-					if(GameManager.CombatType == CombatType.Attacking
+					if(GameManager.CombatType == CombatType.PVE_ATTACK
 						&& GameManager.PvpPlayer.ActiveImmortal != null)
 					{
 						// attacking raids
@@ -215,13 +215,13 @@ public class TutorialController : MonoSingleton<TutorialController>
 					
 					// PVE raid start hint sequences
 					string raidName = GameManager.DefenseRaid == null ? GameManager.PvpPlayer.dungeon_name : GameManager.DefenseRaid.raid_name;
-					if(GameManager.CombatType != CombatType.Replay && m_hintData.before_start_hint_sequences.ContainsKey(raidName))
+					if(!DkUtil.IsCurrentGameState<PvpReplayState>() && m_hintData.before_start_hint_sequences.ContainsKey(raidName))
 						StartPVEHintSequence(m_hintData.before_start_hint_sequences[raidName]);
-					else if(GameManager.CombatType == CombatType.Vengeance)
+					else if(GameManager.CombatType == CombatType.PVP_SELF)
 						StartHintSequence(m_hintData.self_raid_hint);
-					else if(GameManager.CombatType == CombatType.GuildTest)
+					else if(GameManager.CombatType == CombatType.PVP_GUILD)
 						StartHintSequence(m_hintData.test_guild_hint);
-					else if(GameManager.CombatType == CombatType.FriendTest)
+					else if(GameManager.CombatType == CombatType.PVP_FRIEND)
 						StartHintSequence(m_hintData.test_friend_hint);
 					else if(GameManager.DefenseRaid != null && GameManager.DefenseRaid.IsScheduleRaid)
 						StartHintSequence(m_hintData.before_start_daily_raid_hint_sequence);
@@ -571,14 +571,14 @@ public class TutorialController : MonoSingleton<TutorialController>
 			
 			GameManager.PvpPlayer = attackPlayer;
 			GameManager.PvpPlayer.IsScoutingTutorialDungeon = scouting;
-			GameManager.CombatType = CombatType.Attacking;
+			GameManager.CombatType = CombatType.PVE_ATTACK;
 			break;
 		case RaidType.RAID_DEFEND:
 			PVEDefenseRaidData defendPlayer = GetTutorialDefenseRaidData(raidName);
 			
 			GameManager.DefenseRaid = defendPlayer;
 			GameManager.PvpPlayer = GameManager.CurrentPlayer;
-			GameManager.CombatType = CombatType.Defending;
+			GameManager.CombatType = CombatType.PVE_DEFENSE;
 			break;
 		}
 
@@ -637,7 +637,7 @@ public class TutorialController : MonoSingleton<TutorialController>
 
 		var tutseq = m_tutorialData.TutorialSequences[sequence];
 		
-		if(tutseq.pauseCombat && tutseq.IsHint() && DkUtil.IsCurrentGameState <PvpRaidState> () && GameManager.CombatType == CombatType.Tutorial)
+		if(tutseq.pauseCombat && tutseq.IsHint() && DkUtil.IsCurrentGameState <PvpRaidState> () && DkUtil.InMainTutorial)
 			MonoSingleton<TurnController>.Instance.PauseTurnTick(TurnController.ResumeCatchUpType.NONE);
 		
 		if(!InMainTutorial && tutseq.startMiniTutorial)
@@ -1058,7 +1058,7 @@ public class TutorialController : MonoSingleton<TutorialController>
 
 		// Matches the pause at the start of this coroutine; the turn tick resumes only after the
 		// window is shown and the camera has settled.
-		if(tutseq.pauseCombat && tutseq.IsHint() && DkUtil.IsCurrentGameState <PvpRaidState> () && GameManager.CombatType == CombatType.Tutorial)
+		if(tutseq.pauseCombat && tutseq.IsHint() && DkUtil.IsCurrentGameState <PvpRaidState> () && DkUtil.InMainTutorial)
 			MonoSingleton<TurnController>.Instance.ResumeTurnTick();
 		
 		if(!startedTutorial)
@@ -1777,7 +1777,7 @@ public class TutorialController : MonoSingleton<TutorialController>
 				{
 					int lastSeenTournamentId = PlayerPrefs.GetInt(DkUtil.GetHintPlayerPrefKey(sequence), -1);
 					
-					return  lastSeenTournamentId != status.tournamentId && (status.state == TournamentState.TS_GROUP || status.state == TournamentState.TS_BRACKET || status.state == TournamentState.TS_QUEUING);
+					return  lastSeenTournamentId != status.tournamentId && (status.state == TournamentState.TOURNAMENT_QUALIFIED || status.state == TournamentState.TOURNAMENT_ACTIVE || status.state == TournamentState.TOURNAMENT_QUALIFYING);
 				}
 				break;
 			case TutorialType.TournamentClosedHint:
@@ -1786,7 +1786,7 @@ public class TutorialController : MonoSingleton<TutorialController>
 				{
 					int lastSeenTournamentId = PlayerPrefs.GetInt(DkUtil.GetHintPlayerPrefKey(sequence), -1);
 					
-					return lastSeenTournamentId != status.tournamentId && status.state == TournamentState.TS_CLOSED;
+					return lastSeenTournamentId != status.tournamentId && status.state == TournamentState.TOURNAMENT_CLOSED;
 				}
 				break;
 			default:
@@ -1982,12 +1982,12 @@ public class TutorialController : MonoSingleton<TutorialController>
 						StartHintSequence(m_hintData.raid_victory_hint);
 					}
 
-					if(GameManager.CombatType != CombatType.Replay && m_hintData.victory_hint_sequences.ContainsKey(raidName))
+					if(!DkUtil.IsCurrentGameState<PvpReplayState>() && m_hintData.victory_hint_sequences.ContainsKey(raidName))
 						StartPVEHintSequence(m_hintData.victory_hint_sequences[raidName]);
 				}
 				else
 				{
-					if(GameManager.CombatType != CombatType.Replay && m_hintData.loss_hint_sequences.ContainsKey(raidName))
+					if(!DkUtil.IsCurrentGameState<PvpReplayState>() && m_hintData.loss_hint_sequences.ContainsKey(raidName))
 						StartPVEHintSequence(m_hintData.loss_hint_sequences[raidName]);
 				}
 			}

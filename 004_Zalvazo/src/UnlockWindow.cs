@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Capabilities;
 using UnityEngine;
 
 /// <summary>

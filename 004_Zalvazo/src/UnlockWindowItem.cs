@@ -1,5 +1,4 @@
 using System;
-using Capabilities;
 using UnityEngine;
 
 public class UnlockWindowItem : MonoBehaviour

@@ -1,4 +1,3 @@
-using Capabilities;
 using UnityEngine;
 
 public class UpgradeButton : MonoBehaviour

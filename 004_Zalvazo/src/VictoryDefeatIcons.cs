@@ -136,8 +136,8 @@ public class VictoryDefeatIcons : VictoryDefeatWidget
 
     public override void RevealWidget()
     {
-      if (GameManager.CombatType != dkprotocol.CombatType.COMBAT_TYPE_SP_DUNGEON &&
-          GameManager.CombatType != dkprotocol.CombatType.COMBAT_TYPE_SP_NEMESIS)
+      if (GameManager.CombatType != dkprotocol.CombatType.PVE_ATTACK &&
+          GameManager.CombatType != dkprotocol.CombatType.PVE_DEFENSE)
       {
         // Only show icons animation in single player. Silent finish here.
         this.OnFinished();

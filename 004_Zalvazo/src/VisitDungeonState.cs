@@ -1,5 +1,4 @@
 using System;
-using CustomLog;
 using Newtonsoft.Json;
 
 public class VisitDungeonState : IGameState {

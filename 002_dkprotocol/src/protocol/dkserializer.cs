@@ -7,8 +7,6 @@
  * those stored fields are appended again, so data this code does not understand survives a round
  * trip. Enum fields go through explicit value tables, and any value outside a table throws.
  */
-namespace protocol
-{
     public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel
     {
         /// <summary>
@@ -36,21 +34,21 @@ namespace protocol
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(tmp, dest);
                 // Picks the JsonData overload of Write by argument type, so the nested fields are
                 // encoded inside the open sub-item.
-                protocol.dkserializer.Write(tmp, dest);
+                Write(tmp, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token, dest);
             }
             // Same pattern as core, with tag 2, so its tag byte is 0x12.
             if((tmp = instance.buildings) != null) {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(tmp, dest);
-                protocol.dkserializer.Write(tmp, dest);
+                Write(tmp, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token, dest);
             }
             // Same pattern with tag 3, giving tag byte 0x1A.
             if((tmp = instance.creatures) != null) {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(tmp, dest);
-                protocol.dkserializer.Write(tmp, dest);
+                Write(tmp, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token, dest);
             }
             // Re-emits the raw bytes of fields that Read did not recognise and stored on this
@@ -88,7 +86,7 @@ namespace protocol
                             // at the end of this sub-message and not at the end of the outer
                             // buffer.
                             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                            tmpsubItem = protocol.dkserializer.Read(tmpsubItem, source);
+                            tmpsubItem = Read(tmpsubItem, source);
                             ProtoBuf.ProtoReader.EndSubItem(token, source);
                             // The existing value is replaced only when the nested Read gives back
                             // an object, so a null result leaves any current value in place.
@@ -107,7 +105,7 @@ namespace protocol
                             // Same merge rule as field 1, applied to buildings.
                             global::dkprotocol.JsonData tmpsubItem = instance.buildings;
                             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                            tmpsubItem = protocol.dkserializer.Read(tmpsubItem, source);
+                            tmpsubItem = Read(tmpsubItem, source);
                             ProtoBuf.ProtoReader.EndSubItem(token, source);
                             if(tmpsubItem != null) {
                                 target.buildings = tmpsubItem;
@@ -124,7 +122,7 @@ namespace protocol
                             // Same merge rule again, applied to creatures.
                             global::dkprotocol.JsonData tmpsubItem = instance.creatures;
                             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                            tmpsubItem = protocol.dkserializer.Read(tmpsubItem, source);
+                            tmpsubItem = Read(tmpsubItem, source);
                             ProtoBuf.ProtoReader.EndSubItem(token, source);
                             if(tmpsubItem != null) {
                                 target.creatures = tmpsubItem;
@@ -175,7 +173,7 @@ namespace protocol
                     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(item, dest);
                         // Calls the PerkUpdate overload for the nested id and level fields.
-                        protocol.dkserializer.Write(item, dest);
+                        Write(item, dest);
                         ProtoBuf.ProtoWriter.EndSubItem(token, dest);
                     i++;
                 }
@@ -213,7 +211,7 @@ namespace protocol
                                         // Passes null, so every element is a new PerkUpdate built
                                         // from its own sub-message and never merged into an
                                         // earlier one.
-                                        global::dkprotocol.PerksUpdate.PerkUpdate tmpsubItem = protocol.dkserializer.Read((global::dkprotocol.PerksUpdate.PerkUpdate)null, source);
+                                        global::dkprotocol.PerksUpdate.PerkUpdate tmpsubItem = Read((global::dkprotocol.PerksUpdate.PerkUpdate)null, source);
                                         ProtoBuf.ProtoReader.EndSubItem(token, source);
                                         // Adds whatever the nested Read returned; that Read always
                                         // returns an object, even for an empty sub-message.
@@ -378,7 +376,7 @@ namespace protocol
                 ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(tmp, dest);
                 // Calls the Coordinates overload to encode the nested position.
-                protocol.dkserializer.Write(tmp, dest);
+                Write(tmp, dest);
                 ProtoBuf.ProtoWriter.EndSubItem(token, dest);
             }
             string buildingType;
@@ -417,7 +415,7 @@ namespace protocol
                             // field-1 entries merge into one Coordinates object.
                             global::dkprotocol.Coordinates tmpsubItem = instance.position;
                             ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
-                            tmpsubItem = protocol.dkserializer.Read(tmpsubItem, source);
+                            tmpsubItem = Read(tmpsubItem, source);
                             ProtoBuf.ProtoReader.EndSubItem(token, source);
                             // Only a non-null result replaces the position; the nested Read
                             // returns an object even for an empty sub-message, so a present
@@ -555,31 +553,31 @@ namespace protocol
                 // example, BANNED goes out as the bytes 08 08.
                 switch(__fld_result)
                 {
-                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.ACCEPTED:
+                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.SUCCESS:
                         ProtoBuf.ProtoWriter.WriteInt32((int)0, dest);
                         break;
-                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.ALREADY_MEMBER:
+                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_NOT_GUILD_MEMBER:
                         ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
                         break;
-                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.NOT_ADMIN:
+                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_INSUFFICIENT_RANK:
                         ProtoBuf.ProtoWriter.WriteInt32((int)2, dest);
                         break;
-                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.IN_OWN_GUILD:
+                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_GUILD_NOT_FOUND:
                         ProtoBuf.ProtoWriter.WriteInt32((int)3, dest);
                         break;
-                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.IN_OTHER_GUILD:
+                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_REQUESTOR_NOT_FOUND:
                         ProtoBuf.ProtoWriter.WriteInt32((int)4, dest);
                         break;
-                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.UNDER_10_SECONDS_FROM_LAST_REQUEST:
+                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_REQUEST_ALREADY_PROCESSED:
                         ProtoBuf.ProtoWriter.WriteInt32((int)5, dest);
                         break;
-                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.ALREADY_REQUESTING_GUILD:
+                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_DB_UPDTE_ERROR:
                         ProtoBuf.ProtoWriter.WriteInt32((int)6, dest);
                         break;
-                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.REJECTED:
+                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_GENERAL_DB_ERROR:
                         ProtoBuf.ProtoWriter.WriteInt32((int)7, dest);
                         break;
-                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.BANNED:
+                    case global::dkprotocol.ProcessJoinResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
                         ProtoBuf.ProtoWriter.WriteInt32((int)8, dest);
                         break;
                     default:
@@ -623,31 +621,31 @@ namespace protocol
                             switch(wireValue)
                             {
                                 case (int)0:
-                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.ACCEPTED;
+                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.SUCCESS;
                                     break;
                                 case (int)1:
-                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.ALREADY_MEMBER;
+                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_NOT_GUILD_MEMBER;
                                     break;
                                 case (int)2:
-                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.NOT_ADMIN;
+                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_INSUFFICIENT_RANK;
                                     break;
                                 case (int)3:
-                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.IN_OWN_GUILD;
+                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_GUILD_NOT_FOUND;
                                     break;
                                 case (int)4:
-                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.IN_OTHER_GUILD;
+                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_REQUESTOR_NOT_FOUND;
                                     break;
                                 case (int)5:
-                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.UNDER_10_SECONDS_FROM_LAST_REQUEST;
+                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_REQUEST_ALREADY_PROCESSED;
                                     break;
                                 case (int)6:
-                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.ALREADY_REQUESTING_GUILD;
+                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_DB_UPDTE_ERROR;
                                     break;
                                 case (int)7:
-                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.REJECTED;
+                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_GENERAL_DB_ERROR;
                                     break;
                                 case (int)8:
-                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.BANNED;
+                                    status = global::dkprotocol.ProcessJoinResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
                                     break;
                                 default:
                                     // A wire number outside 0–8, such as 9 from a newer peer,
@@ -698,31 +696,31 @@ namespace protocol
             ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
             switch(value)
             {
-                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.ACCEPTED:
+                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.SUCCESS:
                     ProtoBuf.ProtoWriter.WriteInt32((int)0, dest);
                     break;
-                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.ALREADY_MEMBER:
+                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_NOT_GUILD_MEMBER:
                     ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
                     break;
-                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.NOT_ADMIN:
+                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_INSUFFICIENT_RANK:
                     ProtoBuf.ProtoWriter.WriteInt32((int)2, dest);
                     break;
-                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.IN_OWN_GUILD:
+                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_GUILD_NOT_FOUND:
                     ProtoBuf.ProtoWriter.WriteInt32((int)3, dest);
                     break;
-                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.IN_OTHER_GUILD:
+                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_REQUESTOR_NOT_FOUND:
                     ProtoBuf.ProtoWriter.WriteInt32((int)4, dest);
                     break;
-                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.UNDER_10_SECONDS_FROM_LAST_REQUEST:
+                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_REQUEST_ALREADY_PROCESSED:
                     ProtoBuf.ProtoWriter.WriteInt32((int)5, dest);
                     break;
-                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.ALREADY_REQUESTING_GUILD:
+                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_DB_UPDTE_ERROR:
                     ProtoBuf.ProtoWriter.WriteInt32((int)6, dest);
                     break;
-                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.REJECTED:
+                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_GENERAL_DB_ERROR:
                     ProtoBuf.ProtoWriter.WriteInt32((int)7, dest);
                     break;
-                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.BANNED:
+                case global::dkprotocol.ProcessJoinResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE:
                     ProtoBuf.ProtoWriter.WriteInt32((int)8, dest);
                     break;
                 default:
@@ -744,31 +742,31 @@ namespace protocol
             switch(wireValue)
             {
                 case (int)0:
-                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.ACCEPTED;
+                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.SUCCESS;
                     break;
                 case (int)1:
-                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.ALREADY_MEMBER;
+                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_NOT_GUILD_MEMBER;
                     break;
                 case (int)2:
-                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.NOT_ADMIN;
+                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_INSUFFICIENT_RANK;
                     break;
                 case (int)3:
-                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.IN_OWN_GUILD;
+                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_GUILD_NOT_FOUND;
                     break;
                 case (int)4:
-                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.IN_OTHER_GUILD;
+                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_REQUESTOR_NOT_FOUND;
                     break;
                 case (int)5:
-                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.UNDER_10_SECONDS_FROM_LAST_REQUEST;
+                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_REQUEST_ALREADY_PROCESSED;
                     break;
                 case (int)6:
-                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.ALREADY_REQUESTING_GUILD;
+                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_DB_UPDTE_ERROR;
                     break;
                 case (int)7:
-                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.REJECTED;
+                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.FAILED_GENERAL_DB_ERROR;
                     break;
                 case (int)8:
-                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.BANNED;
+                    toReturn = global::dkprotocol.ProcessJoinResponse.ResponseStatus.TEMPORARILY_UNAVAILABLE;
                     break;
                 default:
                     source.ThrowEnumException(typeof(global::dkprotocol.ProcessJoinResponse.ResponseStatus), wireValue);
@@ -791,15 +789,15 @@ namespace protocol
             global::dkprotocol.PromoteDemoteRequest.PromoteDemote __fld_action;
             __fld_action = instance.action;
             ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
-                // PROMOTE goes out as 0 and DEMOTE as 1. Any other action value throws after the
+                // PROMOTE goes out as 1 and DEMOTE as 0. Any other action value throws after the
                 // 0x10 tag has already been written.
                 switch(__fld_action)
                 {
                     case global::dkprotocol.PromoteDemoteRequest.PromoteDemote.PROMOTE:
-                        ProtoBuf.ProtoWriter.WriteInt32((int)0, dest);
+                        ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
                         break;
                     case global::dkprotocol.PromoteDemoteRequest.PromoteDemote.DEMOTE:
-                        ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
+                        ProtoBuf.ProtoWriter.WriteInt32((int)0, dest);
                         break;
                     default:
                         ProtoBuf.ProtoWriter.ThrowEnumException(dest, __fld_action);
@@ -808,23 +806,23 @@ namespace protocol
             global::dkprotocol.GuildPlayerRecord.GuildPlayerRank __fld_new_rank;
             __fld_new_rank = instance.new_rank;
             ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
-                // Rank wire numbers run from 1 to 5, SOLDIER to OVERLORD; no rank is written as 0.
-                // For example, GENERAL becomes 18 04, and a rank missing from this table throws.
+                // Rank wire numbers run from 1 to 5, REQUESTOR to LEADER; no rank is written as 0.
+                // For example, LIEUTENANT becomes 18 04, and a rank missing from this table throws.
                 switch(__fld_new_rank)
                 {
-                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.SOLDIER:
+                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.REQUESTOR:
                         ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
                         break;
-                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.LIEUTENANT:
+                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.INVITEE:
                         ProtoBuf.ProtoWriter.WriteInt32((int)2, dest);
                         break;
-                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.COMMANDER:
+                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.MEMBER:
                         ProtoBuf.ProtoWriter.WriteInt32((int)3, dest);
                         break;
-                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.GENERAL:
+                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.LIEUTENANT:
                         ProtoBuf.ProtoWriter.WriteInt32((int)4, dest);
                         break;
-                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.OVERLORD:
+                    case global::dkprotocol.GuildPlayerRecord.GuildPlayerRank.LEADER:
                         ProtoBuf.ProtoWriter.WriteInt32((int)5, dest);
                         break;
                     default:
@@ -837,6 +835,5 @@ namespace protocol
         }
     }
 
-}
 
 #pragma warning restore 1591

@@ -1,6 +1,5 @@
 using System;
 
-namespace ProtoBuf.Meta {
 
 	public sealed partial class dkserializer : ProtoBuf.Meta.TypeModel {
 		
@@ -676,4 +675,3 @@ namespace ProtoBuf.Meta {
 		
 		#pragma warning restore CS0612, CS0618
 	}
-}

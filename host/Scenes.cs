@@ -1,0 +1,364 @@
+// The host: stands in for the game's scene and prefab files, which are not here. For each scene the
+// code loads it names the scripts the scene holds and the inspector settings the code relies on
+// (button targets, the loading screen's panels and dialogs, screen-wide touch colliders). Scripts are
+// named by type and found in the game's assembly at run time; one that is not there is reported and
+// left out. References left null are filled with blank objects by the engine stand-in.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		static Dictionary<string, Type> s_Types;
+		static readonly HashSet<string> s_Missing = new HashSet<string>();
+
+		static int UI { get { return LayerMask.NameToLayer("UI"); } }
+		static int UI3D { get { return LayerMask.NameToLayer("3DUI"); } }
+
+		const string TransitionScreenPath = "Loading/TransitionScreen";
+
+		public static void RegisterAll()
+		{
+			EngineHost.RegisterScene("TitleScreen", TitleScreen);
+			EngineHost.RegisterScene("BuildDungeon", BuildDungeon);
+			EngineHost.RegisterScene("DungeonView", DungeonView);
+			EngineHost.RegisterScene("VisitView", VisitView);
+			EngineHost.RegisterScene("RaidDungeon", RaidDungeon);
+			RegisterPrefabs();
+		}
+
+		// ---- scenes --------------------------------------------------------------------------------
+
+		static void TitleScreen()
+		{
+			// The loading screen sits under the title's UI root; keeping it across loads keeps that root and its camera.
+			GameObject root = UiRoot();
+			LoadingScreen(root);
+
+			GameObject loading3D = Obj("Loading3DUI", null, UI3D);
+			Component l3d = Add(loading3D, "Loading3DUI");
+			Set(l3d, "Loading3DUIRoot", Obj("Loading3DUIRoot", loading3D, UI3D));
+			Set(l3d, "TransitionScreenPath", TransitionScreenPath);
+			Camera3D(loading3D);
+
+			foreach (string name in new[] { "NetworkController", "NimbleController", "SocialController", "TelemetryManager",
+				"LoginUIController", "HockeyApp", "LoginController" })
+				Single(name);
+			GameObject notifications = Single("NotificationController");
+			Add(notifications, "NotificationServicesAndroid");
+			Common();
+		}
+
+		static void BuildDungeon()
+		{
+			Dungeon();
+			foreach (string name in new[] { "CreatureSpawnControllerBuild", "JobController", "TurnController", "InputController",
+				"EffectController", "DungeonTombstoneController", "ProjectileSpawnController", "SpellsController", "CombatController",
+				"DigController" })
+				Single(name);
+			Hud(new[] { "BuildUIController", "MenuUIController", "TutorialController", "TutorialWindow", "DialogWindow",
+				"GuildController", "NotificationsHudButton", "BadgeController", "UserGuidanceWindow", "HelpDialogController",
+				"CenterScreenMessage", "SpenderConversionOfferController", "WhatsNewWindow", "FloatingUIController",
+				"PopupController", "HealthBarPanelController", "PanelManager", "ReplayDialogWindow", "ActiveSpellUI" });
+			Common();
+		}
+
+		// Another player's dungeon; its HUD comes with VisitView, loaded on top.
+		static void DungeonView()
+		{
+			Dungeon();
+			foreach (string name in new[] { "JobController", "TurnController", "InputController", "EffectController",
+				"DungeonTombstoneController", "ProjectileSpawnController" })
+				Single(name);
+			Hud(new[] { "DialogWindow", "TutorialController", "HelpDialogController", "CenterScreenMessage", "FloatingUIController",
+				"PopupController", "HealthBarPanelController", "PanelManager" });
+			Common();
+		}
+
+		static void VisitView()
+		{
+			Hud(new[] { "MenuUIController", "GuildController", "UserGuidanceWindow" });
+		}
+
+		static void RaidDungeon()
+		{
+			Dungeon();
+			foreach (string name in new[] { "JobController", "TurnController", "InputController", "EffectController",
+				"DungeonTombstoneController", "ProjectileSpawnController", "SpellsController", "CombatController" })
+				Single(name);
+			Hud(new[] { "RaidUIController", "ActiveSpellUI", "DialogWindow", "TutorialController", "TutorialWindow",
+				"HelpDialogController", "CenterScreenMessage", "FloatingUIController", "PopupController", "HealthBarPanelController",
+				"PanelManager" });
+			Common();
+		}
+
+		// Present in every scene: platform glue that does not outlive its scene.
+		static void Common()
+		{
+			foreach (string name in new[] { "DeepLinkingController", "BackKeyController", "QualitySettingsController", "AgeGate",
+				"PlayhavenInit" })
+				Single(name);
+			Add(Obj("PlayHavenManager", null, 0), "PlayHaven.PlayHavenManager");
+		}
+
+		// The dungeon world: its camera, layout, meshes and the full-screen gradient the effects look up by name.
+		static void Dungeon()
+		{
+			GameObject cam = Obj("Main Camera", null, 0);
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			Add(cam, "CameraController");
+			GameObject dungeon = Obj("Dungeon", null, 0);
+			Add(dungeon, "DungeonLayoutController");
+			Add(dungeon, "HarvestController");
+			Add(dungeon, "BuildController");
+			GameObject mesh = Obj("DungeonMesh", null, 0);
+			foreach (string name in new[] { "DungeonMeshController", "DungeonBuildingController", "DungeonPatchController",
+				"DungeonShadowMeshController" })
+				Add(mesh, name);
+			Obj("ScreenGradient", null, 0);
+		}
+
+		// A UI root with one object for each of the scripts.
+		static void Hud(string[] scripts)
+		{
+			GameObject root = UiRoot();
+			foreach (string name in scripts)
+				Add(Obj(name, root, UI), name);
+		}
+
+		// ---- the loading screen ------------------------------------------------------------------
+
+		static void LoadingScreen(GameObject parent)
+		{
+			GameObject go = Obj("LoadingScreen", parent, UI);
+			Component ls = Add(go, "LoadingScreen");
+			if (ls == null) return;
+			Set(ls, "Backgroundcollider", ScreenCollider("Backgroundcollider", go, 10f));
+			GameObject impCollider = Obj("ImpCollider", go, UI);
+			impCollider.transform.localPosition = new Vector3(0f, 0f, 4f);
+			Set(ls, "ImpCollider", impCollider.AddComponent<BoxCollider>());
+			impCollider.GetComponent<BoxCollider>().size = new Vector3(Screen.height * 0.5f, Screen.height * 0.5f, 1f);
+
+			// Each dialog panel starts hidden with its labels and buttons under it; a button calls the screen's handler.
+			GameObject eula = Panel(ls, "EULAPanel", go);
+			foreach (string f in new[] { "EULAAccept", "EULADecline", "EULATitleText", "EULAText", "EULAButtonText", "TermsButtonText",
+				"PrivacyButtonText" })
+				Make(ls, f, eula);
+			Button(Make(ls, "EULAAcceptButton", eula), go, "OnAcceptEULAClicked");
+			Button(Make(ls, "EULADeclineButton", eula), go, "OnDeclineEULAClicked");
+			Button(Make(ls, "EULAButton", eula), go, "OnEULAClicked");
+			Button(Make(ls, "TermsButton", eula), go, "OnTermsClicked");
+			Button(Make(ls, "PrivacyButton", eula), go, "OnPrivacyClicked");
+
+			GameObject ringtone = Panel(ls, "RingtonePanel", go);
+			Make(ls, "RingtoneTitleText", ringtone);
+			Make(ls, "RingtoneText", ringtone);
+			Button(Make(ls, "RingtoneListenNowText", ringtone), go, "OnPlayRingtone");
+			Button(Make(ls, "RingtoneInstallDefault", ringtone), go, "OnInstallDefaultRingtone");
+			Button(Make(ls, "RingtoneInstall", ringtone), go, "OnInstallRingtone");
+			Button(Make(ls, "RingtoneLater", ringtone), go, "OnLaterRingtone");
+			Button(Make(ls, "RingtoneNever", ringtone), go, "OnNeverRingtone");
+
+			GameObject wallpaper = Panel(ls, "WallpaperPanel", go);
+			Make(ls, "WallpaperTitleText", wallpaper);
+			Make(ls, "WallpaperText", wallpaper);
+			Button(Make(ls, "WallpaperInstall", wallpaper), go, "OnInstallWallpaper");
+			Button(Make(ls, "WallpaperLater", wallpaper), go, "OnLaterWallpaper");
+			Button(Make(ls, "WallpaperNever", wallpaper), go, "OnNeverWallpaper");
+			Button(Make(ls, "WallpaperHelp", wallpaper), go, "OnHelpWallpaper");
+
+			GameObject help = Panel(ls, "WallpaperHelpPanel", go);
+			Make(ls, "WallpaperHelpTitleText", help);
+			Make(ls, "WallpaperHelpText", help);
+			Button(Make(ls, "WallpaperHelpClose", help), go, "OnCloseWallpaperHelp");
+
+			Dialog(go, "LoadingScreenDialogWindow", "LoadingDialogWindow", ls);
+			Dialog(go, "PatchDialogWindow", "PatchDialog", ls);
+
+			// The loading screen's own slap controller: it counts touches on the imp or the background.
+			GameObject slapObj = Obj("SlapImpController", go, UI);
+			Component slap = Add(slapObj, "SlapImpController");
+			Set(slap, "IsLoadingSlapController", true);
+			Set(slap, "BackgroundCollider", ScreenCollider("BackgroundCollider", slapObj, 5f));
+			slapObj.SetActive(false);
+		}
+
+		// A modal dialog: its window, title and text, and two buttons that call the dialog's handlers.
+		static void Dialog(GameObject parent, string typeName, string field, Component owner)
+		{
+			GameObject go = Obj(typeName, parent, UI);
+			Component dialog = Add(go, typeName);
+			if (dialog == null) return;
+			GameObject window = Obj("Window", go, UI);
+			Set(dialog, "Window", window);
+			Make(dialog, "Title", window);
+			Make(dialog, "Text", window);
+			for (int i = 1; i <= 2; i++)
+			{
+				FieldInfo f = Field(dialog, "Button" + i);
+				if (f == null) continue;
+				object button = Activator.CreateInstance(f.FieldType);
+				GameObject parentObj = Obj("Button" + i, window, UI);
+				Button(parentObj, go, "OnButton" + i + "Clicked");
+				Set(button, "Parent", parentObj);
+				Set(button, "Text", Obj("Text", parentObj, UI).AddComponent<UILabel>());
+				Set(button, "Background", Obj("Background", parentObj, UI).AddComponent<UISprite>());
+				f.SetValue(dialog, button);
+			}
+			window.SetActive(false);
+			if (owner != null) Set(owner, field, dialog);
+		}
+
+		static GameObject Panel(Component owner, string field, GameObject parent)
+		{
+			GameObject panel = Obj(field, parent, UI);
+			Set(owner, field, panel.AddComponent<UIPanel>());
+			panel.SetActive(false);
+			return panel;
+		}
+
+		// ---- prefabs and bundle assets ------------------------------------------------------------
+
+		static void RegisterPrefabs()
+		{
+			Resources.RegisterPrefab(TransitionScreenPath, delegate (GameObject root) { Add(root, "TransitionScreenController"); });
+
+			// The imp that drops onto the loading screen, and the model it shows.
+			Resources.RegisterPrefab("LoadingScreenImp", delegate (GameObject root)
+			{
+				root.layer = UI3D;
+				root.AddComponent<Animation>();
+				root.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 1f);
+				Component imp = Add(root, "LoadingScreenImpController");
+				Set(imp, "ImpContainer", Obj("ImpContainer", root, UI3D));
+			});
+			Resources.RegisterPrefab("UIImp", delegate (GameObject root)
+			{
+				root.AddComponent<Animation>();
+				Component imp = Add(root, "UIImpController");
+				Set(imp, "ImpPrefabs", new GameObject[] { (GameObject)Resources.Load("UIImpModel", typeof(GameObject)) });
+			});
+		}
+
+		// ---- building blocks -----------------------------------------------------------------------
+
+		static GameObject UiRoot()
+		{
+			GameObject root = Obj("UI Root", null, UI);
+			root.AddComponent<UIRoot>();
+			GameObject cam = Obj("Camera", root, UI);
+			Camera c = cam.AddComponent<Camera>();
+			c.orthographic = true;
+			c.orthographicSize = 1f;
+			c.cullingMask = 1 << UI;
+			cam.transform.localPosition = new Vector3(0f, 0f, -500f);
+			cam.AddComponent<UICamera>();
+			return root;
+		}
+
+		// The camera that sees the loading imp (3DUI layer); touches there reach the imp's collider.
+		static void Camera3D(GameObject parent)
+		{
+			GameObject cam = Obj("Camera", parent, UI3D);
+			Camera c = cam.AddComponent<Camera>();
+			c.cullingMask = 1 << UI3D;
+			cam.transform.localPosition = new Vector3(0f, 0f, -10f);
+			cam.AddComponent<UICamera>();
+		}
+
+		// An object covering the whole screen of a UI root (pixel units), depth units behind the UI.
+		static GameObject ScreenCollider(string name, GameObject parent, float depth)
+		{
+			GameObject go = Obj(name, parent, UI);
+			go.transform.localPosition = new Vector3(0f, 0f, depth);
+			go.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 1f);
+			return go;
+		}
+
+		static void Button(GameObject go, GameObject target, string function)
+		{
+			if (go == null) return;
+			UIButtonMessage message = go.AddComponent<UIButtonMessage>();
+			message.target = target;
+			message.functionName = function;
+		}
+
+		// A child object named after the field, holding what the field's type asks for, set into the field.
+		static GameObject Make(Component owner, string field, GameObject parent)
+		{
+			FieldInfo f = Field(owner, field);
+			if (f == null) return null;
+			GameObject go = Obj(field, parent, parent.layer);
+			if (f.FieldType == typeof(GameObject)) f.SetValue(owner, go);
+			else if (f.FieldType == typeof(Transform)) f.SetValue(owner, go.transform);
+			else f.SetValue(owner, go.AddComponent(f.FieldType));
+			return go;
+		}
+
+		static GameObject Obj(string name, GameObject parent, int layer)
+		{
+			GameObject go = new GameObject(name);
+			go.layer = layer;
+			if (parent != null) go.transform.parent = parent.transform;
+			return go;
+		}
+
+		// A root object named after the script, holding it.
+		static GameObject Single(string typeName)
+		{
+			GameObject go = Obj(typeName, null, 0);
+			Add(go, typeName);
+			return go;
+		}
+
+		static Component Add(GameObject go, string typeName)
+		{
+			Type t = Find(typeName);
+			if (t == null)
+			{
+				if (s_Missing.Add(typeName))
+					Console.Error.WriteLine("host: warning: the game has no script " + typeName + " (not built yet?); " + Application.loadedLevelName + " goes without it");
+				return null;
+			}
+			return go.AddComponent(t);
+		}
+
+		static FieldInfo Field(object owner, string field)
+		{
+			if (owner == null) return null;
+			FieldInfo f = owner.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (f == null) Console.Error.WriteLine("host: warning: " + owner.GetType().Name + " has no field " + field);
+			return f;
+		}
+
+		static void Set(object owner, string field, object value)
+		{
+			FieldInfo f = Field(owner, field);
+			if (f != null) f.SetValue(owner, value);
+		}
+
+		// A script of the game (or of the NGUI and SDK stand-ins built with it) by name or full name.
+		public static Type Find(string name)
+		{
+			if (s_Types == null)
+			{
+				s_Types = new Dictionary<string, Type>();
+				Type[] all;
+				try { all = typeof(UICamera).Assembly.GetTypes(); }
+				catch (ReflectionTypeLoadException e) { all = Array.FindAll(e.Types, t => t != null); }
+				foreach (Type t in all)
+				{
+					if (t.IsNested) continue;
+					s_Types[t.FullName] = t;
+					if (t.Namespace == null || !s_Types.ContainsKey(t.Name)) s_Types[t.Name] = t;
+				}
+			}
+			Type found;
+			return s_Types.TryGetValue(name, out found) ? found : null;
+		}
+	}
+}

@@ -1,0 +1,408 @@
+// Stands in for the game's server: raids. Matchmaking picks another account's dungeon (PvP) or a
+// dungeon of the data folder (data/pve/<raid>.json, PvE); the client fights it and reports the
+// outcome in CombatEnd; the server settles loot, trophies and both records, keeps the replay under
+// the save folder and answers CombatResult. Visits and replays read the same records.
+using System;
+using System.IO;
+using System.Linq;
+using dkprotocol;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Zalvazo.TcpNet;
+
+namespace GameServer
+{
+    partial class GameSession
+    {
+        const int CaveInBoost = 1;           // BoostType.BT_CAVE_IN
+        const int LootPercent = 20;          // share of an opponent's gold and stone that can be raided
+        const int TrophyStep = 30;
+        const uint MinionFromArmy = 0;       // MinionType.MT_MINION
+
+        class Match
+        {
+            public Account Opponent;         // null for a PvE raid
+            public JObject Dungeon;          // the player view fought
+            public string RaidName;
+            public bool Defense;
+            public uint RaidableGold, RaidableStone, TrophyGain, TrophyLoss;
+            public bool Revenge;
+            public JObject Deployed = new JObject();   // creature -> count taken from the army
+        }
+
+        Match m_match;
+
+        bool HandleRaid(MessageType type, Message msg)
+        {
+            switch (type)
+            {
+                case MessageType.MsgType_RequestPvpMatch:
+                    Send(MessageType.MsgType_MatchmakingResult, Wire.Gzip(Wire.Pack(PvpMatch(Wire.Unpack<RequestPvpMatch>(msg)))));
+                    return true;
+                case MessageType.MsgType_RequestPveMatch:
+                    Send(MessageType.MsgType_MatchmakingResult, Wire.Gzip(Wire.Pack(PveMatch(Wire.Unpack<RequestPveMatch>(msg)))));
+                    return true;
+                case MessageType.MsgType_RequestDefenseRaid:
+                    {
+                        // The defense raid's waves, pushed ahead of the matchmaking request.
+                        string name = Wire.Unpack<PVERequestDefenseRaid>(msg).raid_name;
+                        JObject raid = PveFile(name);
+                        if (raid != null)
+                            Send(MessageType.MsgType_DefenseRaidJson, GameDataSet.Json(raid));
+                        return false;
+                    }
+                case MessageType.MsgType_SpawnMinion:
+                    {
+                        // A minion deployed from the army leaves it.
+                        SpawnMinion spawn = Wire.Unpack<SpawnMinion>(msg);
+                        if (m_match == null || spawn.minion_type != MinionFromArmy)
+                            return false;
+                        AddToArmy(spawn.name, -1);
+                        m_match.Deployed[spawn.name] = ((int?)m_match.Deployed[spawn.name] ?? 0) + 1;
+                        return true;
+                    }
+                case MessageType.MsgType_ConsumeTrap:
+                    {
+                        // A trap that fired is spent until rearmed: the defender's own in a
+                        // defense raid, the opponent's in a PvP raid.
+                        CombatCoord at = Wire.Unpack<ConsumeTrap>(msg).loc;
+                        if (m_match == null || at == null)
+                            return false;
+                        Account owner = m_match.Defense ? m_account : m_match.Opponent;
+                        JArray buildings = owner != null ? ((JArray)owner.Player["dungeons"])[0]["buildings"] as JArray : null;
+                        JObject trap = buildings?.OfType<JObject>().FirstOrDefault(b => (int)b["position"]["x"] == at.x && (int)b["position"]["y"] == at.y);
+                        if (trap == null)
+                            return false;
+                        trap["consumed"] = true;
+                        if (owner != m_account)
+                            m_server.Accounts.Save(owner);
+                        return owner == m_account;
+                    }
+                case MessageType.MsgType_CombatEnd:
+                    return OnCombatEnd(Wire.Unpack<CombatEnd>(msg));
+                case MessageType.MsgType_RequestReplay:
+                    {
+                        string name = Wire.Unpack<RequestReplay>(msg).replay_name;
+                        ReplayResponse response = new ReplayResponse();
+                        string path = ReplayPath(name);
+                        response.success = path != null && File.Exists(path);
+                        if (response.success)
+                            response.replay = File.ReadAllBytes(path);
+                        Send(MessageType.MsgType_ReplayResponse, Wire.Gzip(Wire.Pack(response)));
+                        return false;
+                    }
+                case MessageType.MsgType_ViewDungeonRequest:
+                    {
+                        ViewDungeonRequest request = Wire.Unpack<ViewDungeonRequest>(msg);
+                        Account other = request.player_idSpecified ? m_server.Accounts.Get(request.player_id) : null;
+                        ViewDungeonResponse response = new ViewDungeonResponse();
+                        response.success = other != null;
+                        if (other != null)
+                            response.json = View(other).ToString(Formatting.None);
+                        Send(MessageType.MsgType_ViewDungeonResponse, response);
+                        return false;
+                    }
+                default:
+                    return HandleQuest(type, msg);
+            }
+        }
+
+        /// <summary>The player view of an account as others see it.</summary>
+        static JObject View(Account account)
+        {
+            JObject view = (JObject)account.Player.DeepClone();
+            view.Remove("cs_messages");
+            view.Remove("gems");
+            return view;
+        }
+
+        MatchmakingResult PvpMatch(RequestPvpMatch request)
+        {
+            if (request.request_resupply)
+                Resupply();
+            if (request.purchase_premium)
+                BuyPremium();
+            MatchmakingResult result = new MatchmakingResult();
+            long now = Server.NowMs();
+            // Attacking ends the attacker's own cave-in shield, as the client does.
+            foreach (JObject shield in List(Player, "active_boosts").OfType<JObject>().Where(b => ((uint)b["type"] & CaveInBoost) != 0).ToList())
+                shield.Remove();
+            Account target;
+            if (request.revenge_idSpecified)
+            {
+                target = m_server.Accounts.Get(request.revenge_id);
+                result.revenge = true;
+            }
+            else
+            {
+                // The closest power rating among the others that are not shielded by a cave-in.
+                target = m_server.Accounts.All()
+                    .Where(a => a.AccountId != m_account.AccountId && !CavedIn(a, now))
+                    .OrderBy(a => Math.Abs(((long?)a.Player["power_rating"] ?? 0) - request.evil_rating))
+                    .FirstOrDefault();
+            }
+            if (target == null)
+            {
+                result.result = MatchmakingResult.ResultStatus.RESULT_FAILURE_NO_RESULT;
+                return result;
+            }
+            if (CavedIn(target, now))
+            {
+                result.result = MatchmakingResult.ResultStatus.RESULT_FAILURE_TARGET_CAVEIN;
+                return result;
+            }
+
+            long eloDiff = ((long?)target.Player["elo_rating"] ?? 1000) - ((long?)Player["elo_rating"] ?? 1000);
+            Match match = new Match
+            {
+                Opponent = target,
+                Dungeon = View(target),
+                RaidableGold = (uint)(((long?)target.Player["gold"] ?? 0) * LootPercent / 100),
+                RaidableStone = (uint)(((long?)target.Player["stone"] ?? 0) * LootPercent / 100),
+                TrophyGain = (uint)Math.Max(1, TrophyStep + eloDiff / 25),
+                TrophyLoss = (uint)Math.Max(1, TrophyStep - eloDiff / 25),
+                Revenge = request.revenge_idSpecified,
+            };
+            m_match = match;
+            result.result = MatchmakingResult.ResultStatus.RESULT_SUCCESS;
+            result.player_id = target.AccountId;
+            result.player_json = match.Dungeon.ToString(Formatting.None);
+            result.raidable_gold = match.RaidableGold;
+            result.raidable_stone = match.RaidableStone;
+            result.trophy_gain = match.TrophyGain;
+            result.trophy_loss = (int)match.TrophyLoss;
+            return result;
+        }
+
+        /// <summary>
+        /// Attack raids fight the data folder's dungeon (player_id is the player's own, which marks
+        /// it as a PvE dungeon); defense and scheduled raids send the raid's waves against the
+        /// player's own dungeon.
+        /// </summary>
+        MatchmakingResult PveMatch(RequestPveMatch request)
+        {
+            if (request.request_resupply)
+                Resupply();
+            if (request.purchase_premium)
+                BuyPremium();
+            MatchmakingResult result = new MatchmakingResult();
+            result.pve_type = request.pve_type;
+            JObject raid = PveFile(request.raid_name);
+            if (raid == null)
+            {
+                result.result = MatchmakingResult.ResultStatus.RESULT_FAILURE_NO_RESULT;
+                return result;
+            }
+
+            Match match = new Match { RaidName = request.raid_name };
+            result.result = MatchmakingResult.ResultStatus.RESULT_SUCCESS;
+            result.player_id = m_account.AccountId;
+            if (request.pve_type == PveMatchType.PVE_MATCH_ATTACK)
+            {
+                PVEAttackRaidSummary summary = Data.AttackRaids.FirstOrDefault(r => r.dungeon_name == request.raid_name);
+                match.Dungeon = raid;
+                match.RaidableGold = summary != null ? summary.gold : 0;
+                match.RaidableStone = summary != null ? summary.stone : 0;
+            }
+            else
+            {
+                PVEDefenseRaidSummary summary = Data.DefenseRaids.FirstOrDefault(r => r.raid_name == request.raid_name);
+                match.Defense = true;
+                match.Dungeon = View(m_account);
+                match.RaidableGold = summary != null ? summary.gold : 0;
+                match.RaidableStone = summary != null ? summary.stone : 0;
+                result.defense_raid_name = request.raid_name;
+                result.raid_json = raid.ToString(Formatting.None);
+            }
+            m_match = match;
+            result.player_json = match.Dungeon.ToString(Formatting.None);
+            return result;
+        }
+
+        /// <summary>
+        /// Settles a fight from what the client reports: the damage percent and the buildings hit.
+        /// Destroying the heart (or holding out, in a defense) is a victory; loot scales with the
+        /// damage. Both records take the result; the replay is kept for RequestReplay.
+        /// </summary>
+        bool OnCombatEnd(CombatEnd end)
+        {
+            Match match = m_match;
+            if (end.end_type == CombatEndType.COMBAT_END_UPDATE_NOT_END)
+                return false;
+            CombatResult result = new CombatResult();
+            if (match == null || end.end_type == CombatEndType.COMBAT_END_SKIP)
+            {
+                result.success = false;
+                Send(MessageType.MsgType_CombatResult, result);
+                m_match = null;
+                return false;
+            }
+            m_match = null;
+
+            uint percent = Math.Min(100u, end.percent);
+            bool heartDown = HeartHit(match.Dungeon, end);
+            bool victory = match.Defense ? !heartDown : heartDown;
+            long now = Server.NowMs();
+            string replayName = m_account.AccountId + "_" + now;
+            if (end.replaySpecified && end.replay != null)
+            {
+                Directory.CreateDirectory(Path.Combine(m_server.Settings.SaveDir, "replays"));
+                File.WriteAllBytes(ReplayPath(replayName), end.replay);
+            }
+
+            uint gold = match.Defense ? (victory ? match.RaidableGold : 0) : match.RaidableGold * percent / 100;
+            uint stone = match.Defense ? (victory ? match.RaidableStone : 0) : match.RaidableStone * percent / 100;
+            int trophies = match.Opponent == null ? 0 : victory ? (int)match.TrophyGain : -(int)match.TrophyLoss;
+
+            JObject summary = new JObject
+            {
+                ["player_id"] = match.Opponent != null ? match.Opponent.AccountId : m_account.AccountId,
+                ["player_name"] = (string)match.Dungeon["dungeon_name"] ?? match.RaidName ?? string.Empty,
+                ["player_elo"] = (uint?)match.Dungeon["elo_rating"] ?? 0,
+                ["destroyed_heart"] = heartDown,
+                ["replay_name"] = replayName,
+                ["client_replay_version"] = end.client_replay_version,
+                ["attack_time"] = now,
+                ["victory"] = victory,
+                ["max_lootable_gold"] = match.RaidableGold,
+                ["max_lootable_stone"] = match.RaidableStone,
+                ["gold"] = gold,
+                ["stone"] = stone,
+                ["battle_points_delta"] = victory ? (uint)Math.Max(trophies, 0) : 0,
+                ["damage_percent"] = percent,
+                ["elo_delta"] = trophies,
+                ["allow_revenge"] = false,
+                ["raid_type"] = match.Defense ? 0 : 1,
+            };
+
+            // The attacker's side.
+            Player["gold"] = ((long?)Player["gold"] ?? 0) + gold;
+            Player["stone"] = ((long?)Player["stone"] ?? 0) + stone;
+            Player["elo_rating"] = Math.Max(0, ((long?)Player["elo_rating"] ?? 1000) + trophies);
+            if (victory && trophies > 0)
+            {
+                Player["combat_points_deductable"] = ((long?)Player["combat_points_deductable"] ?? 0) + trophies;
+                Player["combat_points_lifetime"] = ((long?)Player["combat_points_lifetime"] ?? 0) + trophies;
+            }
+            Player["win_streak"] = victory ? ((long?)Player["win_streak"] ?? 0) + 1 : 0;
+            Player["loss_streak"] = victory ? 0 : ((long?)Player["loss_streak"] ?? 0) + 1;
+            Player["resources_plundered"] = ((long?)Player["resources_plundered"] ?? 0) + gold + stone;
+            if (heartDown && !match.Defense)
+                Player["dungeon_hearts_destroyed"] = ((long?)Player["dungeon_hearts_destroyed"] ?? 0) + 1;
+            if (match.RaidName != null)
+            {
+                string list = match.Defense ? "completed_defense_raids" : "completed_attack_raids";
+                JObject done = Player[list] as JObject ?? new JObject();
+                Player[list] = done;
+                JObject record = done[match.RaidName] as JObject ?? new JObject { ["gold_plundered"] = 0, ["stone_plundered"] = 0, ["victory"] = false, ["immortal_captured"] = false };
+                record["gold_plundered"] = (long)record["gold_plundered"] + gold;
+                record["stone_plundered"] = (long)record["stone_plundered"] + stone;
+                record["victory"] = (bool)record["victory"] || victory;
+                done[match.RaidName] = record;
+            }
+            List(Player, "outgoing_combat_summaries").Add(summary.DeepClone());
+            if (victory && match.Opponent != null)
+                CheckQuests(QT_PVP_VICTORY);
+
+            // The defender's side, for a PvP raid.
+            if (match.Opponent != null)
+            {
+                JObject defender = match.Opponent.Player;
+                defender["gold"] = Math.Max(0, ((long?)defender["gold"] ?? 0) - gold);
+                defender["stone"] = Math.Max(0, ((long?)defender["stone"] ?? 0) - stone);
+                defender["elo_rating"] = Math.Max(0, ((long?)defender["elo_rating"] ?? 1000) - trophies);
+                JObject seen = (JObject)summary.DeepClone();
+                seen["player_id"] = m_account.AccountId;
+                seen["player_name"] = (string)Player["dungeon_name"] ?? string.Empty;
+                seen["player_elo"] = (uint?)Player["elo_rating"] ?? 0;
+                seen["victory"] = !victory;
+                seen["gold"] = -(int)gold;
+                seen["stone"] = -(int)stone;
+                seen["elo_delta"] = -trophies;
+                seen["allow_revenge"] = true;
+                seen["raid_type"] = 0;
+                List(defender, "combat_summaries").Add(seen);
+                m_server.Accounts.Save(match.Opponent);
+            }
+
+            // The offer to refill what was deployed, priced as buying its gold in gems; it is kept
+            // in the record until the next sync or raid request takes it up (request_resupply).
+            long resupplyGold = 0;
+            foreach (var deployed in match.Deployed)
+            {
+                JObject tier = CreatureTier(deployed.Key);
+                resupplyGold += (long)deployed.Value * ((long?)tier?["gold_cost"] ?? 0);
+            }
+            JObject resupply = new JObject
+            {
+                ["gem_cost"] = ResourceGemCost((uint)resupplyGold),
+                ["gem_discount"] = 0,
+                ["mana"] = 0,
+                ["active_immortal"] = Player["army"]["active_immortal"],
+                ["army_creatures"] = match.Deployed,
+                ["guild_creatures"] = new JObject(),
+            };
+            m_account.Record["resupply_offer"] = resupply;
+
+            result.success = true;
+            result.summary_json = summary.ToString(Formatting.None);
+            result.resupply_json = resupply.ToString(Formatting.None);
+            Send(MessageType.MsgType_CombatResult, result);
+            return true;
+        }
+
+        /// <summary>Takes up the last resupply offer: its creatures return to the army for its gems.</summary>
+        bool Resupply()
+        {
+            JObject offer = m_account.Record["resupply_offer"] as JObject;
+            if (offer == null)
+                return false;
+            uint cost = (uint)offer["gem_cost"];
+            if (((long?)Player["gems"] ?? 0) < cost)
+                return false;
+            SpendGems(cost);
+            foreach (var creature in (JObject)offer["army_creatures"])
+                AddToArmy(creature.Key, (int)creature.Value);
+            m_account.Record.Remove("resupply_offer");
+            return true;
+        }
+
+        /// <summary>The premium bonus offered after a raid is the data set's post-combat boost.</summary>
+        bool BuyPremium()
+        {
+            PurchaseBoost premium = new PurchaseBoost();
+            premium.boost_id = (uint?)Data.Core["post_combat_premium_boost_id"] ?? 0;
+            return OnPurchaseBoost(premium);
+        }
+
+        static bool HeartHit(JObject dungeon, CombatEnd end)
+        {
+            JObject heart = ((JArray)dungeon["dungeons"])?[0]?["buildings"]?.OfType<JObject>().FirstOrDefault(b => (string)b["type"] == "dungeon_heart");
+            if (heart == null)
+                return false;
+            int x = (int)heart["position"]["x"], y = (int)heart["position"]["y"];
+            return end.buildings.Any(b => b.loc != null && b.loc.x == x && b.loc.y == y && b.hp_end == 0);
+        }
+
+        static bool CavedIn(Account account, long now)
+        {
+            JArray boosts = account.Player["active_boosts"] as JArray;
+            return boosts != null && boosts.OfType<JObject>().Any(b => ((uint)b["type"] & CaveInBoost) != 0 && (long)b["expires"] > now);
+        }
+
+        JObject PveFile(string raidName)
+        {
+            if (string.IsNullOrEmpty(raidName) || raidName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                return null;
+            string path = Path.Combine(Data.Dir, "pve", raidName + ".json");
+            return File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : null;
+        }
+
+        string ReplayPath(string name)
+        {
+            if (string.IsNullOrEmpty(name) || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                return null;
+            return Path.Combine(m_server.Settings.SaveDir, "replays", name + ".bin");
+        }
+    }
+}

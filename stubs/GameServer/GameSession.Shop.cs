@@ -1,0 +1,319 @@
+// Stands in for the game's server: purchases with gems, imps, summons, training and research,
+// kept in the account's record as the client applies them locally.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using dkprotocol;
+using Newtonsoft.Json.Linq;
+using Zalvazo.TcpNet;
+
+namespace GameServer
+{
+    partial class GameSession
+    {
+        bool HandleShop(MessageType type, Message msg)
+        {
+            switch (type)
+            {
+                case MessageType.MsgType_PurchaseBoost:
+                    return OnPurchaseBoost(Wire.Unpack<PurchaseBoost>(msg));
+                case MessageType.MsgType_PurchaseGold:
+                    return BuyResource("gold", Wire.Unpack<PurchaseGold>(msg).amount);
+                case MessageType.MsgType_PurchaseStone:
+                    return BuyResource("stone", Wire.Unpack<PurchaseStone>(msg).amount);
+                case MessageType.MsgType_PurchaseCreature:
+                    {
+                        PurchaseCreature buy = Wire.Unpack<PurchaseCreature>(msg);
+                        if (buy.unit_name == "imp")
+                        {
+                            // Imps are bought with gems at the price of the next imp.
+                            int imps = (int?)Player["num_imps"] ?? 0;
+                            JArray costs = Data.Core["imp_gem_costs"] as JArray;
+                            if (costs == null || imps >= costs.Count)
+                                return false;
+                            SpendGems((uint)costs[imps]);
+                            Player["num_imps"] = imps + 1;
+                            Achieve(AE_BUY_IMP, null, 1);
+                            return true;
+                        }
+                        JObject tier = CreatureTier(buy.unit_name);
+                        if (tier == null)
+                            return false;
+                        if ((bool?)Data.Creatures[buy.unit_name]["immortal"] == true)
+                        {
+                            // An immortal is hired once and joins the owned immortals.
+                            JArray owned = List((JObject)Player["army"], "owned_immortals");
+                            if (owned.OfType<JObject>().Any(o => (string)o["immortal_type"] == buy.unit_name))
+                                return false;
+                            Deduct("gold", tier["gold_cost"]);
+                            Deduct("stone", tier["stone_cost"]);
+                            owned.Add(new JObject
+                            {
+                                ["immortal_type"] = buy.unit_name,
+                                ["captured_by_id"] = 0,
+                                ["knockdown_timer"] = new JObject { ["start_time_ms"] = 0, ["duration_ms"] = 0, ["acceleration_ms"] = 0, ["speed_percent"] = 100, ["speed_change_time_ms"] = 0 },
+                            });
+                            return true;
+                        }
+                        // A bought creature waits in the summon queue until a portal spawns it.
+                        Deduct("gold", tier["gold_cost"]);
+                        Deduct("stone", tier["stone_cost"]);
+                        JArray queue = List(Player, "summon_queue");
+                        JObject last = queue.Count > 0 ? (JObject)queue[queue.Count - 1] : null;
+                        if (last != null && (string)last["creature_type"] == buy.unit_name)
+                            last["count"] = (int)last["count"] + 1;
+                        else
+                            queue.Add(new JObject { ["creature_type"] = buy.unit_name, ["count"] = 1 });
+                        return true;
+                    }
+                case MessageType.MsgType_SpawnPortal:
+                    {
+                        // The next queued creature joins the army.
+                        JArray queue = List(Player, "summon_queue");
+                        if (queue.Count == 0)
+                            return false;
+                        JObject first = (JObject)queue[0];
+                        string creature = (string)first["creature_type"];
+                        if ((int)first["count"] <= 1)
+                            queue.RemoveAt(0);
+                        else
+                            first["count"] = (int)first["count"] - 1;
+                        AddToArmy(creature, 1);
+                        Achieve(AE_SUMMON, null, 1);
+                        Achieve(AE_SUMMON_BY_CREATURE, creature, 1);
+                        return true;
+                    }
+                case MessageType.MsgType_RefundCreatureFromQueue:
+                    {
+                        string creature = Wire.Unpack<RefundCreatureFromQueue>(msg).unit_name;
+                        JArray queue = List(Player, "summon_queue");
+                        JObject stack = queue.OfType<JObject>().LastOrDefault(q => (string)q["creature_type"] == creature);
+                        JObject tier = CreatureTier(creature);
+                        if (stack == null || tier == null)
+                            return false;
+                        if ((int)stack["count"] <= 1)
+                            stack.Remove();
+                        else
+                            stack["count"] = (int)stack["count"] - 1;
+                        Player["gold"] = ((long?)Player["gold"] ?? 0) + ((long?)tier["gold_cost"] ?? 0);
+                        Player["stone"] = ((long?)Player["stone"] ?? 0) + ((long?)tier["stone_cost"] ?? 0);
+                        return true;
+                    }
+                case MessageType.MsgType_TrainCreature:
+                    {
+                        TrainCreature train = Wire.Unpack<TrainCreature>(msg);
+                        JObject tier = CreatureTier(train.creature_type);
+                        if (tier == null)
+                            return false;
+                        Player["train_creature"] = train.creature_type;
+                        Player["train_creature_timer"] = new JObject
+                        {
+                            ["start_time_ms"] = train.train_time,
+                            ["duration_ms"] = ((long?)tier["train_time_m"] ?? 0) * 60000L,
+                            ["acceleration_ms"] = 0,
+                            ["speed_percent"] = 100,
+                            ["speed_change_time_ms"] = train.train_time,
+                        };
+                        Deduct("gold", tier["train_gold_cost"]);
+                        Deduct("stone", tier["train_stone_cost"]);
+                        return true;
+                    }
+                case MessageType.MsgType_FinishTrainCreature:
+                    {
+                        string creature = (string)Player["train_creature"];
+                        if (string.IsNullOrEmpty(creature))
+                            return false;
+                        JObject tiers = List(Player, "creature_tiers").OfType<JObject>().FirstOrDefault(t => (string)t["creature_type"] == creature);
+                        if (tiers == null)
+                            List(Player, "creature_tiers").Add(new JObject { ["creature_type"] = creature, ["tier"] = 1 });
+                        else
+                            tiers["tier"] = (int)tiers["tier"] + 1;
+                        Player["train_creature"] = null;
+                        Player["train_creature_timer"] = new JObject { ["start_time_ms"] = 0, ["duration_ms"] = 0, ["acceleration_ms"] = 0, ["speed_percent"] = 100, ["speed_change_time_ms"] = 0 };
+                        return true;
+                    }
+                case MessageType.MsgType_CancelTrainCreature:
+                    Player["train_creature"] = null;
+                    Player["train_creature_timer"] = new JObject { ["start_time_ms"] = 0, ["duration_ms"] = 0, ["acceleration_ms"] = 0, ["speed_percent"] = 100, ["speed_change_time_ms"] = 0 };
+                    return true;
+                case MessageType.MsgType_ResearchSpell:
+                    {
+                        ResearchSpell research = Wire.Unpack<ResearchSpell>(msg);
+                        JObject spell;
+                        if (!Data.Spells.TryGetValue(research.spell_type, out spell))
+                            return false;
+                        Player["research_spell"] = research.spell_type;
+                        Player["research_spell_start_time"] = research.research_time;
+                        Deduct("gold", spell["research_gold_cost"]);
+                        Deduct("stone", spell["research_stone_cost"]);
+                        return true;
+                    }
+                case MessageType.MsgType_FinishResearchSpell:
+                    {
+                        string spell = (string)Player["research_spell"];
+                        if (string.IsNullOrEmpty(spell))
+                            return false;
+                        if (!List(Player, "spell_tiers").OfType<JObject>().Any(s => (string)s["spell_type"] == spell))
+                            List(Player, "spell_tiers").Add(new JObject { ["spell_type"] = spell, ["tier"] = 0, ["experience"] = 0 });
+                        Player["research_spell"] = null;
+                        Player["research_spell_start_time"] = 0;
+                        return true;
+                    }
+                case MessageType.MsgType_CancelResearchSpell:
+                    Player["research_spell"] = null;
+                    Player["research_spell_start_time"] = 0;
+                    return true;
+                case MessageType.MsgType_AchievementRewardClaimed:
+                    {
+                        string key = Wire.Unpack<AchievementRewardClaimed>(msg).key;
+                        JObject record = List(Player, "achievements").OfType<JObject>().FirstOrDefault(a => (string)a["key"] == key);
+                        if (record == null || (uint?)record["rank_to_be_claimed"] == null)
+                            return false;
+                        // As PlayerData.ClaimAchievement: from the first unclaimed rank up to the
+                        // reached one, stopping after the first rank that pays gems.
+                        JObject def = Data.Achievements != null ? ((JArray)Data.Achievements["achievements"]).OfType<JObject>().FirstOrDefault(a => (string)a["key"] == key) : null;
+                        if (def == null)
+                            return false;
+                        JArray ranks = (JArray)def["ranks"];
+                        uint rank = (uint)record["rank"];
+                        for (uint r = (uint)record["rank_to_be_claimed"]; r < rank && r < ranks.Count; ++r)
+                        {
+                            record["rank_to_be_claimed"] = r + 1;
+                            uint gems = (uint?)ranks[(int)r]["gem_reward"] ?? 0;
+                            if (gems != 0)
+                            {
+                                AddGems(gems);
+                                break;
+                            }
+                        }
+                        return true;
+                    }
+                case MessageType.MsgType_AchievementUnlockProcessed:
+                    {
+                        string key = Wire.Unpack<AchievementUnlockProcessed>(msg).key;
+                        JObject record = List(Player, "achievements").OfType<JObject>().FirstOrDefault(a => (string)a["key"] == key);
+                        if (record == null)
+                            return false;
+                        record["unlock_processed"] = true;
+                        return true;
+                    }
+                default:
+                    return HandleRaid(type, msg);
+            }
+        }
+
+        bool OnPurchaseBoost(PurchaseBoost request)
+        {
+            PurchaseBoostResponse response = new PurchaseBoostResponse();
+            response.boost_id = request.boost_id;
+            JObject boost = Data.Boosts != null
+                ? ((JArray)Data.Boosts["boosts"]).OfType<JObject>().FirstOrDefault(b => (uint)b["id"] == response.boost_id) : null;
+            long now = Server.NowMs();
+            response.start_time = (ulong)now;
+            JObject cooldown = List(Player, "boost_cooldowns").OfType<JObject>().FirstOrDefault(c => (uint)c["id"] == response.boost_id);
+            uint gemCost = boost != null ? (uint)boost["gem_cost"] : 0;
+            // Refused: unknown boost, still cooling down, or not enough gems.
+            bool granted = boost != null
+                && (cooldown == null || (long)cooldown["expires"] + (long)cooldown["cooldown"] <= now)
+                && ((long?)Player["gems"] ?? 0) >= gemCost;
+            response.granted = granted;
+            if (!granted)
+            {
+                Send(MessageType.MsgType_PurchaseBoostResponse, response);
+                return false;
+            }
+
+            SpendGems(gemCost);
+            long expires = now + (long)boost["duration_hours"] * 3600000L;
+            long cooldownMs = (long)boost["cooldown_hours"] * 3600000L;
+            uint types = (uint)boost["type"];
+            for (int bit = 0; bit < 32; ++bit)
+            {
+                uint boostType = 1u << bit;
+                if ((types & boostType) == 0)
+                    continue;
+                JObject active = List(Player, "active_boosts").OfType<JObject>().FirstOrDefault(a => (uint)a["type"] == boostType);
+                if (active == null)
+                {
+                    active = new JObject { ["type"] = boostType, ["start"] = now };
+                    List(Player, "active_boosts").Add(active);
+                }
+                active["expires"] = expires;
+                PurchaseBoostResponse.BoostTypeUpdate update = new PurchaseBoostResponse.BoostTypeUpdate();
+                update.boost_type = boostType;
+                update.end_time = (ulong)expires;
+                update.start_time = (ulong)now;
+                response.updated_boosts.Add(update);
+            }
+            if (cooldown == null)
+            {
+                cooldown = new JObject { ["id"] = response.boost_id, ["types"] = types, ["start"] = now };
+                List(Player, "boost_cooldowns").Add(cooldown);
+            }
+            cooldown["expires"] = expires;
+            cooldown["cooldown"] = cooldownMs;
+            response.end_time = (ulong)expires;
+            response.cooldown = (ulong)cooldownMs;
+            Send(MessageType.MsgType_PurchaseBoostResponse, response);
+            return true;
+        }
+
+        /// <summary>Gold or stone for gems at CoreData.GetResourceCost's price.</summary>
+        bool BuyResource(string resource, uint amount)
+        {
+            uint cost = ResourceGemCost(amount);
+            if (((long?)Player["gems"] ?? 0) < cost)
+                return false;
+            SpendGems(cost);
+            Player[resource] = ((long?)Player[resource] ?? 0) + amount;
+            return true;
+        }
+
+        /// <summary>CoreData.GetResourceCost over the data set's purchase_resources_* bands.</summary>
+        uint ResourceGemCost(uint amount)
+        {
+            JArray at = (JArray)Data.Core["purchase_resources_at"];
+            JArray divide = (JArray)Data.Core["purchase_resources_divide"];
+            JArray add = (JArray)Data.Core["purchase_resources_add"];
+            int i = 1;
+            while (i < at.Count && amount >= (uint)at[i])
+                ++i;
+            i -= 1;
+            if (i < divide.Count && i < add.Count && (uint)divide[i] != 0)
+                return amount / (uint)divide[i] + (uint)add[i];
+            return 0;
+        }
+
+        JObject CreatureTier(string creature)
+        {
+            JObject def;
+            if (creature == null || !Data.Creatures.TryGetValue(creature, out def))
+                return null;
+            JObject owned = List(Player, "creature_tiers").OfType<JObject>().FirstOrDefault(t => (string)t["creature_type"] == creature);
+            int tier = owned != null ? (int)owned["tier"] : 0;
+            JArray tiers = (JArray)def["tiers"];
+            return (JObject)tiers[Math.Min(tier, tiers.Count - 1)];
+        }
+
+        void AddToArmy(string creature, int count)
+        {
+            JObject army = (JObject)Player["army"];
+            JArray list = List(army, "army_list");
+            JObject entry = list.OfType<JObject>().FirstOrDefault(c => (string)c["creature"] == creature);
+            if (entry == null)
+                list.Add(new JObject { ["creature"] = creature, ["count"] = count });
+            else
+                entry["count"] = Math.Max(0, (int)entry["count"] + count);
+        }
+
+        void SpendGems(uint gems)
+        {
+            Player["gems"] = Math.Max(0, ((long?)Player["gems"] ?? 0) - gems);
+        }
+
+        void AddGems(uint gems)
+        {
+            Player["gems"] = ((long?)Player["gems"] ?? 0) + gems;
+        }
+    }
+}
