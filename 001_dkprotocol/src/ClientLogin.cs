@@ -140,7 +140,8 @@ namespace dkprotocol {
     IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing) => Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
 
     /// <summary>
-    /// Wire values 0 to 4; the serializer rejects any other number.
+    /// The serializer accepts wire values 0 to 4 only; AMAZON_GAMECIRCLE_ID, which the client sets
+    /// for an Amazon GameCircle sign-in, has no wire value there and is rejected when written.
     /// </summary>
     [ProtoBuf.ProtoContract(Name = @"LoginMethod")]
     public enum LoginMethod
@@ -154,7 +155,9 @@ namespace dkprotocol {
       [global::ProtoBuf.ProtoEnum(Name = @"FACEBOOK", Value = 3)]
       FACEBOOK = 3,
       [global::ProtoBuf.ProtoEnum(Name = @"GUEST", Value = 4)]
-      GUEST = 4
+      GUEST = 4,
+      [global::ProtoBuf.ProtoEnum(Name = @"AMAZON_GAMECIRCLE_ID", Value = 5)]
+      AMAZON_GAMECIRCLE_ID = 5
     }
   }
 
@@ -175,11 +178,17 @@ namespace dkprotocol {
     private global::ProtoBuf.IExtension extensionObject;
     IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing) => Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
 
+    /// <summary>
+    /// The serializer accepts wire value 0 only; TOO_MANY_CONNECTIONS, which the client checks for,
+    /// has no wire value there.
+    /// </summary>
     [ProtoBuf.ProtoContract(Name = @"RejectionReason")]
     public enum RejectionReason
     {
       [global::ProtoBuf.ProtoEnum(Name = @"AccountNotFound", Value = 0)]
-      AccountNotFound = 0
+      AccountNotFound = 0,
+      [global::ProtoBuf.ProtoEnum(Name = @"TOO_MANY_CONNECTIONS", Value = 1)]
+      TOO_MANY_CONNECTIONS = 1
     }
   }
 

@@ -31,7 +31,8 @@ namespace dkprotocol {
     IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing) => Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
 
     /// <summary>
-    /// Wire values 0 to 2; the serializer rejects any other number.
+    /// The serializer accepts wire values 0 to 2 only; the other platforms, which the client uses to
+    /// label friends, are rejected when written.
     /// </summary>
     [ProtoBuf.ProtoContract(Name = @"ThirdParty")]
     public enum ThirdParty
@@ -41,7 +42,13 @@ namespace dkprotocol {
       [global::ProtoBuf.ProtoEnum(Name = @"GAMECENTER", Value = 1)]
       GAMECENTER = 1,
       [global::ProtoBuf.ProtoEnum(Name = @"GAME_CIRCLE", Value = 2)]
-      GAME_CIRCLE = 2
+      GAME_CIRCLE = 2,
+      [global::ProtoBuf.ProtoEnum(Name = @"GOOGLE_PLAY", Value = 3)]
+      GOOGLE_PLAY = 3,
+      [global::ProtoBuf.ProtoEnum(Name = @"GOOGLE_PLUS", Value = 4)]
+      GOOGLE_PLUS = 4,
+      [global::ProtoBuf.ProtoEnum(Name = @"KONGREGATE", Value = 5)]
+      KONGREGATE = 5
     }
   }
 

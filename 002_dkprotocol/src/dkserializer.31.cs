@@ -897,7 +897,7 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
     {
         if (instance.GetType() != typeof(global::dkprotocol.PurchaseBoost)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::dkprotocol.PurchaseBoost), instance.GetType());
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt32(instance.boost_id, writer);
         }
         global::ProtoBuf.ProtoWriter.AppendExtensionData(instance, writer);
@@ -941,7 +941,7 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
     {
         if (instance.GetType() != typeof(global::dkprotocol.PurchaseBoostResponse)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::dkprotocol.PurchaseBoostResponse), instance.GetType());
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt32(instance.boost_id, writer);
         }
         {
@@ -956,17 +956,17 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
             global::ProtoBuf.ProtoWriter.EndSubItem(token, writer);
         }
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt64(instance.start_time, writer);
         }
         if (instance.end_timeSpecified)
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt64(instance.end_time, writer);
         }
         if (instance.cooldownSpecified)
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt64(instance.cooldown, writer);
         }
         global::ProtoBuf.ProtoWriter.AppendExtensionData(instance, writer);
@@ -1037,16 +1037,16 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
     {
         if (instance.GetType() != typeof(global::dkprotocol.PurchaseBoostResponse.BoostTypeUpdate)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::dkprotocol.PurchaseBoostResponse.BoostTypeUpdate), instance.GetType());
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt32(instance.boost_type, writer);
         }
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt64(instance.end_time, writer);
         }
         if (instance.start_timeSpecified)
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt64(instance.start_time, writer);
         }
         global::ProtoBuf.ProtoWriter.AppendExtensionData(instance, writer);
@@ -1154,7 +1154,7 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
     {
         if (instance.GetType() != typeof(global::dkprotocol.PurchaseGold)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::dkprotocol.PurchaseGold), instance.GetType());
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt32(instance.amount, writer);
         }
         global::ProtoBuf.ProtoWriter.AppendExtensionData(instance, writer);
@@ -1199,7 +1199,7 @@ public sealed partial class dkserializer : global::ProtoBuf.Meta.TypeModel
         if (instance.GetType() != typeof(global::dkprotocol.PurchaseMana)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::dkprotocol.PurchaseMana), instance.GetType());
         if (instance.amountSpecified)
         {
-            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.SignedVariant, writer);
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, writer);
             global::ProtoBuf.ProtoWriter.WriteUInt32(instance.amount, writer);
         }
         global::ProtoBuf.ProtoWriter.AppendExtensionData(instance, writer);

@@ -910,7 +910,7 @@ internal static class ClientNet
                         // we will treat it like one in play raids.
                         GameManager.CurrentPlayer.m_playerIsSeekingRevenge = matchmaking.revengeSpecified ? matchmaking.revenge : false;
 
-                        if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.SUCCESS)
+                        if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.RESULT_SUCCESS)
                         {
                             if (matchmaking.player_jsonSpecified)
                             {
@@ -1025,23 +1025,23 @@ internal static class ClientNet
                             // Only reached when no PVP player was built. A DAILY match type is
                             // checked first, so it takes priority over the result status. Other
                             // statuses show no prompt.
-                            if (matchmaking.pve_typeSpecified && matchmaking.pve_type == dkprotocol.PveMatchType.DAILY)
+                            if (matchmaking.pve_typeSpecified && matchmaking.pve_type == dkprotocol.PveMatchType.PVE_MATCH_SCHEDULED_RAID)
                             {
                                 DialogWindow.ShowFindRaidFailedPrompt(DialogWindow.FindMatchFailedReason.DailyRaid);
                             }
-                            else if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.FAIL)
+                            else if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.RESULT_FAILURE_NO_RESULT)
                             {
                                 DialogWindow.ShowFindRaidFailedPrompt(DialogWindow.FindMatchFailedReason.NoMatch);
                             }
-                            else if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.FAIL_OFFLINE)
+                            else if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.RESULT_FAILURE_TARGET_ONLINE)
                             {
                                 DialogWindow.ShowFindRaidFailedPrompt(DialogWindow.FindMatchFailedReason.Online);
                             }
-                            else if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.FAIL_CAVEIN)
+                            else if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.RESULT_FAILURE_TARGET_CAVEIN)
                             {
                                 DialogWindow.ShowFindRaidFailedPrompt(DialogWindow.FindMatchFailedReason.CaveIn);
                             }
-                            else if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.FAIL_PLAYER_IN_MATCH)
+                            else if (matchmaking.result == dkprotocol.MatchmakingResult.ResultStatus.RESULT_FAILURE_TARGET_IN_MATCH)
                             {
                                 DialogWindow.ShowFindRaidFailedPrompt(DialogWindow.FindMatchFailedReason.InMatch);
                             }

@@ -205,11 +205,11 @@ public class CombatManager
     // Without user action, no building data or percent is reported.
     if (!m_userTookAction)
     {
-      combatEnd.end_type = CombatEndType.CET_NONE;
+      combatEnd.end_type = CombatEndType.COMBAT_END_SKIP;
     }
     else
     {
-      combatEnd.end_type = CombatEndType.CET_REAL;
+      combatEnd.end_type = CombatEndType.COMBAT_END_NORMAL;
 
       // The same building snapshot is built in SendCombatUpdate, so keep the two in step. The
       // casts to uint mean a negative hit point count would wrap.
@@ -255,7 +255,7 @@ public class CombatManager
     if (m_started && !m_ending && !m_complete && HaveServerSession)
     {
       CombatEnd combatUpdate = new CombatEnd();
-      combatUpdate.end_type = CombatEndType.CET_UPDATE_SESSION;
+      combatUpdate.end_type = CombatEndType.COMBAT_END_UPDATE_NOT_END;
 
       foreach (Building building in GameManager.Layout.Buildings)
       {

@@ -551,7 +551,7 @@ public class Creature : IDungeonObject, IStatusObject, ITurnObject
         DungeonObjectDestroyed(this, sender, damageType);
     }
 
-    public uint ReceiveHealing(uint lifeGain, IDungeonObject sender, HealingType healType = HealingType.HT_NORMAL)
+    public uint ReceiveHealing(uint lifeGain, IDungeonObject sender, HealingType healType = HealingType.HEAL_NORMAL)
     {
         if (Dead || Captured)
         {

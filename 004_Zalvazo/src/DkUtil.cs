@@ -3119,19 +3119,19 @@ public static class DkUtil
 	{
 		switch (status)
 		{
-			case dkprotocol.ServerStatus.ServerProcessStatus.AVAILABLE:
+			case dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_AVAILABLE:
 				return ManifestData.SystemSwitchStatus.AVAILABLE;
 				
-			case dkprotocol.ServerStatus.ServerProcessStatus.UNAVAILABLE:
+			case dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_UNAVAILABLE:
 				return ManifestData.SystemSwitchStatus.UNAVAILABLE;
 				
-			case dkprotocol.ServerStatus.ServerProcessStatus.MAINTENANCE_MODE:
+			case dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_MAINTENANCE:
 				return ManifestData.SystemSwitchStatus.MAINTENANCE;
 				
-			case dkprotocol.ServerStatus.ServerProcessStatus.NOT_COMPATIBLE_APP_RESTART:
+			case dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_RESTART_REQUIRED:
 				return ManifestData.SystemSwitchStatus.APP_RESTART_REQUIRED;
 				
-			case dkprotocol.ServerStatus.ServerProcessStatus.NOT_COMPATIBLE_APP_UPDATE:
+			case dkprotocol.ServerStatus.ServerProcessStatus.PROCESS_STATUS_APP_UPDATE_REQUIRED:
 				return ManifestData.SystemSwitchStatus.APP_UPDATE_REQUIRED;
 				
 			default:

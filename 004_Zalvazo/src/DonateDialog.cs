@@ -210,7 +210,7 @@ public class DonateDialog : MonoBehaviour
 	void OnServerResponseReceived(GuildDonateGoldResponse msg)
 	{
 		CancelInvoke("OnServerResponseTimeout");
-		if (msg.status == GuildDonateGoldResponse.ResponseStatus.OK)
+		if (msg.status == GuildDonateGoldResponse.ResponseStatus.SUCCESS)
 		{
 			StartCoroutine(CloseAfterAnimation());
 		}
@@ -222,7 +222,7 @@ public class DonateDialog : MonoBehaviour
 
 	void OnServerResponseTimeout()
 	{
-		PerksView.CloseDonateDialog(GuildDonateGoldResponse.ResponseStatus.TIMEOUT);
+		PerksView.CloseDonateDialog(GuildDonateGoldResponse.ResponseStatus.GENERAL_ERROR);
 	}
 
 	IEnumerator CloseAfterAnimation()
@@ -242,7 +242,7 @@ public class DonateDialog : MonoBehaviour
 			AudioController.PostEvent(AudioController.Ui.LevelUp);
 		}
 
-		StartCoroutine(CloseDialog(GuildDonateGoldResponse.ResponseStatus.OK));
+		StartCoroutine(CloseDialog(GuildDonateGoldResponse.ResponseStatus.SUCCESS));
 	}
 
 	IEnumerator CloseDialog(GuildDonateGoldResponse.ResponseStatus status)

@@ -861,7 +861,7 @@ public class FormView : MonoBehaviour
         var submitEmailRequest = new dkprotocol.SubmitEmailAddressRequest();
         submitEmailRequest.email_address = EmailInput.text.Trim();
         submitEmailRequest.type = m_emailType;
-        submitEmailRequest.source = dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.InGameContactUs;
+        submitEmailRequest.source = dkprotocol.SubmitEmailAddressRequest.SubmitEmailSource.TICKET;
         ClientNet.SendMessageToUEP(dkprotocol.MessageType.MsgType_SubmitEmailAddressRequest, submitEmailRequest, ClientNet.Compression.None);
     }
 

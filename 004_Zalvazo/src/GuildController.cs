@@ -590,7 +590,7 @@ public class GuildController : MonoSingleton<GuildController> {
 
         // On success the optimistic pending members become the live members; on failure the
         // pending members are restored from the live data. Both paths notify listeners.
-        if (msg.status == PromoteDemoteResponse.ResponseStatus.SUCCESS)
+        if (msg.status == PromoteDemoteResponse.ResponseStatus.PLAYER_UPDATED_SUCCESSFULLY)
         {
             GameManager.GuildData.SetMembers(GameManager.PendingGuildData);
             OnGuildDataReceived(GameManager.GuildData);
@@ -601,15 +601,15 @@ public class GuildController : MonoSingleton<GuildController> {
 
             switch (msg.status)
             {
-                case PromoteDemoteResponse.ResponseStatus.FAILURE_GUILD_NOT_FOUND:
-                case PromoteDemoteResponse.ResponseStatus.FAILURE_GUILD_MEMBER_NOT_FOUND:
+                case PromoteDemoteResponse.ResponseStatus.GUILD_NOT_FOUND:
+                case PromoteDemoteResponse.ResponseStatus.PROMOTER_NOT_FOUND:
                     errorMessage = StringTables.Guild["DIALOG_NOT_IN_GUILD"];
                     break;
-                case PromoteDemoteResponse.ResponseStatus.FAILURE_PROMOTEE_NOT_FOUND_IN_GUILD:
-                case PromoteDemoteResponse.ResponseStatus.FAILURE_PROMOTEE_RECORD_NOT_FOUND:
+                case PromoteDemoteResponse.ResponseStatus.MEMBERS_NOT_IN_SAME_GUILD:
+                case PromoteDemoteResponse.ResponseStatus.PROMOTEE_NOT_FOUND:
                     errorMessage = StringTables.Guild["DIALOG_USER_NOT_FOUND_IN_GUILD"];
                     break;
-                case PromoteDemoteResponse.ResponseStatus.FAILURE_PROMOTEE_RECENTLY_PROMOTED:
+                case PromoteDemoteResponse.ResponseStatus.PROMOTEE_EXPECTED_RANK_MISMATCH:
                     errorMessage = StringTables.Guild["RECENTLY_PROMOTED"];
                     break;
                 default:

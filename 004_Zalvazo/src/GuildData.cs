@@ -309,7 +309,7 @@ public class GuildData
 
 	public string						guildName = string.Empty;
 	public uint							guildIcon = NO_GUILD_ICON_ID;
-	public GuildRecord.GuildRecruitingStatus recruitingStatus = GuildRecord.GuildRecruitingStatus.GRS_OPEN;
+	public GuildRecord.GuildRecruitingStatus recruitingStatus = GuildRecord.GuildRecruitingStatus.OPEN;
 	public uint 						combatScore;
 	public uint 						elo;
 	public uint 						goldDonated;
@@ -775,7 +775,7 @@ public class GuildData
 		guildName			= string.Empty;
 		// Sets the icon to 0, not NO_GUILD_ICON_ID, which is the initial value of a new instance.
 		guildIcon			= 0;
-		recruitingStatus	= GuildRecord.GuildRecruitingStatus.GRS_OPEN;
+		recruitingStatus	= GuildRecord.GuildRecruitingStatus.OPEN;
 		combatScore			= 0;
 		elo					= 0;
 		goldDonated			= 0;
@@ -792,7 +792,7 @@ public class GuildData
 	public void	ResetSettings()
 	{
 		guildIcon			= 0;
-		recruitingStatus	= GuildRecord.GuildRecruitingStatus.GRS_OPEN;
+		recruitingStatus	= GuildRecord.GuildRecruitingStatus.OPEN;
 	}
 
 	/// <summary>

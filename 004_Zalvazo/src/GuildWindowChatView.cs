@@ -169,7 +169,7 @@ public class GuildWindowChatView : MonoBehaviour, IGuildWindowView
             return;
         }
         
-        if (response.status == GuildChatResponse.ResponseStatus.RESPONSE_STATUS_SUCCESS)
+        if (response.status == GuildChatResponse.ResponseStatus.SUCCESS)
         {
             this.m_messageList.Clear();
             foreach (GuildChatEvent chatEvent in response.eventList)

@@ -277,14 +277,14 @@ public class GuildWindowNotificationsView : MonoBehaviour, IGuildWindowView
 
 			switch (msg.result)
 			{
-			case ProcessJoinResponse.ResponseStatus.INVITER_NOT_HIGH_ENOUGH_RANK:
+			case ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_INSUFFICIENT_RANK:
 				bodyText = StringTables.Guild["DIALOG_INVITER_NOT_HIGH_ENOUGH_RANK"];
 				break;
-			case ProcessJoinResponse.ResponseStatus.INVITER_NOT_IN_GUILD:
-			case ProcessJoinResponse.ResponseStatus.PROCESSOR_NOT_IN_GUILD:
+			case ProcessJoinResponse.ResponseStatus.FAILED_GUILD_NOT_FOUND:
+			case ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_NOT_GUILD_MEMBER:
 				bodyText = StringTables.Guild["DIALOG_NOT_IN_GUILD"];
 				break;
-			case ProcessJoinResponse.ResponseStatus.REQUEST_ALREADY_PROCESSED:
+			case ProcessJoinResponse.ResponseStatus.FAILED_REQUEST_ALREADY_PROCESSED:
 				bodyText = StringTables.Guild["DIALOG_REQUEST_ALREADY_PROCESSED"];
 				break;
 			default:

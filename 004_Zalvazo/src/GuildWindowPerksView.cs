@@ -142,7 +142,7 @@ public class GuildWindowPerksView : MonoBehaviour, IGuildWindowView
 				}
 				break;
 			}
-			case GuildDonateGoldResponse.ResponseStatus.MAX_DONATION:
+			case GuildDonateGoldResponse.ResponseStatus.MAX_CAPACITY_REACHED:
 				DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"], StringTables.Guild["ERROR_MAX_DONATION", DisplayUnlockLevel], new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"], null, null, string.Empty), false, null, false);
 				AudioController.PostEvent(AudioController.VoiceError.ErrorGeneric);
 				break;

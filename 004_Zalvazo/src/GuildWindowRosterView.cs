@@ -98,13 +98,13 @@ public class GuildWindowRosterView : MonoBehaviour, IGuildWindowView
 		string membershipTypeText = string.Empty;
 		switch(data.recruitingStatus)
 		{
-			case GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_OPEN:
+			case GuildRecord.GuildRecruitingStatus.OPEN:
 				membershipTypeText = StringTables.Guild["SETTINGS_BUTTON_PUBLIC"];
 				break;
-			case GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_INVITE_ONLY:
+			case GuildRecord.GuildRecruitingStatus.INVITE_ONLY:
 				membershipTypeText = StringTables.Guild["SETTINGS_BUTTON_INVITE"];
 				break;
-			case GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_CLOSED:
+			case GuildRecord.GuildRecruitingStatus.CLOSED:
 				membershipTypeText = StringTables.Guild["SETTINGS_BUTTON_CLOSED"];
 				break;
 		}
@@ -164,7 +164,7 @@ public class GuildWindowRosterView : MonoBehaviour, IGuildWindowView
 				TournamentQualified.SetActive(true);
 				TournamentQualifiedLabel.text = StringTables.Tournament["GUILD_SCREEN_QUALIFIED"];
 			
-				if(TournamentUtil.GetBracketType(data.tournamentStatus.bracket) == Tournament.BracketType.ELITE)
+				if(TournamentUtil.GetBracketType(data.tournamentStatus.bracket) == GuildTournamentData.BracketType.ELITE)
 				{
 					TournamentQualifiedElite.SetActive(true);
 					TournamentQualifiedStandard.SetActive(false);

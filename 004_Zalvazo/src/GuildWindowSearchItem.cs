@@ -160,6 +160,6 @@ public class GuildWindowSearchItem : MonoBehaviour
 	
 	private bool IsGuildJoinable()
 	{
-		return m_guildData != null && m_guildData.num_members < 50u && !(m_guildData.recruiting_status == GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_CLOSED);
+		return m_guildData != null && m_guildData.num_members < 50u && !(m_guildData.recruiting_status == GuildRecord.GuildRecruitingStatus.CLOSED);
 	}
 }

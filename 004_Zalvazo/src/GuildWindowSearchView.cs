@@ -128,7 +128,7 @@ public class GuildWindowSearchView : MonoBehaviour, IGuildWindowView
 			}
 
 			// An invite-only guild only receives a request; open guilds are joined straight away.
-			if(m_pendingGuildData.recruiting_status == GuildRecord.GuildRecruitingStatus.GUILD_RECRUITING_INVITE_ONLY) 
+			if(m_pendingGuildData.recruiting_status == GuildRecord.GuildRecruitingStatus.INVITE_ONLY) 
 			{
                 ResponseLabel.text = StringTables.Guild["JOIN_GUILD_REQUEST_SUCCESS"];
 			}

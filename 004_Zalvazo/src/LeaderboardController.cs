@@ -271,7 +271,7 @@ public class LeaderboardController : MonoBehaviour
                 viewData.StandingText = StringTables.Ui["LEADERBOARD_STANDING_FIRST"];
                 // Only the winner of a primary-bracket guild tournament shows a ring payout.
                 if (LeaderboardType == LeaderboardType.TOURNAMENT_GUILD
-                    && TournamentUtil.GetBracketType(BracketId) == BracketType.PRIMARY)
+                    && TournamentUtil.GetBracketType(BracketId) == GuildTournamentData.BracketType.STANDARD)
                 {
                     viewData.RingPayout = 1;
                 }

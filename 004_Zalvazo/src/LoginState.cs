@@ -132,7 +132,7 @@ public class LoginState : IGameState
                 data.sell_id = NimbleBridge_SynergyEnvironment.GetComponent().GetSellId();
                 data.language_code = StringTables.PlatformLanguageCodeISO639_1;
                 data.country_code = MonoSingleton<AgeGateCountryData>.Instance.CountryCode;
-                data.request_type = ClientRequestGameData.RequestType.RequestType_UserDump;
+                data.request_type = ClientRequestGameData.RequestType.GAME_DATA;
 
                 // The hash is sent only when CoreData is set, which after LoadDataFromCache means
                 // the cache was parsed at least as far as the core JSON.

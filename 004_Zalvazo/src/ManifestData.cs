@@ -134,10 +134,10 @@ public class ManifestData
 		{
 			switch ( msg.downed_process_list[i].process_type )
 			{
-				case ServerStatus.ServerProcessType.ServerProcessType_Deus:
+				case ServerStatus.ServerProcessType.PROCESS_TYPE_LEADERBOARD:
 					server_switches[SystemSwitchType.LEADERBOARD] = DkUtil.GetSystemSwitchStatus(msg.downed_process_list[i].process_status);
 					break;
-				case ServerStatus.ServerProcessType.ServerProcessType_Execution:
+				case ServerStatus.ServerProcessType.PROCESS_TYPE_COMBATSIM:
 					// An Execution status covers every combat-related feature: PvE, PvP, exclusive
 					// raids and replays.
 					server_switches[SystemSwitchType.PVE_COMBAT] = DkUtil.GetSystemSwitchStatus(msg.downed_process_list[i].process_status);
@@ -145,10 +145,10 @@ public class ManifestData
 					server_switches[SystemSwitchType.EXCLUSIVE_RAIDS] = DkUtil.GetSystemSwitchStatus(msg.downed_process_list[i].process_status);
 					server_switches[SystemSwitchType.WATCH_REPLAYS] = DkUtil.GetSystemSwitchStatus(msg.downed_process_list[i].process_status);
 					break;
-				case ServerStatus.ServerProcessType.ServerProcessType_Guild:
+				case ServerStatus.ServerProcessType.PROCESS_TYPE_GUILD_SERVER:
 					server_switches[SystemSwitchType.GUILDS] = DkUtil.GetSystemSwitchStatus(msg.downed_process_list[i].process_status);
 					break;
-				case ServerStatus.ServerProcessType.ServerProcessType_GuildTournament:
+				case ServerStatus.ServerProcessType.PROCESS_TYPE_TOURNAMENT_SYSTEM:
 					server_switches[SystemSwitchType.GUILD_TOURNAMENTS] = DkUtil.GetSystemSwitchStatus(msg.downed_process_list[i].process_status);
 					break;
 				default:

@@ -453,11 +453,11 @@ public class PlayerData
 			// sets nothing.
 			switch( resource.change_type )
 			{
-			case( ResourceChangeType.RCT_MODIFY ):
+			case( ResourceChangeType.RESOURCE_CHANGE_GRANT ):
 				if( resource.cube_position != null ) AddResource( ResourceMeter.Resource.Gems, resource.gems, "dig_reward" );
 				else AddResource( ResourceMeter.Resource.Gems, resource.gems, "purchase_gems" );
 				break;
-			case( ResourceChangeType.RCT_SET ):
+			case( ResourceChangeType.RESOURCE_CHANGE_TOTAL ):
 				if( resource.gemsSpecified ) SetGems( resource.gems );
 				if( resource.goldSpecified ) SetGold( resource.gold );
 				if( resource.stoneSpecified ) SetStone( resource.stone );

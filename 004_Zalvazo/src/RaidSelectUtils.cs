@@ -291,7 +291,7 @@ public class RaidSelectUtils
                 }
 
                 RequestPveMatch request = new RequestPveMatch();
-                request.pve_type = data.m_type == RaidType.RAID_ATTACK ? PveMatchType.MATCH_ATTACK : PveMatchType.MATCH_DEFEND;
+                request.pve_type = data.m_type == RaidType.RAID_ATTACK ? PveMatchType.PVE_MATCH_ATTACK : PveMatchType.PVE_MATCH_DEFENSE;
                 request.raid_name = data.m_name;
                 request.platform = (uint)DKConsts.Platform;
                 request.country_code = (MonoSingleton<AgeGateCountryData>.Instance != null) ? MonoSingleton<AgeGateCountryData>.Instance.CountryCode : string.Empty;
@@ -406,7 +406,7 @@ public class RaidSelectUtils
                 GameManager.CurrentPlayer.DeductResource(ResourceMeter.Resource.Gems, cost, "scheduled_raid");
 
                 RequestPveMatch request = new RequestPveMatch();
-                request.pve_type = PveMatchType.MATCH_SCHEDULED_RAID_DEFEND;
+                request.pve_type = PveMatchType.PVE_MATCH_SCHEDULED_RAID;
                 request.raid_name = data.m_name;
                 request.platform = (uint)DKConsts.Platform;
                 request.country_code = (MonoSingleton<AgeGateCountryData>.Instance != null) ? MonoSingleton<AgeGateCountryData>.Instance.CountryCode : string.Empty;

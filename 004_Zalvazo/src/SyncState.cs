@@ -49,7 +49,7 @@ public class SyncState : IGameState {
         gameDataRequest.platform = (uint)DKConsts.Platform;
         gameDataRequest.request_resupply = m_requestResupply;
         gameDataRequest.purchase_premium = m_purchasePremium;
-        gameDataRequest.request_type = dkprotocol.ClientRequestGameData.RequestType.DUNGEON_PLAYER_VIEW;
+        gameDataRequest.request_type = dkprotocol.ClientRequestGameData.RequestType.PLAYER_DATA;
 
         ClientNet.SendMessageToUEP<dkprotocol.ClientRequestGameData>(dkprotocol.MessageType.MsgType_ClientRequestGameData, gameDataRequest,
                                                                     ClientNet.Compression.None);

@@ -1843,7 +1843,7 @@ public class TelemetryManager : MonoBehaviour
         // The format is "player points/guild points".
         string pointsStr = string.Format( "{0}/{1}", GameManager.GuildData.thisPlayer.tournamentPoints, status.tournamentPoints );
         // The format is "E or N/tournament ID", with E for an elite bracket.
-        string typeStr = string.Format( "{0}/{1}", TournamentUtil.GetBracketType( status.bracketId ) == BracketType.Elite ? "E" : "N", status.tournamentId );
+        string typeStr = string.Format( "{0}/{1}", TournamentUtil.GetBracketType( status.bracketId ) == GuildTournamentData.BracketType.ELITE ? "E" : "N", status.tournamentId );
         string guildStr = GameManager.GuildData.guildName;
         
         LogDKEvent( DKTrackingEvent.EVT_GUILD_TOURNAMENT_LOGIN, pointsStr, typeStr, guildStr );

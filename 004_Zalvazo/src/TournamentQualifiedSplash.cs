@@ -52,7 +52,7 @@ public class TournamentQualifiedSplash : MonoBehaviour
 
         // Exactly one view is left active, and Refresh runs before SetActive so the view appears
         // with its text and voice cue already set.
-        if (TournamentUtil.GetBracketType(data.bracketId) == GuildTournamentData.BracketType.Elite)
+        if (TournamentUtil.GetBracketType(data.bracketId) == GuildTournamentData.BracketType.ELITE)
         {
             Standard.SetActive(false);
             Elite.Refresh(data);

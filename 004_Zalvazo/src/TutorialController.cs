@@ -1950,11 +1950,11 @@ public class TutorialController : MonoSingleton<TutorialController>
 			
 			if(GameManager.DefenseRaid == null)
 			{
-				message.raid_type = TutorialRaidType.ATTACK_RAID;
+				message.raid_type = TutorialRaidType.TUTORIAL_ATTACK_RAID;
 			}
 			else
 			{
-				message.raid_type = TutorialRaidType.DEFEND_RAID;
+				message.raid_type = TutorialRaidType.TUTORIAL_DEFENSE_RAID;
 			}
 
 			ClientNet.SendMessageToUEP<CompletedTutorialRaid>(MessageType.MsgType_CompletedTutorialRaid, message);

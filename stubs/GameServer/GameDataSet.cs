@@ -24,7 +24,7 @@ namespace GameServer
         public byte[] ManifestBytes;
         /// <summary>The gzipped FullDataSetResponse body, exactly as the client caches it.</summary>
         public byte[] FullDataBody;
-        /// <summary>The client's hash (DkUtil.JenkinsHash) of FullDataBody: a cache that matches is up to date.</summary>
+        /// <summary>The client's hash (CacheHash) of FullDataBody: a cache that matches is up to date.</summary>
         public ulong FullDataHash;
         public JObject DailyRaidTemplate;
         public JObject StartingPlayer;
@@ -37,8 +37,8 @@ namespace GameServer
         public JObject Achievements;
         public JObject Quests;
         public JObject Challenges;
-        public readonly List<PVEAttackRaidSummary> AttackRaids = new List<PVEAttackRaidSummary>();
-        public readonly List<PVEDefenseRaidSummary> DefenseRaids = new List<PVEDefenseRaidSummary>();
+        public readonly List<dkprotocol.PVEAttackRaidSummary> AttackRaids = new List<dkprotocol.PVEAttackRaidSummary>();
+        public readonly List<dkprotocol.PVEDefenseRaidSummary> DefenseRaids = new List<dkprotocol.PVEDefenseRaidSummary>();
         public readonly string Dir;
 
         public GameDataSet(string dir)
@@ -56,8 +56,8 @@ namespace GameServer
             foreach (JObject b in Array("buildings")) { set.buildings.Add(Json(b)); Buildings[(string)b["building_name"]] = b; }
             foreach (JObject s in Array("spells")) { set.spells.Add(Json(s)); Spells[(string)s["spell_name"]] = s; }
             foreach (JObject s in Array("statuses")) set.statuses.Add(Json(s));
-            AttackRaids.AddRange(JsonConvert.DeserializeObject<List<PVEAttackRaidSummary>>(Section("attack_raids")));
-            DefenseRaids.AddRange(JsonConvert.DeserializeObject<List<PVEDefenseRaidSummary>>(Section("defense_raids")));
+            AttackRaids.AddRange(JsonConvert.DeserializeObject<List<dkprotocol.PVEAttackRaidSummary>>(Section("attack_raids")));
+            DefenseRaids.AddRange(JsonConvert.DeserializeObject<List<dkprotocol.PVEDefenseRaidSummary>>(Section("defense_raids")));
             set.attack_raids.AddRange(AttackRaids);
             set.defense_raids.AddRange(DefenseRaids);
             set.boosts = OptionalJson("boosts");
@@ -80,7 +80,7 @@ namespace GameServer
             response.up_to_date = false;
             response.data = set;
             FullDataBody = Wire.Gzip(Wire.Pack(response));
-            FullDataHash = DkUtil.JenkinsHash(FullDataBody, 0, 0);
+            FullDataHash = CacheHash.Of(FullDataBody);
         }
 
         /// <summary>

@@ -199,14 +199,14 @@ namespace GameServer
             result.player_id = m_account.AccountId;
             if (request.pve_type == PveMatchType.PVE_MATCH_ATTACK)
             {
-                PVEAttackRaidSummary summary = Data.AttackRaids.FirstOrDefault(r => r.dungeon_name == request.raid_name);
+                dkprotocol.PVEAttackRaidSummary summary = Data.AttackRaids.FirstOrDefault(r => r.dungeon_name == request.raid_name);
                 match.Dungeon = raid;
                 match.RaidableGold = summary != null ? summary.gold : 0;
                 match.RaidableStone = summary != null ? summary.stone : 0;
             }
             else
             {
-                PVEDefenseRaidSummary summary = Data.DefenseRaids.FirstOrDefault(r => r.raid_name == request.raid_name);
+                dkprotocol.PVEDefenseRaidSummary summary = Data.DefenseRaids.FirstOrDefault(r => r.raid_name == request.raid_name);
                 match.Defense = true;
                 match.Dungeon = View(m_account);
                 match.RaidableGold = summary != null ? summary.gold : 0;
@@ -292,13 +292,21 @@ namespace GameServer
             if (match.RaidName != null)
             {
                 string list = match.Defense ? "completed_defense_raids" : "completed_attack_raids";
-                JObject done = Player[list] as JObject ?? new JObject();
-                Player[list] = done;
-                JObject record = done[match.RaidName] as JObject ?? new JObject { ["gold_plundered"] = 0, ["stone_plundered"] = 0, ["victory"] = false, ["immortal_captured"] = false };
+                JObject done = Player[list] as JObject;
+                if (done == null)
+                {
+                    done = new JObject();
+                    Player[list] = done;
+                }
+                JObject record = done[match.RaidName] as JObject;
+                if (record == null)
+                {
+                    record = new JObject { ["gold_plundered"] = 0, ["stone_plundered"] = 0, ["victory"] = false, ["immortal_captured"] = false };
+                    done[match.RaidName] = record;
+                }
                 record["gold_plundered"] = (long)record["gold_plundered"] + gold;
                 record["stone_plundered"] = (long)record["stone_plundered"] + stone;
                 record["victory"] = (bool)record["victory"] || victory;
-                done[match.RaidName] = record;
             }
             List(Player, "outgoing_combat_summaries").Add(summary.DeepClone());
             if (victory && match.Opponent != null)
