@@ -168,7 +168,7 @@ public class BadgeController : MonoSingleton<BadgeController>
 		foreach( UnlockWindow.UnlockData unlockData in unlockDataList )
 		{
 			// Skip all non-unlocked data
-			if( 0 != unlockData.tier || UnlockWindow.UnlockType.Unlocked != unlockData.type )
+			if( 0 != unlockData.tier || UnlockWindow.UnlockType.Purchasable != unlockData.type )
 			{
 				continue;
 			}

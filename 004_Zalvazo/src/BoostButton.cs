@@ -142,7 +142,7 @@ public class BoostButton : MonoBehaviour
 
     private static bool IsActive(PlayerData.ActiveBoostRecord boost)
     {
-        return boost != null && boost.Type != BoostType.None && SyncClock.Current < boost.expires;
+        return boost != null && boost.Type != BoostType.BT_NONE && SyncClock.Current < boost.expires;
     }
 
     private static void RemoveInvalidBoosts(LinkedList<PlayerData.ActiveBoostRecord> activeBoosts)

@@ -11,4 +11,5 @@ public enum BoostType
 	BT_ABUNDANT_GROWTH	= (1 << 4), //16
 	BT_DIVINE_FOCUS		= (1 << 5), //32
 	BT_GEM_BOOST		= (1 << 6), //64
+	BT_BUNDLE			= (1 << 7), //128
 }

@@ -135,7 +135,7 @@ public class BuildController : InputListener {
                 }
                 Building neighbourBuilding = GameManager.Layout.GetBuildingOn(neighbour);
                 if (neighbourBuilding != null && neighbourBuilding.BuildingMeshController != null) {
-                    if ((neighbourBuilding.BuildingMeshController.WallType == BuildingWallType.WallOnly) || (neighbourBuilding.BuildingMeshController.WallType == BuildingWallType.NoFloor)) {
+                    if ((neighbourBuilding.BuildingMeshController.WallType == BuildingWallType.RaisedBuilding) || (neighbourBuilding.BuildingMeshController.WallType == BuildingWallType.NoFloor)) {
                         raisedWallTap = true;
                         wasInput = SelectBuilding(neighbourBuilding);
                     }

@@ -237,7 +237,7 @@ public class BuildingMeshController : MonoBehaviour
     {
       // Tier 0 always reports dark marble, and the setter ignores writes at tier 0.
       return DisplayTier == 0 ?
-          BuildingWallType.DarkMarble :
+          BuildingWallType.BuildingWalls :
           m_wallType;
     }
     set

@@ -183,7 +183,7 @@ public class CombatMovement : BehaviorBase
             Creature.TeamType targetTeam = owner.Team == Creature.TeamType.Offensive ? Creature.TeamType.Defensive : Creature.TeamType.Offensive;
             List<string> ignore = owner.TieredCreatureData.ignore;
             List<string> threats = owner.TieredCreatureData.threats;
-            DungeonLayout.LineOfSight los = ignore_los ? DungeonLayout.LineOfSight.IgnoreLineOfSightAndSectionRestrictions : DungeonLayout.LineOfSight.RespectLineOfSight;
+            DungeonLayout.LineOfSight los = ignore_los ? DungeonLayout.LineOfSight.Ignore : DungeonLayout.LineOfSight.Observe;
             Creature closestCreature = null;
 
             // Immortal creatures with a commanded target and a threats list only look for those

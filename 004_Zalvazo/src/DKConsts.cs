@@ -170,8 +170,8 @@ public static class DKConsts
             // Only Android stores are told apart: Amazon devices report the Amazon platform and
             // every other device reports Google.
             return SocialController.isDeviceAmazon() ?
-                PlatformType.PLATFORM_ANDROID_AMAZON :
-                PlatformType.PLATFORM_ANDROID_GOOGLE;
+                PlatformType.PT_AMAZON :
+                PlatformType.PT_ANDROID;
         }
     }
 }

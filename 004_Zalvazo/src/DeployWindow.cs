@@ -422,9 +422,9 @@ public class DeployWindow : MonoBehaviour
                 int tier = (int)GameManager.CurrentPlayer.GetCreatureTier(button.CreatureType);
 
                 TelemetryManager.LogDeployMinion(button.CreatureType, button.MinionType.ToString(),
-                    (GameManager.DefenseRaid == null ? Creature.TeamType.USER : Creature.TeamType.ENEMY).ToString(), tier);
+                    (GameManager.DefenseRaid == null ? Creature.TeamType.Offensive : Creature.TeamType.Defensive).ToString(), tier);
 
-                GameManager.CreatureManager.SpawnCreature(button.CreatureType, SpawnType.ST_DEPLOY, position, (GameManager.DefenseRaid == null ? Creature.TeamType.USER : Creature.TeamType.ENEMY), tier, null, MinionType.MT_MINION);
+                GameManager.CreatureManager.SpawnCreature(button.CreatureType, SpawnType.ST_DEPLOY, position, (GameManager.DefenseRaid == null ? Creature.TeamType.Offensive : Creature.TeamType.Defensive), tier, null, MinionType.MT_MINION);
                 // Only ordinary minions are removed from the army here; special buttons track
                 // their remaining use via DecrementCount.
                 GameManager.CurrentPlayer.army.Remove(button.CreatureType, ArmyType.ARMY_USER);
@@ -457,9 +457,9 @@ public class DeployWindow : MonoBehaviour
                 }
 
                 TelemetryManager.LogDeployMinion(button.CreatureType, button.MinionType.ToString(),
-                    (GameManager.DefenseRaid == null ? Creature.TeamType.USER : Creature.TeamType.ENEMY).ToString(), (int)tier);
+                    (GameManager.DefenseRaid == null ? Creature.TeamType.Offensive : Creature.TeamType.Defensive).ToString(), (int)tier);
                         
-                button.ControlledCreature = GameManager.CreatureManager.SpawnCreature(button.CreatureType, SpawnType.ST_DEPLOY, position, (GameManager.DefenseRaid == null ? Creature.TeamType.USER : Creature.TeamType.ENEMY), (int)tier, null, button.MinionType);
+                button.ControlledCreature = GameManager.CreatureManager.SpawnCreature(button.CreatureType, SpawnType.ST_DEPLOY, position, (GameManager.DefenseRaid == null ? Creature.TeamType.Offensive : Creature.TeamType.Defensive), (int)tier, null, button.MinionType);
             }
 
             button.DecrementCount();

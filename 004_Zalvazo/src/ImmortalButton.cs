@@ -130,14 +130,14 @@ public class ImmortalButton : MonoBehaviour
     protected Creature.TeamType GetEnemyTeamType()
     {
         // In a defense raid the player controls the ENEMY team, so the opposing side is USER.
-        Creature.TeamType enemyTeam = (GameManager.DefenseRaid != null ? Creature.TeamType.USER : Creature.TeamType.ENEMY);
+        Creature.TeamType enemyTeam = (GameManager.DefenseRaid != null ? Creature.TeamType.Offensive : Creature.TeamType.Defensive);
 
         return enemyTeam;
     }
 
     protected Creature.TeamType GetTeamType()
     {
-        Creature.TeamType enemyTeam = (GameManager.DefenseRaid != null ? Creature.TeamType.ENEMY : Creature.TeamType.USER);
+        Creature.TeamType enemyTeam = (GameManager.DefenseRaid != null ? Creature.TeamType.Defensive : Creature.TeamType.Offensive);
 
         return enemyTeam;
     }

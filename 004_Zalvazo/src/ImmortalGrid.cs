@@ -510,7 +510,7 @@ public class ImmortalGrid : MonoBehaviour
 		// string means its tier 0 requirements are met (Unlocked), and any text means Locked.
 		string requirementText = ownedImmortal == null? RequirementsData.GetRequirementString(tierData.requirements) : string.Empty;
 
-		ImmortalWindow.ImmortalStatus status = ImmortalWindow.ImmortalStatus.Undefined;
+		ImmortalWindow.ImmortalStatus status = ImmortalWindow.ImmortalStatus.None;
 
 		// The active immortal is read through ownedImmortal without a null check, so this branch
 		// relies on the active immortal being owned.
@@ -619,7 +619,7 @@ public class ImmortalGrid : MonoBehaviour
 		}
 
 		// Update the status
-		ImmortalWindow.ImmortalStatus status = ImmortalWindow.ImmortalStatus.Undefined;
+		ImmortalWindow.ImmortalStatus status = ImmortalWindow.ImmortalStatus.None;
 
 		// OwnedImmortal
 		ArmyData.OwnedImmortal ownedImmortal = GameManager.CurrentPlayer.army.GetOwnedImmortal(immortalId);

@@ -83,7 +83,7 @@ public class NameDungeonWindow : MonoBehaviour
 
     protected virtual void ClientNet_OnNameDungeonResponseReceived(ServerErrorType error, string newName)
     {
-        if (error == ServerErrorType.SERROR_NONE)
+        if (error == ServerErrorType.SERROR_SUCCESS)
         {
             gameObject.SetActive(false);
             // The overlay is turned off only here, on success, because OnDisable does not touch

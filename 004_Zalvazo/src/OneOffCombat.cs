@@ -314,7 +314,7 @@ public class OneOffCombat : AttackBehavior
         uint damageDealt = target.ReceiveDamage( this.GetAttackDamage( owner ), owner, (DamageType)this.damage_type );
 
         // adding status effect
-        if (this.status != StatusFlag.NONE && this.status_duration > 0)
+        if (this.status != StatusFlag.STATUS_NULL && this.status_duration > 0)
         {
             if (target is IStatusObject)
             {

@@ -742,7 +742,7 @@ public class PlayerData
 	{
 		TelemetryManager.LogDungeonNameChanged( error.ToString() );
 		
-		if( error == ServerErrorType.SET_DUNGEON_NAME_SUCCESS )
+		if( error == ServerErrorType.SERROR_SUCCESS )
 		{
 			dungeon_name = newName;
 		}

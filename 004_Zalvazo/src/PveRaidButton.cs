@@ -56,7 +56,7 @@ public class PveRaidButton : RaidSelectButton
         if (index > 0)
         {
             return (raid.type == RaidType.RAID_ATTACK && GameManager.CurrentPlayer.completed_tutorial_attack_raid) ||
-                   (raid.type == RaidType.RAID_DEFENSE && GameManager.CurrentPlayer.completed_tutorial_defense_raid);
+                   (raid.type == RaidType.RAID_DEFEND && GameManager.CurrentPlayer.completed_tutorial_defense_raid);
         }
         return GameManager.CurrentPlayer.HasCompletedPVERaid(raid.type, raid.raid_name);
     }

@@ -62,11 +62,11 @@ public class RaidSpawnJob : Job
 		if( GameManager.CreatureManager != null )
 		{
 			// find the defensive spawn location and create
-			if( ( team == Creature.TeamType.Defensive) && (building.State == Building.BuildingState.IDLE || building.State == Building.BuildingState.Built) )
+			if( ( team == Creature.TeamType.Defensive) && (building.State == Building.BuildingState.Built || building.State == Building.BuildingState.Built) )
 			{
 				spawnLocation = building;
 				// A zero-length job spawns at once instead of with the defensive spawn.
-				SpawnType spawnType = (JobLengthMS == 0) ? SpawnType.ST_INSTANT : SpawnType.ST_DEFENSIVE;
+				SpawnType spawnType = (JobLengthMS == 0) ? SpawnType.ST_INIT : SpawnType.ST_DEFENDER;
 				creature = GameManager.CreatureManager.SpawnCreature( creatureType, spawnType, spawnLocation, team, tier, MinionType.MT_MINION );
 
 				// should the creature want to idle around the objective regardless of job?, set it up

@@ -47,7 +47,7 @@ public class RenameDungeonWindow : NameDungeonWindow
 		// The same label is reused for both the success message and the error message.
 		m_errorMessage.gameObject.SetActive(true);
 
-		if (error == ServerErrorType.SERROR_OK)
+		if (error == ServerErrorType.SERROR_SUCCESS)
 		{
 			// reset input fields on success
 			Reset(newName);

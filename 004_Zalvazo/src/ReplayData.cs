@@ -434,7 +434,7 @@ public class ReplayData
 
             // If this spawn was created by digging from a tombstone, then swap out the tombstone.
             {
-               if(sptype == (byte)SpawnType.Tombstone)
+               if(sptype == (byte)SpawnType.ST_RAISED)
                {
                   if(GameManager.Layout != null && GameManager.Layout.TombstoneGrid != null)
                   {

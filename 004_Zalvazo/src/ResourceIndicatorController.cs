@@ -7,7 +7,7 @@ public class ResourceIndicatorController : MonoBehaviour
 	public event NotifyResourceIndicatorIconShowing OnResourceIndicatorIconShowing;
 
 	public bool HideIcon;
-	public DungeonCubeResourceType ResourceType = DungeonCubeResourceType.DCRT_UNKNOWN;
+	public DungeonCubeResourceType ResourceType = DungeonCubeResourceType.DCRT_NONE;
 	public UISprite Icon;
 	public UILabel Label;
 	public TweenAlpha AlphaTween;

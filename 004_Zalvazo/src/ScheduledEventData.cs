@@ -93,7 +93,7 @@ public class ScheduledEventData
 			{
 				// An event matches on platform when it is marked ALL or equals the running
 				// platform, and on country when its list is empty or contains the player's code.
-				bool platformMatches = (schedule[s].platform == PlatformType.ALL || schedule[s].platform == (PlatformType)DKConsts.Platform);
+				bool platformMatches = (schedule[s].platform == PlatformType.PT_ALL || schedule[s].platform == (PlatformType)DKConsts.Platform);
 				bool countryMatches = (schedule[s].country_codes.Count == 0 || schedule[s].country_codes.Contains(countryCode));
 
 				if(platformMatches && countryMatches)

@@ -693,7 +693,7 @@ public class SingleUnlockWindow : MonoBehaviour
         var foundTier = data.tier == 0;
         var headingName = string.Empty;
         var headingKey =
-            data.type == UnlockWindow.UnlockType.Unlocked
+            data.type == UnlockWindow.UnlockType.Purchasable
             ? "UNLOCK_TITLE_UNLOCKED"
             : "UNLOCK_TITLE_LEVEL_UP";
 
@@ -1032,7 +1032,7 @@ public class SingleUnlockWindow : MonoBehaviour
                 AudioController.Voice.AchievementHolder = spellData.upgraded_audio;
             }
 
-            if (data.type == UnlockWindow.UnlockType.Unlocked)
+            if (data.type == UnlockWindow.UnlockType.Purchasable)
             {
                 headingKey = "UNLOCK_TITLE_RESEARCH_UNLOCKED";
             }

@@ -121,7 +121,7 @@ public class Spell : IInputListener, ITurnObject
 		{
 			// Behaviours target heroes when this is a PvP dungeon that is not a defense raid, and
 			// the evil team otherwise.
-			Creature.TeamType teamType = GameManager.PvpDungeonData != null && GameManager.DefenseRaid == null ? Creature.TeamType.Hero : Creature.TeamType.Evil;
+			Creature.TeamType teamType = GameManager.PvpDungeonData != null && GameManager.DefenseRaid == null ? Creature.TeamType.Defensive : Creature.TeamType.Offensive;
 			foreach(BehaviorBase behavior in m_behaviors)
 			{
 				SpellBehavior spellBehavior = behavior as SpellBehavior;

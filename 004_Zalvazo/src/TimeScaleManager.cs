@@ -8,9 +8,9 @@ public static class TimeScaleManager
 	{
 		// One list per source; a higher source index wins, and within a list the smallest scale is
 		// used.
-		m_timeLists = new List<TimeEntry>[(int)TimeScaleSource.NumSources];
+		m_timeLists = new List<TimeEntry>[(int)TimeScaleSource.NumTimeScaleSources];
 
-		for (int i = 0; i < (int)TimeScaleSource.NumSources; i++)
+		for (int i = 0; i < (int)TimeScaleSource.NumTimeScaleSources; i++)
 		{
 			m_timeLists[i] = new List<TimeEntry>();
 		}
@@ -31,7 +31,7 @@ public static class TimeScaleManager
 
 	public static void Reset()
 	{
-		for (int i = 0; i < (int)TimeScaleSource.NumSources; i++)
+		for (int i = 0; i < (int)TimeScaleSource.NumTimeScaleSources; i++)
 		{
 			m_timeLists[i].Clear();
 		}
@@ -53,7 +53,7 @@ public static class TimeScaleManager
 			EndTimeScale(TimeScaleSource.FastForward, null);
 		}
 
-		if (source >= TimeScaleSource.NumSources)
+		if (source >= TimeScaleSource.NumTimeScaleSources)
 			return;
 
 		List<TimeEntry> list = m_timeLists[(int)source];
@@ -70,7 +70,7 @@ public static class TimeScaleManager
 
 	public static void EndTimeScale(TimeScaleSource source, object caller = null)
 	{
-		if (source >= TimeScaleSource.NumSources)
+		if (source >= TimeScaleSource.NumTimeScaleSources)
 			return;
 
 		List<TimeEntry> list = m_timeLists[(int)source];
@@ -114,7 +114,7 @@ public static class TimeScaleManager
 	static void SetHighestPriorityTimeScale()
 	{
 		float timeScale = 1.0f;
-		for (int i = (int)TimeScaleSource.NumSources - 1; i >= 0; i--)
+		for (int i = (int)TimeScaleSource.NumTimeScaleSources - 1; i >= 0; i--)
 		{
 			if (m_timeLists[i].Count != 0)
 			{

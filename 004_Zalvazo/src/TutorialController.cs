@@ -471,7 +471,7 @@ public class TutorialController : MonoSingleton<TutorialController>
 			|| m_pendingTutorialSequence != TutorialSequenceID.TUTORIAL_NONE 
 			|| ActionQueue.Length > 0
 			|| ReplayDialogWindow.IsWindowOpen
-			|| LoadingScreen.GetState() != LoadingScreen.State.Invisible)
+			|| LoadingScreen.GetState() != LoadingScreen.State.Null)
 		{
 			if(!m_hintSequenceQueue.Contains(sequence))
 				m_hintSequenceQueue.Add(sequence);
@@ -1001,7 +1001,7 @@ public class TutorialController : MonoSingleton<TutorialController>
 		IntVector2 cameraPosition = tutseq.cameraPosition;
 		// Plain tutorials can aim the camera at the first building of their type; the target tile
 		// is its origin plus half the footprint, so origin (10,4) and footprint (2,2) give (11,5).
-		if(tutseq.tutorialType == TutorialType.Tutorial 
+		if(tutseq.tutorialType == TutorialType.TapAnywhereToContinue 
 			&& tutseq.moveCameraTo == MoveCameraTo.Building)
 		{
 			List<Building> buildings = GameManager.Layout.GetAllBuildingsOfType(tutseq.buildingType);
@@ -1909,7 +1909,7 @@ public class TutorialController : MonoSingleton<TutorialController>
 			{
 				// The surviving side checked is the player's team in a defence raid and the
 				// defending team otherwise; combat ends only when none of that team is alive.
-				Creature.TeamType team = GameManager.DefenseRaid != null ? Creature.TeamType.Player : Creature.TeamType.Defensive;
+				Creature.TeamType team = GameManager.DefenseRaid != null ? Creature.TeamType.Offensive : Creature.TeamType.Defensive;
 
 				if(c.Team == team && c.Dead == false)
 				{
@@ -1998,7 +1998,7 @@ public class TutorialController : MonoSingleton<TutorialController>
 	
 	private void ClientNet_OnNameDungeonResponseReceived(ServerErrorType error, string dungeonName)
 	{
-		if(error == ServerErrorType.NO_ERROR)
+		if(error == ServerErrorType.SERROR_SUCCESS)
 		{
 			EndCurrentTutorialSequence();
 		}

@@ -190,7 +190,7 @@ public class UnitInfo : MonoBehaviour
        // Tier -1 is an unbuilt building, so cancelling removes it instead of undoing an upgrade.
        if (m_unit.Tier == -1)
        {
-         DkUtil.NotifyCancelJob(new System.Action(TryCancelJob), m_unit.Cost.currencyType == ResourceMeter.Resource.Dreadstones ? DkUtil.CanceledJobType.BUILDING_UNTIERED_DREADSTONES : DkUtil.CanceledJobType.BUILDING);
+         DkUtil.NotifyCancelJob(new System.Action(TryCancelJob), m_unit.Cost.currencyType == ResourceMeter.Resource.Dreadstones ? DkUtil.CanceledJobType.DREADSTONE : DkUtil.CanceledJobType.BUILDING);
        } 
        else
        {

@@ -171,7 +171,7 @@ public class UpgradeWindow : MonoBehaviour {
 			var maxTierData = controller.MaxTierData;
 			
 			// Upgrade shows current against next values; Claim shows the abridged form.
-			var displayType = controller.State == UpgradeType.Upgrade ? InfoDisplayStatBar.DisplayType.Comparison : InfoDisplayStatBar.DisplayType.Abridged;
+			var displayType = controller.State == UpgradeType.Upgrade ? InfoDisplayStatBar.DisplayType.All : InfoDisplayStatBar.DisplayType.Current;
 			
 			// Health visibility depends on the building type's attackable or bombable flags, not
 			// on the tier values. The other bars show only when the next tier has a nonzero value.

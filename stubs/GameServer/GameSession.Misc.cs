@@ -160,7 +160,7 @@ namespace GameServer
                     Player["acknowledged_spender_conversion_offer"] = true;
                     return true;
                 default:
-                    return false;
+                    return HandleGuild(type, msg);
             }
         }
 

@@ -1,0 +1,317 @@
+// Stands in for the game's server: guilds, kept in one file beside the account records
+// (guilds.json in the save folder): create, settings, search, join (open guilds at once, others by
+// request), leave, and the guild chat. A guild is { id, name, icon, recruiting, gold_donated,
+// members: [{ account, rank }], chat: [{ account, title, text, time }] }; ranks are the
+// protocol's GuildPlayerRank numbers.
+using System;
+using System.IO;
+using System.Linq;
+using dkprotocol;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Zalvazo.TcpNet;
+
+namespace GameServer
+{
+    partial class GameSession
+    {
+        const int MaxGuildChat = 50;
+
+        string GuildFile { get { return Path.Combine(m_server.Settings.SaveDir, "guilds.json"); } }
+
+        JArray LoadGuilds()
+        {
+            return File.Exists(GuildFile) ? JArray.Parse(File.ReadAllText(GuildFile)) : new JArray();
+        }
+
+        void SaveGuilds(JArray guilds)
+        {
+            File.WriteAllText(GuildFile + ".tmp", guilds.ToString(Formatting.Indented));
+            File.Move(GuildFile + ".tmp", GuildFile, true);
+        }
+
+        JObject MyGuild(JArray guilds, out JObject me)
+        {
+            foreach (JObject g in guilds.OfType<JObject>())
+            {
+                me = ((JArray)g["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == m_account.AccountId);
+                if (me != null)
+                    return g;
+            }
+            me = null;
+            return null;
+        }
+
+        static bool InGuild(JObject me)
+        {
+            return me != null && (int)me["rank"] >= (int)GuildPlayerRecord.GuildPlayerRank.MEMBER;
+        }
+
+        bool HandleGuild(MessageType type, Message msg)
+        {
+            JArray guilds;
+            JObject me, guild;
+            switch (type)
+            {
+                case MessageType.MsgType_GuildStatusQuery:
+                    guilds = LoadGuilds();
+                    guild = MyGuild(guilds, out me);
+                    Send(MessageType.MsgType_GuildStatusResponse, GuildStatus(guild));
+                    return false;
+
+                case MessageType.MsgType_CreateGuildRequest:
+                    {
+                        string name = (Wire.Unpack<CreateGuildRequest>(msg).guild_name ?? string.Empty).Trim();
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        uint cost = (uint?)Data.Core["guild_creation_gem_cost"] ?? 0;
+                        CreateGuildResponse response = new CreateGuildResponse();
+                        if (InGuild(me))
+                            response.status = CreateGuildResponse.ResponseStatus.UNABLE_TO_CREATE_GUILD_FOR_USER;
+                        else if (name.Length < ((int?)Data.Core["guild_name_min_length"] ?? 3) || name.Length > ((int?)Data.Core["guild_name_max_length"] ?? 32))
+                            response.status = CreateGuildResponse.ResponseStatus.INVALID_GUILD_NAME_LENGTH;
+                        else if (guilds.OfType<JObject>().Any(g => string.Equals((string)g["name"], name, StringComparison.OrdinalIgnoreCase)))
+                            response.status = CreateGuildResponse.ResponseStatus.GUILD_NAME_IN_USE;
+                        else if (((long?)Player["gems"] ?? 0) < cost)
+                            response.status = CreateGuildResponse.ResponseStatus.NOT_ENOUGH_GEMS;
+                        else
+                        {
+                            if (me != null)
+                                me.Remove();   // a pending request elsewhere is dropped
+                            ulong id = guilds.Count == 0 ? 1UL : guilds.OfType<JObject>().Max(g => (ulong)g["id"]) + 1;
+                            guilds.Add(new JObject
+                            {
+                                ["id"] = id,
+                                ["name"] = name,
+                                ["icon"] = 0,
+                                ["recruiting"] = (int)GuildRecord.GuildRecruitingStatus.OPEN,
+                                ["gold_donated"] = 0,
+                                ["members"] = new JArray { new JObject { ["account"] = m_account.AccountId, ["rank"] = (int)GuildPlayerRecord.GuildPlayerRank.LEADER } },
+                                ["chat"] = new JArray(),
+                            });
+                            SaveGuilds(guilds);
+                            SpendGems(cost);
+                            Player["guild_name"] = name;
+                            Player["guild_icon"] = 0;
+                            response.status = CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY;
+                            response.new_guild_id = id;
+                        }
+                        Send(MessageType.MsgType_CreateGuildResponse, response);
+                        return response.status == CreateGuildResponse.ResponseStatus.GUILD_CREATED_SUCCESSFULLY;
+                    }
+
+                case MessageType.MsgType_GuildUpdateRequest:
+                    {
+                        GuildUpdateRequest update = Wire.Unpack<GuildUpdateRequest>(msg);
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        GuildUpdateResponse response = new GuildUpdateResponse();
+                        if (guild == null)
+                            response.status = GuildUpdateResponse.ResponseStatus.PLAYER_NOT_FOUND;
+                        else if ((int)me["rank"] != (int)GuildPlayerRecord.GuildPlayerRank.LEADER)
+                            response.status = GuildUpdateResponse.ResponseStatus.PLAYER_NOT_LEADER;
+                        else if (!update.guildIconSpecified && !update.guildRecruitingStatusSpecified)
+                            response.status = GuildUpdateResponse.ResponseStatus.NO_UPDATES_FOUND;
+                        else
+                        {
+                            if (update.guildIconSpecified)
+                                guild["icon"] = update.guildIcon;
+                            if (update.guildRecruitingStatusSpecified)
+                                guild["recruiting"] = (int)update.guildRecruitingStatus;
+                            SaveGuilds(guilds);
+                            response.status = GuildUpdateResponse.ResponseStatus.SUCCESS;
+                        }
+                        Send(MessageType.MsgType_GuildUpdateResponse, response);
+                        return false;
+                    }
+
+                case MessageType.MsgType_GuildSearchRequest:
+                    {
+                        GuildSearchRequest search = Wire.Unpack<GuildSearchRequest>(msg);
+                        string text = search.search_string ?? string.Empty;
+                        GuildSearchResponse response = new GuildSearchResponse();
+                        foreach (JObject g in LoadGuilds().OfType<JObject>())
+                        {
+                            string name = (string)g["name"];
+                            bool hit = search.search_type == GuildSearchRequest.SearchType.BY_NAME_EXACT_MATCH
+                                ? string.Equals(name, text, StringComparison.OrdinalIgnoreCase)
+                                : name.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
+                            if (!hit)
+                                continue;
+                            GuildSearchData found = new GuildSearchData();
+                            found.name = name;
+                            found.id = (ulong)g["id"];
+                            found.icon = (uint)g["icon"];
+                            found.elo = (uint)GuildElo(g);
+                            found.level = 1;
+                            found.num_members = (uint)((JArray)g["members"]).Count(m => (int)m["rank"] >= (int)GuildPlayerRecord.GuildPlayerRank.MEMBER);
+                            found.recruiting_status = (GuildRecord.GuildRecruitingStatus)(int)g["recruiting"];
+                            response.found_guilds.Add(found);
+                        }
+                        response.status = response.found_guilds.Count > 0 ? GuildSearchResponse.ResponseStatus.SUCCESS : GuildSearchResponse.ResponseStatus.ERR_NOT_FOUND;
+                        Send(MessageType.MsgType_GuildSearchResponse, response);
+                        return false;
+                    }
+
+                case MessageType.MsgType_JoinGuildRequest:
+                    {
+                        ulong id = Wire.Unpack<JoinGuildRequest>(msg).guildId;
+                        guilds = LoadGuilds();
+                        MyGuild(guilds, out me);
+                        guild = guilds.OfType<JObject>().FirstOrDefault(g => (ulong)g["id"] == id);
+                        JoinGuildResponse response = new JoinGuildResponse();
+                        if (guild == null || (int)guild["recruiting"] == (int)GuildRecord.GuildRecruitingStatus.CLOSED)
+                            response.status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_NOT_FOUND;
+                        else if (InGuild(me))
+                            response.status = JoinGuildResponse.ResponseStatus.JOIN_FAIL_AUTHORIZATION_ERROR;
+                        else if (me != null && me.Parent.Parent.Parent == guild)
+                            response.status = JoinGuildResponse.ResponseStatus.PETITION_FAIL_ALREADY_SENT;
+                        else
+                        {
+                            if (me != null)
+                                me.Remove();
+                            bool open = (int)guild["recruiting"] == (int)GuildRecord.GuildRecruitingStatus.OPEN;
+                            ((JArray)guild["members"]).Add(new JObject
+                            {
+                                ["account"] = m_account.AccountId,
+                                ["rank"] = (int)(open ? GuildPlayerRecord.GuildPlayerRank.MEMBER : GuildPlayerRecord.GuildPlayerRank.REQUESTOR),
+                            });
+                            SaveGuilds(guilds);
+                            if (open)
+                            {
+                                Player["guild_name"] = guild["name"];
+                                Player["guild_icon"] = guild["icon"];
+                            }
+                            response.status = open ? JoinGuildResponse.ResponseStatus.JOIN_SUCCESS : JoinGuildResponse.ResponseStatus.PETITION_SENT;
+                        }
+                        Send(MessageType.MsgType_JoinGuildResponse, response);
+                        return response.status == JoinGuildResponse.ResponseStatus.JOIN_SUCCESS;
+                    }
+
+                case MessageType.MsgType_GuildPlayerQuitRequest:
+                    {
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        GuildPlayerQuitResponse response = new GuildPlayerQuitResponse();
+                        if (guild == null)
+                            response.status = GuildPlayerQuitResponse.ResponseStatus.PLAYER_RECORD_NOT_FOUND;
+                        else
+                        {
+                            bool leader = (int)me["rank"] == (int)GuildPlayerRecord.GuildPlayerRank.LEADER;
+                            me.Remove();
+                            JArray members = (JArray)guild["members"];
+                            JObject heir = members.OfType<JObject>().Where(m => (int)m["rank"] >= (int)GuildPlayerRecord.GuildPlayerRank.MEMBER)
+                                                  .OrderByDescending(m => (int)m["rank"]).FirstOrDefault();
+                            // A leader who leaves hands the guild to the highest-ranked member; the
+                            // last member leaving closes it.
+                            if (heir == null)
+                                guild.Remove();
+                            else if (leader)
+                                heir["rank"] = (int)GuildPlayerRecord.GuildPlayerRank.LEADER;
+                            SaveGuilds(guilds);
+                            Player["guild_name"] = string.Empty;
+                            response.status = GuildPlayerQuitResponse.ResponseStatus.SUCCESS;
+                        }
+                        Send(MessageType.MsgType_GuildPlayerQuitResponse, response);
+                        return response.status == GuildPlayerQuitResponse.ResponseStatus.SUCCESS;
+                    }
+
+                case MessageType.MsgType_GuildChatQuery:
+                case MessageType.MsgType_GuildChatAddRequest:
+                    {
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        GuildChatResponse response = new GuildChatResponse();
+                        if (!InGuild(me))
+                            response.status = GuildChatResponse.ResponseStatus.PLAYER_NOT_FOUND;
+                        else
+                        {
+                            JArray chat = (JArray)guild["chat"];
+                            if (type == MessageType.MsgType_GuildChatAddRequest)
+                            {
+                                GuildChatEvent said = Wire.Unpack<GuildChatAddRequest>(msg).@event;
+                                if (said == null || string.IsNullOrEmpty(said.text))
+                                    response.status = GuildChatResponse.ResponseStatus.CHAT_TEXT_INVALID;
+                                else
+                                {
+                                    chat.Add(new JObject { ["account"] = m_account.AccountId, ["title"] = (string)Player["dungeon_name"] ?? string.Empty, ["text"] = said.text, ["time"] = Server.NowMs() });
+                                    while (chat.Count > MaxGuildChat)
+                                        chat.RemoveAt(0);
+                                    SaveGuilds(guilds);
+                                }
+                            }
+                            if (response.status == GuildChatResponse.ResponseStatus.SUCCESS)
+                            {
+                                response.chatVersion = (uint)chat.Count;
+                                foreach (JObject line in chat.OfType<JObject>())
+                                {
+                                    GuildChatEvent e = new GuildChatEvent();
+                                    e.player_account_id = (ulong)line["account"];
+                                    e.title = (string)line["title"];
+                                    e.text = (string)line["text"];
+                                    e.creation_time_ms = (long)line["time"];
+                                    response.eventList.Add(e);
+                                }
+                            }
+                        }
+                        Send(MessageType.MsgType_GuildChatResponse, response);
+                        return false;
+                    }
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>The guild as GuildStatusResponse shows it; PLAYER_NOT_FOUND when the player has none.</summary>
+        GuildStatusResponse GuildStatus(JObject guild)
+        {
+            GuildStatusResponse response = new GuildStatusResponse();
+            if (guild == null)
+            {
+                response.status = GuildStatusResponse.ResponseStatus.PLAYER_NOT_FOUND;
+                return response;
+            }
+            response.status = GuildStatusResponse.ResponseStatus.SUCCESS;
+            response.guildName = (string)guild["name"];
+            response.guildIcon = (uint)guild["icon"];
+            response.guildRecruitingStatus = (GuildRecord.GuildRecruitingStatus)(int)guild["recruiting"];
+            response.guild_elo_rating = (uint)GuildElo(guild);
+            response.guild_gold_donated = (uint)guild["gold_donated"];
+            foreach (JObject m in ((JArray)guild["members"]).OfType<JObject>())
+            {
+                Account member = m_server.Accounts.Get((ulong)m["account"]);
+                if (member == null)
+                    continue;
+                GuildPlayerRecord record = new GuildPlayerRecord();
+                record.playerName = (string)member.Player["dungeon_name"] ?? string.Empty;
+                record.playerAccountId = member.AccountId;
+                record.playerGuildRank = (GuildPlayerRecord.GuildPlayerRank)(int)m["rank"];
+                record.playerElo = (uint?)member.Player["elo_rating"] ?? 0;
+                record.playerCombatPts = (uint?)member.Player["combat_points_lifetime"] ?? 0;
+                switch (record.playerGuildRank)
+                {
+                    case GuildPlayerRecord.GuildPlayerRank.LEADER: response.guildLeaderRecord = record; break;
+                    case GuildPlayerRecord.GuildPlayerRank.LIEUTENANT: response.guildLieutenantList.Add(record); break;
+                    case GuildPlayerRecord.GuildPlayerRank.MEMBER: response.guildMemberList.Add(record); break;
+                    case GuildPlayerRecord.GuildPlayerRank.INVITEE: response.guildInviteeList.Add(record); break;
+                    default: response.guildRequestorList.Add(record); break;
+                }
+            }
+            JArray chat = (JArray)guild["chat"];
+            if (chat.Count > 0)
+                response.guild_chat_timestamp_ms = (long)chat[chat.Count - 1]["time"];
+            return response;
+        }
+
+        /// <summary>A guild's rating: the mean of its members' ratings.</summary>
+        long GuildElo(JObject guild)
+        {
+            var ratings = ((JArray)guild["members"]).OfType<JObject>()
+                .Where(m => (int)m["rank"] >= (int)GuildPlayerRecord.GuildPlayerRank.MEMBER)
+                .Select(m => m_server.Accounts.Get((ulong)m["account"]))
+                .Where(a => a != null)
+                .Select(a => (long?)a.Player["elo_rating"] ?? 0).ToList();
+            return ratings.Count > 0 ? (long)ratings.Average() : 0;
+        }
+    }
+}
