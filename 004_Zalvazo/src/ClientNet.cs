@@ -687,7 +687,7 @@ internal static class ClientNet
                     loginAuth.amazongamecircle_id = gamecenterLoginId;
                     break;
                 case SocialController.AndroidGamePlatform.GooglePlayServices:
-                    loginAuth.login_method = dkprotocol.ClientLogin.LoginMethod.GOOGLE_PLAY_ID;
+                    loginAuth.login_method = dkprotocol.ClientLogin.LoginMethod.GOOGLEPLAY;
                     loginAuth.googleplay_idSpecified = true;
                     loginAuth.googleplay_id = gamecenterLoginId;
                     break;

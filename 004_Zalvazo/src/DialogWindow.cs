@@ -127,7 +127,7 @@ public class DialogWindow : MonoSingleton<DialogWindow> {
 
     public Color color = s_defaultButtonColor;
 
-    public DialogButtonParams(string text, Action clicked, Color? color = null, string buttonImageSlice = "") {
+    public DialogButtonParams(string text, Action clicked = null, Color? color = null, string buttonImageSlice = "") {
       Text = text;
       Clicked = clicked;
       this.color = color.HasValue ? color.Value : s_defaultButtonColor;

@@ -634,7 +634,7 @@ public class GuildController : MonoSingleton<GuildController> {
             return;
         }
 
-        if (msg.status == BanishGuildMemberResponse.ResponseStatus.SUCCESS)
+        if (msg.status == BanishGuildMemberResponse.ResponseStatus.STATUS_SUCCESS)
         {
             GameManager.GuildData.SetMembers(GameManager.PendingGuildData);
             OnGuildDataReceived(GameManager.GuildData);
@@ -645,17 +645,17 @@ public class GuildController : MonoSingleton<GuildController> {
 
             switch(msg.status)
             {
-                case BanishGuildMemberResponse.ResponseStatus.FAILURE_GUILD_NOT_FOUND:
-                case BanishGuildMemberResponse.ResponseStatus.FAILURE_BANISHER_RECORD_NOT_FOUND:
+                case BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_INVALID_GUILD:
+                case BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_NOT_IN_GUILD:
                     errorMessage = StringTables.Guild["DIALOG_NOT_IN_GUILD"];
                     break;
-                case BanishGuildMemberResponse.ResponseStatus.FAILURE_BANISHEE_NOT_IN_GUILD:
-                case BanishGuildMemberResponse.ResponseStatus.FAILURE_BANISHEE_RECORD_NOT_FOUND:
+                case BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_TARGET_NOT_IN_GUILD:
+                case BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_INVALID_ACCOUNT:
                     errorMessage = StringTables.Guild["DIALOG_USER_NOT_FOUND_IN_GUILD"];
                     break;
-                case BanishGuildMemberResponse.ResponseStatus.FAILURE_BANISHEE_RANK_TOO_HIGH:
-                case BanishGuildMemberResponse.ResponseStatus.FAILURE_BANISHEE_TOO_MANY_PROMOTIONS_IN_ROW:
-                case BanishGuildMemberResponse.ResponseStatus.FAILURE_BANISHER_RANK_TOO_LOW:
+                case BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_CANT_BANISH_GUILD_MASTER:
+                case BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_COOLDOWN:
+                case BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_PERMISSION_DENIED:
                     errorMessage = StringTables.Guild["DIALOG_KICK_NOT_HIGH_ENOUGH_RANK"];
                     break;
                 default:
@@ -956,32 +956,32 @@ public class GuildController : MonoSingleton<GuildController> {
         // Every failure restores pending members from the live data but does not notify listeners.
         switch (msg.status)
         {
-            case CancelGuildInviteResponse.ResponseStatus.SUCCESS:
+            case CancelGuildInviteResponse.ResponseStatus.OK:
                 GameManager.GuildData.SetMembers(GameManager.PendingGuildData);
                 OnGuildDataReceived(GameManager.GuildData);
                 break;
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_INVITER_TOO_LOW_RANK:
+            case CancelGuildInviteResponse.ResponseStatus.FAIL_TARGET_NO_PERMISSION:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_INVITER_NOT_HIGH_ENOUGH_RANK"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
                 
                 GameManager.PendingGuildData.SetMembers(GameManager.GuildData);
                 break;
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_INVITEE_ALREADY_IN_GUILD:
+            case CancelGuildInviteResponse.ResponseStatus.FAIL_PLAYER_SAME_GUILD:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_USER_ALREADY_IN_GUILD"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
 
                 GameManager.PendingGuildData.SetMembers(GameManager.GuildData);
                 break;
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_INVITER_NOT_IN_GUILD:
+            case CancelGuildInviteResponse.ResponseStatus.FAIL_NOT_MY_GUILD:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_NOT_IN_GUILD"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
 
                 GameManager.PendingGuildData.SetMembers(GameManager.GuildData);
                 break;
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_INVITEE_NOT_IN_INVITED_STATE:
+            case CancelGuildInviteResponse.ResponseStatus.FAIL_PLAYER_NOT_ONLINE:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_USER_NOT_FOUND_IN_GUILD"],
                                        new DialogWindow.DialogButtonParams(StringTables.Ui["DIALOG_YES"]));
@@ -989,12 +989,7 @@ public class GuildController : MonoSingleton<GuildController> {
                 GameManager.PendingGuildData.SetMembers(GameManager.GuildData);
                 break;
 
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_GENERAL:
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_ADMIN_ROLE_NEEDED:
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_INVITEE_RECORD_NOT_FOUND:
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_INVITER_RECORD_NOT_FOUND:
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_GUILD_NOT_FOUND:
-            case CancelGuildInviteResponse.ResponseStatus.FAILURE_NOT_INVITEE:
+            case CancelGuildInviteResponse.ResponseStatus.FAIL_GENERIC:
             default:
                 DialogWindow.ShowModal(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"],
                                        StringTables.Guild["DIALOG_GENERAL_GUILD_ERROR"],

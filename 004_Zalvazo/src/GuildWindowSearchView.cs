@@ -37,7 +37,7 @@ public class GuildWindowSearchView : MonoBehaviour, IGuildWindowView
 		
 		// A featured search runs each time the tab opens; results come back through
 		// SetSearchResults.
-		GuildController.SendGuildSearchRequest(GuildSearchRequest.SearchType.SEARCH_TYPE_FEATURED, null);
+		GuildController.SendGuildSearchRequest(GuildSearchRequest.SearchType.BY_NAME_SUBSTR_MATCH, null);
 	}
 	
 	private void OnDisable()
@@ -95,7 +95,7 @@ public class GuildWindowSearchView : MonoBehaviour, IGuildWindowView
 			return;
 		}
 		
-		GuildController.SendGuildSearchRequest(GuildSearchRequest.SearchType.SEARCH_TYPE_BY_NAME, SearchBox.text);
+		GuildController.SendGuildSearchRequest(GuildSearchRequest.SearchType.BY_NAME_SUBSTR_MATCH, SearchBox.text);
 		
 		ResponseLabel.gameObject.SetActive(false);
 		CenterTextLabel.gameObject.SetActive(false);
@@ -119,7 +119,7 @@ public class GuildWindowSearchView : MonoBehaviour, IGuildWindowView
 	
 	private void GuildController_JoinGuildResponseReceived(JoinGuildResponse response)
 	{
-		if(response.status == JoinGuildResponse.ResponseStatus.SUCCESS)
+		if(response.status == JoinGuildResponse.ResponseStatus.JOIN_SUCCESS)
 		{
 			// Responses to joins not made from this view are ignored.
 			if(m_pendingGuildData == null)

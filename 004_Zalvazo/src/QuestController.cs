@@ -37,7 +37,7 @@ public class QuestController {
 		FinishQuestRequest req = new FinishQuestRequest();
 		req.quest_key = key;
 		req.rank      = rank;
-		req.reason    = FinishQuestRequest.FinishReason.FINISH_COMPLETE;
+		req.reason    = FinishQuestRequest.FinishReason.SUCCESS;
 		ClientNet.SendMessageToUEP( MessageType.MsgType_FinishQuestRequest, req );
 
 		TelemetryManager.LogQuestCheckpoint(TelemetryQuestState.CLAIMED, key + ":" + rank);
@@ -59,7 +59,7 @@ public class QuestController {
 		FinishQuestRequest req = new FinishQuestRequest();
 		req.quest_key = key;
 		req.rank      = rank;
-		req.reason    = FinishQuestRequest.FinishReason.FINISH_ABANDONED;
+		req.reason    = FinishQuestRequest.FinishReason.FAILURE;
 		ClientNet.SendMessageToUEP( MessageType.MsgType_FinishQuestRequest, req );
 
 		TelemetryManager.LogQuestCheckpoint(TelemetryQuestState.ABANDONED, key + ":" + rank);

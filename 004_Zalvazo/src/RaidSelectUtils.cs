@@ -385,10 +385,10 @@ public class RaidSelectUtils
                             account.type = ViewDungeonRequest.ThirdPartyAccountType.FACEBOOK; 
                             break;
                         case GuildInviteRequest.ThirdParty.GAMECENTER:
-                            account.type = ViewDungeonRequest.ThirdPartyAccountType.GAMECENTER; 
+                            account.type = ViewDungeonRequest.ThirdPartyAccountType.NOT_FACEBOOK_OR_TWITTER; 
                             break;
                         case GuildInviteRequest.ThirdParty.GOOGLE_PLAY:
-                            account.type = ViewDungeonRequest.ThirdPartyAccountType.GOOGLE_PLAY; 
+                            account.type = ViewDungeonRequest.ThirdPartyAccountType.NOT_FACEBOOK_OR_TWITTER; 
                             break;
                     }
                     request.account_info = account;

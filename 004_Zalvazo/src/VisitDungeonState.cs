@@ -48,15 +48,15 @@ public class VisitDungeonState : IGameState {
 				switch (m_playerAccountPlatform)
 				{
 					case dkprotocol.GuildInviteRequest.ThirdParty.KONGREGATE: {
-						accountInfo.type = dkprotocol.ViewDungeonRequest.ThirdPartyAccountType.KONGREGATE_ACCOUNT;
+						accountInfo.type = dkprotocol.ViewDungeonRequest.ThirdPartyAccountType.NOT_FACEBOOK_OR_TWITTER;
 						break;
 					}
 					case dkprotocol.GuildInviteRequest.ThirdParty.FACEBOOK: {
-						accountInfo.type = dkprotocol.ViewDungeonRequest.ThirdPartyAccountType.FACEBOOK_ACCOUNT;
+						accountInfo.type = dkprotocol.ViewDungeonRequest.ThirdPartyAccountType.FACEBOOK;
 						break;
 					}
-					case dkprotocol.GuildInviteRequest.ThirdParty.AMAZON: {
-						accountInfo.type = dkprotocol.ViewDungeonRequest.ThirdPartyAccountType.AMAZON_ACCOUNT;
+					case dkprotocol.GuildInviteRequest.ThirdParty.GAME_CIRCLE: {
+						accountInfo.type = dkprotocol.ViewDungeonRequest.ThirdPartyAccountType.NOT_FACEBOOK_OR_TWITTER;
 						break;
 					}
 					// An unlisted platform leaves the account type at its default value.

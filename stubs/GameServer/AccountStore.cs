@@ -1,6 +1,7 @@
 // Stands in for the game's server: one record per account, made on first login from the starting
 // template in the data folder and saved as JSON under the save folder between runs.
-// A record is { "account_id", "device_ids": [...], "platform_ids": [...], "player": PlayerData JSON }.
+// A record is <save folder>/<account id>.json:
+// { "account_id", "device_ids": [...], "platform_ids": [...], "player": PlayerData JSON, ... }.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +32,10 @@ namespace GameServer
             Directory.CreateDirectory(dir);
             foreach (string file in Directory.GetFiles(dir, "*.json"))
             {
+                // Account records are named by account id; other files (guilds.json) live beside them.
+                ulong ignored;
+                if (!ulong.TryParse(Path.GetFileNameWithoutExtension(file), out ignored))
+                    continue;
                 JObject record = JObject.Parse(File.ReadAllText(file));
                 Account account = new Account { AccountId = (ulong)record["account_id"], Record = record };
                 m_accounts[account.AccountId] = account;

@@ -37,6 +37,8 @@ namespace GameServer
         public JObject Achievements;
         public JObject Quests;
         public JObject Challenges;
+        public JObject GuildPerks;
+        public JObject GuildAchievements;
         public readonly List<dkprotocol.PVEAttackRaidSummary> AttackRaids = new List<dkprotocol.PVEAttackRaidSummary>();
         public readonly List<dkprotocol.PVEDefenseRaidSummary> DefenseRaids = new List<dkprotocol.PVEDefenseRaidSummary>();
         public readonly string Dir;
@@ -75,6 +77,8 @@ namespace GameServer
             Achievements = Parse(set.achievements);
             Quests = Parse(set.quests);
             Challenges = Parse(set.challenges);
+            GuildPerks = Parse(set.guildPerks);
+            GuildAchievements = Parse(set.guild_achievements);
 
             FullDataSetResponse response = new FullDataSetResponse();
             response.up_to_date = false;

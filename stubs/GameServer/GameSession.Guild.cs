@@ -257,6 +257,178 @@ namespace GameServer
                         Send(MessageType.MsgType_GuildChatResponse, response);
                         return false;
                     }
+                case MessageType.MsgType_ProcessJoinRequest:
+                    {
+                        // Leaders and lieutenants take in or turn away those who asked to join.
+                        ProcessJoinRequest process = Wire.Unpack<ProcessJoinRequest>(msg);
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        ProcessJoinResponse response = new ProcessJoinResponse();
+                        response.requester_account_id = process.requester_account_id;
+                        JObject asker = guild != null ? ((JArray)guild["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == process.requester_account_id) : null;
+                        Account askerAccount = m_server.Accounts.Get(process.requester_account_id);
+                        if (!InGuild(me))
+                            response.result = ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_NOT_GUILD_MEMBER;
+                        else if ((int)me["rank"] < (int)GuildPlayerRecord.GuildPlayerRank.LIEUTENANT)
+                            response.result = ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_INSUFFICIENT_RANK;
+                        else if (asker == null || askerAccount == null)
+                            response.result = ProcessJoinResponse.ResponseStatus.FAILED_REQUESTOR_NOT_FOUND;
+                        else if ((int)asker["rank"] != (int)GuildPlayerRecord.GuildPlayerRank.REQUESTOR)
+                            response.result = ProcessJoinResponse.ResponseStatus.FAILED_REQUEST_ALREADY_PROCESSED;
+                        else
+                        {
+                            if (process.accept)
+                            {
+                                asker["rank"] = (int)GuildPlayerRecord.GuildPlayerRank.MEMBER;
+                                askerAccount.Player["guild_name"] = guild["name"];
+                                askerAccount.Player["guild_icon"] = guild["icon"];
+                                m_server.Accounts.Save(askerAccount);
+                            }
+                            else
+                                asker.Remove();
+                            SaveGuilds(guilds);
+                            response.result = ProcessJoinResponse.ResponseStatus.SUCCESS;
+                        }
+                        Send(MessageType.MsgType_ProcessJoinResponse, response);
+                        return false;
+                    }
+
+                case MessageType.MsgType_PromoteDemoteRequest:
+                    {
+                        // The leader moves members between member and lieutenant; promoting a
+                        // lieutenant hands over the lead.
+                        PromoteDemoteRequest change = Wire.Unpack<PromoteDemoteRequest>(msg);
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        PromoteDemoteResponse response = new PromoteDemoteResponse();
+                        response.promoter_id = m_account.AccountId;
+                        response.promotee_id = change.promotee_id;
+                        JObject target = guild != null ? ((JArray)guild["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == change.promotee_id) : null;
+                        int newRank = (int)change.new_rank;
+                        if (guild == null)
+                            response.status = PromoteDemoteResponse.ResponseStatus.PROMOTER_NOT_FOUND;
+                        else if (target == null || !InGuild(target))
+                            response.status = PromoteDemoteResponse.ResponseStatus.PROMOTEE_NOT_FOUND;
+                        else if ((int)me["rank"] != (int)GuildPlayerRecord.GuildPlayerRank.LEADER || target == me)
+                            response.status = PromoteDemoteResponse.ResponseStatus.INVALID_PROMOTER_LEVEL;
+                        else if (newRank < (int)GuildPlayerRecord.GuildPlayerRank.MEMBER || newRank > (int)GuildPlayerRecord.GuildPlayerRank.LEADER)
+                            response.status = PromoteDemoteResponse.ResponseStatus.INVALID_PROMOTEE_LEVEL;
+                        else
+                        {
+                            target["rank"] = newRank;
+                            if (newRank == (int)GuildPlayerRecord.GuildPlayerRank.LEADER)
+                                me["rank"] = (int)GuildPlayerRecord.GuildPlayerRank.LIEUTENANT;
+                            SaveGuilds(guilds);
+                            response.status = PromoteDemoteResponse.ResponseStatus.PLAYER_UPDATED_SUCCESSFULLY;
+                        }
+                        Send(MessageType.MsgType_PromoteDemoteResponse, response);
+                        return false;
+                    }
+
+                case MessageType.MsgType_BanishGuildMemberRequest:
+                    {
+                        ulong banished = Wire.Unpack<BanishGuildMemberRequest>(msg).banishee_account_id;
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        BanishGuildMemberResponse response = new BanishGuildMemberResponse();
+                        JObject target = guild != null ? ((JArray)guild["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == banished) : null;
+                        if (!InGuild(me))
+                            response.status = BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_NOT_IN_GUILD;
+                        else if (target == me)
+                            response.status = BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_CANT_BANISH_SELF;
+                        else if (target == null)
+                            response.status = BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_TARGET_NOT_IN_GUILD;
+                        else if ((int)me["rank"] <= (int)target["rank"] || (int)me["rank"] < (int)GuildPlayerRecord.GuildPlayerRank.LIEUTENANT)
+                            response.status = BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_PERMISSION_DENIED;
+                        else
+                        {
+                            target.Remove();
+                            SaveGuilds(guilds);
+                            Account gone = m_server.Accounts.Get(banished);
+                            if (gone != null)
+                            {
+                                gone.Player["guild_name"] = string.Empty;
+                                m_server.Accounts.Save(gone);
+                            }
+                            response.status = BanishGuildMemberResponse.ResponseStatus.STATUS_SUCCESS;
+                        }
+                        Send(MessageType.MsgType_BanishGuildMemberResponse, response);
+                        return false;
+                    }
+
+                case MessageType.MsgType_GuildDonateGoldRequest:
+                    {
+                        // Gold donated raises the guild's level by the data set's guild_perks levels.
+                        uint amount = Wire.Unpack<GuildDonateGoldRequest>(msg).amount;
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        GuildDonateGoldResponse response = new GuildDonateGoldResponse();
+                        JObject perks = Data.GuildPerks;
+                        JArray levels = perks != null ? (JArray)perks["guild_levels"] : new JArray();
+                        uint cap = levels.Count > 0 ? (uint)levels[levels.Count - 1]["gold_to_unlock"] : 0;
+                        if (!InGuild(me))
+                            response.status = GuildDonateGoldResponse.ResponseStatus.GUILD_MEMBER_NOT_FOUND;
+                        else if (((long?)Player["gold"] ?? 0) < amount)
+                            response.status = GuildDonateGoldResponse.ResponseStatus.INSUFFICIENT_GOLD;
+                        else if ((uint)guild["gold_donated"] >= cap)
+                            response.status = GuildDonateGoldResponse.ResponseStatus.MAX_CAPACITY_REACHED;
+                        else
+                        {
+                            uint taken = Math.Min(amount, cap - (uint)guild["gold_donated"]);
+                            Deduct("gold", taken);
+                            uint total = (uint)guild["gold_donated"] + taken;
+                            guild["gold_donated"] = total;
+                            SaveGuilds(guilds);
+                            response.status = GuildDonateGoldResponse.ResponseStatus.SUCCESS;
+                            response.total_gold_donated = total;
+                            response.unlocked_guild_level = (uint)levels.Count(l => total >= (uint)l["gold_to_unlock"]);
+                        }
+                        Send(MessageType.MsgType_GuildDonateGoldResponse, response);
+                        return response.status == GuildDonateGoldResponse.ResponseStatus.SUCCESS;
+                    }
+
+                case MessageType.MsgType_GuildAchievementsRequest:
+                    {
+                        // Guild achievements count what the members have done: combat points and evil.
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        GuildAchievementsResponse response = new GuildAchievementsResponse();
+                        if (!InGuild(me))
+                            response.status = GuildAchievementsResponse.ResponseStatus.PLAYER_NOT_FOUND;
+                        else
+                        {
+                            var members = ((JArray)guild["members"]).OfType<JObject>().Where(InGuild)
+                                .Select(m => m_server.Accounts.Get((ulong)m["account"])).Where(a => a != null).ToList();
+                            JObject defs = Data.GuildAchievements;
+                            foreach (JObject def in defs != null ? ((JArray)defs["guild_achievements"]).OfType<JObject>() : Enumerable.Empty<JObject>())
+                            {
+                                string field = (int)def["type"] == 3 || (int)def["type"] == 4 ? "combat_points_lifetime" : "power_rating";
+                                bool perMember = (int)def["type"] == 2 || (int)def["type"] == 4;
+                                var values = members.Select(a => (uint)((long?)a.Player[field] ?? 0)).ToList();
+                                uint value = perMember ? (values.Count > 0 ? values.Max() : 0) : (uint)values.Sum(v => (long)v);
+                                uint rank = 0;
+                                foreach (JObject r in ((JArray)def["ranks"]).OfType<JObject>())
+                                {
+                                    uint need = (uint)r["value"];
+                                    bool reached = perMember && r["num_members"] != null
+                                        ? values.Count(v => v >= need) >= (int)r["num_members"]
+                                        : value >= need;
+                                    if (!reached)
+                                        break;
+                                    rank++;
+                                }
+                                GuildAchievement a = new GuildAchievement();
+                                a.key = (string)def["key"];
+                                a.rank = rank;
+                                a.value = value;
+                                response.achievements.Add(a);
+                            }
+                            response.status = GuildAchievementsResponse.ResponseStatus.SUCCESS;
+                        }
+                        Send(MessageType.MsgType_GuildAchievementsResponse, response);
+                        return false;
+                    }
+
                 default:
                     return false;
             }

@@ -160,7 +160,7 @@ namespace GameServer
                     Player["acknowledged_spender_conversion_offer"] = true;
                     return true;
                 default:
-                    return HandleGuild(type, msg);
+                    return HandleGuildArmy(type, msg);
             }
         }
 

@@ -330,6 +330,14 @@ namespace GameServer
                 seen["allow_revenge"] = true;
                 seen["raid_type"] = 0;
                 List(defender, "combat_summaries").Add(seen);
+                // The defender's inbox tells of the raid (NotificationData.Message).
+                List(defender, "cs_messages").Add(new JObject
+                {
+                    ["uuid"] = replayName,
+                    ["string_id"] = victory ? "NOTIFICATION_DEFENSE_LOST" : "NOTIFICATION_DEFENSE_WON",
+                    ["string_params"] = new JArray { (string)Player["dungeon_name"] ?? string.Empty, gold.ToString(), stone.ToString() },
+                    ["start_time"] = DateTimeOffset.FromUnixTimeMilliseconds(now).UtcDateTime.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture),
+                });
                 m_server.Accounts.Save(match.Opponent);
             }
 
