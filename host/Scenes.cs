@@ -45,7 +45,7 @@ namespace Host
 			Camera3D(loading3D);
 
 			foreach (string name in new[] { "NetworkController", "NimbleController", "SocialController", "TelemetryManager",
-				"LoginUIController", "HockeyApp", "LoginController" })
+				"HockeyApp", "LoginController" })
 				Single(name);
 			GameObject notifications = Single("NotificationController");
 			Add(notifications, "NotificationServicesAndroid");
@@ -59,10 +59,22 @@ namespace Host
 				"EffectController", "DungeonTombstoneController", "ProjectileSpawnController", "SpellsController", "CombatController",
 				"DigController" })
 				Single(name);
-			Hud(new[] { "BuildUIController", "MenuUIController", "TutorialController", "TutorialWindow", "DialogWindow",
+			// Post-login popups and links: they read the player and the build HUD, so they come with the dungeon.
+			Single("LoginUIController");
+			Single("DeepLinkingController");
+			GameObject hud = Hud(new[] { "BuildUIController", "MenuUIController", "TutorialController", "TutorialWindow", "DialogWindow",
 				"GuildController", "NotificationsHudButton", "BadgeController", "UserGuidanceWindow", "HelpDialogController",
 				"CenterScreenMessage", "SpenderConversionOfferController", "WhatsNewWindow", "FloatingUIController",
 				"PopupController", "HealthBarPanelController", "PanelManager", "ReplayDialogWindow", "ActiveSpellUI" });
+			// The age gate (opened from the guild chat) starts hidden, its title inside its window.
+			Component ageGate = Add(Obj("AgeGate", hud, UI), "AgeGate");
+			if (ageGate != null)
+			{
+				GameObject window = Obj("Window", ageGate.gameObject, UI);
+				Set(ageGate, "Window", window);
+				Make(ageGate, "Title", window);
+				window.SetActive(false);
+			}
 			Common();
 		}
 
@@ -98,8 +110,7 @@ namespace Host
 		// Present in every scene: platform glue that does not outlive its scene.
 		static void Common()
 		{
-			foreach (string name in new[] { "DeepLinkingController", "BackKeyController", "QualitySettingsController", "AgeGate",
-				"PlayhavenInit" })
+			foreach (string name in new[] { "BackKeyController", "QualitySettingsController", "PlayhavenInit" })
 				Single(name);
 			Add(Obj("PlayHavenManager", null, 0), "PlayHaven.PlayHavenManager");
 		}
@@ -123,11 +134,12 @@ namespace Host
 		}
 
 		// A UI root with one object for each of the scripts.
-		static void Hud(string[] scripts)
+		static GameObject Hud(string[] scripts)
 		{
 			GameObject root = UiRoot();
 			foreach (string name in scripts)
 				Add(Obj(name, root, UI), name);
+			return root;
 		}
 
 		// ---- the loading screen ------------------------------------------------------------------
@@ -138,6 +150,10 @@ namespace Host
 			Component ls = Add(go, "LoadingScreen");
 			if (ls == null) return;
 			Set(ls, "Backgroundcollider", ScreenCollider("Backgroundcollider", go, 10f));
+			GameObject bar = Make(ls, "ProgressBar", go);
+			Make(ls, "ProgressBarBackground", bar, typeof(UISprite));
+			Set(bar.GetComponent<UISlider>(), "foreground", Make(ls, "ProgressBarForeground", bar, typeof(UISprite)).transform);
+			Make(ls, "ProgressLabel", go);
 			GameObject impCollider = Obj("ImpCollider", go, UI);
 			impCollider.transform.localPosition = new Vector3(0f, 0f, 4f);
 			Set(ls, "ImpCollider", impCollider.AddComponent<BoxCollider>());
@@ -288,14 +304,14 @@ namespace Host
 		}
 
 		// A child object named after the field, holding what the field's type asks for, set into the field.
-		static GameObject Make(Component owner, string field, GameObject parent)
+		static GameObject Make(Component owner, string field, GameObject parent, Type type = null)
 		{
 			FieldInfo f = Field(owner, field);
 			if (f == null) return null;
 			GameObject go = Obj(field, parent, parent.layer);
 			if (f.FieldType == typeof(GameObject)) f.SetValue(owner, go);
 			else if (f.FieldType == typeof(Transform)) f.SetValue(owner, go.transform);
-			else f.SetValue(owner, go.AddComponent(f.FieldType));
+			else f.SetValue(owner, go.AddComponent(type ?? f.FieldType));
 			return go;
 		}
 

@@ -573,7 +573,7 @@ public sealed partial class dkserializer : TypeModel {
     }
 
     /// <summary>
-    /// Chat notification kinds use fixed codes 0 to 9. Both switches must change together when a
+    /// Chat notification kinds use fixed codes 0 to 12. Both switches must change together when a
     /// kind is added.
     /// </summary>
     private static void Write(dkprotocol.ChatNotificationType dkForValue, ProtoWriter dkForWriter) {
@@ -609,6 +609,15 @@ public sealed partial class dkserializer : TypeModel {
         case ChatNotificationType.NOTIFICATION_TYPE_LEADER_IDLE_REPLACE:
             ProtoWriter.WriteInt32(9, dkForWriter);
             break;
+        case ChatNotificationType.NOTIFICATION_TYPE_PERK_EXPIRE_SOON:
+            ProtoWriter.WriteInt32(10, dkForWriter);
+            break;
+        case ChatNotificationType.NOTIFICATION_TYPE_PERK_EXPIRED:
+            ProtoWriter.WriteInt32(11, dkForWriter);
+            break;
+        case ChatNotificationType.NOTIFICATION_TYPE_MEMBER_RENAME:
+            ProtoWriter.WriteInt32(12, dkForWriter);
+            break;
         default:
             ProtoWriter.ThrowEnumException(dkForWriter, dkForValue);
             break;
@@ -617,7 +626,7 @@ public sealed partial class dkserializer : TypeModel {
 
     private static dkprotocol.ChatNotificationType Read(dkprotocol.ChatNotificationType dkForValue, ProtoReader dkForReader) {
     dkprotocol.ChatNotificationType notificationType = default(dkprotocol.ChatNotificationType);
-    // Codes outside 0 to 9 throw rather than yielding a default notification kind.
+    // Codes outside 0 to 12 throw rather than yielding a default notification kind.
     int raw = dkForReader.ReadInt32();
     switch (raw) {
     case 0:
@@ -649,6 +658,15 @@ public sealed partial class dkserializer : TypeModel {
         break;
     case 9:
         notificationType = ChatNotificationType.NOTIFICATION_TYPE_LEADER_IDLE_REPLACE;
+        break;
+    case 10:
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_PERK_EXPIRE_SOON;
+        break;
+    case 11:
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_PERK_EXPIRED;
+        break;
+    case 12:
+        notificationType = ChatNotificationType.NOTIFICATION_TYPE_MEMBER_RENAME;
         break;
     default:
         dkForReader.ThrowEnumException(typeof(dkprotocol.ChatNotificationType), raw);

@@ -7,6 +7,6 @@ public class AchievementsButton : MonoBehaviour
 {
 	private void OnClick()
 	{
-		BuildUIController.OpenAchievementsClicked();
+		MenuUIController.ShowAchievementsWindow();
 	}
 }

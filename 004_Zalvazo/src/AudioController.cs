@@ -531,8 +531,20 @@ public class AudioController : MonoBehaviour
         {
             return;
         }
+        PostEvent(eventName, tile.ToVector3() + new Vector3(0.5f, 0f, 0.5f));
+    }
+
+    /// <summary>
+    /// Posts an event at a world position: on an emitter object moved there.
+    /// </summary>
+    public static void PostEvent(string eventName, Vector3 position)
+    {
+        if (string.IsNullOrEmpty(eventName))
+        {
+            return;
+        }
         GameObject emitter = Instance.m_tileEmitter;
-        emitter.transform.position = tile.ToVector3() + new Vector3(0.5f, 0f, 0.5f);
+        emitter.transform.position = position;
         PostEvent(eventName, emitter);
     }
 

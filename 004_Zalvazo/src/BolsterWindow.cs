@@ -170,7 +170,7 @@ public class BolsterWindow : MonoBehaviour
 
 		if( m_primaryBoostAnchor != null )
 		{
-			if( m_building.TieredBuildingData.primary_imp_bolster_type == BuildingData.BuildingBolsterType.NONE )
+			if( m_building.TieredBuildingData.primary_imp_bolster_type == BolsterType.BOLSTER_NONE )
 			{
 				m_primaryBoostAnchor.SetActive( false );
 			}
@@ -181,7 +181,7 @@ public class BolsterWindow : MonoBehaviour
 		}
 		if( m_secondaryBoostAnchor != null )
 		{
-			if( m_building.TieredBuildingData.secondary_imp_bolster_type == BuildingData.BuildingBolsterType.NONE )
+			if( m_building.TieredBuildingData.secondary_imp_bolster_type == BolsterType.BOLSTER_NONE )
 			{
 				m_secondaryBoostAnchor.SetActive( false );
 			}

@@ -1541,7 +1541,7 @@ public class BuildingController : MonoBehaviour {
             m_rangeCircleController.Tile = Building.Tile + Footprint / 2;
 
             if (Building.SensorMode != null) {
-              m_rangeCircleController.CurrentMode = Building.SensorMode.Value;
+              m_rangeCircleController.CurrentMode = Building.SensorMode;
             }
           }
         }

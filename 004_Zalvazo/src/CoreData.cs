@@ -449,7 +449,7 @@ public class CoreData
         return (tiered != null) ? tiered.GetTier(tier) : null;
     }
 
-    public SpellData GetSpellData(string name, int tier)
+    public SpellData GetSpellData(string name, int tier = 0)
     {
         TieredSpellData tiered = this.GetTieredSpellData(name);
         return (tiered != null) ? tiered.GetTier(tier) : null;

@@ -1063,7 +1063,7 @@ public class Creature : IDungeonObject, IStatusObject, ITurnObject
         }
     }
 
-    public bool RemoveStatusEffect(StatusFlag flag, int count)
+    public bool RemoveStatusEffect(StatusFlag flag, int count = int.MaxValue)
     {
         if (ReplayRecorder.Instance != null)
         {

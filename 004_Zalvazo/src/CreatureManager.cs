@@ -631,7 +631,7 @@ public class CreatureManager
         // Stays at uint.MaxValue when no deployable unit can be bought, whether because of its
         // summon limit or an unmet requirement.
         uint leastPossible = uint.MaxValue;
-        string[] levelableCreatures = DkUtil.GetDeployableCreatures();
+        List<string> levelableCreatures = DkUtil.GetDeployableCreatures();
         foreach (string creature in levelableCreatures)
         {
             TieredCreatureData tcd = GameManager.CoreData.GetTieredCreatureData(creature);

@@ -510,6 +510,25 @@ public class DialogWindow : MonoSingleton<DialogWindow> {
     MonoSingleton<SocialController>.Instance.ForceReauthenicateOnResume();
   }
 
+  // Offers the social incentive gems for signing in to the platform's game service; connecting
+  // goes through the same reauthentication as the store's social warning.
+  public static void ShowSocialIncentiveFreeGemsPrompt() {
+    ShowModal(StringTables.Ui["DIALOG_SOCIAL_INCENTIVE_TITLE"],
+              StringTables.Ui["DIALOG_SOCIAL_INCENTIVE_TEXT", GameManager.CoreData.social_incentive_gem_rewards],
+              new DialogButtonParams(StringTables.Ui["DIALOG_CONNECT_BUTTON"], MonoSingleton<SocialController>.Instance.ReauthenticateAndroidPlatformServices, null,
+                SocialController.isDeviceAmazon() ? Instance.GameCircleImage : Instance.GameCenterImage),
+              new DialogButtonParams(StringTables.Ui["DIALOG_IGNORE_BUTTON"]));
+  }
+
+  public static void ShowSocialIncentiveFreeGemsRewardPrompt() {
+    ShowModal(StringTables.Ui["DIALOG_SOCIAL_INCENTIVE_REWARD_TITLE"],
+              StringTables.Ui["DIALOG_SOCIAL_INCENTIVE_REWARD_TEXT", GameManager.CoreData.social_incentive_gem_rewards],
+              new DialogButtonParams(StringTables.Ui["DIALOG_CONTINUE"]), null,
+              Instance.GemCornerImage);
+
+    AudioController.PostEvent(AudioController.Ui.BuyGems);
+  }
+
   public static void ShowPurchaseFulfilledPrompt() {
     ShowModal(StringTables.Ui["DIALOG_PURCHASE_COMPLETE_GEMS_TITLE"],
               StringTables.Ui["DIALOG_PURCHASE_COMPLETE_GEMS_TEXT"], 

@@ -19,6 +19,9 @@ public static class DkUtil
 	public const uint c_oneMinuteS = 60;
 	public const uint c_oneHourS = 3600;
 	public const uint c_oneMinuteMS = 60000;
+	public const int MILLISECONDS_IN_A_SECOND = 1000;
+	// Dungeon positions count Creature.MOVE_UNITS_PER_TILE units per tile.
+	public const int TILE_SIZE = Creature.MOVE_UNITS_PER_TILE;
 	public const uint c_fiveMinutesMS = 300000;
 	public const uint c_oneHourMS = 3600000;
 	public const uint c_oneDayMS = 86400000;
@@ -780,7 +783,7 @@ public static class DkUtil
 	/// alone. With shrinkOnly false it always scales to fill maxSize, growing if needed. A zero
 	/// scale component divides by zero.
 	/// </summary>
-	public static void FitKeepingRatio(Transform transform, Vector2 maxSize, bool shrinkOnly = true)
+	public static void FitKeepingRatio(this Transform transform, Vector2 maxSize, bool shrinkOnly = true)
 	{
 		Vector2 newScale = transform.localScale;
 
@@ -1065,7 +1068,7 @@ public static class DkUtil
 		return spritePrefix + @"creature_" + DkUtil.StripPrefabName(creature);
 	}
 
-	public static string GetSpellSpriteName(string spell, SpellSpriteType spriteType)
+	public static string GetSpellSpriteName(string spell, SpellSpriteType spriteType = SpellSpriteType.Default)
 	{
 		// icon_spell_%s, icons_deployable_spells_%s, icons_rcrop_spells_%s
 		string spritePrefix = string.Empty;
@@ -2423,6 +2426,11 @@ public static class DkUtil
 		get { return MonoSingleton<TutorialController>.Instance != null && MonoSingleton<TutorialController>.Instance.InMainTutorial; }
 	}
 	
+	public static bool IsInTutorial
+	{
+		get { return InMainTutorial || InMiniTutorial; }
+	}
+	
 	public static bool InMiniTutorial
 	{
 		get { return MonoSingleton<TutorialController>.Instance != null && MonoSingleton<TutorialController>.Instance.InMiniTutorial; }
@@ -2489,7 +2497,7 @@ public static class DkUtil
 	/// Checks only storage capacity against the cost, not the amount the player has, so a price
 	/// above max storage can never be paid.
 	/// </summary>
-	public static bool NotifyInsufficientResourceCapacity(uint goldAmount, uint stoneAmount, bool isOverridable = false)
+	public static bool NotifyInsufficientResourceCapacity(uint goldAmount, uint stoneAmount = 0, bool isOverridable = false)
 	{
 		// Fallback, if no player just return never met
 		if (GameManager.CurrentPlayer == null)

@@ -1030,7 +1030,7 @@ public class DungeonLayout
         usedExtent.Clamp(IntVector2.Zero, dungeonMax);
 
         // Clamp it between 0 and width/height before getting in creature grids
-        List<Creature> creatures = CreatureGrid.GetCreaturesInArea(extent, usedExtent, teamFilter, ignorelist: ignoreList, threatList: threatList);
+        List<Creature> creatures = CreatureGrid.GetCreaturesInArea(extent, usedExtent, teamFilter, ignoreList: ignoreList, threatList: threatList);
 
         if (creatures != null)
         {
@@ -1081,7 +1081,7 @@ public class DungeonLayout
         usedExtent.Clamp(IntVector2.Zero, dungeonMax);
 
         // Clamp it between 0 and width/height before getting in creature grids
-        List<Creature> creatures = CreatureGrid.GetCreaturesInArea(extent, usedExtent, teamFilter, ignorelist:ignoreList, threatList: null);
+        List<Creature> creatures = CreatureGrid.GetCreaturesInArea(extent, usedExtent, teamFilter, ignoreList:ignoreList, threatList: null);
         int totalCreatures = 0;
         if ( creatures != null)
         {

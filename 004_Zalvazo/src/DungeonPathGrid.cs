@@ -78,7 +78,7 @@ public class DungeonPathGrid
 		m_pathGrid[cube.Position.x, cube.Position.y].Weight = weight;
 	}
 
-	public bool HasPath(IntVector2 pathStart, IntVector2 tileEnd, bool removeLastNode, CanBurrow canBurrow = CanBurrow.DISALLOW_BURROW)
+	public bool HasPath(IntVector2 pathStart, IntVector2 tileEnd, bool removeLastNode = false, CanBurrow canBurrow = CanBurrow.DISALLOW_BURROW)
 	{
 		return HasPath(pathStart, tileEnd, 1, 1, removeLastNode, canBurrow);
 	}

@@ -63,7 +63,7 @@ public class GetDKPremiumWindow : MonoBehaviour
         }
 
         // client trust
-        GameManager.CurrentPlayer.BoostDataChanged(true, m_dkPremiumBoost.id, (ulong)(m_dkPremiumBoost.duration_hours * 3600000u) + (ulong)SyncClock.Current, (ulong)(m_dkPremiumBoost.cooldown_hours * 3600000u));
+        GameManager.CurrentPlayer.BoostDataChanged(true, m_dkPremiumBoost.id, (ulong)(m_dkPremiumBoost.duration_hours * 3600000u) + (ulong)SyncClock.Current, (long)(m_dkPremiumBoost.cooldown_hours * 3600000u));
 
         if(OnDkPremiumPurchased != null)
         {

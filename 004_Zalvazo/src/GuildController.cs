@@ -1081,7 +1081,7 @@ public class GuildController : MonoSingleton<GuildController> {
 
         // The casts change signedness or width without range checks, so out-of-range reply values
         // wrap instead of failing.
-        timer.start_time_ms = (ulong)msg.cooldown_start_time_ms;
+        timer.start_time_ms = (long)msg.cooldown_start_time_ms;
         timer.duration_ms = (long)msg.cooldown_duration_ms;
         timer.acceleration_ms = msg.cooldown_acceleration_ms;
         timer.speed_percent = (int)msg.cooldown_speed_percent;
@@ -1103,7 +1103,7 @@ public class GuildController : MonoSingleton<GuildController> {
     {
         // Local guild data is cleared only on success, but listeners get the data and the status
         // on every reply, so the UI can refresh after a failure too.
-        if (status == GuildPlayerQuitResponse.ResponseStatus.SUCCESS)
+        if (status == dkprotocol.GuildPlayerQuitResponse.ResponseStatus.SUCCESS)
         {
             TelemetryManager.LogGuildJoinLeave(false);
 

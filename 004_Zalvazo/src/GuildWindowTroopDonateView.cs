@@ -176,16 +176,16 @@ public class GuildWindowTroopDonateView : GuildWindowTroopView
 			                                                          DkUtil.FormatShortTimerTextS(GameManager.CoreData.guild_variables.deposit_cooldown_time_secs, 1)]
 			                                       , AudioController.Voice.GuildLend);
 
-			if (msg.remaining_cooldown_msSpecified)
+			if (msg.cooldown_duration_msSpecified)
 			{
-				SetCooldown((long) msg.remaining_cooldown_ms);
+				SetCooldown((long) msg.cooldown_duration_ms);
 			}
 		}
 		else if (msg.status == GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT)
 		{
-			if (msg.remaining_cooldown_msSpecified)
+			if (msg.cooldown_duration_msSpecified)
 			{
-				SetCooldown((long) msg.remaining_cooldown_ms);
+				SetCooldown((long) msg.cooldown_duration_ms);
 			}
 		}
 		else

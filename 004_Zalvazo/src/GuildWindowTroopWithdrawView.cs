@@ -179,16 +179,16 @@ public class GuildWindowTroopWithdrawView : GuildWindowTroopView
 				}
 			}
 			
-			if (msg.remaining_cooldown_msSpecified)
+			if (msg.cooldown_duration_msSpecified)
 			{
-				SetCooldown((long) msg.remaining_cooldown_ms);
+				SetCooldown((long) msg.cooldown_duration_ms);
 			}
 		}
 		else if (msg.status == GuildArmyTransactionResponse.ResponseStatus.COOLDOWN_IN_EFFECT)
 		{
-			if (msg.remaining_cooldown_msSpecified)
+			if (msg.cooldown_duration_msSpecified)
 			{
-				SetCooldown((long) msg.remaining_cooldown_ms);
+				SetCooldown((long) msg.cooldown_duration_ms);
 			}
 		}
 		else

@@ -46,7 +46,7 @@ public class HockeyApp : MonoSingleton< HockeyApp > {
         packageID = NimbleController.GetBundleId();
 
         bool amazon = SocialController.isDeviceAmazon();
-        if (SocialController.GetRegion() == SocialController.Region.US)
+        if (SocialController.GetRegion() == SocialController.REGION.NA)
         {
             if (amazon)
             {

@@ -767,7 +767,7 @@ public class InputController : MonoBehaviour
         return tilePos;
     }
 
-    public static Vector3 ScreenPointToPlanePosition(Vector2 screenPoint, float planeHeight)
+    public static Vector3 ScreenPointToPlanePosition(Vector2 screenPoint, float planeHeight = 0f)
     {
         Plane plane = new Plane(Vector3.up, new Vector3(0, planeHeight, 0));
         return ScreenPointToPlanePosition(screenPoint, plane);

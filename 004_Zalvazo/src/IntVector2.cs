@@ -31,11 +31,11 @@ public struct IntVector2
     }
 
     /// <summary>
-    /// The tile on the ground plane: (x, 0, y).
+    /// The tile on the ground plane, or at a height above it: (x, height, y).
     /// </summary>
-    public Vector3 ToVector3()
+    public Vector3 ToVector3(float height = 0f)
     {
-        return new Vector3(x, 0f, y);
+        return new Vector3(x, height, y);
     }
 
     public IntVector3 ToIntVector3()

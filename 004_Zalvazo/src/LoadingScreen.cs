@@ -859,7 +859,7 @@ public class LoadingScreen : MonoBehaviour
                 else
                 {
                     // start the tutorial raid
-                    TutorialController.StartTutorialRaid("ftue_raid_01", dkprotocol.RaidType.RAID_ATTACK, true);
+                    TutorialController.StartTutorialRaid("ftue_raid_01", RaidType.RAID_ATTACK, true);
                 }
                 // Only this branch destroys the imp.
                 m_loadingScreen.Loading3DUIObject.DestroyImp();
@@ -875,7 +875,7 @@ public class LoadingScreen : MonoBehaviour
                 else
                 {
                     // start the tutorial raid
-                    TutorialController.StartTutorialRaid("ftue_raid_01", dkprotocol.RaidType.RAID_ATTACK, true);
+                    TutorialController.StartTutorialRaid("ftue_raid_01", RaidType.RAID_ATTACK, true);
                 }
                 break;
         }

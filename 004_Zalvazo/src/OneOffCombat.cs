@@ -314,11 +314,11 @@ public class OneOffCombat : AttackBehavior
         uint damageDealt = target.ReceiveDamage( this.GetAttackDamage( owner ), owner, (DamageType)this.damage_type );
 
         // adding status effect
-        if (this.status != StatusFlag.STATUS_NULL && this.status_duration > 0)
+        if ((StatusFlag)this.status != StatusFlag.STATUS_NULL && this.status_duration > 0)
         {
             if (target is IStatusObject)
             {
-                ((IStatusObject)target).AddStatusEffect( this.status, this.status_duration );
+                ((IStatusObject)target).AddStatusEffect( (StatusFlag)this.status, this.status_duration );
             }
         }
 

@@ -239,6 +239,8 @@ public class PlayerData
 
 	public AdjustableTimer guild_minion_donation_cooldown_timer;
 	public AdjustableTimer guild_minion_withdrawl_cooldown_timer;
+	public long guild_minion_donation_cooldown_expiration_ms;
+	public long guild_minion_withdrawal_cooldown_expiration_ms;
 	public string train_creature;
 	public AdjustableTimer train_creature_timer;
 	public CompletedScheduledRaidData completed_scheduled_raid;

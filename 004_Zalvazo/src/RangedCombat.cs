@@ -68,7 +68,7 @@ public class RangedCombat : AttackBehavior
     protected virtual void FireProjectile(Creature owner, int turnDeltaMS)
     {
         Projectile.FireProjectile( owner, owner.Target, this.base_projectile_speed, 0, this.GetAttackDamage( owner ),
-                                       this.damage_type, turnDeltaMS, owner.Team, this.status, this.status_duration );
+                                       (DamageType)this.damage_type, turnDeltaMS, owner.Team, (StatusFlag)this.status, this.status_duration );
     }
 
     public void TriggerAttack( Creature owner, int turnDeltaMS )

@@ -32,7 +32,7 @@ public class ReplayDialogWindowListItem : MonoBehaviour
 		{
 			Player.text = summary.player_name;
 
-			Trophies.text = DkUtil.FormatAmountText(summary.elo_delta, withPlus: true);
+			Trophies.text = DkUtil.FormatAmountText(summary.elo_delta, showSign: true);
 
 			// Elapsed time since the attack in milliseconds, e.g. 90000 is shown as 1:30; a future
 			// or equal time shows no text.

@@ -275,7 +275,7 @@ public class SocialController
         yield return new WaitForEndOfFrame();
         Zalvazo.Debug.Log("Sign out detected");
 
-        LoadingScreen.HandleDisconnect(LoadingScreen.DisconnectMode.USER_LOGOUT_FROM_PLATFORM);
+        LoadingScreen.HandleDisconnect(0);
     }
 
     private void ScheduleUserAuthCheck()

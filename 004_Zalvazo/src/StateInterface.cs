@@ -105,7 +105,7 @@ public interface IDungeonObject
 	/// <param name="damage">The amount of hit points being subtracted</param>
 	/// <param name="sender">The creator of the request to damage</param>
 	/// <returns>The amount of hit points applied</returns>
-	uint ReceiveDamage(uint damage, IDungeonObject sender, DamageType damageType = DamageType.DMG_NORMAL, string spellCast = "");
+	uint ReceiveDamage(uint damage, IDungeonObject sender = null, DamageType damageType = DamageType.DMG_NORMAL, string spellCast = "");
 
 	/// <summary>
 	/// Posts an amount of healing the object to process.  On the server this will cause the 
@@ -114,7 +114,7 @@ public interface IDungeonObject
 	/// <param name="lifeGain">The amount of hit points being added</param>
 	/// <param name="sender">The creator of the request to heal</param>
 	/// <returns></returns>
-	uint ReceiveHealing(uint lifeGain, IDungeonObject sender, HealingType healingType = HealingType.HEAL_NORMAL);
+	uint ReceiveHealing(uint lifeGain, IDungeonObject sender = null, HealingType healingType = HealingType.HEAL_NORMAL);
 
 	/// <summary>
 	/// Returns the tile location of the closest tile on this object, as if

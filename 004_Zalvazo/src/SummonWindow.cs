@@ -319,7 +319,7 @@ public class SummonWindow : FullScreenUIWindow {
         }
 
         // Check to see if the player has enough resources
-        if (DkUtil.NotifyPurchaseMoreResources(data.GetCost(), delegate { this.RetrySummon(creature); }, true)) {
+        if (DkUtil.NotifyPurchaseMoreResources(data.GetCost(), delegate { this.RetrySummon(creature); })) {
             return;
         }
 

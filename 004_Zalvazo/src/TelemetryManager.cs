@@ -930,7 +930,7 @@ public class TelemetryManager : MonoBehaviour
         Flurry.Instance.LogEvent( "misc.wallpaper_prompt", flurryParamMap );
     }
 
-    public static void LogQuestCheckpoint( QuestController.TelemetryQuestState state, string questKeyRank, string extra )
+    public static void LogQuestCheckpoint( QuestController.TelemetryQuestState state, string questKeyRank, string extra = "" )
     {
         LogEAEvent( SynergyTrackingEventType.EVT_GP_ACHIEVEMENTS_CHECKPOINTS_EAL, SynergyTrackingEventKey.EVT_KEYTYPE_ENUMERATION, state.ToString(), SynergyTrackingEventKey.EVT_KEYTYPE_ENUMERATION, questKeyRank, SynergyTrackingEventKey.EVT_KEYTYPE_ENUMERATION, extra );
         

@@ -562,7 +562,7 @@ public class TutorialController : MonoSingleton<TutorialController>
 		return GameManager.CoreData.GetDefenseRaidSummary(raidName);
 	}
 
-	public static void StartTutorialRaid(string raidName, RaidType type, bool scouting)
+	public static void StartTutorialRaid(string raidName, RaidType type, bool scouting = false)
 	{
 		switch(type)
 		{

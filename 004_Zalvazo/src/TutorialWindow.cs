@@ -136,7 +136,7 @@ public class TutorialWindow : MonoBehaviour
 	 * @param tutorialSequence - the tutorial sequence that this window should show dialogue and
 	 * characters for.
 	 */
-	public void ShowTutorial(TutorialData.TutorialSequence tutorialSequence, GameObject tapUIObject)
+	public void ShowTutorial(TutorialData.TutorialSequence tutorialSequence, GameObject tapUIObject = null)
 	{
 		m_tapUIObject = tapUIObject;
 		TutorialWindowAnchor.SetActive(true);

@@ -177,7 +177,7 @@ public class UnlockWindowPipBar : MonoBehaviour
     /// to must be at least 1, since the indicator is placed over pip to-1. onFinished runs when the
     /// reveal tween ends.
     /// </summary>
-    public void AnimatePipsFilled(int from, int to, System.Action onFinished)
+    public void AnimatePipsFilled(int from, int to, System.Action onFinished = null)
     {
         float fromPercent = GetPercentForPipsFilled(from);
         float toPercent = GetPercentForPipsFilled(to);
