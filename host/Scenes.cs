@@ -56,8 +56,7 @@ namespace Host
 		{
 			Dungeon();
 			foreach (string name in new[] { "CreatureSpawnControllerBuild", "JobController", "TurnController", "InputController",
-				"EffectController", "DungeonTombstoneController", "ProjectileSpawnController", "SpellsController", "CombatController",
-				"DigController" })
+				"EffectController", "DungeonTombstoneController", "ProjectileSpawnController", "SpellsController", "DigController" })
 				Single(name);
 			// Post-login popups and links: they read the player and the build HUD, so they come with the dungeon.
 			Single("LoginUIController");
@@ -242,6 +241,11 @@ namespace Host
 		static void RegisterPrefabs()
 		{
 			Resources.RegisterPrefab(TransitionScreenPath, delegate (GameObject root) { Add(root, "TransitionScreenController"); });
+			Resources.RegisterPrefab("UI/GenericPopup", delegate (GameObject root)
+			{
+				Add(root, "FloatingUIController");
+				Add(root, "PopupBase");
+			});
 
 			// The imp that drops onto the loading screen, and the model it shows.
 			Resources.RegisterPrefab("LoadingScreenImp", delegate (GameObject root)

@@ -84,7 +84,7 @@ namespace GameServer
             response.up_to_date = false;
             response.data = set;
             FullDataBody = Wire.Gzip(Wire.Pack(response));
-            FullDataHash = CacheHash.Of(FullDataBody);
+            FullDataHash = DkUtil.JenkinsHash(FullDataBody);
         }
 
         /// <summary>
