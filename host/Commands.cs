@@ -110,11 +110,7 @@ namespace Host
 		// The user's input keeps the connection from the idle drop, as the game's own input would.
 		static void NetworkActivity()
 		{
-			Type t = Scenes.Find("NetworkController");
-			if (t == null) return;
-			UnityEngine.Object nc = UnityEngine.Object.FindObjectOfType(t);
-			MethodInfo m = t.GetMethod("SetActive", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static, null, Type.EmptyTypes, null);
-			if (m != null && (m.IsStatic || nc != null)) m.Invoke(m.IsStatic ? null : nc, null);
+			if (NetworkController.Instance != null) NetworkController.Instance.SetActive();
 		}
 
 		// Down at from, moved in steps of at most 20 pixels, up at to.
@@ -157,6 +153,7 @@ namespace Host
 			sb.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
 			sb.Append("game state: ").Append(GameState()).Append('\n');
 			sb.Append("loading screen: ").Append(LoadingState()).Append('\n');
+			sb.Append("build HUD: ").Append(HudState()).Append('\n');
 
 			Dictionary<GameObject, List<string>> groups = new Dictionary<GameObject, List<string>>();
 			List<GameObject> order = new List<GameObject>();
@@ -182,6 +179,9 @@ namespace Host
 		// The loading screen's state, or "none".
 		public static string LoadingState() { return Describe(StaticCall("LoadingScreen", "GetState")); }
 
+		// The build HUD's state ("Initial" when it shows over the player's dungeon), or "none".
+		public static string HudState() { return Describe(StaticValue("BuildUIController", "CurrentState")); }
+
 		static List<string> Group(Dictionary<GameObject, List<string>> groups, List<GameObject> order, GameObject g)
 		{
 			List<string> list;
@@ -194,11 +194,18 @@ namespace Host
 			return list;
 		}
 
-		// The nearest panel above the object, else its root.
+		// The nearest panel or window (a script named ...Window or ...Dialog) above the object, else its root.
 		static GameObject Owner(GameObject go)
 		{
 			for (Transform t = go.transform; t != null; t = t.parent)
+			{
 				if (t.GetComponent<UIPanel>() != null) return t.gameObject;
+				foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())
+				{
+					string name = mb.GetType().Name;
+					if (name.EndsWith("Window") || name.EndsWith("Dialog")) return t.gameObject;
+				}
+			}
 			return go.transform.root.gameObject;
 		}
 

@@ -74,7 +74,56 @@ namespace Host
 				Make(ageGate, "Title", window);
 				window.SetActive(false);
 			}
+			ProgressWindows(hud);
 			Common();
+		}
+
+		// The HUD's progression, inbox and settings windows, each set into its controller's field and hidden: the
+		// leaderboards (player and guild boards, the league), quests, the inbox, achievements and their unlock popup,
+		// the rate-the-app popup, the settings pages.
+		static void ProgressWindows(GameObject hud)
+		{
+			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
+			Component menuUI = hud.transform.Find("MenuUIController").GetComponent(Find("MenuUIController"));
+			Component boards = HudWindow(buildUI, "LeaderboardWindow", hud, "LeaderboardWindow");
+			GameObject view = Obj("LeaderboardView", boards.gameObject, UI);
+			Component switcher = Add(view, "LeaderboardViewSwitcher");
+			foreach (string board in new[] { "PlayerLeaderboardView", "GuildLeaderboardView" })
+			{
+				GameObject go = Obj(board, view, UI);
+				Component controller = Add(go, "LeaderboardController");
+				Set(controller, "LeaderboardType", Enum.Parse(Field(controller, "LeaderboardType").FieldType, board.StartsWith("Player") ? "TOP_PLAYERS" : "TOP_GUILDS"));
+				Set(switcher, board, go);
+			}
+			Set(boards, "LeaderboardView", view);
+			GameObject league = Obj("LeagueOfEvilView", boards.gameObject, UI);
+			Add(league, "LeagueOfEvilView");
+			Set(boards, "LeagueOfEvilView", league);
+			HudWindow(buildUI, "QuestWindow", hud, "QuestWindow");
+			Component inbox = HudWindow(buildUI, "NotificationsWindow", hud, "NotificationsWindow");
+			GameObject note = Obj("NoteTemplate", inbox.gameObject, UI);
+			Add(note, "NotificationsItem");
+			Set(inbox, "m_noteTemplate", note);
+			// The unlock popup's script stays active and shows its window root for each queued rank.
+			Component unlocked = HudWindow(buildUI, "AchievementUnlockedWindow", hud, "AchievementUnlockedWindow");
+			unlocked.gameObject.SetActive(true);
+			GameObject popup = Obj("WindowRoot", unlocked.gameObject, UI);
+			Set(unlocked, "WindowRoot", popup);
+			popup.SetActive(false);
+			HudWindow(buildUI, "RateMyAppWindow", hud, "RateAppWindow");
+			HudWindow(menuUI, "AchievementsWindow", hud, "AchievementsWindow");
+			HudWindow(menuUI, "SettingsWindow", hud, "SettingsWindow");
+			HudWindow(menuUI, "GameSettingsWindow", hud, "GameSettingsWindow");
+		}
+
+		// A hidden window named after the controller's field, holding the script, set into the field.
+		static Component HudWindow(Component owner, string field, GameObject parent, string script)
+		{
+			GameObject go = Obj(field, parent, UI);
+			Component c = Add(go, script);
+			Set(owner, field, go);
+			go.SetActive(false);
+			return c;
 		}
 
 		// Another player's dungeon; its HUD comes with VisitView, loaded on top.
@@ -100,9 +149,12 @@ namespace Host
 			foreach (string name in new[] { "JobController", "TurnController", "InputController", "EffectController",
 				"DungeonTombstoneController", "ProjectileSpawnController", "SpellsController", "CombatController" })
 				Single(name);
-			Hud(new[] { "RaidUIController", "ActiveSpellUI", "DialogWindow", "TutorialController", "TutorialWindow",
+			GameObject hud = Hud(new[] { "RaidUIController", "ActiveSpellUI", "DialogWindow", "TutorialController", "TutorialWindow",
 				"HelpDialogController", "CenterScreenMessage", "FloatingUIController", "PopupController", "HealthBarPanelController",
-				"PanelManager" });
+				"PanelManager", "DeployWindow", "SpellbookController", "ScoreboardWindow" });
+			// The raid HUD opens its scoreboard when the combat results arrive.
+			Component raidUI = hud.transform.Find("RaidUIController").GetComponent(Find("RaidUIController"));
+			Set(raidUI, "ScoreboardWindow", hud.transform.Find("ScoreboardWindow").gameObject);
 			Common();
 		}
 
@@ -148,13 +200,13 @@ namespace Host
 			GameObject go = Obj("LoadingScreen", parent, UI);
 			Component ls = Add(go, "LoadingScreen");
 			if (ls == null) return;
-			Set(ls, "Backgroundcollider", ScreenCollider("Backgroundcollider", go, 10f));
+			Set(ls, "Backgroundcollider", ScreenCollider("Backgroundcollider", go, -10f));
 			GameObject bar = Make(ls, "ProgressBar", go);
 			Make(ls, "ProgressBarBackground", bar, typeof(UISprite));
 			Set(bar.GetComponent<UISlider>(), "foreground", Make(ls, "ProgressBarForeground", bar, typeof(UISprite)).transform);
 			Make(ls, "ProgressLabel", go);
 			GameObject impCollider = Obj("ImpCollider", go, UI);
-			impCollider.transform.localPosition = new Vector3(0f, 0f, 4f);
+			impCollider.transform.localPosition = new Vector3(0f, 0f, -30f);
 			Set(ls, "ImpCollider", impCollider.AddComponent<BoxCollider>());
 			impCollider.GetComponent<BoxCollider>().size = new Vector3(Screen.height * 0.5f, Screen.height * 0.5f, 1f);
 
@@ -198,7 +250,7 @@ namespace Host
 			GameObject slapObj = Obj("SlapImpController", go, UI);
 			Component slap = Add(slapObj, "SlapImpController");
 			Set(slap, "IsLoadingSlapController", true);
-			Set(slap, "BackgroundCollider", ScreenCollider("BackgroundCollider", slapObj, 5f));
+			Set(slap, "BackgroundCollider", ScreenCollider("BackgroundCollider", slapObj, -20f));
 			slapObj.SetActive(false);
 		}
 
@@ -290,7 +342,8 @@ namespace Host
 			cam.AddComponent<UICamera>();
 		}
 
-		// An object covering the whole screen of a UI root (pixel units), depth units behind the UI.
+		// An object covering the whole screen of a UI root (pixel units), at a depth towards the camera: the loading
+		// screen lies over the scene while it shows.
 		static GameObject ScreenCollider(string name, GameObject parent, float depth)
 		{
 			GameObject go = Obj(name, parent, UI);

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Rules of the dungeon grid that the game's placement, pathing and targeting code rests on.
+// Rules of the dungeon grid, the saved dungeon and costs that the game's jobs rest on.
 public class GameRulesTests
 {
     [Fact]
@@ -63,5 +63,37 @@ public class GameRulesTests
 
         Assert.Equal(new IntVector2(2, 3), tile);
         Assert.Equal(new IntVector3(200, 0, 300), tile.ToIntVector3() * 100);
+    }
+
+    [Fact]
+    public void SavedDungeonParsesFromThePlayerJsonAndAnswersBuildingQueries()
+    {
+        // The shape the server sends in the player JSON: rocks[x][y], buildings with a tile.
+        string json = "{\"size_x\":2,\"size_y\":3,\"rocks\":[[9,3,9],[9,1,9]],\"dig_tags\":[]," +
+            "\"buildings\":[{\"type\":\"gold_mine\",\"tier\":-1,\"position\":{\"x\":1,\"y\":1}}," +
+            "{\"type\":\"gold_mine\",\"tier\":2,\"position\":{\"x\":0,\"y\":1}}]}";
+        DungeonData dungeon = Newtonsoft.Json.JsonConvert.DeserializeObject<DungeonData>(json);
+
+        Assert.Equal(DungeonTileType.DTT_FLOOR, dungeon.rocks[1, 1]);
+        Assert.Equal(new IntVector2(1, 1), dungeon.buildings[0].position);
+        Assert.Equal(2, dungeon.GetBuildingCount("gold_mine"));
+        Assert.Equal(2, dungeon.GetHighestBuildingTier("gold_mine"));
+        Assert.Equal(-1, dungeon.GetHighestBuildingTier("quarry"));
+        Assert.True(dungeon.HasCompletedBuildingOfType("gold_mine"));
+        Assert.False(dungeon.HasCompletedBuildingOfType("quarry"));
+    }
+
+    [Fact]
+    public void ATierCostsItsFirstNonZeroResourceAndAFreeTierCostsNothing()
+    {
+        BuildingData tier = new BuildingData();
+        tier.stone_cost = 500;
+        tier.dreadstone_cost = 7;
+        Currency cost = tier.GetCost();
+
+        Assert.Equal(ResourceMeter.Resource.Stone, cost.currencyType);
+        Assert.Equal(500u, cost.amount);
+        Assert.Equal(ResourceMeter.Resource.None, new BuildingData().GetCost().currencyType);
+        Assert.Equal(0u, new BuildingData().GetCost().amount);
     }
 }

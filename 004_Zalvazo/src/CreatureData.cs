@@ -103,6 +103,7 @@ public class CreatureData
     public Dictionary<string, string> ui_data = null;
     public Dictionary<string, string> unlock_ui_data = null;
 
+    [Newtonsoft.Json.JsonProperty(ItemConverterType = typeof(BehaviorBaseConverter))]
     public List<IBehaviorHack> behaviors = new List<IBehaviorHack>();
 
     public RequirementsData requirements = new RequirementsData();

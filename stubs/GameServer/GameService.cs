@@ -42,7 +42,7 @@ namespace GameServer
                     {
                         m_account = m_server.RedeemToken(Wire.Unpack<ClientUEPConnect>(msg).uep_token);
                         m_server.Log("game {0}: account {1}", m_conn.Remote, m_account != null ? m_account.AccountId.ToString() : "unknown token");
-                        if (m_account == null)
+                        if (m_account == null || DropIfBarred())
                             return;
                     }
                     continue;
@@ -273,17 +273,27 @@ namespace GameServer
 
         public void Start()
         {
-            m_listeners.AddRange(Server.Listen(m_server.Settings.GamePort, Serve, "game"));
+            m_listeners.AddRange(Server.Listen(m_server.Settings.Host, m_server.Settings.GamePort, Serve, "game"));
         }
 
         public void Stop()
         {
             foreach (var l in m_listeners)
                 l.Stop();
+            // A stopped server drops its players: each client sees its connection end.
+            lock (m_live)
+                foreach (TcpClient c in m_live)
+                    c.Close();
         }
+
+        readonly List<TcpClient> m_live = new List<TcpClient>();
+
+        public int Players { get { lock (m_live) return m_live.Count; } }
 
         void Serve(TcpClient client)
         {
+            lock (m_live)
+                m_live.Add(client);
             using (ServerConnection conn = new ServerConnection(client))
             {
                 try
@@ -298,6 +308,8 @@ namespace GameServer
                     m_server.Log("game connection ended by error: {0}", e);
                 }
             }
+            lock (m_live)
+                m_live.Remove(client);
         }
     }
 }

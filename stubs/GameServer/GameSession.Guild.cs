@@ -1,6 +1,6 @@
 // Stands in for the game's server: guilds, kept in one file beside the account records
 // (guilds.json in the save folder): create, settings, search, join (open guilds at once, others by
-// request), leave, and the guild chat. A guild is { id, name, icon, recruiting, gold_donated,
+// request), invites, leave, and the guild chat. A guild is { id, name, icon, recruiting, gold_donated,
 // members: [{ account, rank }], chat: [{ account, title, text, time }] }; ranks are the
 // protocol's GuildPlayerRank numbers.
 using System;
@@ -427,6 +427,96 @@ namespace GameServer
                         }
                         Send(MessageType.MsgType_GuildAchievementsResponse, response);
                         return false;
+                    }
+
+                case MessageType.MsgType_GuildInviteRequest:
+                    {
+                        // Invites name the friend by a platform id the server has seen at their login.
+                        string friend = Wire.Unpack<GuildInviteRequest>(msg).id;
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        Account invitee = m_server.Accounts.All().FirstOrDefault(a => ((JArray)a.Record["platform_ids"]).Any(p => (string)p == friend));
+                        JObject theirs = null;
+                        if (invitee != null)
+                            foreach (JObject g in guilds.OfType<JObject>())
+                                theirs = theirs ?? ((JArray)g["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == invitee.AccountId && InGuild(m));
+                        GuildInviteResponse response = new GuildInviteResponse();
+                        if (!InGuild(me))
+                            response.status = GuildInviteResponse.ResponseStatus.INVITER_NOT_IN_GUILD;
+                        else if ((int)me["rank"] < (int)GuildPlayerRecord.GuildPlayerRank.LIEUTENANT)
+                            response.status = GuildInviteResponse.ResponseStatus.INVITER_TOO_LOW;
+                        else if (invitee == null)
+                            response.status = GuildInviteResponse.ResponseStatus.USER_NOT_LINKED;
+                        else if (theirs != null)
+                            response.status = GuildInviteResponse.ResponseStatus.ALREADY_IN_GUILD;
+                        else
+                        {
+                            JArray members = (JArray)guild["members"];
+                            if (!members.OfType<JObject>().Any(m => (ulong)m["account"] == invitee.AccountId))
+                                members.Add(new JObject { ["account"] = invitee.AccountId, ["rank"] = (int)GuildPlayerRecord.GuildPlayerRank.INVITEE });
+                            SaveGuilds(guilds);
+                            response.status = GuildInviteResponse.ResponseStatus.SUCCESS;
+                        }
+                        Send(MessageType.MsgType_GuildInviteResponse, response);
+                        return false;
+                    }
+
+                case MessageType.MsgType_CancelGuildInviteRequest:
+                    {
+                        ulong invitee = Wire.Unpack<CancelGuildInviteRequest>(msg).invitee_account_id;
+                        guilds = LoadGuilds();
+                        guild = MyGuild(guilds, out me);
+                        JObject target = guild != null ? ((JArray)guild["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == invitee) : null;
+                        CancelGuildInviteResponse response = new CancelGuildInviteResponse();
+                        if (!InGuild(me))
+                            response.status = CancelGuildInviteResponse.ResponseStatus.FAIL_NOT_MY_GUILD;
+                        else if ((int)me["rank"] < (int)GuildPlayerRecord.GuildPlayerRank.LIEUTENANT)
+                            response.status = CancelGuildInviteResponse.ResponseStatus.FAIL_TARGET_NO_PERMISSION;
+                        else if (target == null || (int)target["rank"] != (int)GuildPlayerRecord.GuildPlayerRank.INVITEE)
+                            response.status = target != null ? CancelGuildInviteResponse.ResponseStatus.FAIL_PLAYER_SAME_GUILD : CancelGuildInviteResponse.ResponseStatus.FAIL_GENERIC;
+                        else
+                        {
+                            target.Remove();
+                            SaveGuilds(guilds);
+                            response.status = CancelGuildInviteResponse.ResponseStatus.OK;
+                        }
+                        Send(MessageType.MsgType_CancelGuildInviteResponse, response);
+                        return false;
+                    }
+
+                case MessageType.MsgType_GuildInviteAcceptDeclineMsg:
+                    {
+                        bool accept = Wire.Unpack<GuildInviteAcceptDeclineMsg>(msg).action == GuildInviteAcceptDeclineMsg.AcceptDecline.ACCEPT;
+                        guilds = LoadGuilds();
+                        guild = null;
+                        me = null;
+                        foreach (JObject g in guilds.OfType<JObject>())
+                        {
+                            me = ((JArray)g["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == m_account.AccountId && (int)m["rank"] == (int)GuildPlayerRecord.GuildPlayerRank.INVITEE);
+                            if (me != null) { guild = g; break; }
+                        }
+                        GuildInviteAcceptDeclineResponse response = new GuildInviteAcceptDeclineResponse();
+                        if (guild == null)
+                            response.status = GuildInviteAcceptDeclineResponse.ResponseStatus.INVITEE_NOT_IN_GUILD;
+                        else
+                        {
+                            if (accept)
+                            {
+                                // Joining one guild drops every other invite or request.
+                                foreach (JObject g in guilds.OfType<JObject>().Where(g => g != guild))
+                                    foreach (JObject m in ((JArray)g["members"]).OfType<JObject>().Where(m => (ulong)m["account"] == m_account.AccountId).ToList())
+                                        m.Remove();
+                                me["rank"] = (int)GuildPlayerRecord.GuildPlayerRank.MEMBER;
+                                Player["guild_name"] = guild["name"];
+                                Player["guild_icon"] = guild["icon"];
+                            }
+                            else
+                                me.Remove();
+                            SaveGuilds(guilds);
+                            response.status = GuildInviteAcceptDeclineResponse.ResponseStatus.SUCCESS;
+                        }
+                        Send(MessageType.MsgType_GuildInviteAcceptDeclineResponse, response);
+                        return accept && response.status == GuildInviteAcceptDeclineResponse.ResponseStatus.SUCCESS;
                     }
 
                 default:

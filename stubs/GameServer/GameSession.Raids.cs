@@ -27,6 +27,8 @@ namespace GameServer
             public bool Defense;
             public uint RaidableGold, RaidableStone, TrophyGain, TrophyLoss;
             public bool Revenge;
+            public bool Bot;                 // a PvP raid on a bot dungeon of the data folder
+            public uint? ScheduledId;        // the daily raid's schedule id
             public JObject Deployed = new JObject();   // creature -> count taken from the army
         }
 
@@ -95,6 +97,9 @@ namespace GameServer
                     {
                         ViewDungeonRequest request = Wire.Unpack<ViewDungeonRequest>(msg);
                         Account other = request.player_idSpecified ? m_server.Accounts.Get(request.player_id) : null;
+                        // A friend is named by a third-party (platform) account id.
+                        if (other == null && request.account_info != null)
+                            other = m_server.Accounts.All().FirstOrDefault(a => ((JArray)a.Record["platform_ids"]).Any(t => (string)t == request.account_info.account_id));
                         ViewDungeonResponse response = new ViewDungeonResponse();
                         response.success = other != null;
                         if (other != null)
@@ -135,37 +140,42 @@ namespace GameServer
             }
             else
             {
-                // The closest power rating among the others that are not shielded by a cave-in.
+                // The closest power rating among the others that are not shielded by a cave-in; skipping
+                // (a new request while a match is open) passes over the opponent being scouted.
                 target = m_server.Accounts.All()
-                    .Where(a => a.AccountId != m_account.AccountId && !CavedIn(a, now))
+                    .Where(a => a.AccountId != m_account.AccountId && !CavedIn(a, now) && (m_match?.Opponent == null || a.AccountId != m_match.Opponent.AccountId))
                     .OrderBy(a => Math.Abs(((long?)a.Player["power_rating"] ?? 0) - request.evil_rating))
                     .FirstOrDefault();
             }
-            if (target == null)
+            // With no other account to fight, the closest bot dungeon of the data folder (data/pvp).
+            JObject bot = target == null && !request.revenge_idSpecified ? PvpBot(request.evil_rating) : null;
+            if (target == null && bot == null)
             {
                 result.result = MatchmakingResult.ResultStatus.RESULT_FAILURE_NO_RESULT;
                 return result;
             }
-            if (CavedIn(target, now))
+            if (target != null && CavedIn(target, now))
             {
                 result.result = MatchmakingResult.ResultStatus.RESULT_FAILURE_TARGET_CAVEIN;
                 return result;
             }
 
-            long eloDiff = ((long?)target.Player["elo_rating"] ?? 1000) - ((long?)Player["elo_rating"] ?? 1000);
+            JObject opponent = target != null ? View(target) : bot;
+            long eloDiff = ((long?)opponent["elo_rating"] ?? 1000) - ((long?)Player["elo_rating"] ?? 1000);
             Match match = new Match
             {
                 Opponent = target,
-                Dungeon = View(target),
-                RaidableGold = (uint)(((long?)target.Player["gold"] ?? 0) * LootPercent / 100),
-                RaidableStone = (uint)(((long?)target.Player["stone"] ?? 0) * LootPercent / 100),
+                Bot = target == null,
+                Dungeon = opponent,
+                RaidableGold = (uint)(((long?)opponent["gold"] ?? 0) * LootPercent / 100),
+                RaidableStone = (uint)(((long?)opponent["stone"] ?? 0) * LootPercent / 100),
                 TrophyGain = (uint)Math.Max(1, TrophyStep + eloDiff / 25),
                 TrophyLoss = (uint)Math.Max(1, TrophyStep - eloDiff / 25),
                 Revenge = request.revenge_idSpecified,
             };
             m_match = match;
             result.result = MatchmakingResult.ResultStatus.RESULT_SUCCESS;
-            result.player_id = target.AccountId;
+            result.player_id = target != null ? target.AccountId : 0;
             result.player_json = match.Dungeon.ToString(Formatting.None);
             result.raidable_gold = match.RaidableGold;
             result.raidable_stone = match.RaidableStone;
@@ -212,7 +222,23 @@ namespace GameServer
                 match.RaidableGold = summary != null ? summary.gold : 0;
                 match.RaidableStone = summary != null ? summary.stone : 0;
                 result.defense_raid_name = request.raid_name;
-                result.raid_json = raid.ToString(Formatting.None);
+                if (request.pve_type == PveMatchType.PVE_MATCH_SCHEDULED_RAID)
+                {
+                    // The daily raid running now; a retry after a try at the same raid costs its gems.
+                    long now = Server.NowMs();
+                    JObject scheduled = ((JArray)JObject.Parse(Data.DailyRaidSchedule(now))["schedule"]).OfType<JObject>().FirstOrDefault(r => (string)r["raid_name"] == request.raid_name
+                        && ScheduleMs((string)r["start_time"]) <= now && now < ScheduleMs((string)r["end_time"]));
+                    if (scheduled == null)
+                    {
+                        result.result = MatchmakingResult.ResultStatus.RESULT_FAILURE_NO_RESULT;
+                        return result;
+                    }
+                    match.ScheduledId = (uint)scheduled["id"];
+                    if ((uint?)Player["completed_scheduled_raid"]?["id"] == match.ScheduledId)
+                        SpendGems((uint)scheduled["retry_gem_cost"]);
+                    // The raid's waves come with the match (DefenseRaidJson comes before a plain defense raid only).
+                    result.raid_json = raid.ToString(Formatting.None);
+                }
             }
             m_match = match;
             result.player_json = match.Dungeon.ToString(Formatting.None);
@@ -252,11 +278,11 @@ namespace GameServer
 
             uint gold = match.Defense ? (victory ? match.RaidableGold : 0) : match.RaidableGold * percent / 100;
             uint stone = match.Defense ? (victory ? match.RaidableStone : 0) : match.RaidableStone * percent / 100;
-            int trophies = match.Opponent == null ? 0 : victory ? (int)match.TrophyGain : -(int)match.TrophyLoss;
+            int trophies = match.Opponent == null && !match.Bot ? 0 : victory ? (int)match.TrophyGain : -(int)match.TrophyLoss;
 
             JObject summary = new JObject
             {
-                ["player_id"] = match.Opponent != null ? match.Opponent.AccountId : m_account.AccountId,
+                ["player_id"] = match.Opponent != null ? match.Opponent.AccountId : match.Bot ? 0 : m_account.AccountId,
                 ["player_name"] = (string)match.Dungeon["dungeon_name"] ?? match.RaidName ?? string.Empty,
                 ["player_elo"] = (uint?)match.Dungeon["elo_rating"] ?? 0,
                 ["destroyed_heart"] = heartDown,
@@ -308,8 +334,10 @@ namespace GameServer
                 record["stone_plundered"] = (long)record["stone_plundered"] + stone;
                 record["victory"] = (bool)record["victory"] || victory;
             }
+            if (match.ScheduledId != null)
+                Player["completed_scheduled_raid"] = new JObject { ["id"] = match.ScheduledId, ["achieved_victory"] = victory };
             List(Player, "outgoing_combat_summaries").Add(summary.DeepClone());
-            if (victory && match.Opponent != null)
+            if (victory && (match.Opponent != null || match.Bot))
                 CheckQuests(QT_PVP_VICTORY);
 
             // The defender's side, for a PvP raid.
@@ -391,6 +419,19 @@ namespace GameServer
             return OnPurchaseBoost(premium);
         }
 
+        /// <summary>The bot dungeon (data/pvp/*.json) closest in power rating, or null when there is none.</summary>
+        JObject PvpBot(long rating)
+        {
+            string dir = Path.Combine(Data.Dir, "pvp");
+            if (!Directory.Exists(dir))
+                return null;
+            return Directory.GetFiles(dir, "*.json").OrderBy(f => f)
+                .Select(f => JObject.Parse(File.ReadAllText(f)))
+                .Where(b => m_match == null || !m_match.Bot || (string)b["dungeon_name"] != (string)m_match.Dungeon["dungeon_name"])
+                .OrderBy(b => Math.Abs(((long?)b["power_rating"] ?? 0) - rating))
+                .FirstOrDefault();
+        }
+
         static bool HeartHit(JObject dungeon, CombatEnd end)
         {
             JObject heart = ((JArray)dungeon["dungeons"])?[0]?["buildings"]?.OfType<JObject>().FirstOrDefault(b => (string)b["type"] == "dungeon_heart");
@@ -398,6 +439,11 @@ namespace GameServer
                 return false;
             int x = (int)heart["position"]["x"], y = (int)heart["position"]["y"];
             return end.buildings.Any(b => b.loc != null && b.loc.x == x && b.loc.y == y && b.hp_end == 0);
+        }
+
+        static long ScheduleMs(string time)
+        {
+            return new DateTimeOffset(DateTime.SpecifyKind(DateTime.ParseExact(time, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture), DateTimeKind.Utc)).ToUnixTimeMilliseconds();
         }
 
         static bool CavedIn(Account account, long now)

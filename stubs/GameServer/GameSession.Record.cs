@@ -64,17 +64,19 @@ namespace GameServer
                         });
                         return true;
                     }
-                case MessageType.MsgType_CubeAccelerated:
+                case MessageType.MsgType_CubeDigCanceled:
                     {
-                        CubeAccelerated rush = Wire.Unpack<CubeAccelerated>(msg);
-                        JObject tag = DigTag(rush.cube_position);
+                        JObject tag = DigTag(Wire.Unpack<CubeDigCanceled>(msg).cube_position);
                         if (tag != null)
-                            tag["dig_acceleration_ms"] = Math.Max(0, rush.finish_time - (long)tag["time_started_digging"]);
+                            tag.Remove();
                         return tag != null;
                     }
+                case MessageType.MsgType_CubeAccelerated:
                 case MessageType.MsgType_CubeDigFinish:
                     {
-                        Coordinates at = Wire.Unpack<CubeDigFinish>(msg).cube_position;
+                        // A rushed dig sends CubeAccelerated in place of CubeDigFinish (DigJob.OnFinish).
+                        Coordinates at = type == MessageType.MsgType_CubeAccelerated
+                            ? Wire.Unpack<CubeAccelerated>(msg).cube_position : Wire.Unpack<CubeDigFinish>(msg).cube_position;
                         JObject tag = DigTag(at);
                         if (tag != null)
                             tag.Remove();

@@ -25,7 +25,7 @@ namespace GameServer
 
         public void Start()
         {
-            m_listeners.AddRange(Server.Listen(m_server.Settings.LoginPort, AcceptOne, "login"));
+            m_listeners.AddRange(Server.Listen(m_server.Settings.Host, m_server.Settings.LoginPort, AcceptOne, "login"));
         }
 
         public void Stop()
@@ -80,11 +80,12 @@ namespace GameServer
                               : login.amazongamecircle_idSpecified ? login.amazongamecircle_id : null;
             Account account = m_server.Accounts.FindOrCreate(login.device_id, login.new_device_idSpecified ? login.new_device_id : null,
                                                              platformId, Server.NowMs());
-            if ((bool?)account.Record["banned"] == true)
+            if (m_server.Settings.MaxPlayers > 0 && m_server.Players >= m_server.Settings.MaxPlayers)
             {
-                result.login_result = ClientLoginResult.LoginResult.AUTH_FAILED;
+                result.login_result = ClientLoginResult.LoginResult.MAX_POPULATION;
                 return result;
             }
+            // A banned or suspended account is dropped with its reason on the game port (GameSession.Session.cs).
 
             byte[] tokenBytes = RandomNumberGenerator.GetBytes(8);
             ulong token = BitConverter.ToUInt64(tokenBytes, 0);

@@ -25,7 +25,8 @@ namespace GameServer
 
         public void Start()
         {
-            m_listener = new TcpListener(IPAddress.Loopback, m_settings.HttpPort);
+            IPAddress own;
+            m_listener = new TcpListener(IPAddress.TryParse(m_settings.Host, out own) ? own : IPAddress.Loopback, m_settings.HttpPort);
             m_listener.Start();
             Thread t = new Thread(AcceptLoop) { IsBackground = true, Name = "http" };
             t.Start();
@@ -67,7 +68,12 @@ namespace GameServer
 
                     byte[] body = null;
                     if (parts[0] == "GET" && path.TrimEnd('/').EndsWith("/dk_manifest"))
-                        body = m_data.ManifestBytes;
+                    {
+                        // The client dials the manifest's connection urls: they name the host setting's address.
+                        Newtonsoft.Json.Linq.JObject manifest = Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(m_data.ManifestBytes));
+                        manifest["connectionUrls"] = new Newtonsoft.Json.Linq.JArray(m_settings.Host);
+                        body = Encoding.UTF8.GetBytes(manifest.ToString());
+                    }
                     if (m_settings.Log)
                         Console.WriteLine("http {0} {1} -> {2}", parts[0], target, body != null ? "200" : "404");
 

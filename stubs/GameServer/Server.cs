@@ -45,6 +45,9 @@ namespace GameServer
             m_game.Stop();
         }
 
+        /// <summary>Players connected to the game port now.</summary>
+        public int Players { get { return m_game.Players; } }
+
         public void IssueToken(ulong token, ulong accountId)
         {
             lock (m_tokens)
@@ -75,11 +78,14 @@ namespace GameServer
             return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         }
 
-        /// <summary>Listens on the loopback addresses (IPv4, and IPv6 where the machine has it).</summary>
-        public static List<TcpListener> Listen(int port, Action<TcpClient> serve, string name)
+        /// <summary>Listens on the host setting's address, or on the loopback addresses (IPv4, and IPv6 where the machine has it) by default.</summary>
+        public static List<TcpListener> Listen(string host, int port, Action<TcpClient> serve, string name)
         {
             List<TcpListener> listeners = new List<TcpListener>();
-            foreach (IPAddress address in new[] { IPAddress.Loopback, IPAddress.IPv6Loopback })
+            IPAddress own;
+            if (!IPAddress.TryParse(host, out own))
+                own = IPAddress.Loopback;
+            foreach (IPAddress address in own.Equals(IPAddress.Loopback) ? new[] { IPAddress.Loopback, IPAddress.IPv6Loopback } : new[] { own })
             {
                 TcpListener listener = new TcpListener(address, port);
                 try { listener.Start(); }

@@ -25,6 +25,9 @@ namespace GameServer
         public string ClientVersion = "0.0.0";
         /// <summary>--log / GAMESERVER_LOG: 1 writes one line per message to standard output.</summary>
         public bool Log = true;
+        /// <summary>--max-players / GAMESERVER_MAX_PLAYERS: players connected at once before the login answers
+        /// that the server is full (0: no limit).</summary>
+        public int MaxPlayers = 0;
 
         public static Settings FromArgs(string[] args)
         {
@@ -37,6 +40,7 @@ namespace GameServer
             s.SaveDir = Get(args, "save-dir", s.SaveDir);
             s.ClientVersion = Get(args, "client-version", s.ClientVersion);
             s.Log = Get(args, "log", s.Log ? "1" : "0") != "0";
+            s.MaxPlayers = int.Parse(Get(args, "max-players", s.MaxPlayers.ToString()));
             return s;
         }
 

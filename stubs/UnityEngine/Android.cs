@@ -50,7 +50,7 @@ namespace UnityEngine
 				result = new AndroidJavaObject(m_ClassName == "java.util.Locale" || m_ClassName == "java.util.TimeZone" ? m_ClassName : m_ClassName + "." + member);
 			else if (typeof(ReturnType) == typeof(string))
 			{
-				if (m_ClassName == "java.util.Locale" && member == "toString") result = CultureInfo.CurrentCulture.Name.Replace('-', '_');
+				if (m_ClassName == "java.util.Locale" && member == "toString") result = (CultureInfo.CurrentCulture.Name.Length > 0 ? CultureInfo.CurrentCulture.Name : "en-US").Replace('-', '_');   // a device always has a locale
 				else if (m_ClassName == "java.util.TimeZone" && member == "getDisplayName") result = TimeZoneInfo.Local.StandardName;
 				else if (m_ClassName == "java.lang.String" && m_Args != null && m_Args.Length > 0) result = Convert.ToString(m_Args[0]);
 			}

@@ -188,41 +188,50 @@ namespace UnityEngine
 			return found;
 		}
 
-		static List<GameObject> FillFields(Component owner, bool makeObjects, List<Component> real)
+		// The fields of the game's [Serializable] classes held by a script are filled as the script's own
+		// (their objects under the script's object), to the engine's nesting limit.
+		static List<GameObject> FillFields(Component owner, bool makeObjects, List<Component> real, object target = null, int nesting = 0)
 		{
 			List<GameObject> made = new List<GameObject>();
-			foreach (FieldInfo f in Serialized.Fields(owner.GetType()))
+			object holder = target ?? owner;
+			foreach (FieldInfo f in Serialized.Fields(holder.GetType()))
 			{
-				object value = f.GetValue(owner);
+				object value = f.GetValue(holder);
 				Type t = f.FieldType;
 				if (value != null) continue;
-				if (t == typeof(string)) { f.SetValue(owner, ""); continue; }
-				if (t.IsArray) { f.SetValue(owner, Array.CreateInstance(t.GetElementType(), 0)); continue; }
-				if (Serialized.IsList(t)) { f.SetValue(owner, Activator.CreateInstance(t)); continue; }
-				if (Serialized.IsSerializableClass(t)) { f.SetValue(owner, Activator.CreateInstance(t)); continue; }
+				if (t == typeof(string)) { f.SetValue(holder, ""); continue; }
+				if (t.IsArray) { f.SetValue(holder, Array.CreateInstance(t.GetElementType(), 0)); continue; }
+				if (Serialized.IsList(t)) { f.SetValue(holder, Activator.CreateInstance(t)); continue; }
+				if (Serialized.IsSerializableClass(t))
+				{
+					value = Activator.CreateInstance(t);
+					f.SetValue(holder, value);
+					if (nesting < 7) made.AddRange(FillFields(owner, makeObjects, real, value, nesting + 1));
+					continue;
+				}
 				if (typeof(MonoBehaviour).IsAssignableFrom(t))
 				{
 					Component existing = Single(t, owner, real);
-					if (existing != null) { f.SetValue(owner, existing); continue; }
+					if (existing != null) { f.SetValue(holder, existing); continue; }
 				}
 				if (!makeObjects) continue;
 				if (t == typeof(GameObject))
 				{
 					GameObject go = Blank(f.Name, owner);
-					f.SetValue(owner, go);
+					f.SetValue(holder, go);
 					made.Add(go);
 				}
 				else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters)
 				{
 					GameObject go = Blank(f.Name, owner);
-					f.SetValue(owner, t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t));
+					f.SetValue(holder, t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t));
 					made.Add(go);
 				}
 				else if (typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && !typeof(Component).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
 				{
 					Object asset = (Object)Activator.CreateInstance(t);
 					asset.name = f.Name;
-					f.SetValue(owner, asset);
+					f.SetValue(holder, asset);
 				}
 			}
 			return made;

@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The first job (issue 8), in-process: the host's scenes and typed input on the engine stand-in, against
+// the server stand-in on loopback, from the title screen to the HUD over the player's dungeon.
+public class StartTests : IDisposable
+{
+	readonly string m_dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+	GameServer.Server m_server;
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		if (m_server != null) m_server.Stop();
+	}
+
+	void StartServer(params string[] args)
+	{
+		GameServer.Settings settings = GameServer.Settings.FromArgs(args);
+		settings.HttpPort = 18008;
+		settings.GamePort = 19008;
+		settings.SaveDir = Path.Combine(m_dir, "saves");
+		settings.Log = false;
+		m_server = new GameServer.Server(settings);
+		m_server.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://" + settings.Host + ":" + settings.HttpPort);
+	}
+
+	// The host's start: its scenes, then TitleScreen on a client whose files live in m_dir.
+	Host.Commands LoadTitle()
+	{
+		EngineHost.Reset();
+		Application.persistentDataPath = Path.Combine(m_dir, "client");
+		Host.Scenes.RegisterAll();
+		EngineHost.LoadSceneNow("TitleScreen");
+		return new Host.Commands();
+	}
+
+	[Fact]
+	public void FirstJobReachesTheHudOverThePlayersDungeon()
+	{
+		StartServer();
+		Host.Commands input = LoadTitle();
+		Assert.True(RunUntil(() => LoadingScreen.GetState() == LoadingScreen.State.EULA), Host.Commands.Screen());
+		input.Run("click EULAAcceptButton", 0);
+		Assert.True(RunUntil(() => LoadingScreen.GetState() == LoadingScreen.State.ImpSlap), Host.Commands.Screen());
+		Assert.Equal("BuildDungeon", Application.loadedLevelName);
+		Assert.True(GameStateMachine.GameState is BuildModeState);
+		Assert.True(GameManager.CoreData.HaveAllData());
+		Assert.NotNull(GameManager.CurrentPlayer);
+		input.Run("click BackgroundCollider", 0);
+		input.Run("click BackgroundCollider", 0);
+		Assert.True(RunUntil(() => LoadingScreen.GetState() == LoadingScreen.State.Null && BuildUIController.CurrentState == BuildUIController.State.Initial),
+			Host.Commands.Screen());
+
+		// The data set is kept for the next start, which sends its hash.
+		Assert.True(File.Exists(Path.Combine(Application.temporaryCachePath, "cache.jsf")));
+	}
+
+	[Fact]
+	public void AClientVersionTheServerDoesNotTakeGetsTheUpdateDialog()
+	{
+		StartServer("--client-version", "9999.0.0");
+		Host.Commands input = LoadTitle();
+		Assert.True(RunUntil(() => LoadingScreen.GetState() == LoadingScreen.State.EULA), Host.Commands.Screen());
+		input.Run("click EULAAcceptButton", 0);
+		Assert.True(RunUntil(() => Host.Commands.Screen().Contains(LoadingScreen.PrepatchStrings["DIALOG_NEED_UPDATE_TITLE"])), Host.Commands.Screen());
+		Assert.Equal("TitleScreen", Application.loadedLevelName);
+	}
+
+	// Frames on the real clock (the network runs on its own threads) until the condition holds or 60 s pass.
+	static bool RunUntil(Func<bool> condition)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(60);
+		while (DateTime.UtcNow < end)
+		{
+			EngineHost.Frame();
+			if (condition()) return true;
+			Thread.Sleep(5);
+		}
+		return false;
+	}
+}
