@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the Android JNI bridge. There is no Java VM: every call is recorded in
 // AndroidJavaObject.calls; object results are new stand-in objects, the locale and time zone come from
-// this machine, other results are the type's default.
+// this machine, other strings are empty, other results are the type's default.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -53,6 +53,7 @@ namespace UnityEngine
 				if (m_ClassName == "java.util.Locale" && member == "toString") result = (CultureInfo.CurrentCulture.Name.Length > 0 ? CultureInfo.CurrentCulture.Name : "en-US").Replace('-', '_');   // a device always has a locale
 				else if (m_ClassName == "java.util.TimeZone" && member == "getDisplayName") result = TimeZoneInfo.Local.StandardName;
 				else if (m_ClassName == "java.lang.String" && m_Args != null && m_Args.Length > 0) result = Convert.ToString(m_Args[0]);
+				else result = "";   // the device answers an empty string where it has nothing to say
 			}
 			return result == null ? default(ReturnType) : (ReturnType)result;
 		}
