@@ -45,7 +45,7 @@ namespace Host
 			Camera3D(loading3D);
 
 			foreach (string name in new[] { "NetworkController", "NimbleController", "SocialController", "TelemetryManager",
-				"HockeyApp", "LoginController" })
+				"HockeyApp", "LoginController", "InstallationDialogsController" })
 				Single(name);
 			GameObject notifications = Single("NotificationController");
 			Add(notifications, "NotificationServicesAndroid");
@@ -75,6 +75,8 @@ namespace Host
 				window.SetActive(false);
 			}
 			ProgressWindows(hud);
+			ShopWindows(hud);
+			DialogParts(hud.transform.Find("DialogWindow").GetComponent(Find("DialogWindow")));
 			Common();
 		}
 
@@ -92,8 +94,23 @@ namespace Host
 			{
 				GameObject go = Obj(board, view, UI);
 				Component controller = Add(go, "LeaderboardController");
-				Set(controller, "LeaderboardType", Enum.Parse(Field(controller, "LeaderboardType").FieldType, board.StartsWith("Player") ? "TOP_PLAYERS" : "TOP_GUILDS"));
+				bool players = board.StartsWith("Player");
+				Set(controller, "LeaderboardType", Enum.Parse(Field(controller, "LeaderboardType").FieldType, players ? "TOP_PLAYERS" : "TOP_GUILDS"));
+				Set(controller, "ScoreType", Enum.Parse(Field(controller, "ScoreType").FieldType, players ? "PLAYER_EVIL" : "GUILD_EVIL"));
 				Set(switcher, board, go);
+				// The scrolled list holds the rows alone; its scroll bars sit beside it.
+				GameObject list = Obj("Panel", go, UI);
+				Component drag = list.AddComponent<UIDraggablePanel>();
+				Set(drag, "verticalScrollBar", Obj("ScrollBar", go, UI).AddComponent<UIScrollBar>());
+				Set(drag, "horizontalScrollBar", Obj("HorizontalScrollBar", go, UI).AddComponent<UIScrollBar>());
+				Set(controller, "Panel", drag);
+				// The row prefab, kept under a hidden holder as a prefab asset would be.
+				GameObject prefabs = Obj("Prefabs", go, UI);
+				Component row = Add(Obj("LeaderboardListItem", prefabs, UI), "LeaderboardListItem");
+				foreach (string label in new[] { "Rank", "Name", "Score", "Info", "Standing" })
+					Make(row, label, row.gameObject);
+				Set(controller, "ListItemPrefab", row);
+				prefabs.SetActive(false);
 			}
 			Set(boards, "LeaderboardView", view);
 			GameObject league = Obj("LeagueOfEvilView", boards.gameObject, UI);
@@ -112,8 +129,57 @@ namespace Host
 			popup.SetActive(false);
 			HudWindow(buildUI, "RateMyAppWindow", hud, "RateAppWindow");
 			HudWindow(menuUI, "AchievementsWindow", hud, "AchievementsWindow");
-			HudWindow(menuUI, "SettingsWindow", hud, "SettingsWindow");
-			HudWindow(menuUI, "GameSettingsWindow", hud, "GameSettingsWindow");
+			// The settings pages, each under the settings window with its script.
+			Component settings = HudWindow(menuUI, "SettingsWindow", hud, "SettingsWindow");
+			foreach (string[] page in new[] { new[] { "MainMenu", null }, new[] { "AboutMenu", "AboutMenu" }, new[] { "SupportMenu", "SupportMenu" },
+				new[] { "UsageMenu", "UsageMenu" }, new[] { "CreditsMenu", "CreditsMenu" }, new[] { "ContactMenu", "ContactMenu" },
+				new[] { "ReportMenu", "ReportMenu" }, new[] { "FormMenu", "FormView" } })
+			{
+				GameObject go = Obj(page[0], settings.gameObject, UI);
+				if (page[1] != null) Add(go, page[1]);
+				Set(settings, page[0], go);
+				go.SetActive(false);
+			}
+			// The form's text inputs take touches through their colliders.
+			Component formView = settings.transform.Find("FormMenu").GetComponent(Find("FormView"));
+			foreach (string input in new[] { "DungeonNameInput", "DescriptionInput", "EmailInput" })
+				Make(formView, input, formView.gameObject).AddComponent<BoxCollider>();
+			// The contact and report pages open the one form.
+			foreach (string menu in new[] { "ContactMenu", "ReportMenu" })
+				Set(settings.transform.Find(menu).GetComponent(Find(menu)), "FormMenu", settings.transform.Find("FormMenu").gameObject);
+			// Its platform sign-in button: a label and an icon from an atlas holding both platforms' icons.
+			GameObject signIn = Obj("GameCenterButton", settings.gameObject, UI);
+			Obj("Label", signIn, UI).AddComponent<UILabel>();
+			UIAtlas icons = Obj("Atlas", signIn, UI).AddComponent<UIAtlas>();
+			foreach (string icon in new[] { "icon_google_play", "icon_gamecircle" })
+				icons.spriteList.Add(new UIAtlas.Sprite { name = icon });
+			Obj("Icon", signIn, UI).AddComponent<UISprite>().atlas = icons;
+			Set(settings, "GameCenterButton", signIn);
+			Set(settings, "Panel", Obj("Panel", settings.gameObject, UI).AddComponent<UIPanel>().gameObject);
+			// The game settings hold the sound settings: a slider per sound type and a checkbox per option.
+			Component gameSettings = HudWindow(menuUI, "GameSettingsWindow", hud, "GameSettingsWindow");
+			Component sound = Add(Obj("SoundSettingsWindow", gameSettings.gameObject, UI), "SoundSettingsWindow");
+			foreach (string[] group in new[] { new[] { "VolumeSliders", "5" }, new[] { "OptimizeOptionButtons", "3" },
+				new[] { "SubtitlesButtons", "2" }, new[] { "NotifyOptionButtons", "3" } })
+			{
+				FieldInfo f = Field(sound, group[0]);
+				Type element = f.FieldType.GetElementType();
+				Array items = Array.CreateInstance(element, int.Parse(group[1]));
+				for (int i = 0; i < items.Length; i++)
+					items.SetValue(Obj(group[0] + i, sound.gameObject, UI).AddComponent(element), i);
+				f.SetValue(sound, items);
+			}
+		}
+
+		// The boost purchase dialog: its script stays active, its window shown by Show.
+		static void ShopWindows(GameObject hud)
+		{
+			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
+			Component boost = HudWindow(buildUI, "PurchaseBoostDialog", hud, "PurchaseBoostDialogWindow");
+			boost.gameObject.SetActive(true);
+			GameObject window = Obj("Window", boost.gameObject, UI);
+			Set(boost, "Window", window);
+			window.SetActive(false);
 		}
 
 		// A hidden window named after the controller's field, holding the script, set into the field.
@@ -182,6 +248,14 @@ namespace Host
 				"DungeonShadowMeshController" })
 				Add(mesh, name);
 			Obj("ScreenGradient", null, 0);
+			// Each building's prefab holds its controller and its mesh (moving a building hands the mesh to the cursor).
+			if (GameManager.CoreData != null)
+				foreach (string type in GameManager.CoreData.BuildingTypes)
+					Resources.RegisterPrefab("Buildings/" + DkUtil.StripPrefabName(type), delegate (GameObject root)
+					{
+						Add(root, "BuildingController");
+						Add(root, "BuildingMeshController");
+					});
 		}
 
 		// A UI root with one object for each of the scripts.
@@ -260,6 +334,14 @@ namespace Host
 			GameObject go = Obj(typeName, parent, UI);
 			Component dialog = Add(go, typeName);
 			if (dialog == null) return;
+			DialogParts(dialog);
+			if (owner != null) Set(owner, field, dialog);
+		}
+
+		// A dialog's window with its title, text and two buttons (clicks sent to OnButton1Clicked / OnButton2Clicked), hidden.
+		static void DialogParts(Component dialog)
+		{
+			GameObject go = dialog.gameObject;
 			GameObject window = Obj("Window", go, UI);
 			Set(dialog, "Window", window);
 			Make(dialog, "Title", window);
@@ -277,7 +359,6 @@ namespace Host
 				f.SetValue(dialog, button);
 			}
 			window.SetActive(false);
-			if (owner != null) Set(owner, field, dialog);
 		}
 
 		static GameObject Panel(Component owner, string field, GameObject parent)
@@ -298,6 +379,20 @@ namespace Host
 				Add(root, "FloatingUIController");
 				Add(root, "PopupBase");
 			});
+			// The timers floating over a dig and a building under construction.
+			foreach (string timer in new[] { "UI/Timers/NewDigTimer", "UI/Timers/BuildTimer" })
+				Resources.RegisterPrefab(timer, delegate (GameObject root)
+				{
+					Add(root, "FloatingUIController");
+					Add(root, "TimerController");
+				});
+			// The harvest icon floating over a producing room.
+			foreach (string resource in new[] { "Gold", "Stone", "Mana" })
+				Resources.RegisterPrefab("UI/" + resource + " Resource Indicator", delegate (GameObject root)
+				{
+					Add(root, "FloatingUIController");
+					Add(root, "ResourceIndicatorController");
+				});
 
 			// The imp that drops onto the loading screen, and the model it shows.
 			Resources.RegisterPrefab("LoadingScreenImp", delegate (GameObject root)

@@ -36,6 +36,7 @@ public class BuildingData
     public Dictionary<string, string> ui_data;								// a general purpose dictionary of key values for various UI, generally this will come from an XML 
     public Dictionary<string, string> unlock_ui_data;                       // Settings to show when an object has not been unlocked.
     public List<BuildingCap> building_caps = new List<BuildingCap>();
+    [Newtonsoft.Json.JsonProperty(ItemConverterType = typeof(BehaviorBaseConverter))]
     public List<IBehaviorHack> behaviors = new List<IBehaviorHack>();       // Each behavior is responsible for tracking its state over time for its internal usage.
     public RequirementsData requirements = new RequirementsData();			// For each requirement in this list, if any of the requirement is not met, the building operates in a defunct mode.
     public List<DamageModifierData> damage_modifiers = new List<DamageModifierData>();  // the general purpose list of damage modifiers

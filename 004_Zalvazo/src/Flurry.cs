@@ -49,6 +49,7 @@ public class Flurry : System.IDisposable
         FlurryAgent.CallStatic("logEvent", eventId);
     }
     public void LogEvent(string eventId, Dictionary<string, string> parameters) {
+        if (parameters == null) { LogEvent(eventId); return; }
         using (AndroidJavaObject map = MarshalParameters(parameters)) {
             object[] args = new object[] { eventId, map };
             FlurryAgent.CallStatic<AndroidJavaObject>("logEvent", args);

@@ -64,6 +64,9 @@ namespace GameServer
                     player["creation_time"] = nowMs;
                     player["time_of_last_save"] = nowMs;
                     player["gems"] = m_data.Core["starting_gems"];
+                    // The starting rooms produce from the account's creation on.
+                    foreach (JObject building in ((JArray)player["dungeons"][0]["buildings"]).OfType<JObject>())
+                        building["time_of_last_harvest"] = nowMs;
                     if (string.IsNullOrEmpty((string)player["dungeon_name"]))
                         player["dungeon_name"] = "Keeper" + id;
                     account = new Account

@@ -44,6 +44,8 @@ namespace GameServer
                         m_server.Log("game {0}: account {1}", m_conn.Remote, m_account != null ? m_account.AccountId.ToString() : "unknown token");
                         if (m_account == null || DropIfBarred())
                             return;
+                        lock (m_server.Accounts.Lock)
+                            GrantSocialIncentive();
                     }
                     continue;
                 }
@@ -143,6 +145,7 @@ namespace GameServer
             NotificationMessages notes = new NotificationMessages();
             notes.json = new JObject { ["messages"] = Player["cs_messages"] != null ? Player["cs_messages"].DeepClone() : new JArray() }.ToString(Formatting.None);
             Send(MessageType.MsgType_NotificationMessages, notes);
+            OfferSpenderConversion(now);
 
             JObject view = (JObject)Player.DeepClone();
             view.Remove("cs_messages");
@@ -184,8 +187,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Ranks every account by the asked score (player boards) from the records; guild boards
-        /// are empty, as this stand-in keeps no guilds.
+        /// Ranks every account by the asked score (player boards) from the records, or every guild
+        /// (guild boards, GameSession.Session.cs).
         /// </summary>
         LeaderboardResponse Leaderboard(LeaderboardRequest request)
         {
@@ -201,7 +204,9 @@ namespace GameServer
             JArray top = new JArray();
             JObject own = null;
             int rank = 0;
-            if (field != null && request.leaderboard_type == LeaderboardType.TOP_PLAYERS)
+            if (request.leaderboard_type == LeaderboardType.TOP_GUILDS)
+                rank = GuildBoard(top, out own);
+            else if (field != null && request.leaderboard_type == LeaderboardType.TOP_PLAYERS)
             {
                 var ranked = m_server.Accounts.All()
                     .Select(a => new { a.AccountId, P = a.Player, Score = (long?)a.Player[field] ?? 0 })

@@ -75,9 +75,17 @@ namespace GameServer
                 case MessageType.MsgType_CubeDigFinish:
                     {
                         // A rushed dig sends CubeAccelerated in place of CubeDigFinish (DigJob.OnFinish).
-                        Coordinates at = type == MessageType.MsgType_CubeAccelerated
-                            ? Wire.Unpack<CubeAccelerated>(msg).cube_position : Wire.Unpack<CubeDigFinish>(msg).cube_position;
+                        CubeAccelerated rush = type == MessageType.MsgType_CubeAccelerated ? Wire.Unpack<CubeAccelerated>(msg) : null;
+                        Coordinates at = rush != null ? rush.cube_position : Wire.Unpack<CubeDigFinish>(msg).cube_position;
                         JObject tag = DigTag(at);
+                        if (rush != null && tag != null)
+                        {
+                            // Gems for what was left of the rock's mine time (CoreData.GetRockMineTimeMS, by DungeonTileType).
+                            string[] mineTimes = { null, null, null, "mine_time_soft_rock", "mine_time_hard_rock", "mine_time_alt_rock", "mine_time_golden_oldie", "mine_time_punk_rock" };
+                            int rock = (int)Dungeon["rocks"][at.x][at.y];
+                            long seconds = rock < mineTimes.Length && mineTimes[rock] != null ? ((long?)Data.Core[mineTimes[rock]] ?? 0) : 0;
+                            SpendGems(RushGems((long)tag["time_started_digging"] + seconds * 1000L - rush.finish_time));
+                        }
                         if (tag != null)
                             tag.Remove();
                         ((JArray)((JArray)Dungeon["rocks"])[at.x])[at.y] = FloorTile;
@@ -133,6 +141,8 @@ namespace GameServer
                         JObject data = Tier((string)b["type"], tier);
                         if (data == null)
                             return false;
+                        if (finish.accelerated)
+                            SpendGems(RushGems((long)b["build_start_time"] + ((long?)data["build_time_m"] ?? 0) * 60000L - finish.finish_time));
                         b["tier"] = tier;
                         b["build_start_time"] = 0;
                         b["build_acceleration_ms"] = 0;
@@ -181,6 +191,18 @@ namespace GameServer
                         JObject b = BuildingAt(harvest.position);
                         if (b == null)
                             return false;
+                        // As ResourceDrip.CalcAmount: the drip rate over the time since the last harvest, up to max_stored.
+                        JObject tier = Tier((string)b["type"], (int)b["tier"]);
+                        JObject drip = tier != null && tier["behaviors"] is JArray ? ((JArray)tier["behaviors"]).OfType<JObject>().FirstOrDefault(d => (string)d["func"] == "resourcedrip") : null;
+                        long last = (long?)b["time_of_last_harvest"] ?? 0;
+                        if (drip != null && last > 0 && harvest.harvest_time > last)
+                        {
+                            long amount = Math.Min((long)drip["drip_rate_h"] * (harvest.harvest_time - last) / 3600000L, (long)drip["max_stored"]);
+                            string[] resources = { null, "gold", "stone", "mana", "gems" };   // DungeonCubeResourceType
+                            string resource = (int)drip["resource"] < resources.Length ? resources[(int)drip["resource"]] : null;
+                            if (resource != null)
+                                Player[resource] = ((long?)Player[resource] ?? 0) + amount;
+                        }
                         b["time_of_last_harvest"] = harvest.harvest_time;
                         return true;
                     }

@@ -1,7 +1,10 @@
 // Stands in for the game's server: the session's own checks. An account the operator has barred in
 // its record ("banned": true, or "suspended_until": a time in ms) is dropped as soon as it connects
 // to the game port, with the reason (and the suspension's end) that the client's error screens show.
+// The guild leaderboard: guilds ranked by their members' evil (power rating).
+using System.Linq;
 using dkprotocol;
+using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
@@ -21,6 +24,45 @@ namespace GameServer
                 dropped.suspension_end_time = suspendedUntil;
             Send(MessageType.MsgType_ClientDropped, dropped);
             return true;
+        }
+
+        /// <summary>Fills the top guilds (at most 100) and the player's own guild row; returns its rank (0: none).</summary>
+        int GuildBoard(JArray top, out JObject own)
+        {
+            own = null;
+            int ownRank = 0;
+            var ranked = LoadGuilds().OfType<JObject>().Select(g => new
+            {
+                G = g,
+                Members = ((JArray)g["members"]).OfType<JObject>().Where(m => InGuild(m)).Select(m => (ulong)m["account"]).ToList(),
+            }).Select(x => new
+            {
+                x.G,
+                x.Members,
+                Score = x.Members.Sum(a => { Account acc = m_server.Accounts.Get(a); return acc != null ? (long?)acc.Player["power_rating"] ?? 0 : 0; }),
+            }).OrderByDescending(x => x.Score).ThenBy(x => (string)x.G["name"]).ToList();
+            for (int i = 0; i < ranked.Count; ++i)
+            {
+                JObject row = new JObject
+                {
+                    ["rank"] = i + 1,
+                    ["score"] = ranked[i].Score,
+                    ["name"] = (string)ranked[i].G["name"],
+                    ["accountId"] = (ulong)ranked[i].G["id"],
+                    ["guildName"] = (string)ranked[i].G["name"],
+                    ["icon"] = (uint?)ranked[i].G["icon"] ?? 0,
+                    ["members"] = ranked[i].Members.Count,
+                    ["wins"] = 0,
+                };
+                if (i < 100)
+                    top.Add(row);
+                if (ranked[i].Members.Contains(m_account.AccountId))
+                {
+                    own = row;
+                    ownRank = i + 1;
+                }
+            }
+            return ownRank;
         }
     }
 }

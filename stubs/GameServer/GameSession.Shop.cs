@@ -1,4 +1,4 @@
-// Stands in for the game's server: purchases with gems, imps, summons, training and research,
+// Stands in for the game's server: purchases with gems, the platform sign-in gem reward, the special offer, imps, summons, training and research,
 // kept in the account's record as the client applies them locally.
 using System;
 using System.Collections.Generic;
@@ -53,6 +53,8 @@ namespace GameServer
                                 ["captured_by_id"] = 0,
                                 ["knockdown_timer"] = new JObject { ["start_time_ms"] = 0, ["duration_ms"] = 0, ["acceleration_ms"] = 0, ["speed_percent"] = 100, ["speed_change_time_ms"] = 0 },
                             });
+                            // The client learns of its new immortal from the immortals reply.
+                            SendImmortals();
                             return true;
                         }
                         // A bought creature waits in the summon queue until a portal spawns it.
@@ -99,10 +101,67 @@ namespace GameServer
                         Player["stone"] = ((long?)Player["stone"] ?? 0) + ((long?)tier["stone_cost"] ?? 0);
                         return true;
                     }
+                case MessageType.MsgType_RefundCreatureFromPortal:
+                    {
+                        // Portals take the queue's creatures in order, so portal i holds the i-th queued one.
+                        int index = (int)Wire.Unpack<RefundCreatureFromPortal>(msg).portal_index;
+                        foreach (JObject stack in List(Player, "summon_queue").OfType<JObject>().ToList())
+                        {
+                            if (index >= (int)stack["count"])
+                            {
+                                index -= (int)stack["count"];
+                                continue;
+                            }
+                            JObject tier = CreatureTier((string)stack["creature_type"]);
+                            if ((int)stack["count"] <= 1)
+                                stack.Remove();
+                            else
+                                stack["count"] = (int)stack["count"] - 1;
+                            if (tier != null)
+                            {
+                                Player["gold"] = ((long?)Player["gold"] ?? 0) + ((long?)tier["gold_cost"] ?? 0);
+                                Player["stone"] = ((long?)Player["stone"] ?? 0) + ((long?)tier["stone_cost"] ?? 0);
+                            }
+                            return true;
+                        }
+                        return false;
+                    }
+                case MessageType.MsgType_AccelerateSummon:
+                    {
+                        // An empty type rushes every pending summon into the army.
+                        string only = Wire.Unpack<AccelerateSummon>(msg).creature_type;
+                        JArray queue = List(Player, "summon_queue");
+                        foreach (JObject stack in queue.OfType<JObject>().ToList())
+                        {
+                            if (!string.IsNullOrEmpty(only) && (string)stack["creature_type"] != only)
+                                continue;
+                            AddToArmy((string)stack["creature_type"], (int)stack["count"]);
+                            stack.Remove();
+                        }
+                        return true;
+                    }
+                case MessageType.MsgType_PurchaseMana:
+                    {
+                        // CoreData.GetRefillManaGemCost for the mana up to the heart's storage.
+                        JObject heart = List(Dungeon, "buildings").OfType<JObject>().FirstOrDefault(b => (string)b["type"] == "dungeon_heart");
+                        JObject tier = heart != null ? Tier("dungeon_heart", (int)heart["tier"]) : null;
+                        long max = tier != null ? ((long?)tier["mana_storage"] ?? 0) : 0;
+                        long fill = max - ((long?)Player["mana"] ?? 0);
+                        if (fill <= 0)
+                            return false;
+                        uint cost = (uint)((long?)Data.Core["refill_mana_gem_cost_base"] ?? 0)
+                            + Math.Max(1u, (uint)(fill * ((float?)Data.Core["refill_mana_gem_cost_per_mana"] ?? 0f)));
+                        if (((long?)Player["gems"] ?? 0) < cost)
+                            return false;
+                        SpendGems(cost);
+                        Player["mana"] = max;
+                        return true;
+                    }
                 case MessageType.MsgType_TrainCreature:
                     {
+                        // As PlayerData.TrainCreature: the next tier's cost and time.
                         TrainCreature train = Wire.Unpack<TrainCreature>(msg);
-                        JObject tier = CreatureTier(train.creature_type);
+                        JObject tier = CreatureTier(train.creature_type, 1);
                         if (tier == null)
                             return false;
                         Player["train_creature"] = train.creature_type;
@@ -123,6 +182,10 @@ namespace GameServer
                         string creature = (string)Player["train_creature"];
                         if (string.IsNullOrEmpty(creature))
                             return false;
+                        FinishTrainCreature finish = Wire.Unpack<FinishTrainCreature>(msg);
+                        JObject timer = (JObject)Player["train_creature_timer"];
+                        if (finish.accelerated)
+                            SpendGems(RushGems((long)timer["start_time_ms"] + (long)timer["duration_ms"] - finish.finish_time));
                         JObject tiers = List(Player, "creature_tiers").OfType<JObject>().FirstOrDefault(t => (string)t["creature_type"] == creature);
                         if (tiers == null)
                             List(Player, "creature_tiers").Add(new JObject { ["creature_type"] = creature, ["tier"] = 1 });
@@ -133,6 +196,12 @@ namespace GameServer
                         return true;
                     }
                 case MessageType.MsgType_CancelTrainCreature:
+                    {
+                        // As PlayerData.CancelTrainCreature: train_creature_refund_percent of the next tier's cost.
+                        JObject tier = CreatureTier((string)Player["train_creature"], 1);
+                        if (tier != null)
+                            Refund(tier["train_gold_cost"], tier["train_stone_cost"], "train_creature_refund_percent");
+                    }
                     Player["train_creature"] = null;
                     Player["train_creature_timer"] = new JObject { ["start_time_ms"] = 0, ["duration_ms"] = 0, ["acceleration_ms"] = 0, ["speed_percent"] = 100, ["speed_change_time_ms"] = 0 };
                     return true;
@@ -153,6 +222,10 @@ namespace GameServer
                         string spell = (string)Player["research_spell"];
                         if (string.IsNullOrEmpty(spell))
                             return false;
+                        FinishResearchSpell finish = Wire.Unpack<FinishResearchSpell>(msg);
+                        JObject def;
+                        if (finish.accelerated && Data.Spells.TryGetValue(spell, out def))
+                            SpendGems(RushGems((long)Player["research_spell_start_time"] + ((long?)def["research_time_m"] ?? 0) * 60000L - finish.finish_time));
                         if (!List(Player, "spell_tiers").OfType<JObject>().Any(s => (string)s["spell_type"] == spell))
                             List(Player, "spell_tiers").Add(new JObject { ["spell_type"] = spell, ["tier"] = 0, ["experience"] = 0 });
                         Player["research_spell"] = null;
@@ -160,6 +233,13 @@ namespace GameServer
                         return true;
                     }
                 case MessageType.MsgType_CancelResearchSpell:
+                    {
+                        // As PlayerData.CancelSpellResearch: research_spell_refund_percent of its cost.
+                        JObject def;
+                        string spell = (string)Player["research_spell"];
+                        if (spell != null && Data.Spells.TryGetValue(spell, out def))
+                            Refund(def["research_gold_cost"], def["research_stone_cost"], "research_spell_refund_percent");
+                    }
                     Player["research_spell"] = null;
                     Player["research_spell_start_time"] = 0;
                     return true;
@@ -258,6 +338,39 @@ namespace GameServer
             return true;
         }
 
+        /// <summary>
+        /// The free gems for a keeper who signs in with a platform account: paid once per account, at
+        /// the first game connection after such a login, and told to the client.
+        /// </summary>
+        void GrantSocialIncentive()
+        {
+            if (((JArray)m_account.Record["platform_ids"]).Count == 0 || (bool?)Player["granted_social_incentive"] == true)
+                return;
+            uint gems = (uint?)Data.Core["social_incentive_gem_rewards"] ?? 0;
+            AddGems(gems);
+            Player["granted_social_incentive"] = true;
+            m_server.Accounts.Save(m_account);
+            InformClientOfSocialIncentiveGrant grant = new InformClientOfSocialIncentiveGrant();
+            grant.gems_granted = gems;
+            Send(MessageType.MsgType_InformClientOfSocialIncentiveGrant, grant);
+        }
+
+        /// <summary>
+        /// The special offer to a keeper who has never paid, pushed at each sync until the client
+        /// reports it shown (DisplayedSpenderConversionOffer); it runs for the data set's hours from
+        /// its first showing.
+        /// </summary>
+        void OfferSpenderConversion(long now)
+        {
+            if ((bool?)Player["acknowledged_spender_conversion_offer"] == true || ((long?)Player["cached_total_spent_dpm"] ?? 0) != 0
+                || ((long?)Player["spender_conversion_offer_start_time"] ?? 0) < 0)
+                return;
+            ShowSpenderConversionOffer offer = new ShowSpenderConversionOffer();
+            offer.offer_start_time_ms = now;
+            offer.offer_duration_ms = ((long?)Data.Core["spender_conversion_offer_duration_h"] ?? 0) * 3600000L;
+            Send(MessageType.MsgType_ShowSpenderConversionOffer, offer);
+        }
+
         /// <summary>Gold or stone for gems at CoreData.GetResourceCost's price.</summary>
         bool BuyResource(string resource, uint amount)
         {
@@ -284,13 +397,40 @@ namespace GameServer
             return 0;
         }
 
-        JObject CreatureTier(string creature)
+        /// <summary>A cost's refund: the first of gold or stone that is not zero (as Currency), at the core's percent.</summary>
+        void Refund(JToken gold, JToken stone, string percentKey)
+        {
+            long percent = (long?)Data.Core[percentKey] ?? 0;
+            string resource = ((long?)gold ?? 0) > 0 ? "gold" : "stone";
+            long amount = (((long?)gold ?? 0) > 0 ? (long)gold : ((long?)stone ?? 0)) * percent / 100;
+            Player[resource] = ((long?)Player[resource] ?? 0) + amount;
+        }
+
+        /// <summary>CoreData.GetRushGems: gems for the time left, over the data set's rush_gems_* bands.</summary>
+        uint RushGems(long timeLeftMs)
+        {
+            if (timeLeftMs <= 0)
+                return 0;
+            timeLeftMs -= 1;
+            JArray at = (JArray)Data.Core["rush_gems_at_m"];
+            JArray multiply = (JArray)Data.Core["rush_gems_h_multiply"];
+            JArray add = (JArray)Data.Core["rush_gems_add"];
+            int i = 1;
+            while (i < at.Count && timeLeftMs >= (long)at[i] * 60000L)
+                ++i;
+            i -= 1;
+            if (i < multiply.Count && i < add.Count)
+                return (uint)((long)multiply[i] * timeLeftMs / 3600000L + (long)add[i]);
+            return 0;
+        }
+
+        JObject CreatureTier(string creature, int ahead = 0)
         {
             JObject def;
             if (creature == null || !Data.Creatures.TryGetValue(creature, out def))
                 return null;
             JObject owned = List(Player, "creature_tiers").OfType<JObject>().FirstOrDefault(t => (string)t["creature_type"] == creature);
-            int tier = owned != null ? (int)owned["tier"] : 0;
+            int tier = (owned != null ? (int)owned["tier"] : 0) + ahead;
             JArray tiers = (JArray)def["tiers"];
             return (JObject)tiers[Math.Min(tier, tiers.Count - 1)];
         }

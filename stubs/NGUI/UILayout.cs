@@ -181,6 +181,7 @@ public class UITable : MonoBehaviour
 	}
 }
 
+[RequireComponent(typeof(UIPanel))]
 public class UIDraggablePanel : IgnoreTimeScale
 {
 	public delegate void OnDragFinished();

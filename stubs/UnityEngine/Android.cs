@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the Android JNI bridge. There is no Java VM: every call is recorded in
 // AndroidJavaObject.calls; object results are new stand-in objects, the locale and time zone come from
-// this machine, other strings are empty, other results are the type's default.
+// this machine, the device has telephony and keeps what the game's platform plugin installs (ringtone,
+// live wallpaper), other strings are empty, other results are the type's default.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -36,17 +37,24 @@ namespace UnityEngine
 		public IntPtr GetRawObject() { return m_Handle; }
 		public IntPtr GetRawClass() { return m_Handle; }
 
-		public void Call(string methodName, params object[] args) { Answer<object>(methodName); }
-		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName); }
-		public void CallStatic(string methodName, params object[] args) { Answer<object>(methodName); }
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName); }
+		public void Call(string methodName, params object[] args) { Answer<object>(methodName, args); }
+		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName, args); }
+		public void CallStatic(string methodName, params object[] args) { Answer<object>(methodName, args); }
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName, args); }
 		public FieldType GetStatic<FieldType>(string fieldName) { return Answer<FieldType>(fieldName); }
 
-		ReturnType Answer<ReturnType>(string member)
+		// What the device holds: the ringtones and the live wallpaper the game's platform plugin installed.
+		static readonly HashSet<string> s_Installed = new HashSet<string>();
+
+		ReturnType Answer<ReturnType>(string member, object[] args = null)
 		{
 			calls.Add(m_ClassName + "." + member);
 			object result = null;
-			if (typeof(ReturnType) == typeof(AndroidJavaObject))
+			if (m_ClassName.EndsWith(".PlatformUtils") && args != null)
+				result = Plugin(member, args);
+			else if (member == "hasSystemFeature")
+				result = true;   // a phone: it has telephony
+			else if (typeof(ReturnType) == typeof(AndroidJavaObject))
 				result = new AndroidJavaObject(m_ClassName == "java.util.Locale" || m_ClassName == "java.util.TimeZone" ? m_ClassName : m_ClassName + "." + member);
 			else if (typeof(ReturnType) == typeof(string))
 			{
@@ -56,6 +64,25 @@ namespace UnityEngine
 				else result = "";   // the device answers an empty string where it has nothing to say
 			}
 			return result == null ? default(ReturnType) : (ReturnType)result;
+		}
+
+		// The platform plugin (first argument the activity): installs are kept; the wallpaper installer answers
+		// "success" to the object and method it was given, as the device's UnitySendMessage does.
+		static object Plugin(string member, object[] args)
+		{
+			switch (member)
+			{
+			case "installRingtone": s_Installed.Add("ringtone:" + args[2]); return true;
+			case "isRingtoneInstalled": return s_Installed.Contains("ringtone:" + args[1]);
+			case "isWallpaperInstalled": return s_Installed.Contains("wallpaper");
+			case "installWallpaper":
+				s_Installed.Add("wallpaper");
+				GameObject target = GameObject.Find((string)args[2]);
+				if (target != null) target.SendMessage((string)args[3], "success");
+				return true;
+			case "playSound": return true;
+			}
+			return null;
 		}
 
 		public void Dispose() { s_Handles.Remove(m_Handle); }

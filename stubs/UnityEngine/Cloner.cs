@@ -209,7 +209,7 @@ namespace UnityEngine
 					if (nesting < 7) made.AddRange(FillFields(owner, makeObjects, real, value, nesting + 1));
 					continue;
 				}
-				if (typeof(MonoBehaviour).IsAssignableFrom(t))
+				if (typeof(MonoBehaviour).IsAssignableFrom(t) && target == null)
 				{
 					Component existing = Single(t, owner, real);
 					if (existing != null) { f.SetValue(holder, existing); continue; }

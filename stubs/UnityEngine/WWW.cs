@@ -10,7 +10,23 @@ namespace UnityEngine
 {
 	public sealed class WWW : IDisposable
 	{
-		static readonly HttpClient s_Client = new HttpClient();
+		static HttpClient s_Client;
+		static string s_Proxy;
+
+		// One client while http_proxy stays the same; a program that points it elsewhere (a test's own server) gets a new one.
+		static HttpClient Client
+		{
+			get
+			{
+				string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
+				if (s_Client == null || proxy != s_Proxy)
+				{
+					s_Proxy = proxy;
+					s_Client = string.IsNullOrEmpty(proxy) ? new HttpClient() : new HttpClient(new HttpClientHandler { Proxy = new System.Net.WebProxy(proxy) });
+				}
+				return s_Client;
+			}
+		}
 
 		readonly Task<HttpResponseMessage> m_Request;
 		byte[] m_Bytes;
@@ -41,7 +57,7 @@ namespace UnityEngine
 			}
 			if (request.Content != null && request.Content.Headers.ContentType == null)
 				request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-			m_Request = s_Client.SendAsync(request);
+			m_Request = Client.SendAsync(request);
 		}
 
 		public bool isDone

@@ -1,0 +1,381 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+// Jobs 7-27 (building up the dungeon, the army, spells and immortals): each through the game's own
+// controller or window code as the host joins it, in-process on the engine stand-in (the host's
+// scenes), against the server stand-in on loopback (its own address, 127.0.0.9, and save folder).
+// One login serves the class; each test works on its own tiles, buildings and creatures.
+public class BuildJobsSession : IDisposable
+{
+    public readonly GameServer.Server Server;
+    readonly Host.Commands m_input = new Host.Commands();
+    readonly string m_dir = Path.Combine(Path.GetTempPath(), "J9-" + Guid.NewGuid().ToString("N"));
+
+    public BuildJobsSession()
+    {
+        GameServer.Settings settings = GameServer.Settings.FromArgs(new[] { "--host", "127.0.0.9", "--http-port", "18009",
+            "--game-port", "19009", "--save-dir", Path.Combine(m_dir, "saves"), "--log", "0" });
+        Server = new GameServer.Server(settings);
+        Server.Start();
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.9:18009");
+        // A fresh start: no game state left by an earlier session in this process.
+        GameStateMachine.GameState = null;
+        EngineHost.Reset();
+        Application.persistentDataPath = Path.Combine(m_dir, "client");
+        Host.Scenes.RegisterAll();
+        EngineHost.LoadSceneNow("TitleScreen");
+        // As a user: accept the EULA, slap the imp, until the HUD shows over the dungeon.
+        if (!Pump(delegate
+            {
+                if (LoadingScreen.GetState() == LoadingScreen.State.EULA)
+                    m_input.Run("click EULAAcceptButton", 0);
+                if (LoadingScreen.GetState() == LoadingScreen.State.ImpSlap)
+                    m_input.Run("click BackgroundCollider", 0);
+                return LoadingScreen.GetState() == LoadingScreen.State.Null && BuildUIController.CurrentState == BuildUIController.State.Initial;
+            }, 60))
+            throw new InvalidOperationException("not in build mode: " + Host.Commands.Screen());
+    }
+
+    public void Dispose()
+    {
+        GameStateMachine.GameState = null;
+        EngineHost.Reset();
+        Server.Stop();
+    }
+
+    public Vector2 ScreenPoint(IntVector2 tile, float height)
+    {
+        return Camera.main.WorldToScreenPoint(new Vector3(tile.x + 0.5f, height, tile.y + 0.5f));
+    }
+
+    /// <summary>A user's tap (the host's "tap x y") on a dungeon tile: on top of rock, or on the floor.</summary>
+    public void Tap(IntVector2 tile, bool rock = false)
+    {
+        Vector2 at = ScreenPoint(tile, rock ? 1f : 0f);
+        m_input.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), 0);
+        Pump(() => false, 0.2);
+    }
+
+    public long Gems()
+    {
+        lock (Server.Accounts.Lock)
+            return (long)Player["gems"];
+    }
+
+    public JObject Player { get { return Server.Accounts.All().Single().Player; } }
+
+    public JObject Dungeon { get { return (JObject)((JArray)Player["dungeons"])[0]; } }
+
+    /// <summary>Runs frames until done() holds on the server's record (read under its lock) or the time is up.</summary>
+    public bool Until(Func<bool> done, double seconds = 10)
+    {
+        return Pump(() => { lock (Server.Accounts.Lock) return done(); }, seconds);
+    }
+
+    static bool Pump(Func<bool> done, double seconds)
+    {
+        DateTime end = DateTime.Now.AddSeconds(seconds);
+        while (DateTime.Now < end)
+        {
+            EngineHost.Frame(1f / 30f);
+            if (done()) return true;
+            System.Threading.Thread.Sleep(5);
+        }
+        return false;
+    }
+}
+
+// The jobs run in the order written, on one account: the later ones spend what the earlier count on.
+[TestCaseOrderer("BuildJobsTests+WrittenOrder", "Tests")]
+public class BuildJobsTests : IClassFixture<BuildJobsSession>
+{
+    readonly BuildJobsSession m_s;
+
+    public BuildJobsTests(BuildJobsSession session)
+    {
+        m_s = session;
+    }
+
+    public class WrittenOrder : ITestCaseOrderer
+    {
+        public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.ToRuntimeMethod().MetadataToken);
+        }
+    }
+
+    int Rock(int x, int y) { return (int)m_s.Dungeon["rocks"][x][y]; }
+
+    JObject DigTag(int x, int y)
+    {
+        return ((JArray)m_s.Dungeon["dig_tags"]).OfType<JObject>().FirstOrDefault(t => (int)t["position"]["x"] == x && (int)t["position"]["y"] == y);
+    }
+
+    // Jobs 7 and 8: a tap on soft rock queues a dig, an imp starts it; rushing it flattens the rock
+    // (the server's record too); a second dig cancelled from its info panel leaves the rock.
+    [Fact]
+    public void DigRushAndCancel()
+    {
+        IntVector2 rushed = new IntVector2(7, 5), cancelled = new IntVector2(8, 5);
+        m_s.Tap(rushed, true);
+        Assert.True(GameManager.JobManager.HasJobAtPosition<DigJob>(rushed), "the tap queued no dig");
+        Assert.True(m_s.Until(() => DigTag(7, 5) != null), "no CubeDigStart recorded");
+        long gems = m_s.Gems();
+        GameManager.JobManager.AccelerateJob(rushed);
+        Assert.True(m_s.Until(() => Rock(7, 5) == 1 && DigTag(7, 5) == null), "rushed dig not recorded");
+        Assert.True(m_s.Gems() < gems, "the rush cost no gems");
+        Assert.True(GameManager.Layout[rushed].IsFlat);
+
+        Assert.True(GameManager.JobManager.AddDigJob(cancelled, null, 0));
+        Assert.True(m_s.Until(() => DigTag(8, 5) != null), "no CubeDigStart recorded");
+        GameManager.DigController.CancelDig(cancelled);
+        GameManager.JobManager.CancelJob(cancelled);
+        Assert.True(m_s.Until(() => DigTag(8, 5) == null), "cancel not recorded");
+        Assert.Equal(3, Rock(8, 5));
+        Assert.False(GameManager.Layout[cancelled].IsFlat);
+    }
+
+    JObject BuildingAt(int x, int y)
+    {
+        return ((JArray)m_s.Dungeon["buildings"]).OfType<JObject>().FirstOrDefault(b => (int)b["position"]["x"] == x && (int)b["position"]["y"] == y);
+    }
+
+    // Jobs 9 and 14: two traps placed from the build cursor go under construction and are paid for
+    // (on the server's record too); cancelling one before it is built removes it there.
+    [Fact]
+    public void PlaceTwoTrapsAndCancelOne()
+    {
+        long gold;
+        lock (m_s.Server.Accounts.Lock)
+            gold = (long)m_s.Player["gold"];
+        Building kept = GameManager.BuildManager.PlaceBuilding(new IntVector2(7, 9), "trap_spike");
+        Building cancelled = GameManager.BuildManager.PlaceBuilding(new IntVector2(12, 12), "trap_spike");
+        Assert.NotNull(kept);
+        Assert.NotNull(cancelled);
+        Assert.True(m_s.Until(() => BuildingAt(7, 9) != null && BuildingAt(12, 12) != null), "PlaceBuilding not recorded");
+        lock (m_s.Server.Accounts.Lock)
+        {
+            Assert.Equal(-1, (int)BuildingAt(7, 9)["tier"]);
+            Assert.Equal(gold - 200, (long)m_s.Player["gold"]);
+        }
+
+        GameManager.BuildManager.CancelBuilding(cancelled);
+        Assert.True(m_s.Until(() => BuildingAt(12, 12) == null), "CancelBuilding not recorded");
+        Assert.NotNull(BuildingAt(7, 9));
+        Assert.DoesNotContain(cancelled, GameManager.Layout.Buildings);
+    }
+
+    Building Owned(string type)
+    {
+        return GameManager.Layout.Buildings.Find(b => b.Type == type);
+    }
+
+    // Job 13, as a hold, drag and confirm does it: a trap moved to open floor, then the gold mine
+    // dropped on the stone quarry swaps the two (on the server's record too).
+    [Fact]
+    public void MoveATrapAndSwapTwoRooms()
+    {
+        Building trap = GameManager.Layout.GetBuildingAt(new IntVector2(13, 13));
+        GameManager.BuildManager.BeginBuildingMove(trap);
+        Assert.True(GameManager.BuildManager.RepositionBuildCursor(m_s.ScreenPoint(new IntVector2(13, 11), 0f)));
+        GameManager.BuildManager.CursorConfirmClicked();
+        Assert.Equal(new IntVector2(13, 11), trap.Tile);
+        Assert.True(m_s.Until(() => BuildingAt(13, 11) != null && BuildingAt(13, 13) == null), "MoveBuilding not recorded");
+
+        Building mine = Owned("gold_mine"), quarry = Owned("stone_quarry");
+        IntVector2 mineAt = mine.Tile, quarryAt = quarry.Tile;
+        GameManager.BuildManager.BeginBuildingMove(mine);
+        // A larger footprint is centred on the touched tile.
+        Assert.True(GameManager.BuildManager.RepositionBuildCursor(m_s.ScreenPoint(quarryAt + quarry.TileFootprint / 2, 0f)));
+        GameManager.BuildManager.CursorConfirmClicked();
+        Assert.Equal(quarryAt, mine.Tile);
+        Assert.Equal(mineAt, quarry.Tile);
+        Assert.True(m_s.Until(() => (string)BuildingAt(quarryAt.x, quarryAt.y)["type"] == "gold_mine"
+            && (string)BuildingAt(mineAt.x, mineAt.y)["type"] == "stone_quarry"), "SwapBuildings not recorded");
+    }
+
+    // Jobs 10 and 11: the stone quarry's upgrade is paid and started; rushing it with gems finishes
+    // it at the next tier (on the server's record too).
+    [Fact]
+    public void UpgradeARoomAndRushIt()
+    {
+        Building quarry = Owned("stone_quarry");
+        int x = quarry.Tile.x, y = quarry.Tile.y;
+        long gold;
+        lock (m_s.Server.Accounts.Lock)
+            gold = (long)m_s.Player["gold"];
+        GameManager.BuildManager.UpgradeBuilding(quarry);
+        Assert.True(m_s.Until(() => (long)BuildingAt(x, y)["build_start_time"] != 0), "UpgradeBuilding not recorded");
+        lock (m_s.Server.Accounts.Lock)
+            Assert.Equal(gold - 600, (long)m_s.Player["gold"]);
+
+        Assert.True(m_s.Until(() => GameManager.JobManager.GetJobAt(quarry.Tile) != null), "no build job");
+        long gems = m_s.Gems();
+        GameManager.JobManager.AccelerateJob(quarry.Tile);
+        Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["tier"] == 1), "FinishBuilding not recorded");
+        Assert.True(m_s.Gems() < gems, "the rush cost no gems");
+        Assert.Equal(1, quarry.Tier);
+    }
+
+    int Queued(string creature)
+    {
+        return ((JArray)m_s.Player["summon_queue"]).OfType<JObject>().Where(q => (string)q["creature_type"] == creature).Sum(q => (int)q["count"]);
+    }
+
+    int InArmy(string creature)
+    {
+        return ((JArray)m_s.Player["army"]["army_list"]).OfType<JObject>().Where(c => (string)c["creature"] == creature).Sum(c => (int)c["count"]);
+    }
+
+    // Jobs 22 and 23: three goblins summoned fill both portals and the queue and are paid for; one
+    // refunded from the queue and one from a portal give their gold back; rushing sends the last
+    // into the army (on the server's record too).
+    [Fact]
+    public void SummonThreeRefundTwoAndRushTheRest()
+    {
+        long gold;
+        int army;
+        lock (m_s.Server.Accounts.Lock)
+        {
+            gold = (long)m_s.Player["gold"];
+            army = InArmy("goblin");
+        }
+        for (int i = 0; i < 3; i++)
+            GameManager.CreatureManager.PurchaseCreature("goblin");
+        Assert.Single(GameManager.CurrentPlayer.summon_queue);
+        Assert.True(m_s.Until(() => Queued("goblin") == 3 && (long)m_s.Player["gold"] == gold - 75), "PurchaseCreature not recorded");
+
+        GameManager.CreatureManager.RefundCreatureFromQueue("goblin");
+        Assert.Empty(GameManager.CurrentPlayer.summon_queue);
+        PlayerData.Portal portal = GameManager.CurrentPlayer.portals[1];
+        GameManager.CreatureManager.RefundCreatureFromPortal("goblin", portal.summon_timer.StartTimeMS);
+        Assert.Single(GameManager.CurrentPlayer.portals, p => p == null);
+        Assert.True(m_s.Until(() => Queued("goblin") == 1 && (long)m_s.Player["gold"] == gold - 25), "refunds not recorded");
+
+        GameManager.CreatureManager.SpawnSummonQueue();
+        Assert.True(m_s.Until(() => Queued("goblin") == 0 && InArmy("goblin") == army + 1), "AccelerateSummon not recorded");
+    }
+
+    // Jobs 24 and 25: goblins trained and the training rushed with gems reach tier 1; the heal spell's
+    // research cancelled, then started again and rushed, becomes known (on the server's record too).
+    [Fact]
+    public void TrainAndRushGoblinsThenResearchHeal()
+    {
+        PlayerData player = GameManager.CurrentPlayer;
+        long gems = m_s.Gems();
+        Assert.True(player.TrainCreature("goblin"));
+        Assert.False(player.TrainCreature("troll"));   // one at a time
+        Assert.True(m_s.Until(() => (string)m_s.Player["train_creature"] == "goblin"), "TrainCreature not recorded");
+        Assert.True(player.FinishTrainCreature(true));
+        Assert.Equal(1u, player.GetCreatureTier("goblin"));
+        Assert.True(m_s.Until(() => m_s.Player["train_creature"].Type == JTokenType.Null
+            && ((JArray)m_s.Player["creature_tiers"]).Any(t => (string)t["creature_type"] == "goblin" && (int)t["tier"] == 1)), "FinishTrainCreature not recorded");
+        Assert.True(m_s.Gems() < gems, "the rush cost no gems");
+
+        Assert.True(player.ResearchSpell("heal", SyncClock.Current));
+        Assert.True(m_s.Until(() => (string)m_s.Player["research_spell"] == "heal"), "ResearchSpell not recorded");
+        Assert.True(player.CancelSpellResearch());
+        Assert.True(m_s.Until(() => m_s.Player["research_spell"].Type == JTokenType.Null), "CancelResearchSpell not recorded");
+        Assert.True(player.ResearchSpell("heal", SyncClock.Current));
+        gems = m_s.Gems();
+        Assert.True(player.FinishSpellResearch(true));
+        Assert.True(player.SpellKnown("heal"));
+        Assert.True(m_s.Until(() => ((JArray)m_s.Player["spell_tiers"]).Any(t => (string)t["spell_type"] == "heal")), "FinishResearchSpell not recorded");
+        Assert.True(m_s.Gems() < gems, "the rush cost no gems");
+    }
+
+    // Job 18: a third imp bought with gems joins the workers (on the server's record too); the fourth
+    // costs more gems than are left and is refused.
+    [Fact]
+    public void BuyAnImpThenOneTooMany()
+    {
+        PlayerData player = GameManager.CurrentPlayer;
+        int workers = GameManager.JobManager.TotalWorkers;
+        long gems = m_s.Gems();
+        Assert.True(player.PurchaseImp());
+        Assert.Equal(workers + 1, GameManager.JobManager.TotalWorkers);
+        Assert.True(m_s.Until(() => (int)m_s.Player["num_imps"] == 3 && (long)m_s.Player["gems"] == gems - 250), "imp purchase not recorded");
+        Assert.False(player.PurchaseImp());
+        Assert.Equal(3, player.num_imps);
+    }
+
+    // Job 26: an immortal hired joins the owned immortals by the server's reply, and set active it
+    // guards the dungeon; one not owned cannot be set active.
+    [Fact]
+    public void HireAnImmortalAndSetItActive()
+    {
+        GameManager.CreatureManager.PurchaseCreature("immortal_warlock");
+        Assert.True(m_s.Until(() => GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock") != null), "no immortals reply");
+        GameManager.CreatureManager.SetActiveImmortal("immortal_warlock");
+        Assert.True(m_s.Until(() => (string)m_s.Player["army"]["active_immortal"] == "immortal_warlock"), "SetActiveImmortal not recorded");
+        Assert.Equal("immortal_warlock", GameManager.CurrentPlayer.army.active_immortal);
+        GameManager.CreatureManager.SetActiveImmortal("goblin");
+        Assert.Equal("immortal_warlock", GameManager.CurrentPlayer.army.active_immortal);
+    }
+
+    // Job 17: two imps set to bolster the lair, then one taken off again (on the server's record too).
+    [Fact]
+    public void BolsterTheLairWithTwoImpsThenOne()
+    {
+        Building lair = Owned("lair");
+        int x = lair.Tile.x, y = lair.Tile.y;
+        GameManager.BuildManager.BolsterBuilding(lair, 2);
+        Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["num_bolstering_imps"] == 2), "AddBolsteringImp not recorded");
+        GameManager.BuildManager.BolsterBuilding(lair, -1);
+        Assert.Equal(1, lair.BuildingData.num_bolstering_imps);
+        Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["num_bolstering_imps"] == 1), "RemoveBolsteringImp not recorded");
+    }
+
+    // Job 15: a tap on the gold mine's resource icon collects what it has made since the account
+    // began into the gold meter (on the server's record too).
+    [Fact]
+    public void CollectGoldFromTheMine()
+    {
+        Building mine = Owned("gold_mine");
+        Assert.True(m_s.Until(() => mine.BuildingController.IsResourceIconShowing()), "no resource icon");
+        uint gold = GameManager.CurrentPlayer.gold;
+        long recorded;
+        lock (m_s.Server.Accounts.Lock)
+            recorded = (long)m_s.Player["gold"];
+        m_s.Tap(mine.Tile);
+        Assert.True(GameManager.CurrentPlayer.gold > gold, "nothing collected");
+        Assert.True(m_s.Until(() => (long)m_s.Player["gold"] > recorded), "HarvestBuilding not recorded");
+    }
+
+    // Job 20: a tap on the lair selects it, and its unit info panel shows.
+    [Fact]
+    public void TapTheLairForItsInfo()
+    {
+        Building lair = Owned("lair");
+        m_s.Tap(lair.Tile + lair.TileFootprint / 2);
+        Assert.Same(lair, GameManager.BuildController.SelectedBuilding);
+        Assert.True(MonoSingleton<BuildUIController>.Instance.UnitInfo.activeSelf);
+    }
+
+    // Job 16: the moved spike trap, spent as a defended raid leaves it (its record and the client's
+    // data), is rearmed alone, then spent again and rearmed with "rearm all" (on the server's record too).
+    [Fact]
+    public void RearmASpentTrapThenAll()
+    {
+        Building trap = GameManager.Layout.GetBuildingAt(new IntVector2(13, 11));
+        for (int pass = 0; pass < 2; pass++)
+        {
+            lock (m_s.Server.Accounts.Lock)
+                BuildingAt(13, 11)["consumed"] = true;
+            trap.BuildingData.consumed = true;
+            if (pass == 0)
+                GameManager.BuildManager.RearmTrap(trap);
+            else
+                GameManager.BuildManager.RearmAllTraps();
+            Assert.False(trap.IsConsumedTrap);
+            Assert.True(m_s.Until(() => !(bool)BuildingAt(13, 11)["consumed"]), "rearm not recorded");
+        }
+    }
+}
