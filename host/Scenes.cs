@@ -171,7 +171,7 @@ namespace Host
 			}
 		}
 
-		// The boost purchase dialog: its script stays active, its window shown by Show.
+		// The boost purchase dialog: its script stays active, its window shown by Show. The special offer.
 		static void ShopWindows(GameObject hud)
 		{
 			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
@@ -180,6 +180,22 @@ namespace Host
 			GameObject window = Obj("Window", boost.gameObject, UI);
 			Set(boost, "Window", window);
 			window.SetActive(false);
+			// The special offer's window, hidden until the controller shows it; its continue button.
+			Transform offerController = hud.transform.Find("SpenderConversionOfferController");
+			Component offer = Add(Obj("OfferWindow", offerController.gameObject, UI), "SpenderConversionOfferWindow");
+			Set(offerController.GetComponent(Find("SpenderConversionOfferController")), "OfferWindow", offer);
+			GameObject cont = Obj("ContinueButton", offer.gameObject, UI);
+			Set(offer, "ContinueButton", cont);
+			Button(cont, offer.gameObject, "OnContinueClick");
+			offer.gameObject.SetActive(false);
+			// The offer waits for the unlock and what's-new windows, which start hidden.
+			GameObject unlocks = Obj("UnlocksWindow", hud, UI);
+			Set(buildUI, "UnlocksWindow", unlocks);
+			unlocks.SetActive(false);
+			Component news = hud.transform.Find("WhatsNewWindow").GetComponent(Find("WhatsNewWindow"));
+			GameObject newsRoot = Obj("WindowRoot", news.gameObject, UI);
+			Set(news, "WindowRoot", newsRoot);
+			newsRoot.SetActive(false);
 		}
 
 		// A hidden window named after the controller's field, holding the script, set into the field.

@@ -1,0 +1,428 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs of the session, progression, notification, settings and social area (flow.md §2, jobs 2-6, 65-82),
+// through the game's own handlers in-process against the server stand-in on loopback (127.0.0.12).
+public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
+{
+    // The host's scenes and the server stand-in; the user starts the game from TitleScreen (the ringtone offer,
+    // the EULA, the imp slap) until the HUD shows over the dungeon. The settings it sets are put back at the end.
+    public class Session : IDisposable
+    {
+        public GameServer.Server Server;
+        public bool RingtoneOffered;
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "J12-test-" + Guid.NewGuid().ToString("N"));
+
+        readonly string[] m_env = { "UNITY_STREAMING_ASSETS_PATH", "UNITY_RESOURCES_PATH", "http_proxy" };
+        readonly string[] m_saved = new string[3];
+
+        public Session()
+        {
+            for (int i = 0; i < m_env.Length; i++) m_saved[i] = Environment.GetEnvironmentVariable(m_env[i]);
+            Application.persistentDataPath = Path.Combine(m_dir, "client");
+            Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", Path.Combine(RepoRoot(), "Zalvazo", "StreamingAssets"));
+            Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", Path.Combine(RepoRoot(), "Zalvazo", "Resources"));
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.12:18012");
+            Start();
+            EngineHost.Reset();
+            EngineHost.LogToConsole = false;
+            Host.Scenes.RegisterAll();
+            // The fourth start: the ringtone offer comes up (job 2); the user puts it off.
+            PlayerPrefs.SetInt("ringtone_launch_count", 4);
+            EngineHost.LoadSceneNow("TitleScreen");
+            Host.Commands user = new Host.Commands();
+            RingtoneOffered = Pump(() => LoadingScreen.IsRingtoneDialogActive(), 20);
+            user.Run("click RingtoneLater", 0);
+            // The user accepts the EULA, then slaps the imp once the dungeon is loaded.
+            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.EULA, 20), Host.Commands.Screen());
+            user.Run("click EULAAcceptButton", 0);
+            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.ImpSlap, 30), Host.Commands.Screen());
+            for (int i = 0; i < 10 && LoadingScreen.GetState() == LoadingScreen.State.ImpSlap; i++)
+            {
+                user.Run("drag 300 400 1000 420", 0);
+                Pump(() => false, 0.3);
+            }
+            Assert.True(InDungeon(30), "not logged in: " + Host.Commands.Screen());
+        }
+
+        public void Start(params string[] extra)
+        {
+            string[] args = new[] { "--host", "127.0.0.12", "--http-port", "18012", "--game-port", "19312", "--log", "0",
+                "--save-dir", Path.Combine(m_dir, "server"), "--data-dir", Path.Combine(RepoRoot(), "stubs", "GameServer", "data") };
+            Server = new GameServer.Server(GameServer.Settings.FromArgs(args.Concat(extra).ToArray()));
+            Server.Start();
+        }
+
+        // The server goes down (its players' connections end) and comes back with these settings.
+        public void Restart(params string[] extra)
+        {
+            Server.Stop();
+            Start(extra);
+        }
+
+        public bool InDungeon(double seconds)
+        {
+            return Pump(() => GameStateMachine.GameState is BuildModeState && Application.loadedLevelName == "BuildDungeon"
+                && GameManager.CurrentPlayer != null && LoadingScreen.GetState() == LoadingScreen.State.Null, seconds);
+        }
+
+        // The account's record, changed under the store's lock and saved.
+        public JObject Edit(Action<JObject> change = null)
+        {
+            lock (Server.Accounts.Lock)
+            {
+                GameServer.Account account = Server.Accounts.All().Single(a => (string)a.Player["dungeon_name"] != "Rival");
+                if (change != null)
+                {
+                    change(account.Record);
+                    Server.Accounts.Save(account);
+                }
+                return (JObject)account.Record.DeepClone();
+            }
+        }
+
+        public void Dispose()
+        {
+            GameStateMachine.GameState = null;
+            EngineHost.Reset();
+            Server.Stop();
+            for (int i = 0; i < m_env.Length; i++) Environment.SetEnvironmentVariable(m_env[i], m_saved[i]);
+        }
+    }
+
+    readonly Session m_session;
+
+    public SessionJobsTests(Session session)
+    {
+        m_session = session;
+        Assert.True(session.InDungeon(40), "not in the dungeon: " + Host.Commands.Screen());
+    }
+
+    static string RepoRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
+    {
+        return Path.GetDirectoryName(Path.GetDirectoryName(file));
+    }
+
+    // Frames on the real clock until the condition holds or the time is up.
+    static bool Pump(Func<bool> done, double seconds)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < seconds)
+        {
+            try { EngineHost.Frame(); } catch (Exception) { }
+            if (done()) return true;
+            System.Threading.Thread.Sleep(15);
+        }
+        return done();
+    }
+
+    static GameObject Hud(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<GameObject>().First(g => g.name == name);
+    }
+
+    [Fact]
+    public void Job2_TheRingtoneOfferComesEveryFourthStartAndLaterPutsItOff()
+    {
+        Assert.True(m_session.RingtoneOffered);
+        Assert.False(LoadingScreen.IsRingtoneDialogActive());
+        Assert.Equal(1, PlayerPrefs.GetInt("ringtone_launch_count"));
+        Assert.Contains(AndroidJavaObject.calls, c => c.EndsWith("PlatformUtils.isRingtoneInstalled"));
+    }
+
+    [Fact]
+    public void Job3_ADroppedConnectionLogsBackInToTheDungeon()
+    {
+        m_session.Restart();
+        Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.Reconnecting, 10), Host.Commands.LoadingState());
+        Assert.True(m_session.InDungeon(30), Host.Commands.Screen());
+        Assert.Equal(1, m_session.Server.Players);
+    }
+
+    [Fact]
+    public void Job69_TheInboxListsNewMessagesAndClosingItMarksThemRead()
+    {
+        // While the server is down, two raids fill the inbox; the reconnect brings them.
+        m_session.Server.Stop();
+        m_session.Edit(r => r["player"]["cs_messages"] = new JArray(
+            new JObject { ["uuid"] = "raid-1", ["string_id"] = "NOTIFICATION_DEFENSE_WON", ["start_time"] = "2020-01-01 00:00" },
+            new JObject { ["uuid"] = "raid-2", ["string_id"] = "NOTIFICATION_DEFENSE_LOST", ["start_time"] = "2020-01-02 00:00" }));
+        m_session.Start();
+        Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.Reconnecting, 10), Host.Commands.LoadingState());
+        Assert.True(m_session.InDungeon(30), Host.Commands.Screen());
+
+        BuildUIController.OpenNotificationsClicked();
+        GameObject inbox = Hud("NotificationsWindow");
+        Assert.Equal(2, inbox.GetComponentsInChildren<NotificationsItem>().Length);
+        BuildUIController.CloseNotificationsClicked();
+        Assert.True(Pump(() => ((JArray)m_session.Edit()["player"]["notifications_read"]).Count == 2, 5));
+        Assert.DoesNotContain(GameManager.CurrentPlayer.CollectAllNotificationMessages(), m => m.badge);
+    }
+
+    [Fact]
+    public void Job78And79_ADeepLinkOpensItsScreenAndTheBackKeyClosesItThenAsksToQuit()
+    {
+        PlayerPrefs.SetString("DeepLink", "game://link/view/leaderboard");
+        DeepLinkingController.Instance.OnDeepLink("game://link/view/leaderboard");
+        Assert.True(Pump(() => BuildUIController.Instance.LeaderboardWindow.activeSelf, 5));
+        Assert.False(PlayerPrefs.HasKey("DeepLink"));
+
+        EngineHost.TapKey(KeyCode.Escape);
+        Assert.True(Pump(() => !BuildUIController.Instance.LeaderboardWindow.activeSelf, 5));
+        // With nothing left to walk back through (other tests' pages dropped too), the back key asks whether to quit;
+        // pressed again, the question closes.
+        BackKeyController.ClearCallbacks();
+        EngineHost.TapKey(KeyCode.Escape);
+        Assert.True(Pump(() => DialogWindow.IsShowing(), 5));
+        EngineHost.TapKey(KeyCode.Escape);
+        Assert.True(Pump(() => !DialogWindow.IsShowing(), 5));
+    }
+
+    [Fact]
+    public void Job3_BarredAccountsAFullServerAndAnOldClientGetTheirErrorScreens()
+    {
+        Func<string, bool> shows = text => Pump(() => Host.Commands.Screen().Contains(text), 20);
+        // Suspended for two and a half days: the dialog counts three days and names the account.
+        m_session.Server.Stop();
+        m_session.Edit(r => r["suspended_until"] = DateTimeOffset.UtcNow.AddDays(2.5).ToUnixTimeMilliseconds());
+        m_session.Start();
+        Assert.True(shows(string.Format(StringTables.Server["DIALOG_ACCOUNT_SUSPENDED_DAYS"], 3u)), Host.Commands.Screen());
+
+        m_session.Server.Stop();
+        m_session.Edit(r => { r.Remove("suspended_until"); r["banned"] = true; });
+        m_session.Start();
+        LoadingScreen.SetState(LoadingScreen.State.Login);
+        Assert.True(shows(StringTables.Server["DIALOG_ACCOUNT_BANNED"]), Host.Commands.Screen());
+
+        // Full: another player holds the only place.
+        m_session.Server.Stop();
+        m_session.Edit(r => r.Remove("banned"));
+        m_session.Start("--max-players", "1");
+        using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient("127.0.0.12", 19312))
+        {
+            LoadingScreen.SetState(LoadingScreen.State.Login);
+            Assert.True(shows(LoadingScreen.PrepatchStrings["DIALOG_CONNECTION_FAIL_FULL"]), Host.Commands.Screen());
+        }
+
+        m_session.Restart("--client-version", "9.9.9");
+        LoadingScreen.SetState(LoadingScreen.State.Login);
+        Assert.True(shows(LoadingScreen.PrepatchStrings["DIALOG_NEED_UPDATE"]), Host.Commands.Screen());
+
+        m_session.Restart();
+        LoadingScreen.SetState(LoadingScreen.State.Login);
+    }
+
+    [Fact]
+    public void Job5_NamingTheDungeonIsSavedAndATooShortNameShowsTheLengthError()
+    {
+        NameDungeonWindow window = TutorialController.Instance.nameDungeonWindow;
+        window.m_errorMessage.gameObject.SetActive(false);
+        window.gameObject.SetActive(true);
+        // Too short: the server refuses it, the error shows and the typed name is cleared.
+        window.m_inputField.text = "A";
+        window.SendMessage("OnSubmit", window.m_inputField.text);
+        Assert.True(Pump(() => window.m_errorMessage.gameObject.activeSelf && window.m_inputField.text == "", 5));
+        Assert.NotEqual("A", (string)m_session.Edit()["player"]["dungeon_name"]);
+
+        window.SendMessage("OnSubmit", "Keep of Thorns");
+        Assert.True(Pump(() => GameManager.CurrentPlayer.dungeon_name == "Keep of Thorns", 5));
+        Assert.False(window.gameObject.activeSelf);
+        Assert.Equal("Keep of Thorns", (string)m_session.Edit()["player"]["dungeon_name"]);
+    }
+
+    [Fact]
+    public void Job65_PlayerAndGuildLeaderboardsRankEveryDungeonAndGuild()
+    {
+        string saves;
+        lock (m_session.Server.Accounts.Lock)
+        {
+            GameServer.Account rival = m_session.Server.Accounts.FindOrCreate("rival-device", null, null, 0);
+            rival.Player["dungeon_name"] = "Rival";
+            rival.Player["power_rating"] = 900000;
+            m_session.Server.Accounts.Save(rival);
+            saves = m_session.Server.Settings.SaveDir;
+            ulong me = m_session.Server.Accounts.All().First(a => a != rival).AccountId;
+            Func<ulong, string, JObject> guild = (member, name) => new JObject { ["id"] = member, ["name"] = name, ["icon"] = 1,
+                ["members"] = new JArray(new JObject { ["account"] = member, ["rank"] = (int)dkprotocol.GuildPlayerRecord.GuildPlayerRank.LEADER }) };
+            File.WriteAllText(Path.Combine(saves, "guilds.json"), new JArray(guild(me, "Mine"), guild(rival.AccountId, "Theirs")).ToString());
+        }
+        BuildUIController.OpenLeaderboardClicked();
+        GameObject window = Hud("LeaderboardWindow");
+        window.SendMessage("OnSelectionChange", StringTables.Ui["LEADERBOARD_TITLE"]);
+        LeaderboardViewSwitcher views = window.GetComponentInChildren<LeaderboardViewSwitcher>();
+        Func<string, string[]> rows = view =>
+        {
+            views.SendMessage("OnSelectionChange", StringTables.Ui[view]);
+            LeaderboardController board = window.GetComponentInChildren<LeaderboardController>();
+            Pump(() => board.Panel.GetComponentsInChildren<LeaderboardListItem>().Length >= 2, 5);
+            return board.Panel.GetComponentsInChildren<LeaderboardListItem>().Select(i => i.Name.text).Where(t => t.Length > 0).ToArray();
+        };
+
+        Assert.Equal(new[] { "Rival", GameManager.CurrentPlayer.dungeon_name }, rows("LEADERBOARD_PLAYER_TITLE"));
+        Assert.Equal(new[] { "Theirs", "Mine" }, rows("LEADERBOARD_GUILD_TITLE"));
+        BuildUIController.CloseLeaderboardClicked();
+        File.Delete(Path.Combine(saves, "guilds.json"));
+    }
+
+    [Fact]
+    public void Job67_AbandoningAQuestRecordsItAndBringsAnother()
+    {
+        PlayerData player = GameManager.CurrentPlayer;
+        Assert.NotEmpty(player.active_quests);
+        PlayerData.QuestInfo quest = player.active_quests[0];
+        QuestController.SendAbandonQuest(quest.quest_key, quest.rank);
+        Assert.True(Pump(() => player.active_quests.Count > 0 && player.active_quests[0] != quest, 5));
+        Assert.NotEqual(quest.quest_key + quest.rank, player.active_quests[0].quest_key + player.active_quests[0].rank);
+        Assert.Equal(quest.quest_key + ":" + quest.rank, (string)m_session.Edit()["player"]["abandoned_quest_composite_key"]);
+    }
+
+    [Fact]
+    public void Job68_BuyingAnImpUnlocksItsAchievementAndClaimingPaysTheGems()
+    {
+        PlayerData player = GameManager.CurrentPlayer;
+        Assert.True(player.PurchaseImp());
+        GameObject popup = Hud("AchievementUnlockedWindow").transform.Find("WindowRoot").gameObject;
+        Assert.True(Pump(() => popup.activeSelf, 5), Host.Commands.Screen());
+        uint gems = player.gems;
+        long serverGems = (long)m_session.Edit()["player"]["gems"];
+
+        player.ClaimAchievement("buy_imp");
+        Assert.Equal(gems + 2, player.gems);
+        Assert.True(Pump(() => (long)m_session.Edit()["player"]["gems"] == serverGems + 2, 5));
+    }
+
+    [Fact]
+    public void Job70_DeviceNotificationsAreScheduledOncePerKindAndCleared()
+    {
+        NotificationController.CancelNotifications();
+        DateTime soon = DateTime.UtcNow.AddHours(1);
+        NotificationController.ScheduleNotification(NotificationController.NotificationType.BUILDING_COMPLETE, "1,2", soon);
+        NotificationController.ScheduleNotification(NotificationController.NotificationType.BUILDING_COMPLETE, "1,2", soon.AddMinutes(5));
+        NotificationController.ScheduleNotification(NotificationController.NotificationType.ARMY_COMPLETE, soon);
+        Assert.Equal(2, NotificationServicesAndroid.scheduledLocalNotifications.Length);
+        Assert.Equal(soon.AddMinutes(8), NotificationServicesAndroid.scheduledLocalNotifications[0].fireDate);
+
+        NotificationController.CancelNotifications();
+        Assert.Empty(NotificationServicesAndroid.scheduledLocalNotifications);
+    }
+
+    [Fact]
+    public void Job71And72_UsageSharingOptOutAndThePushSettingAreKept()
+    {
+        MenuUIController.ShowSettingsMenu();
+        GameObject settings = Hud("SettingsWindow");
+        settings.SendMessage("OnUsageClicked");
+        GameObject usage = settings.transform.Find("UsageMenu").gameObject;
+        Assert.True(Pump(() => usage.activeInHierarchy, 2));
+        bool wasOn = PlayerPrefs.GetInt("Usage Sharing", 1) > 0;
+        usage.SendMessage("OnButtonClicked");
+        MenuUIController.HideSettingsMenu();
+        Pump(() => false, 0.2);
+        Assert.Equal(wasOn ? 0 : 1, PlayerPrefs.GetInt("Usage Sharing", 1));
+
+        MenuUIController.ShowGameSettingsMenu();
+        GameObject game = Hud("GameSettingsWindow");
+        game.SendMessage("OnPushNotificationsActivate", false);
+        Assert.Equal(0, PlayerPrefs.GetInt("PUSH_NOTIFICATIONS_SETTING"));
+        game.SendMessage("OnPushNotificationsActivate", true);
+        Assert.NotEqual(0, PlayerPrefs.GetInt("PUSH_NOTIFICATIONS_SETTING"));
+        MenuUIController.HideGameSettingsMenu();
+    }
+
+    [Fact]
+    public void Job77_TheAgeGateLetsAnAdultThroughOnceAndOptsAChildOutOfAds()
+    {
+        AgeGate gate = UnityEngine.Object.FindObjectOfType<AgeGate>();
+        PlayerPrefs.DeleteKey("age_gate_over_age");
+        BuildUIController.Instance.GuildWindow.SetActive(false);   // the gate opens from the guild chat; here the guild window is closed
+        gate.Show();
+        Assert.True(gate.IsShowing());
+        gate.OnClickYear(null, (uint)DateTime.UtcNow.Year - 8);
+        gate.SubmitButtonClicked();
+        Assert.False(gate.IsShowing());
+        Assert.True(PlayHaven.PlayHavenManager.Instance.OptOutStatus);
+        Assert.Equal(0, PlayerPrefs.GetInt("age_gate_over_age", 0));
+
+        gate.Show();
+        gate.OnClickYear(null, (uint)DateTime.UtcNow.Year - 30);
+        gate.SubmitButtonClicked();
+        Assert.False(PlayHaven.PlayHavenManager.Instance.OptOutStatus);
+        Assert.Equal(1, PlayerPrefs.GetInt("age_gate_over_age", 0));
+        gate.Show();
+        Assert.False(gate.IsShowing());
+    }
+
+    [Fact]
+    public void Job66And6_TheLeagueViewShowsThePlayersLeagueAndItsHintIsSavedAsSeen()
+    {
+        int seen = ((JArray)m_session.Edit()["player"]["shown_hints"] ?? new JArray()).Count;
+        BuildUIController.OpenLeaderboardClicked();
+        LeagueOfEvilView league = Hud("LeaderboardWindow").GetComponentInChildren<LeagueOfEvilView>();
+        Assert.NotNull(league);
+        Assert.True(Pump(() => !string.IsNullOrEmpty(league.Trophies.text), 5));
+        Assert.False(string.IsNullOrEmpty(league.CurrentLeagueTitle.text));
+        BuildUIController.CloseLeaderboardClicked();
+
+        // A hint the tutorial controller has shown is kept on the server, once.
+        TutorialSequenceID hint = TutorialSequenceID.TUTORIAL_ACHIEVEMENT_ONE;   // the league view's hint (hint_data)
+        GameManager.CurrentPlayer.SetHintShown(hint);
+        GameManager.CurrentPlayer.SetHintShown(hint);
+        Assert.True(Pump(() => ((JArray)m_session.Edit()["player"]["shown_hints"]).Count == seen + 1, 5));
+        Assert.Contains(hint, GameManager.CurrentPlayer.shown_hints);
+    }
+
+    [Fact]
+    public void Job74_TheNegativeFeedbackFormFilesATicketOnTheServer()
+    {
+        MenuUIController.ShowSettingsMenu();
+        SettingsWindow settings = Hud("SettingsWindow").GetComponent<SettingsWindow>();
+        settings.SendMessage("OnContactClicked");
+        settings.ContactMenu.SendMessage("OnNegativeFeedbackClicked");
+        FormView form = settings.FormMenu.GetComponent<FormView>();
+        Assert.True(Pump(() => form.gameObject.activeInHierarchy, 2));
+        form.DescriptionInput.text = "The imps keep wandering off.";
+        form.EmailInput.text = "keeper@mail.example";
+        form.SendMessage("OnSubmit");
+        string tickets = Path.Combine(m_session.Server.Settings.SaveDir, "tickets");
+        Assert.True(Pump(() => Directory.Exists(tickets) && Directory.GetFiles(tickets).Length == 1, 5));
+        Assert.Contains("The imps keep wandering off.", File.ReadAllText(Directory.GetFiles(tickets)[0]));
+        MenuUIController.HideSettingsMenu();
+    }
+
+    [Fact]
+    public void Job73_SoundSettingsChangeTheVolumesAndTheNotificationSound()
+    {
+        MenuUIController.ShowGameSettingsMenu();
+        SoundSettingsWindow sound = Hud("GameSettingsWindow").GetComponentInChildren<SoundSettingsWindow>();
+        sound.SendMessage("OnMusicSliderChange", 0.25f);
+        sound.SendMessage("OnSFXNotifyActivate", true);
+        Assert.Equal(0.25f, AudioController.GetVolume(AudioController.SoundType.MUSIC));
+        Assert.Equal(AudioController.NotificationOption.SFX, AudioController.AudioNotifyOption);
+        sound.SendMessage("OnVoiceNotifyActivate", true);
+        Assert.Equal(AudioController.NotificationOption.VOICE, AudioController.AudioNotifyOption);
+        MenuUIController.HideGameSettingsMenu();
+    }
+
+    [Fact]
+    public void Job75And76_TheSignInStandInsLeaveThePlayerSignedOut()
+    {
+        bool? platform = null;
+        SocialController.Instance.AuthenticateAndroidPlatformServices(ok => platform = ok);
+        Assert.True(Pump(() => platform.HasValue, 5));
+        Assert.False(platform.Value);
+
+        // The social network: its legal notice first, then a login that the stand-in refuses.
+        SocialController.Instance.FacebookButtonLogin();
+        Assert.True(DialogWindow.IsShowing());
+        SocialController.Instance.FacebookLogin();
+        Pump(() => false, 0.5);
+        Assert.False(SocialController.Instance.FacebookAuthenticated);
+        Assert.False(SocialController.Instance.HasFacebookFriends);
+        DialogWindow.Close();
+    }
+}
