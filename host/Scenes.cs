@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace Host
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		static Dictionary<string, Type> s_Types;
 		static readonly HashSet<string> s_Missing = new HashSet<string>();
@@ -77,8 +77,18 @@ namespace Host
 			ProgressWindows(hud);
 			ShopWindows(hud);
 			DialogParts(hud.transform.Find("DialogWindow").GetComponent(Find("DialogWindow")));
+			BuildHud(hud);
+			GuildHud(hud);
+			SessionHud(hud);
 			Common();
 		}
+
+		// The HUD's buttons and windows of each area, in Scenes.<Area>.cs.
+		static partial void BuildHud(GameObject hud);
+		static partial void GuildHud(GameObject hud);
+		static partial void SessionHud(GameObject hud);
+		static partial void RaidHud(GameObject hud);
+		static partial void VisitHud(GameObject hud);
 
 		// The HUD's progression, inbox and settings windows, each set into its controller's field and hidden: the
 		// leaderboards (player and guild boards, the league), quests, the inbox, achievements and their unlock popup,
@@ -222,7 +232,7 @@ namespace Host
 
 		static void VisitView()
 		{
-			Hud(new[] { "MenuUIController", "GuildController", "UserGuidanceWindow" });
+			VisitHud(Hud(new[] { "MenuUIController", "GuildController", "UserGuidanceWindow" }));
 		}
 
 		static void RaidDungeon()
@@ -237,6 +247,7 @@ namespace Host
 			// The raid HUD opens its scoreboard when the combat results arrive.
 			Component raidUI = hud.transform.Find("RaidUIController").GetComponent(Find("RaidUIController"));
 			Set(raidUI, "ScoreboardWindow", hud.transform.Find("ScoreboardWindow").gameObject);
+			RaidHud(hud);
 			Common();
 		}
 
