@@ -113,13 +113,17 @@ namespace Host
 			if (NetworkController.Instance != null) NetworkController.Instance.SetActive();
 		}
 
-		// Down at from, moved in steps of at most 20 pixels, up at to.
+		// Down at from, moved in steps of at most 20 pixels a frame (as a finger moves while the game runs), up at to.
 		static void Drag(Vector2 from, Vector2 to)
 		{
 			UICamera.Touch(from, true, -1);
 			int steps = Math.Max(1, (int)Math.Ceiling((to - from).magnitude / 20f));
 			Vector2 step = (to - from) / steps;
-			for (int i = 0; i < steps; i++) UICamera.DragTouch(-1, step);
+			for (int i = 0; i < steps; i++)
+			{
+				UICamera.DragTouch(-1, step);
+				EngineHost.Frame(1f / 30f);
+			}
 			UICamera.Touch(to, false, -1);
 		}
 

@@ -73,6 +73,10 @@ namespace Host
 				Set(ageGate, "Window", window);
 				Make(ageGate, "Title", window);
 				window.SetActive(false);
+				// Its date button prefab, kept under a hidden holder as a prefab asset would be (its collider takes no touches).
+				GameObject prefabs = Obj("Prefabs", ageGate.gameObject, UI);
+				Make(ageGate, "AgeGateButtonPrefab", prefabs);
+				prefabs.SetActive(false);
 			}
 			ProgressWindows(hud);
 			ShopWindows(hud);
@@ -80,6 +84,9 @@ namespace Host
 			BuildHud(hud);
 			GuildHud(hud);
 			SessionHud(hud);
+			RaidEntry(hud);
+			ReplayEntry(hud);
+			SessionTutorialButtons(hud);
 			Common();
 		}
 
@@ -89,6 +96,11 @@ namespace Host
 		static partial void SessionHud(GameObject hud);
 		static partial void RaidHud(GameObject hud);
 		static partial void VisitHud(GameObject hud);
+		static partial void RaidEntry(GameObject hud);
+		static partial void ReplayEntry(GameObject hud);
+		static partial void ReplayRaidHud(GameObject hud);
+		static partial void SessionRaidHud(GameObject hud);
+		static partial void SessionTutorialButtons(GameObject hud);
 
 		// The HUD's progression, inbox and settings windows, each set into its controller's field and hidden: the
 		// leaderboards (player and guild boards, the league), quests, the inbox, achievements and their unlock popup,
@@ -225,8 +237,9 @@ namespace Host
 			foreach (string name in new[] { "JobController", "TurnController", "InputController", "EffectController",
 				"DungeonTombstoneController", "ProjectileSpawnController" })
 				Single(name);
-			Hud(new[] { "DialogWindow", "TutorialController", "HelpDialogController", "CenterScreenMessage", "FloatingUIController",
+			GameObject hud = Hud(new[] { "DialogWindow", "TutorialController", "HelpDialogController", "CenterScreenMessage", "FloatingUIController",
 				"PopupController", "HealthBarPanelController", "PanelManager" });
+			DialogParts(hud.transform.Find("DialogWindow").GetComponent(Find("DialogWindow")));
 			Common();
 		}
 
@@ -237,7 +250,8 @@ namespace Host
 
 		static void RaidDungeon()
 		{
-			Dungeon();
+			// No building selection in a raid: taps on the dungeon go to the combat.
+			Dungeon(false);
 			foreach (string name in new[] { "JobController", "TurnController", "InputController", "EffectController",
 				"DungeonTombstoneController", "ProjectileSpawnController", "SpellsController", "CombatController" })
 				Single(name);
@@ -248,6 +262,8 @@ namespace Host
 			Component raidUI = hud.transform.Find("RaidUIController").GetComponent(Find("RaidUIController"));
 			Set(raidUI, "ScoreboardWindow", hud.transform.Find("ScoreboardWindow").gameObject);
 			RaidHud(hud);
+			ReplayRaidHud(hud);
+			SessionRaidHud(hud);
 			Common();
 		}
 
@@ -260,7 +276,7 @@ namespace Host
 		}
 
 		// The dungeon world: its camera, layout, meshes and the full-screen gradient the effects look up by name.
-		static void Dungeon()
+		static void Dungeon(bool selection = true)
 		{
 			GameObject cam = Obj("Main Camera", null, 0);
 			cam.tag = "MainCamera";
@@ -269,7 +285,7 @@ namespace Host
 			GameObject dungeon = Obj("Dungeon", null, 0);
 			Add(dungeon, "DungeonLayoutController");
 			Add(dungeon, "HarvestController");
-			Add(dungeon, "BuildController");
+			if (selection) Add(dungeon, "BuildController");
 			GameObject mesh = Obj("DungeonMesh", null, 0);
 			foreach (string name in new[] { "DungeonMeshController", "DungeonBuildingController", "DungeonPatchController",
 				"DungeonShadowMeshController" })
@@ -430,6 +446,13 @@ namespace Host
 				Component imp = Add(root, "LoadingScreenImpController");
 				Set(imp, "ImpContainer", Obj("ImpContainer", root, UI3D));
 			});
+			// The special offer's imp (a creature of the bundle): its controller and the animated model it shows.
+			Resources.RegisterPrefab("promo_imp", delegate (GameObject root)
+			{
+				Component imp = Add(root, "PromoImpController");
+				Set(imp, "ImpPrefab", (GameObject)Resources.Load("PromoImpModel", typeof(GameObject)));
+			});
+			Resources.RegisterPrefab("PromoImpModel", typeof(Animation));
 			Resources.RegisterPrefab("UIImp", delegate (GameObject root)
 			{
 				root.AddComponent<Animation>();

@@ -58,9 +58,28 @@ public class BuildJobsSession : IDisposable
     /// <summary>A user's tap (the host's "tap x y") on a dungeon tile: on top of rock, or on the floor.</summary>
     public void Tap(IntVector2 tile, bool rock = false)
     {
+        // A hint over the dungeon (the first building's) is tapped away first, as a user does.
+        while (GameObject.Find("UI Root/TutorialWindow/TutorialWindowAnchor/ColliderBackground") != null)
+            Run("click TutorialWindowAnchor/ColliderBackground");
         Vector2 at = ScreenPoint(tile, rock ? 1f : 0f);
         m_input.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y), 0);
         Pump(() => false, 0.2);
+    }
+
+    /// <summary>A typed command on the host (as "click UpgradeButton"), then a few frames.</summary>
+    public void Run(string command)
+    {
+        m_input.Run(command, 0);
+        Pump(() => false, 0.2);
+    }
+
+    /// <summary>A user's drag (the host's "drag x1 y1 x2 y2") from one floor tile to another.</summary>
+    public void Drag(IntVector2 from, IntVector2 to)
+    {
+        while (GameObject.Find("UI Root/TutorialWindow/TutorialWindowAnchor/ColliderBackground") != null)
+            Run("click TutorialWindowAnchor/ColliderBackground");
+        Vector2 a = ScreenPoint(from, 0f), b = ScreenPoint(to, 0f);
+        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y));
     }
 
     public long Gems()
@@ -118,8 +137,9 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         return ((JArray)m_s.Dungeon["dig_tags"]).OfType<JObject>().FirstOrDefault(t => (int)t["position"]["x"] == x && (int)t["position"]["y"] == y);
     }
 
-    // Jobs 7 and 8: a tap on soft rock queues a dig, an imp starts it; rushing it flattens the rock
-    // (the server's record too); a second dig cancelled from its info panel leaves the rock.
+    // Jobs 7 and 8, typed: a tap on soft rock queues a dig, an imp starts it; a tap on the dig opens its panel,
+    // whose rush flattens the rock for gems (the server's record too); a second dig cancelled from its panel
+    // leaves the rock.
     [Fact]
     public void DigRushAndCancel()
     {
@@ -128,15 +148,16 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.True(GameManager.JobManager.HasJobAtPosition<DigJob>(rushed), "the tap queued no dig");
         Assert.True(m_s.Until(() => DigTag(7, 5) != null), "no CubeDigStart recorded");
         long gems = m_s.Gems();
-        GameManager.JobManager.AccelerateJob(rushed);
+        m_s.Tap(rushed, true);
+        m_s.Run("click DigInfo/RushButton");
         Assert.True(m_s.Until(() => Rock(7, 5) == 1 && DigTag(7, 5) == null), "rushed dig not recorded");
         Assert.True(m_s.Gems() < gems, "the rush cost no gems");
         Assert.True(GameManager.Layout[rushed].IsFlat);
 
-        Assert.True(GameManager.JobManager.AddDigJob(cancelled, null, 0));
+        m_s.Tap(cancelled, true);
         Assert.True(m_s.Until(() => DigTag(8, 5) != null), "no CubeDigStart recorded");
-        GameManager.DigController.CancelDig(cancelled);
-        GameManager.JobManager.CancelJob(cancelled);
+        m_s.Tap(cancelled, true);
+        m_s.Run("click DigInfo/CancelButton");
         Assert.True(m_s.Until(() => DigTag(8, 5) == null), "cancel not recorded");
         Assert.Equal(3, Rock(8, 5));
         Assert.False(GameManager.Layout[cancelled].IsFlat);
@@ -147,18 +168,27 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         return ((JArray)m_s.Dungeon["buildings"]).OfType<JObject>().FirstOrDefault(b => (int)b["position"]["x"] == x && (int)b["position"]["y"] == y);
     }
 
-    // Jobs 9 and 14: two traps placed from the build cursor go under construction and are paid for
-    // (on the server's record too); cancelling one before it is built removes it there.
+    // Jobs 9 and 14, typed: the shop's defence page sells a spike trap; its build cursor, dragged onto open floor
+    // and confirmed, twice, puts two traps under construction, paid for (on the server's record too). One,
+    // selected and cancelled from its panel and confirmed in the dialog, is removed there and half its cost refunded.
     [Fact]
     public void PlaceTwoTrapsAndCancelOne()
     {
         long gold;
         lock (m_s.Server.Accounts.Lock)
             gold = (long)m_s.Player["gold"];
-        Building kept = GameManager.BuildManager.PlaceBuilding(new IntVector2(7, 9), "trap_spike");
-        Building cancelled = GameManager.BuildManager.PlaceBuilding(new IntVector2(12, 12), "trap_spike");
-        Assert.NotNull(kept);
-        Assert.NotNull(cancelled);
+        m_s.Run("click HUD/ShopButton");
+        m_s.Run("click 001_Defense/Button");
+        m_s.Run("click 000_trap_spike/Button");
+        BuildCursor cursor = GameManager.BuildManager.BuildCursor;
+        Assert.True(cursor.Active);
+        foreach (IntVector2 at in new[] { new IntVector2(7, 9), new IntVector2(12, 12) })
+        {
+            m_s.Drag(cursor.Position, at);
+            m_s.Run("click ConfirmButton");
+        }
+        m_s.Run("click Cancel/CancelButton");
+        Assert.False(cursor.Active);
         Assert.True(m_s.Until(() => BuildingAt(7, 9) != null && BuildingAt(12, 12) != null), "PlaceBuilding not recorded");
         lock (m_s.Server.Accounts.Lock)
         {
@@ -166,8 +196,14 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
             Assert.Equal(gold - 200, (long)m_s.Player["gold"]);
         }
 
-        GameManager.BuildManager.CancelBuilding(cancelled);
+        Building cancelled = GameManager.Layout.GetBuildingAt(new IntVector2(12, 12));
+        m_s.Tap(cancelled.Tile);
+        m_s.Run("click CancelSlot/CancelButton");
+        m_s.Run("click Button1");
         Assert.True(m_s.Until(() => BuildingAt(12, 12) == null), "CancelBuilding not recorded");
+        lock (m_s.Server.Accounts.Lock)
+            Assert.Equal(gold - 150, (long)m_s.Player["gold"]);   // half the trap's 100 gold back
+        Assert.Equal(gold - 150, GameManager.CurrentPlayer.gold);
         Assert.NotNull(BuildingAt(7, 9));
         Assert.DoesNotContain(cancelled, GameManager.Layout.Buildings);
     }
@@ -201,27 +237,59 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
             && (string)BuildingAt(mineAt.x, mineAt.y)["type"] == "stone_quarry"), "SwapBuildings not recorded");
     }
 
-    // Jobs 10 and 11: the stone quarry's upgrade is paid and started; rushing it with gems finishes
-    // it at the next tier (on the server's record too).
+    // Jobs 10, 11 and 12, typed: a tap harvests the stone quarry's stone, the next selects it; its panel's upgrade
+    // button opens the upgrade window, whose purchase button pays for the claim and starts it. The
+    // quick-upgrade list (the HUD's upgrades button) then offers the job, and its card rushes it for gems
+    // to the next tier (on the server's record too).
     [Fact]
-    public void UpgradeARoomAndRushIt()
+    public void UpgradeTheQuarryFromItsPanelAndRushItFromTheQuickList()
     {
         Building quarry = Owned("stone_quarry");
         int x = quarry.Tile.x, y = quarry.Tile.y;
         long gold;
         lock (m_s.Server.Accounts.Lock)
             gold = (long)m_s.Player["gold"];
-        GameManager.BuildManager.UpgradeBuilding(quarry);
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != quarry; i++)
+            m_s.Tap(quarry.Tile + quarry.TileFootprint / 2);
+        m_s.Run("click UnitInfo/UpgradeSlot/UpgradeButton");
+        Assert.Equal(BuildUIController.State.Upgrade, BuildUIController.CurrentState);
+        m_s.Run("click UpgradeWindow/PurchaseButton");
         Assert.True(m_s.Until(() => (long)BuildingAt(x, y)["build_start_time"] != 0), "UpgradeBuilding not recorded");
         lock (m_s.Server.Accounts.Lock)
             Assert.Equal(gold - 600, (long)m_s.Player["gold"]);
 
-        Assert.True(m_s.Until(() => GameManager.JobManager.GetJobAt(quarry.Tile) != null), "no build job");
         long gems = m_s.Gems();
-        GameManager.JobManager.AccelerateJob(quarry.Tile);
+        m_s.Run("click HUD/UpgradesButton");
+        Assert.Equal(BuildUIController.State.AvailableUpgrades, BuildUIController.CurrentState);
+        // The card a user reads as the quarry's (there is one per running job).
+        string card = GameObject.Find("UpgradesGrid").transform.Cast<Transform>()
+            .First(t => t.GetComponent<AvailableUpgradeItem>().Name.text.Contains("BUILDING_stone_quarry")).name;
+        m_s.Run("click UpgradesGrid/" + card + "/PurchaseButton");
         Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["tier"] == 1), "FinishBuilding not recorded");
         Assert.True(m_s.Gems() < gems, "the rush cost no gems");
         Assert.Equal(1, quarry.Tier);
+        m_s.Run("click AvailableUpgradesWindow/BackButton");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
+    }
+
+    // Job 27, typed: with mana spent (as a raid's spells leave it: the client's meter and the server's record),
+    // the mana meter's add button shows the refill offer, whose purchase fills the meter to its cap for gems
+    // (on the server's record too); a full meter offers no refill.
+    [Fact]
+    public void BuyManaFromTheMeter()
+    {
+        PlayerData player = GameManager.CurrentPlayer;
+        lock (m_s.Server.Accounts.Lock)
+            m_s.Player["mana"] = 40;
+        player.DeductResource(ResourceMeter.Resource.Mana, player.mana - 40, "cast_lightning");
+        uint cost = player.GetRefillManaCost();
+        long gems = m_s.Gems();
+        m_s.Run("click HUD/ManaMeter/AddResourceButton");
+        m_s.Run("click HUD/ManaMeter/PurchaseButton");
+        Assert.Equal(player.MaxMana, player.mana);
+        Assert.True(m_s.Until(() => (long)m_s.Player["mana"] == player.MaxMana), "PurchaseMana not recorded");
+        Assert.Equal(gems - cost, m_s.Gems());
+        Assert.Null(GameObject.Find("UI Root/HUD/ManaMeter/AddResourceButton"));
     }
 
     int Queued(string creature)
@@ -234,9 +302,9 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         return ((JArray)m_s.Player["army"]["army_list"]).OfType<JObject>().Where(c => (string)c["creature"] == creature).Sum(c => (int)c["count"]);
     }
 
-    // Jobs 22 and 23: three goblins summoned fill both portals and the queue and are paid for; one
-    // refunded from the queue and one from a portal give their gold back; rushing sends the last
-    // into the army (on the server's record too).
+    // Jobs 22 and 23: three goblins summoned by typed clicks in the summon window (the HUD's summon button)
+    // fill both portals and the queue and are paid for; one refunded from the queue and one from a portal give
+    // their gold back; the window's rush button sends the last into the army (on the server's record too).
     [Fact]
     public void SummonThreeRefundTwoAndRushTheRest()
     {
@@ -247,8 +315,10 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
             gold = (long)m_s.Player["gold"];
             army = InArmy("goblin");
         }
+        m_s.Run("click HUD/SummonButton");
+        Assert.Equal(BuildUIController.State.Summon, BuildUIController.CurrentState);
         for (int i = 0; i < 3; i++)
-            GameManager.CreatureManager.PurchaseCreature("goblin");
+            m_s.Run("click MinionGrid/0/Button");   // the goblin's button
         Assert.Single(GameManager.CurrentPlayer.summon_queue);
         Assert.True(m_s.Until(() => Queued("goblin") == 3 && (long)m_s.Player["gold"] == gold - 75), "PurchaseCreature not recorded");
 
@@ -259,8 +329,10 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Single(GameManager.CurrentPlayer.portals, p => p == null);
         Assert.True(m_s.Until(() => Queued("goblin") == 1 && (long)m_s.Player["gold"] == gold - 25), "refunds not recorded");
 
-        GameManager.CreatureManager.SpawnSummonQueue();
+        m_s.Run("click SummonWindow/RushButton");
         Assert.True(m_s.Until(() => Queued("goblin") == 0 && InArmy("goblin") == army + 1), "AccelerateSummon not recorded");
+        m_s.Run("click SummonWindow/BackButton");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
     // Jobs 24 and 25: goblins trained and the training rushed with gems reach tier 1; the heal spell's
@@ -320,6 +392,23 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal("immortal_warlock", GameManager.CurrentPlayer.army.active_immortal);
     }
 
+    // Job 26: the active immortal knocked down (as a lost defence leaves it: the client's army and the server's
+    // record) has its revive rushed for gems; the server's reply leaves it standing.
+    [Fact]
+    public void RushTheReviveOfAKnockedDownImmortal()
+    {
+        lock (m_s.Server.Accounts.Lock)
+            ((JArray)m_s.Player["army"]["owned_immortals"]).OfType<JObject>().Single(o => (string)o["immortal_type"] == "immortal_warlock")["knockdown_timer"]
+                = new JObject { ["start_time_ms"] = SyncClock.Current, ["duration_ms"] = 3600000, ["acceleration_ms"] = 0, ["speed_percent"] = 100, ["speed_change_time_ms"] = 0 };
+        GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock").knockdown_timer.Start(3600000, 100);
+        Assert.True(GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock").IsDazed);
+        uint gems = GameManager.CurrentPlayer.gems;
+        GameManager.CreatureManager.ReviveImmortal("immortal_warlock", true);
+        Assert.True(GameManager.CurrentPlayer.gems < gems, "the rush cost no gems");
+        Assert.True(m_s.Until(() => (long)((JArray)m_s.Player["army"]["owned_immortals"]).OfType<JObject>().Single()["knockdown_timer"]["acceleration_ms"] > 0
+            && !GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock").IsDazed), "ReviveImmortalRequest not recorded");
+    }
+
     // Job 17: two imps set to bolster the lair, then one taken off again (on the server's record too).
     [Fact]
     public void BolsterTheLairWithTwoImpsThenOne()
@@ -349,7 +438,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.True(m_s.Until(() => (long)m_s.Player["gold"] > recorded), "HarvestBuilding not recorded");
     }
 
-    // Job 20: a tap on the lair selects it, and its unit info panel shows.
+    // Job 20, typed: a tap on the lair selects it and its panel shows; the panel's info button opens its stats window.
     [Fact]
     public void TapTheLairForItsInfo()
     {
@@ -357,10 +446,14 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         m_s.Tap(lair.Tile + lair.TileFootprint / 2);
         Assert.Same(lair, GameManager.BuildController.SelectedBuilding);
         Assert.True(MonoSingleton<BuildUIController>.Instance.UnitInfo.activeSelf);
+        m_s.Run("click UnitInfo/InfoSlot/InfoButton");
+        Assert.Equal(BuildUIController.State.UnitInfo, BuildUIController.CurrentState);
+        BuildUIController.HideUnitInfoWindow();
     }
 
     // Job 16: the moved spike trap, spent as a defended raid leaves it (its record and the client's
-    // data), is rearmed alone, then spent again and rearmed with "rearm all" (on the server's record too).
+    // data), is rearmed alone from its panel's rearm button (typed), then spent again and rearmed with
+    // "rearm all" (on the server's record too).
     [Fact]
     public void RearmASpentTrapThenAll()
     {
@@ -371,11 +464,23 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
                 BuildingAt(13, 11)["consumed"] = true;
             trap.BuildingData.consumed = true;
             if (pass == 0)
-                GameManager.BuildManager.RearmTrap(trap);
+            {
+                m_s.Tap(trap.Tile);
+                m_s.Run("click RearmSlot/RearmButton");
+            }
             else
                 GameManager.BuildManager.RearmAllTraps();
             Assert.False(trap.IsConsumedTrap);
             Assert.True(m_s.Until(() => !(bool)BuildingAt(13, 11)["consumed"]), "rearm not recorded");
         }
+    }
+
+    // Job 21, typed: a drag across the dungeon pans the camera the other way.
+    [Fact]
+    public void DragPansTheCamera()
+    {
+        float x = Camera.main.transform.position.x;
+        m_s.Run("drag 640 400 400 400");
+        Assert.True(m_s.Until(() => Camera.main.transform.position.x > x + 1f), "the camera did not pan");
     }
 }

@@ -43,7 +43,21 @@ public sealed class EconomyGuildSession : IDisposable
         }, 60);
         Assert.True(inBuildMode, "not in build mode: " + Host.Commands.Screen());
         MyId = Server.Accounts.All().Single().AccountId;
+        // The free gems for connecting a platform account are offered first (job 51): the keeper declines (the
+        // sign-in stand-in is always signed out, so connecting fails); nothing is granted.
+        DialogWindow dialog = MonoSingleton<DialogWindow>.Instance;
+        IncentiveShown = EconomyGuildJobsTests.Pump(() => dialog.Window.activeInHierarchy && dialog.Title.text == StringTables.Ui["DIALOG_SOCIAL_INCENTIVE_GEMS_TITLE"], 10);
+        input.Run("click Button2", 0);
+        // The special offer the server pushed at sync pops up over the dungeon (job 50): the keeper continues.
+        SpenderConversionOfferWindow offer = UnityEngine.Object.FindObjectOfType<SpenderConversionOfferController>().OfferWindow;
+        OfferShown = EconomyGuildJobsTests.Pump(() => offer.gameObject.activeInHierarchy, 10);
+        OfferScreen = Host.Commands.Screen() + " tut=" + MonoSingleton<TutorialController>.Instance.InHint + MonoSingleton<TutorialController>.Instance.InAnyTutorial + " aq=" + ActionQueue.Length + " ach=" + GameManager.CurrentPlayer.GetCachedAchievements().Count + " dlg=" + DialogWindow.IsShowing() + " mtx=" + MTXResolutionCache.AllowNewPurchase();
+        OfferAcknowledgedBefore = (bool)Server.Accounts.Get(MyId).Player["acknowledged_spender_conversion_offer"];
+        input.Run("click ContinueButton", 0);
     }
+
+    public readonly bool OfferShown, OfferAcknowledgedBefore, IncentiveShown;
+    public readonly string OfferScreen;
 
     public void Dispose()
     {
@@ -74,6 +88,24 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         m_session = session;
         Pump(() => false, 0.2);
         DialogWindow.Close();
+        // The hall closed, its create dialog closed and emptied.
+        GuildWindowCreateDialog create = MonoSingleton<BuildUIController>.Instance.GuildWindow.GetComponent<GuildWindow>().CreateDialog;
+        if (create.gameObject.activeSelf)
+            create.SendMessage("OnCloseButtonClicked");
+        create.InputBox.text = "";
+        if (MonoSingleton<BuildUIController>.Instance.GuildWindow.activeSelf)
+            BuildUIController.CloseGuildClicked();
+        if (BuildUIController.CurrentState == BuildUIController.State.Shop)
+            BuildUIController.CloseShopClicked();
+        if (BuildUIController.CurrentState == BuildUIController.State.Leaderboard)
+            BuildUIController.CloseLeaderboardClicked();
+        Pump(() => false, 0.1);
+        DialogWindow.Close();
+        GameManager.CurrentPlayer.gems = 5000;
+        GameManager.CurrentPlayer.gold = 5000;
+        GuildLair();
+        // One round trip first, so the server has answered what the last job left asked.
+        Refresh(() => true, "");
         lock (m_server.Accounts.Lock)
         {
             SeedGuild(g => new JArray());
@@ -84,9 +116,40 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
                 a.Player["gold"] = 5000;
             }
         }
-        GameManager.CurrentPlayer.gems = 5000;
-        GameManager.CurrentPlayer.gold = 5000;
-        Refresh(() => string.IsNullOrEmpty(GameManager.GuildData.guildName), "still in a guild");
+        Refresh(() => string.IsNullOrEmpty(GameManager.GuildData.guildName) && !GameManager.GuildData.IsInGuild(), "still in a guild");
+        Pump(() => false, 0.1);
+    }
+
+    readonly Host.Commands m_user = new Host.Commands();
+
+    // The user's typed commands, one after another, with frames run between them.
+    void User(string commands)
+    {
+        foreach (string command in commands.Split(';'))
+        {
+            m_user.Run(command.Trim(), 0);
+            Pump(() => false, 0.1);
+        }
+    }
+
+    // The active object at the path (as `click` finds it), or null.
+    static GameObject Shown(string path)
+    {
+        return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.activeInHierarchy && PathOf(g).EndsWith(path));
+    }
+
+    static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        return path;
+    }
+
+    // A guild lair in the keeper's dungeon, as building one would leave it (creating a guild asks for one).
+    static void GuildLair()
+    {
+        if (GameManager.DungeonData.GetBuildingByType("guild_lair") == null)
+            GameManager.DungeonData.AddBuilding(new DungeonData.Building { type = "guild_lair" });
     }
 
     // Asks for the guild's status (as the hall's poll does) until the client's guild data shows the condition.
@@ -174,9 +237,10 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         });
     }
 
+    // The keeper creates a guild in the hall, by its typed name (the gems are spent after the rush countdown).
     void CreateGuild(string name)
     {
-        GuildController.SendCreateGuildRequest(name);
+        User("click GuildButton; click SearchView/StartGuildButton; click CreateDialog/InputBox; type " + name + "; click CreateDialog/StartGuildButton");
         Until(() => GameManager.GuildData.guildName == name && (string)Mine["guild_name"] == name, "guild not created");
     }
 
@@ -209,6 +273,44 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         Pump(() => false, 0.5);
         Assert.Equal(gems, Gems);
         Assert.Equal((uint)gems, GameManager.CurrentPlayer.gems);
+    }
+
+    [Fact]
+    public void Job48_BuyGoldAndStoneInTheShop()
+    {
+        // The treasury full: the gold item buys nothing.
+        uint max = GameManager.CurrentPlayer.MaxGold;
+        lock (m_server.Accounts.Lock) Mine["gold"] = max;
+        GameManager.CurrentPlayer.gold = max;
+        User("click ShopButton; click 004_Resources/Button");
+        ShopItemButton goldItem = ShopItem(DungeonCubeResourceType.DCRT_GOLD);
+        User("click " + PathOf(goldItem.gameObject) + "/Button");
+        Pump(() => false, 0.5);
+        Assert.Equal(max, (long)Mine["gold"]);
+        Assert.Equal(5000, Gems);
+        User("click Shop/CloseButton");
+        // With room to store them, gold and stone are bought for gems.
+        lock (m_server.Accounts.Lock) { Mine["gold"] = 100; Mine["stone"] = 100; }
+        GameManager.CurrentPlayer.gold = 100;
+        GameManager.CurrentPlayer.stone = 100;
+        User("click ShopButton; click 004_Resources/Button");
+        foreach (DungeonCubeResourceType resource in new[] { DungeonCubeResourceType.DCRT_GOLD, DungeonCubeResourceType.DCRT_STONE })
+        {
+            string field = resource == DungeonCubeResourceType.DCRT_GOLD ? "gold" : "stone";
+            long had = (long)Mine[field], gems = Gems;
+            ShopItemButton item = ShopItem(resource);
+            User("click " + PathOf(item.gameObject) + "/Button");
+            Until(() => (long)Mine[field] > had, field + " not bought");
+            Assert.True(Gems < gems);
+        }
+        User("click Shop/CloseButton");
+    }
+
+    // The shop's item that sells the resource.
+    static ShopItemButton ShopItem(DungeonCubeResourceType resource)
+    {
+        return Shown("SmallCategoryView/Grid").GetComponentsInChildren<ShopItemButton>().First(b => b.gameObject.activeSelf
+            && (typeof(ShopItemButton).GetField("m_data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b) as ShopResourceItemData)?.ResourceType == resource);
     }
 
     [Fact]
@@ -252,89 +354,113 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     }
 
     [Fact]
-    public void Job50_TheServersSpecialOfferReachesTheClientAndIsAcknowledged()
+    public void Job50_TheServersSpecialOfferPopsUpAndIsContinued()
     {
-        // The server's ShowSpenderConversionOffer at sync left the offer pending with the controller.
-        Assert.True((bool)typeof(SpenderConversionOfferController).GetField("m_offerPending", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
-        // Shown (a new offer) as the controller's ShowOfferWindow does once the promo imp can be made
-        // (its creature is not in the bundle stand-in yet), then continued by the player.
-        SpenderConversionOfferWindow offer = UnityEngine.Object.FindObjectOfType<SpenderConversionOfferController>().OfferWindow;
-        offer.gameObject.SetActive(true);
-        new Host.Commands().Run("click ContinueButton", 0);
+        // At login (the session's start) the offer popped up by itself, not yet acknowledged, and was continued.
+        Assert.True(m_session.OfferShown, m_session.OfferScreen);
+        Assert.False(m_session.OfferAcknowledgedBefore);
         Until(() => (bool)Mine["acknowledged_spender_conversion_offer"], "offer not acknowledged");
         Assert.True(GameManager.CurrentPlayer.spender_conversion_offer_duration_ms > 0);
+    }
+
+    [Fact]
+    public void Job51_TheFreeGemsForConnectingAreOfferedButTheSignedOutStandInGetsNone()
+    {
+        Assert.True(m_session.IncentiveShown);
+        Assert.False((bool)Mine["granted_social_incentive"]);
+        Assert.Empty((JArray)m_server.Accounts.Get(m_session.MyId).Record["platform_ids"]);
+        Assert.False(MonoSingleton<SocialController>.Instance.GC_IsUserAuthenticated());
     }
 
     // ---- F. guilds --------------------------------------------------------------------------------
 
     [Fact]
-    public void Job52And53_CreateAGuildThenTheHallPollsItsStatus()
+    public void Job52And53_OpenTheHallAndCreateAGuildByItsTypedName()
     {
-        CreateGuild("Pit Fiends");
-        Until(() => Gems == 5000 - GameManager.CoreData.guild_creation_gem_cost, "gems not charged");
-        GameManager.GuildData = new GuildData();
-        MonoSingleton<GuildController>.Instance.StartGuildUpdate();
+        User("click GuildButton");
+        Assert.Equal(BuildUIController.State.Guild, BuildUIController.CurrentState);
+        Assert.NotNull(Shown("GuildWindow/SearchView"));
+        User("click SearchView/StartGuildButton; click CreateDialog/InputBox; type Pit Fiends; click CreateDialog/StartGuildButton");
+        // The gems are spent after the rush countdown; the hall's poll then shows the guild's roster.
+        Until(() => (string)Mine["guild_name"] == "Pit Fiends", "guild not created");
+        Assert.Equal(5000 - GameManager.CoreData.guild_creation_gem_cost, Gems);
         Until(() => GameManager.GuildData.guildName == "Pit Fiends", "no status");
-        MonoSingleton<GuildController>.Instance.StopGuildUpdate();
         Assert.Equal(m_session.MyId, GameManager.GuildData.leader.playerAccountId);
+        User("click RosterButton");
+        Until(() => Shown("RosterView/RosterGrid/0") != null, "no roster");
     }
 
     [Fact]
     public void Job53_ANameTooShortIsRefusedWithItsDialog()
     {
-        GuildController.SendCreateGuildRequest("ab");
-        Until(() => DialogShows(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"]), "no error dialog");
+        User("click GuildButton; click SearchView/StartGuildButton; click CreateDialog/InputBox; type ab; click CreateDialog/StartGuildButton");
+        Assert.True(DialogShows(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"]));
+        Pump(() => false, 0.5);
         Assert.Equal(5000, Gems);
         Assert.True(string.IsNullOrEmpty(GameManager.GuildData.guildName));
     }
 
     [Fact]
-    public void Job54_EditTheGuildsIconAndRecruiting()
+    public void Job54_EditTheGuildsIconAndRecruitingInItsSettings()
     {
         CreateGuild("Pit Fiends");
-        GuildController.SendGuildUpdateRequest(3, (int)GuildRecord.GuildRecruitingStatus.CLOSED);
-        Until(() => GameManager.GuildData.guildIcon == 3, "settings not saved");
-        Refresh(() => GameManager.GuildData.recruitingStatus == GuildRecord.GuildRecruitingStatus.CLOSED, "server kept old settings");
+        User("click SettingsButton; click SettingsView/IconGrid/3; click ClosedCheckbox; click SettingsView/ApplyButton");
+        Refresh(() => GameManager.GuildData.guildIcon == GameManager.GuildClientData.banners[3].id
+            && GameManager.GuildData.recruitingStatus == GuildRecord.GuildRecruitingStatus.CLOSED, "settings not saved");
     }
 
     [Fact]
-    public void Job55_FindAnotherKeepersGuildAndJoinIt()
+    public void Job55_SearchByTypedNameThenAskToJoinOneGuildAndJoinAnother()
     {
         GameServer.Account other = SecondKeeper();
         OthersGuild("Dread Hall", GuildRecord.GuildRecruitingStatus.OPEN, other.AccountId, GuildPlayerRecord.GuildPlayerRank.LEADER);
         OthersGuild("Dread Keep", GuildRecord.GuildRecruitingStatus.INVITE_ONLY, other.AccountId + 99, GuildPlayerRecord.GuildPlayerRank.LEADER);
-        List<GuildSearchData> found = null;
-        Action<GuildSearchResponse.ResponseStatus, List<GuildSearchData>> got = (st, list) => found = list;
-        GuildController.GuildSearchResultReceived += got;
-        try
-        {
-            GuildController.SendGuildSearchRequest(GuildSearchRequest.SearchType.BY_NAME_SUBSTR_MATCH, "dread");
-            Until(() => found != null, "no search result");
-        }
-        finally { GuildController.GuildSearchResultReceived -= got; }
-        Assert.Equal(new[] { "Dread Hall", "Dread Keep" }, found.Select(f => f.name).OrderBy(n => n));
+        OthersGuild("Pit Hall", GuildRecord.GuildRecruitingStatus.OPEN, other.AccountId + 98, GuildPlayerRecord.GuildPlayerRank.LEADER);
+        User("click GuildButton; click SearchBox; type dread; click SearchGuildsButton");
+        Until(() => Rows("GuildListGrid").Count(r => r.activeSelf) == 2, "no search result");
+        Assert.Equal(new[] { "Dread Hall", "Dread Keep" }, Rows("GuildListGrid").Where(r => r.activeSelf).Select(r => r.GetComponent<GuildWindowSearchItem>().GuildNameLabel.text).OrderBy(n => n));
         // An invite-only guild takes a request; an open one takes the keeper at once.
-        GuildController.SendJoinGuildRequest(GameManager.CurrentPlayer.dungeon_name, found.First(f => f.name == "Dread Keep").id);
+        User("click " + Row("GuildListGrid", "Dread Keep") + "/JoinButton");
         Refresh(() => GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.REQUESTOR, "no request pending");
-        GuildController.SendJoinGuildRequest(GameManager.CurrentPlayer.dungeon_name, found.First(f => f.name == "Dread Hall").id);
+        User("click SearchButton; click SearchBox; type dread; click SearchGuildsButton");
+        Until(() => Rows("GuildListGrid").Count(r => r.activeSelf) == 2, "no search result");
+        User("click " + Row("GuildListGrid", "Dread Hall") + "/JoinButton");
         Until(() => (string)Mine["guild_name"] == "Dread Hall", "not joined");
     }
 
+    // Taps a row (again, if the first tap closed it) until its button shows, then the button.
+    void Press(string row, string button)
+    {
+        User("click " + row + "/ItemButton");
+        if (Shown(row + "/" + button) == null)
+            User("click " + row + "/ItemButton");
+        User("click " + row + "/" + button);
+    }
+
+    // A list's rows, and the path of the row whose name label reads the name.
+    static List<GameObject> Rows(string grid)
+    {
+        GameObject g = Shown(grid);
+        List<GameObject> rows = new List<GameObject>();
+        if (g != null)
+            foreach (Transform t in g.transform) rows.Add(t.gameObject);
+        return rows;
+    }
+
+    static string Row(string grid, string name)
+    {
+        return PathOf(Rows(grid).First(r => r.activeSelf && r.GetComponentsInChildren<UILabel>().Any(l => l.text == name)));
+    }
+
     [Fact]
-    public void Job56_LeaveTheGuild()
+    public void Job56_LeaveTheGuildFromTheHall()
     {
         CreateGuild("Pit Fiends");
-        GuildPlayerQuitResponse.ResponseStatus? status = null;
-        Action<GuildPlayerQuitResponse.ResponseStatus> got = st => status = st;
-        GuildController.GuildPlayerQuitResponse += got;
-        try
-        {
-            GuildController.SendGuildPlayerQuitRequest();
-            Until(() => status != null, "no quit reply");
-        }
-        finally { GuildController.GuildPlayerQuitResponse -= got; }
-        Assert.Equal(GuildPlayerQuitResponse.ResponseStatus.SUCCESS, status);
-        Assert.Equal("", (string)Mine["guild_name"]);
+        User("click SearchButton; click LeaveGuildButton");
+        Assert.True(DialogShows(StringTables.Guild["LEAVE_GUILD_DIALOG_TITLE"]));
+        User("click Button1");
+        Until(() => (string)Mine["guild_name"] == "", "still in the guild");
+        Until(() => Shown("SearchView/ResponseLabel").GetComponent<UILabel>().text == StringTables.Guild["LEAVE_GUILD_SUCCESS"], "no reply shown");
     }
 
     [Fact]
@@ -346,9 +472,9 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
             () => GuildController.SendGuildInviteRequest("gp-second", GuildInviteRequest.ThirdParty.GAME_CIRCLE));
         Assert.Equal(GuildInviteResponse.ResponseStatus.SUCCESS, invited.status);
         Refresh(() => GameManager.GuildData.invitees.Any(i => i.playerAccountId == friend.AccountId), "invitee not listed");
-        CancelGuildInviteResponse cancelled = Next<CancelGuildInviteResponse>(h => GuildController.GuildCancelInviteResponseReceived += h, h => GuildController.GuildCancelInviteResponseReceived -= h,
-            () => GuildController.SendCancelInviteRequest(friend.AccountId));
-        Assert.Equal(CancelGuildInviteResponse.ResponseStatus.OK, cancelled.status);
+        // The invite is cancelled from the hall's messages.
+        User("click MessagesButton");
+        Press(Row("InviteesGrid", (string)friend.Player["dungeon_name"]), "CancelButton");
         Refresh(() => !GameManager.GuildData.invitees.Any(), "invite still listed");
         // A friend the server has never seen cannot be invited.
         invited = Next<GuildInviteResponse>(h => GuildController.GuildInviteResponseReceived += h, h => GuildController.GuildInviteResponseReceived -= h,
@@ -363,52 +489,77 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         OthersGuild("Dread Hall", GuildRecord.GuildRecruitingStatus.INVITE_ONLY, other.AccountId, GuildPlayerRecord.GuildPlayerRank.LEADER,
                     m_session.MyId, GuildPlayerRecord.GuildPlayerRank.INVITEE);
         Refresh(() => GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE, "invite not seen");
-        GuildController.SendGuildInviteAcceptDecline(GuildInviteAcceptDeclineMsg.AcceptDecline.ACCEPT);
+        // The invite shows in the hall's messages, accepted there.
+        User("click GuildButton; click MessagesButton");
+        Press(Row("RequestersGrid", "Dread Hall"), "AcceptButton");
         Until(() => (string)Mine["guild_name"] == "Dread Hall", "invite not accepted");
     }
 
     [Fact]
-    public void Job58_ApproveAJoinRequest()
+    public void Job58_ApproveOneJoinRequestAndDenyAnother()
     {
         CreateGuild("Pit Fiends");
         GameServer.Account asker = SecondKeeper();
+        GameServer.Account other = m_server.Accounts.FindOrCreate("J11-third-device", null, "gp-third", GameServer.Server.NowMs());
         JoinMine(asker, GuildPlayerRecord.GuildPlayerRank.REQUESTOR);
-        Refresh(() => GameManager.GuildData.requestors.Any(), "request not seen");
-        GuildController.SendProcessJoinRequest(asker.AccountId, true);
+        JoinMine(other, GuildPlayerRecord.GuildPlayerRank.REQUESTOR);
+        Refresh(() => GameManager.GuildData.requestors.Count == 2, "requests not seen");
+        User("click MessagesButton");
+        Press(Row("RequestersGrid", (string)asker.Player["dungeon_name"]), "AcceptButton");
         Until(() => (string)asker.Player["guild_name"] == "Pit Fiends", "not approved");
-        Refresh(() => GameManager.GuildData.members.Any(m => m.playerAccountId == asker.AccountId), "not a member");
+        Press(Row("RequestersGrid", (string)other.Player["dungeon_name"]), "DeclineButton");
+        Refresh(() => GameManager.GuildData.members.Any(m => m.playerAccountId == asker.AccountId) && !GameManager.GuildData.requestors.Any(), "requests not processed");
+        Assert.Equal("", (string)other.Player["guild_name"]);
     }
 
     [Fact]
-    public void Job59_PromoteThenBanishAMember()
+    public void Job59_PromoteDemoteAndBanishFromTheRoster()
     {
         CreateGuild("Pit Fiends");
         GameServer.Account member = SecondKeeper();
         JoinMine(member, GuildPlayerRecord.GuildPlayerRank.MEMBER);
         member.Player["guild_name"] = "Pit Fiends";
         Refresh(() => GameManager.GuildData.members.Any(), "member not seen");
-        GuildController.SendPromoteDemoteGuildMember(member.AccountId, PromoteDemoteRequest.PromoteDemote.PROMOTE, GuildPlayerRecord.GuildPlayerRank.LIEUTENANT);
+        User("click RosterButton");
+        Press(Row("RosterGrid", (string)member.Player["dungeon_name"]), "PromoteButton");
         Until(() => GameManager.GuildData.lieutenants.Any(l => l.playerAccountId == member.AccountId), "not promoted");
-        GuildController.SendBanishGuildMember(member.AccountId);
+        Press(Row("RosterGrid", (string)member.Player["dungeon_name"]), "DemoteButton");
+        Until(() => GameManager.GuildData.members.Any(l => l.playerAccountId == member.AccountId), "not demoted");
+        Press(Row("RosterGrid", (string)member.Player["dungeon_name"]), "KickButton");
+        Assert.True(DialogShows(StringTables.Guild["DIALOG_GUILD_WARNING_TITLE"]));
+        User("click Button1");
         Until(() => (string)member.Player["guild_name"] == "", "not banished");
         Refresh(() => !GameManager.GuildData.lieutenants.Any() && !GameManager.GuildData.members.Any(), "still listed");
     }
 
     [Fact]
-    public void Job60_ChatReachesTheGuildLog()
+    public void Job60_ChatBehindTheAgeGateFilteredAndSharedWithTheGuild()
     {
         CreateGuild("Pit Fiends");
-        GuildChatResponse chat = null;
-        Action<GuildChatResponse> got = r => chat = r;
-        GuildController.GuildChatResponseReceived += got;
-        try
+        GameServer.Account member = SecondKeeper();
+        JoinMine(member, GuildPlayerRecord.GuildPlayerRank.MEMBER);
+        SeedGuild(g =>
         {
-            GuildController.SendGuildChatAddRequest("first");
-            GuildController.SendGuildChatAddRequest("second");
-            Until(() => chat != null && chat.eventList.Count == 2, "chat not answered");
-        }
-        finally { GuildController.GuildChatResponseReceived -= got; }
-        Assert.Equal(new[] { "first", "second" }, chat.eventList.Select(e => e.text));
+            ((JArray)g[0]["chat"]).Add(new JObject { ["account"] = member.AccountId, ["title"] = "Second", ["text"] = "hello keeper", ["time"] = GameServer.Server.NowMs() });
+            return g;
+        });
+        PlayerPrefs.DeleteKey("age_gate_over_age");
+        // Born this year (the gate's first date): too young, the gate closes onto the roster.
+        User("click ChatButton");
+        Assert.NotNull(Shown("AgeGate/Window"));
+        User("click AgeGate/Window/SubmitButton");
+        Assert.Null(Shown("AgeGate/Window"));
+        Assert.NotNull(Shown("GuildWindow/RosterView"));
+        // Thirty years back: old enough, the chat shows the guild's log.
+        User("click ChatButton; click YearGrid/30; click AgeGate/Window/SubmitButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("age_gate_over_age", 0));
+        Until(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == "hello keeper" && l.gameObject.activeInHierarchy), "log not shown");
+        // Sent through the filter: the word on the list is masked in what the guild keeps.
+        User("click ChatView/InputBox; type damn fine cave; click ChatView/SubmitButton");
+        Until(() => JArray.Parse(File.ReadAllText(Path.Combine(m_server.Settings.SaveDir, "guilds.json")))[0]["chat"].Count() == 2, "not sent");
+        string said = (string)JArray.Parse(File.ReadAllText(Path.Combine(m_server.Settings.SaveDir, "guilds.json")))[0]["chat"].Last["text"];
+        Assert.EndsWith(" fine cave", said);
+        Assert.DoesNotContain("damn", said);
     }
 
     [Fact]
@@ -448,5 +599,53 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         List<GuildAchievement> list = Next<List<GuildAchievement>>(h => GuildController.GuildAchievementsReceived += h, h => GuildController.GuildAchievementsReceived -= h,
             () => GuildController.SendGuildAchievementsRequest());
         Assert.True(list.Count > 1);
+    }
+
+    [Fact]
+    public void Job64_TournamentStatusResultsAndPayoutFromTheGuildsStandings()
+    {
+        CreateGuild("Pit Fiends");
+        GameServer.Account member = SecondKeeper();
+        JoinMine(member, GuildPlayerRecord.GuildPlayerRank.MEMBER);
+        GameServer.Account rival = m_server.Accounts.FindOrCreate("J11-third-device", null, "gp-third", GameServer.Server.NowMs());
+        OthersGuild("Dread Hall", GuildRecord.GuildRecruitingStatus.OPEN, rival.AccountId, GuildPlayerRecord.GuildPlayerRank.LEADER);
+        Mine["combat_points_lifetime"] = 900;
+        member.Player["combat_points_lifetime"] = 700;
+        rival.Player["combat_points_lifetime"] = 1200;
+        // Last week's tournament has ended: its standings are taken now, 1600 points before 1200.
+        File.Delete(Path.Combine(m_server.Settings.SaveDir, "tournaments.json"));
+        Mine.Remove("tournament_results_sent");
+        PlayerPrefs.DeleteKey(DKConsts.c_LAST_RESULTS_TOURNAMENT_ID_KEY);
+        User("click LeaderboardButton; click TournamentTab");
+        Assert.NotNull(Shown("LeaderboardWindow/GuildTournamentView"));
+        // The results splash shows the elite bracket, the keeper's guild first; the elite first prize is paid once.
+        Until(() => Shown("TournamentWinnerSplash/GuildTournament") != null, "no results splash");
+        Assert.Equal(new[] { "Pit Fiends", "Dread Hall" }, GameManager.GuildTournamentData.LastResults.bracket.OrderBy(e => e.final_standing).Select(e => e.guild_name));
+        Until(() => Gems == 5000 - GameManager.CoreData.guild_creation_gem_cost + 1000, "no payout");
+        Assert.Equal(1000u, GameManager.GuildTournamentData.LastGemReward);
+        // This week's brackets have begun (or it still qualifies): the guild holds a seat in the elite bracket.
+        GuildTournamentData.Status status = GameManager.GuildTournamentData.LastStatus;
+        Assert.Equal(TournamentStatusResponse.ResponseStatus.SUCCESS, status.responseStatus);
+        Assert.Equal(1600u, status.tournamentPoints);
+        Assert.Contains(status.state, new[] { TournamentState.TOURNAMENT_ACTIVE, TournamentState.TOURNAMENT_QUALIFIED });
+        Assert.Equal("Pit Fiends", status.previousEliteWinners.OrderBy(w => w.standing).First().guildName);
+        // Seen once: closed and asked again, no second payout.
+        User("click TournamentWinnerSplash/ReturnButton; click LeaderboardWindow/BackButton; click LeaderboardButton; click TournamentTab");
+        Pump(() => false, 0.5);
+        Assert.Equal(5000 - GameManager.CoreData.guild_creation_gem_cost + 1000, Gems);
+    }
+
+    [Fact]
+    public void Job64_AGuildUnderTheThresholdHasNoSeat()
+    {
+        CreateGuild("Pit Fiends");
+        Mine["combat_points_lifetime"] = 10;
+        GameServer.Account rival = SecondKeeper();
+        OthersGuild("Dread Hall", GuildRecord.GuildRecruitingStatus.OPEN, rival.AccountId, GuildPlayerRecord.GuildPlayerRank.LEADER);
+        rival.Player["combat_points_lifetime"] = 5000;
+        User("click LeaderboardButton; click TournamentTab");
+        Until(() => GameManager.GuildTournamentData.LastStatus != null && GameManager.GuildTournamentData.LastStatus.tournamentPoints == 10, "no status");
+        Assert.Contains(GameManager.GuildTournamentData.LastStatus.state, new[] { TournamentState.TOURNAMENT_CLOSED, TournamentState.TOURNAMENT_QUALIFYING });
+        User("click LeaderboardWindow/BackButton");
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -182,4 +183,182 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(Pump(() => (long)Me.Player["gold"] == gold - (long)GameManager.CoreData.test_your_dungeon_gold_cost, 5));
     }
 
+
+    // ---- the raid by typed input: the HUD's raid button, the raid list, the raid HUD ----
+
+    readonly Host.Commands m_user = new Host.Commands();
+
+    void Type(string command) { m_user.Run(command, 0); }
+
+    // A screen point over a tile the deploy taps accept (a claimed floor the raid lets creatures land on).
+    static Vector2 DeployPoint()
+    {
+        for (int y = 40; y < Screen.height; y += 40)
+            for (int x = 40; x < Screen.width; x += 40)
+            {
+                DungeonCube cube = InputController.GetDeployCubeFromScreenPos(new Vector2(x, y));
+                if (cube != null && cube.IsFlat && !cube.IsRaised)
+                    return new Vector2(x, y);
+            }
+        throw new Exception("no deploy tile on screen");
+    }
+
+    // The user's way into a PvP raid: the HUD's raid button, then the PvP raid on the raid list.
+    void EnterPvpRaid(string rival)
+    {
+        Rival(rival, 5000);
+        Type("click RaidButton");
+        Assert.Equal(BuildUIController.State.Raid, BuildUIController.CurrentState);
+        Type("click PvpButton");
+        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.Equal(rival, GameManager.PvpPlayer.dungeon_name);
+        Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<DeployButton>().Any(b => b.CreatureType == "goblin")
+            && UnityEngine.Object.FindObjectsOfType<SpellbookButton>().Any(b => b.SpellType == "lightning"), 5));
+    }
+
+    // The screen point over the middle of a building of the raided dungeon.
+    static string ScreenOf(string type)
+    {
+        Building b = GameManager.Layout.Buildings.Find(x => x.Type == type);
+        Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(b.Tile.x + b.TileFootprint.x / 2f, 1f, b.Tile.y + b.TileFootprint.y / 2f));
+        return (int)p.x + " " + (int)p.y;
+    }
+
+    [Fact]
+    public void Job28_30_TypedPvpRaidDeploysFromTheArmyOnTheServer()
+    {
+        EnterPvpRaid("Typed Keep");
+        int army = (int)Me.Player["army"]["army_list"][0]["count"];
+        Type("click DeployWindow/Grid/goblin");
+        Vector2 at = DeployPoint();
+        Type("tap " + at.x + " " + at.y);
+
+        Assert.True(Pump(() => (int)Me.Player["army"]["army_list"][0]["count"] == army - 1, 5), Host.Commands.Screen());
+        Assert.Single(GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_MINION), c => c.Team == Creature.TeamType.Offensive);
+        Assert.True(GameManager.CombatManager.Started);
+    }
+
+    [Fact]
+    public void Job31_TypedSpellOnABuildingSpendsItsManaOnTheServer()
+    {
+        EnterPvpRaid("Spell Keep");
+        long mana = (long)Me.Player["mana"], experience = (long)Me.Player["spell_tiers"][0]["experience"];
+        Type("click SpellButtonContainer/lightning");
+        Assert.Equal("lightning", GameManager.Spellbook.ActiveSpell.Type);
+        // The spell marks the buildings it may strike on its first turn; a tap on one tags it.
+        Assert.True(Pump(() => GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_heart").FlaggedForDisableTap, 3));
+        Type("tap " + ScreenOf("dungeon_heart"));
+
+        Assert.True(Pump(() => (long)Me.Player["mana"] == mana - 20, 5), Host.Commands.Screen());
+        Assert.Equal(mana - 20, GameManager.CurrentPlayer.mana);
+        Assert.Equal(experience + 1, (long)Me.Player["spell_tiers"][0]["experience"]);
+    }
+
+    // Deploys one goblin by the user's taps.
+    void DeployGoblin()
+    {
+        Type("click DeployWindow/Grid/goblin");
+        Vector2 at = DeployPoint();
+        Type("tap " + at.x + " " + at.y);
+        Assert.True(Pump(() => GameManager.CombatManager.Started, 3));
+    }
+
+    [Fact]
+    public void Job36_37_TypedQuitShowsTheScoreboardThenResupplyRefillsTheArmyForGems()
+    {
+        EnterPvpRaid("Board Keep");
+        int army = (int)Me.Player["army"]["army_list"][0]["count"];
+        long gems = (long)Me.Player["gems"], raids = ((JArray)Me.Player["outgoing_combat_summaries"]).Count;
+        DeployGoblin();
+        Type("click QuitButton");
+        Pump(() => false, 0.5);   // the prompt shows on the next frames
+        Type("click DialogWindow/LeftButtonSlot/Button1");
+
+        // CombatEnd settled on the server; its CombatResult opens the scoreboard with the summary.
+        Assert.True(Pump(() => GameObject.Find("ScoreboardWindow") != null, 10), Host.Commands.Screen());
+        Assert.Equal(raids + 1, ((JArray)Me.Player["outgoing_combat_summaries"]).Count);
+        Assert.Equal("Board Keep", GameManager.CombatManager.GetCombatSummary().player_name);
+        Assert.Equal(1u, GameManager.CombatManager.GetResupplyData().army_creatures["goblin"]);
+
+        Type("click ResupplyButton");
+        Pump(() => false, 0.5);
+        Type("click ResupplyWindow/ConfirmButton");
+        Assert.True(InDungeon(), Host.Commands.Screen());
+        Assert.Equal(army, (int)Me.Player["army"]["army_list"][0]["count"]);
+        Assert.Equal(gems - 1, (long)Me.Player["gems"]);   // 25 gold of goblin bought with gems
+        Assert.Equal((uint)army, GameManager.CurrentPlayer.army.army_list[0].count);
+    }
+
+    [Fact]
+    public void Job34_TypedManaRefillAndScoutBoostMidRaidAreBoughtWithGemsOnTheServer()
+    {
+        EnterPvpRaid("Boost Keep");
+        long gems = (long)Me.Player["gems"];
+        // The scout boost, offered while scouting: asked first, then bought.
+        Type("click ScoutBoostButton/PurchaseButton");
+        Pump(() => false, 0.5);
+        Type("click DialogWindow/LeftButtonSlot/Button1");
+        Assert.True(Pump(() => GameManager.CurrentPlayer.IsBoostActive(BoostType.BT_SCOUT), 5), Host.Commands.Screen());
+        Assert.Equal(gems - 10, (long)Me.Player["gems"]);
+
+        // A spell spends mana; the meter's refill buys it back to the heart's storage.
+        Type("click SpellButtonContainer/lightning");
+        Assert.True(Pump(() => GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_heart").FlaggedForDisableTap, 3));
+        Type("tap " + ScreenOf("dungeon_heart"));
+        Assert.True(Pump(() => (long)Me.Player["mana"] == 80, 5));
+        Type("click ManaMeter/AddResourceButton");
+        Type("click ManaMeter/PurchaseButton");
+        Assert.True(Pump(() => (long)Me.Player["mana"] == 100, 5), Host.Commands.Screen());
+        Assert.Equal(gems - 10 - 7, (long)Me.Player["gems"]);   // 5 + 20 mana at 0.1 a gem
+        Assert.Equal(100u, GameManager.CurrentPlayer.mana);
+        Assert.Equal((uint)(gems - 17), GameManager.CurrentPlayer.gems);
+    }
+
+    [Fact]
+    public void Job28_RaidWithNoCreaturesLeftShowsTheCantRaidDialogAndSendsNothing()
+    {
+        ArmyData.ArmyCreature goblins = GameManager.CurrentPlayer.army.army_list[0];
+        uint count = goblins.count;
+        goblins.count = 0;
+        try
+        {
+            Type("click RaidButton");
+            Type("click PvpButton");
+            Pump(() => false, 1);
+            Assert.IsType<BuildModeState>(GameStateMachine.GameState);
+            Assert.Contains("DIALOG_CANT_RAID_NO_CREATURES_TEXT", Host.Commands.Screen());
+        }
+        finally
+        {
+            goblins.count = count;
+            Type("click DialogWindow/LeftButtonSlot/Button1");
+            Type("click RaidWindow/CloseButton");
+        }
+    }
+
+    [Fact]
+    public void Job40_TypedDailyRaidSendsTheScheduledWavesAgainstTheOwnDungeon()
+    {
+        Type("click RaidButton");
+        Type("click ExclusiveRaidButton");
+        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(GameManager.DefenseRaid.IsScheduleRaid);
+        Assert.Equal(RaidSelectUtils.GetScheduledRaid().raid_name, GameManager.DefenseRaid.raid_name);
+    }
+
+    [Fact]
+    public void Job43_TestRaidAFriendsDungeonFoundBySignInId()
+    {
+        GameServer.Account friend = Rival("Friend Keep", 800);
+        friend.Record["platform_ids"] = new JArray("gp-friend-43");
+        m_server.Accounts.Save(friend);
+
+        RaidSelectUtils.StartRaid(new SelectedRaid(string.Empty, null, SelectedRaid.RaidMode.TEST_FRIEND), false, 0, "gp-friend-43",
+            dkprotocol.GuildInviteRequest.ThirdParty.GOOGLE_PLAY);
+
+        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.Equal("Friend Keep", GameManager.PvpPlayer.dungeon_name);
+        Assert.Equal(dkprotocol.CombatType.PVP_FRIEND, GameManager.CombatType);
+    }
 }
+

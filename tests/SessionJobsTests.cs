@@ -101,6 +101,14 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     {
         m_session = session;
         Assert.True(session.InDungeon(40), "not in the dungeon: " + Host.Commands.Screen());
+        TapAwayHints();
+    }
+
+    // A hint on screen (one an earlier job brought up) is tapped away, as the user would.
+    static void TapAwayHints()
+    {
+        for (int i = 0; i < 5 && Pump(() => TutorialController.Instance.InHint, 0.5); i++)
+            User("click ColliderBackground");
     }
 
     static string RepoRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
@@ -119,6 +127,17 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
             System.Threading.Thread.Sleep(15);
         }
         return done();
+    }
+
+    // The user's typed commands on the host, a few frames apart.
+    static readonly Host.Commands s_user = new Host.Commands();
+    static void User(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            s_user.Run(command, 0);
+            Pump(() => false, 0.1);
+        }
     }
 
     static GameObject Hud(string name)
@@ -156,10 +175,10 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.Reconnecting, 10), Host.Commands.LoadingState());
         Assert.True(m_session.InDungeon(30), Host.Commands.Screen());
 
-        BuildUIController.OpenNotificationsClicked();
+        User("click NotificationsHudButton");
         GameObject inbox = Hud("NotificationsWindow");
         Assert.Equal(2, inbox.GetComponentsInChildren<NotificationsItem>().Length);
-        BuildUIController.CloseNotificationsClicked();
+        User("click NotificationsWindow/BackButton");
         Assert.True(Pump(() => ((JArray)m_session.Edit()["player"]["notifications_read"]).Count == 2, 5));
         Assert.DoesNotContain(GameManager.CurrentPlayer.CollectAllNotificationMessages(), m => m.badge);
     }
@@ -220,16 +239,16 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     [Fact]
     public void Job5_NamingTheDungeonIsSavedAndATooShortNameShowsTheLengthError()
     {
+        // The tutorial's naming step shows the window (the starting record has the tutorial done).
         NameDungeonWindow window = TutorialController.Instance.nameDungeonWindow;
         window.m_errorMessage.gameObject.SetActive(false);
         window.gameObject.SetActive(true);
         // Too short: the server refuses it, the error shows and the typed name is cleared.
-        window.m_inputField.text = "A";
-        window.SendMessage("OnSubmit", window.m_inputField.text);
+        User("click NameInput", "type A\\n");
         Assert.True(Pump(() => window.m_errorMessage.gameObject.activeSelf && window.m_inputField.text == "", 5));
         Assert.NotEqual("A", (string)m_session.Edit()["player"]["dungeon_name"]);
 
-        window.SendMessage("OnSubmit", "Keep of Thorns");
+        User("click NameInput", "type Keep of Thorns", "click NameDungeonWindow/SubmitButton");
         Assert.True(Pump(() => GameManager.CurrentPlayer.dungeon_name == "Keep of Thorns", 5));
         Assert.False(window.gameObject.activeSelf);
         Assert.Equal("Keep of Thorns", (string)m_session.Edit()["player"]["dungeon_name"]);
@@ -251,21 +270,29 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
                 ["members"] = new JArray(new JObject { ["account"] = member, ["rank"] = (int)dkprotocol.GuildPlayerRecord.GuildPlayerRank.LEADER }) };
             File.WriteAllText(Path.Combine(saves, "guilds.json"), new JArray(guild(me, "Mine"), guild(rival.AccountId, "Theirs")).ToString());
         }
-        BuildUIController.OpenLeaderboardClicked();
+        User("click LeaderboardButton");
+        TapAwayHints();
+        User("click LeaderboardsTab");
         GameObject window = Hud("LeaderboardWindow");
-        window.SendMessage("OnSelectionChange", StringTables.Ui["LEADERBOARD_TITLE"]);
-        LeaderboardViewSwitcher views = window.GetComponentInChildren<LeaderboardViewSwitcher>();
-        Func<string, string[]> rows = view =>
+        Func<string, string[]> rows = tab =>
         {
-            views.SendMessage("OnSelectionChange", StringTables.Ui[view]);
+            User("click " + tab);
             LeaderboardController board = window.GetComponentInChildren<LeaderboardController>();
             Pump(() => board.Panel.GetComponentsInChildren<LeaderboardListItem>().Length >= 2, 5);
             return board.Panel.GetComponentsInChildren<LeaderboardListItem>().Select(i => i.Name.text).Where(t => t.Length > 0).ToArray();
         };
 
-        Assert.Equal(new[] { "Rival", GameManager.CurrentPlayer.dungeon_name }, rows("LEADERBOARD_PLAYER_TITLE"));
-        Assert.Equal(new[] { "Theirs", "Mine" }, rows("LEADERBOARD_GUILD_TITLE"));
-        BuildUIController.CloseLeaderboardClicked();
+        Assert.Equal(new[] { "Rival", GameManager.CurrentPlayer.dungeon_name }, rows("PlayersTab"));
+        Assert.Equal(new[] { "Theirs", "Mine" }, rows("GuildsTab"));
+        // A tapped row of another player offers the visit; the player's own row offers nothing.
+        rows("PlayersTab");
+        Transform panel = window.transform.Find("LeaderboardView/PlayerLeaderboardView/Panel");
+        User("click PlayerLeaderboardView/Panel/1");
+        Assert.False(panel.Find("1/VisitButton").gameObject.activeSelf);
+        User("click PlayerLeaderboardView/Panel/0");
+        Assert.True(panel.Find("0/VisitButton").gameObject.activeSelf);
+        User("click LeaderboardWindow/BackButton");
+        Assert.False(window.activeSelf);
         File.Delete(Path.Combine(saves, "guilds.json"));
     }
 
@@ -275,8 +302,12 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         PlayerData player = GameManager.CurrentPlayer;
         Assert.NotEmpty(player.active_quests);
         PlayerData.QuestInfo quest = player.active_quests[0];
-        QuestController.SendAbandonQuest(quest.quest_key, quest.rank);
+        // The quest card's abandon button asks first; yes abandons it.
+        User("click QuestButton", "click AbandonButton");
+        Assert.True(DialogWindow.IsShowing());
+        User("click Button1");
         Assert.True(Pump(() => player.active_quests.Count > 0 && player.active_quests[0] != quest, 5));
+        User("click QuestWindow/BackButton");
         Assert.NotEqual(quest.quest_key + quest.rank, player.active_quests[0].quest_key + player.active_quests[0].rank);
         Assert.Equal(quest.quest_key + ":" + quest.rank, (string)m_session.Edit()["player"]["abandoned_quest_composite_key"]);
     }
@@ -288,12 +319,53 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         Assert.True(player.PurchaseImp());
         GameObject popup = Hud("AchievementUnlockedWindow").transform.Find("WindowRoot").gameObject;
         Assert.True(Pump(() => popup.activeSelf, 5), Host.Commands.Screen());
+        User("click AchievementUnlockedWindow/WindowRoot/CloseButton");
+        Assert.False(popup.activeSelf);
         uint gems = player.gems;
         long serverGems = (long)m_session.Edit()["player"]["gems"];
 
-        player.ClaimAchievement("buy_imp");
+        // The achievements window lists it among the claimable ones; its claim button pays the rank's gems.
+        User("click AchievementsButton");
+        AchievementsWindowListItem row = Hud("UnclaimedTable").GetComponentsInChildren<AchievementsWindowListItem>()
+            .Single(i => i.NameLabel.text == StringTables.Achievement["ACHIEVEMENT_BUY_IMP"]);
+        Assert.True(row.ClaimButtonAnchor.activeSelf);
+        User("click UnclaimedTable/Rows/" + row.name + "/ClaimButton");
         Assert.Equal(gems + 2, player.gems);
         Assert.True(Pump(() => (long)m_session.Edit()["player"]["gems"] == serverGems + 2, 5));
+        User("click AchievementsWindow/BackButton");
+    }
+
+    [Fact]
+    public void Job80_AfterAWinTheRateAppPromptComesBackToTheHudUntilTheUserSaysNever()
+    {
+        // A raid won after the delay has cleared the suppress counter: the next return to the HUD offers the prompt.
+        PlayerPrefs.SetInt(DKConsts.c_HAS_WON_RAID_AFTER_DELAY_KEY, 1);
+        PlayerPrefs.SetInt(DKConsts.c_RATE_APP_SUPPRESS_COUNTER_KEY, 0);
+        GameObject prompt = BuildUIController.Instance.RateMyAppWindow;
+        User("click QuestButton", "click QuestWindow/BackButton");
+        Assert.True(Pump(() => prompt.activeSelf, 5), Host.Commands.Screen());
+        // Later closes it and counts the raids down again; never ends the offers.
+        User("click LaterButton");
+        Assert.False(prompt.activeSelf);
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
+        Assert.False(RateAppWindow.CanShowRateMyApp());
+        PlayerPrefs.SetInt(DKConsts.c_RATE_APP_SUPPRESS_COUNTER_KEY, 0);
+        User("click QuestButton", "click QuestWindow/BackButton");
+        Assert.True(Pump(() => prompt.activeSelf, 5));
+        User("click NeverButton");
+        Assert.True(PlayerPrefs.HasKey(DKConsts.c_HAS_DECLINED_RATE_APP));
+        User("click QuestButton", "click QuestWindow/BackButton");
+        Assert.False(Pump(() => prompt.activeSelf, 1));
+    }
+
+    [Fact]
+    public void Job81_TheSlotMachineOpensFromTheHudAndItsBackButtonCloses()
+    {
+        User("click SlotMachineButton");
+        Assert.Equal(BuildUIController.State.SlotMachine, BuildUIController.CurrentState);
+        Assert.True(BuildUIController.Instance.SlotMachineWindow.activeSelf);
+        User("click SlotMachineWindow/BackButton");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
     [Fact]
@@ -314,24 +386,22 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     [Fact]
     public void Job71And72_UsageSharingOptOutAndThePushSettingAreKept()
     {
-        MenuUIController.ShowSettingsMenu();
+        User("click SettingsButton", "click UsageButton");
         GameObject settings = Hud("SettingsWindow");
-        settings.SendMessage("OnUsageClicked");
         GameObject usage = settings.transform.Find("UsageMenu").gameObject;
         Assert.True(Pump(() => usage.activeInHierarchy, 2));
         bool wasOn = PlayerPrefs.GetInt("Usage Sharing", 1) > 0;
-        usage.SendMessage("OnButtonClicked");
-        MenuUIController.HideSettingsMenu();
-        Pump(() => false, 0.2);
+        User("click UsageSharingButton", "click SettingsWindow/CloseButton");
         Assert.Equal(wasOn ? 0 : 1, PlayerPrefs.GetInt("Usage Sharing", 1));
+        Assert.False(settings.activeSelf);
 
-        MenuUIController.ShowGameSettingsMenu();
+        User("click GameSettingsButton", "click PushNotificationsOff");
         GameObject game = Hud("GameSettingsWindow");
-        game.SendMessage("OnPushNotificationsActivate", false);
         Assert.Equal(0, PlayerPrefs.GetInt("PUSH_NOTIFICATIONS_SETTING"));
-        game.SendMessage("OnPushNotificationsActivate", true);
+        User("click PushNotificationsOn");
         Assert.NotEqual(0, PlayerPrefs.GetInt("PUSH_NOTIFICATIONS_SETTING"));
-        MenuUIController.HideGameSettingsMenu();
+        User("click GameSettingsWindow/CloseButton");
+        Assert.False(game.activeSelf);
     }
 
     [Fact]
@@ -360,52 +430,50 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     [Fact]
     public void Job66And6_TheLeagueViewShowsThePlayersLeagueAndItsHintIsSavedAsSeen()
     {
-        int seen = ((JArray)m_session.Edit()["player"]["shown_hints"] ?? new JArray()).Count;
-        BuildUIController.OpenLeaderboardClicked();
+        // The league view opens first, with its hint the first time the window opens (in whichever test); a tap ends it.
+        User("click LeaderboardButton");
+        TapAwayHints();
         LeagueOfEvilView league = Hud("LeaderboardWindow").GetComponentInChildren<LeagueOfEvilView>();
         Assert.NotNull(league);
         Assert.True(Pump(() => !string.IsNullOrEmpty(league.Trophies.text), 5));
         Assert.False(string.IsNullOrEmpty(league.CurrentLeagueTitle.text));
-        BuildUIController.CloseLeaderboardClicked();
+        Assert.False(TutorialController.Instance.InHint);
+        User("click LeaderboardWindow/BackButton");
 
-        // A hint the tutorial controller has shown is kept on the server, once.
+        // The hint is kept as seen on the server, once: opened again, the view shows no hint.
         TutorialSequenceID hint = TutorialSequenceID.TUTORIAL_ACHIEVEMENT_ONE;   // the league view's hint (hint_data)
-        GameManager.CurrentPlayer.SetHintShown(hint);
-        GameManager.CurrentPlayer.SetHintShown(hint);
-        Assert.True(Pump(() => ((JArray)m_session.Edit()["player"]["shown_hints"]).Count == seen + 1, 5));
         Assert.Contains(hint, GameManager.CurrentPlayer.shown_hints);
+        Assert.True(Pump(() => ((JArray)m_session.Edit()["player"]["shown_hints"]).Count(h => (uint)h == (uint)hint) == 1, 5));
+        User("click LeaderboardButton");
+        Assert.False(TutorialController.Instance.InHint);
+        User("click LeaderboardWindow/BackButton");
     }
 
     [Fact]
     public void Job74_TheNegativeFeedbackFormFilesATicketOnTheServer()
     {
-        MenuUIController.ShowSettingsMenu();
-        SettingsWindow settings = Hud("SettingsWindow").GetComponent<SettingsWindow>();
-        settings.SendMessage("OnContactClicked");
-        settings.ContactMenu.SendMessage("OnNegativeFeedbackClicked");
-        FormView form = settings.FormMenu.GetComponent<FormView>();
+        User("click SettingsButton", "click SupportButton", "click ContactButton", "click NegativeFeedbackButton");
+        FormView form = Hud("SettingsWindow").GetComponent<SettingsWindow>().FormMenu.GetComponent<FormView>();
         Assert.True(Pump(() => form.gameObject.activeInHierarchy, 2));
-        form.DescriptionInput.text = "The imps keep wandering off.";
-        form.EmailInput.text = "keeper@mail.example";
-        form.SendMessage("OnSubmit");
+        User("click DescriptionInput", "type The imps keep wandering off.", "click EmailInput", "type keeper@mail.example", "click SubmitButton");
         string tickets = Path.Combine(m_session.Server.Settings.SaveDir, "tickets");
         Assert.True(Pump(() => Directory.Exists(tickets) && Directory.GetFiles(tickets).Length == 1, 5));
         Assert.Contains("The imps keep wandering off.", File.ReadAllText(Directory.GetFiles(tickets)[0]));
-        MenuUIController.HideSettingsMenu();
+        User("click SettingsWindow/CloseButton");
     }
 
     [Fact]
     public void Job73_SoundSettingsChangeTheVolumesAndTheNotificationSound()
     {
-        MenuUIController.ShowGameSettingsMenu();
+        User("click GameSettingsButton");
         SoundSettingsWindow sound = Hud("GameSettingsWindow").GetComponentInChildren<SoundSettingsWindow>();
         sound.SendMessage("OnMusicSliderChange", 0.25f);
-        sound.SendMessage("OnSFXNotifyActivate", true);
+        User("click SFXNotifyButton");
         Assert.Equal(0.25f, AudioController.GetVolume(AudioController.SoundType.MUSIC));
         Assert.Equal(AudioController.NotificationOption.SFX, AudioController.AudioNotifyOption);
-        sound.SendMessage("OnVoiceNotifyActivate", true);
+        User("click VoiceNotifyButton");
         Assert.Equal(AudioController.NotificationOption.VOICE, AudioController.AudioNotifyOption);
-        MenuUIController.HideGameSettingsMenu();
+        User("click GameSettingsWindow/CloseButton");
     }
 
     [Fact]

@@ -1,25 +1,17 @@
 /*
- * Holds the player's country, found by an IP geolocation lookup, and the minimum age the age gate
- * asks for there. One persistent instance is created on demand; the lookup runs once when it wakes
- * (and again on GetAgeFromIPGeoLocation), and CountryDataLoaded fires when it has ended, whether or
- * not it succeeded. Until then CountryCode is empty and Age is the default minimum.
+ * Holds the player's country and the minimum age the age gate asks for there, meant to come from an
+ * IP geolocation lookup. The code names no lookup service (neither the manifest nor any setting
+ * carries one), so the lookup ends without an answer: CountryCode stays empty and Age the default
+ * minimum. One persistent instance is created on demand; the lookup runs once when it wakes (and
+ * again on GetAgeFromIPGeoLocation), and CountryDataLoaded fires when it has ended.
  */
 using System;
 using System.Collections;
-using Newtonsoft.Json;
 using UnityEngine;
 
 public class AgeGateCountryData : MonoSingleton<AgeGateCountryData>
 {
-    // The lookup answers JSON: {"country_code": "GB", "age": 13}.
-    private const string c_GEOLOCATION_URL = "http://geo.example/age_gate";
     private const int c_DEFAULT_AGE = 13;
-
-    private class GeoLocationReply
-    {
-        public string country_code;
-        public int age;
-    }
 
     private string m_countryCode = string.Empty;
     private int m_age = c_DEFAULT_AGE;
@@ -82,35 +74,8 @@ public class AgeGateCountryData : MonoSingleton<AgeGateCountryData>
 
     private IEnumerator LookUp()
     {
-        WWW www = new WWW(c_GEOLOCATION_URL);
-        yield return www;
-
-        if (string.IsNullOrEmpty(www.error))
-        {
-            try
-            {
-                GeoLocationReply reply = JsonConvert.DeserializeObject<GeoLocationReply>(www.text);
-                if (reply != null)
-                {
-                    if (!string.IsNullOrEmpty(reply.country_code))
-                    {
-                        m_countryCode = reply.country_code.ToUpper();
-                    }
-                    if (reply.age > 0)
-                    {
-                        m_age = reply.age;
-                    }
-                }
-            }
-            catch (JsonException e)
-            {
-                Zalvazo.Debug.LogRelease("Country lookup parse failed: {0}", e.Message);
-            }
-        }
-        else
-        {
-            Zalvazo.Debug.LogRelease("Country lookup failed: {0}", www.error);
-        }
+        // No lookup service is known: the lookup ends a frame later with nothing found.
+        yield return null;
 
         m_loading = false;
         if (CountryDataLoaded != null)

@@ -302,6 +302,7 @@ public class BuildUIController : MonoSingleton<BuildUIController>, IInputListene
 
 	public static void OpenAvailableUpgradesClicked()
 	{
+		MonoSingleton<BuildUIController>.Instance.HandleShowAvailableUpgradesWindow( true );
 	}
 	
 	public static void HideAvailableUpgradesClicked()

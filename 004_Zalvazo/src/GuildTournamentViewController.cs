@@ -486,7 +486,7 @@ public class GuildTournamentViewController : MonoBehaviour
 	}
 
 	[Serializable]
-	private class WinnersView
+	public class WinnersView
 	{
 		[SerializeField]
 		private GameObject Parent;
@@ -614,7 +614,7 @@ public class GuildTournamentViewController : MonoBehaviour
 			item.Width = Panel.panel.clipRange.z - (2.0f * ItemSpacing);
 		}
 
-		private void PopulateWinnerItem(LeaderboardListItem item, GuildTournamentData.Entry data, int index)
+		public void PopulateWinnerItem(LeaderboardListItem item, GuildTournamentData.Entry data, int index)
 		{
 			LeaderboardListItem.ViewData viewData = CreateViewData(data, index);
 

@@ -7,6 +7,7 @@ using UnityEngine;
 public class GuildWindowInviteeItem : GuildWindowItem
 {
     public Action<GuildWindowInviteeItem, ulong> OnCancelButtonClick;
+    public Action<GuildWindowInviteeItem, ulong> OnButtonClicked;
 
     public UILabel DisplayName;
     public UILabel PendingLabel;
@@ -23,6 +24,15 @@ public class GuildWindowInviteeItem : GuildWindowItem
             OnCancelButtonClick(this, AccountId);
     }
 
+
+    /// <summary>
+    /// The row itself was tapped: the listener selects it, showing its cancel button.
+    /// </summary>
+    public void OnClicked()
+    {
+        if (OnButtonClicked != null)
+            OnButtonClicked(this, AccountId);
+    }
 
     public override void ShowButtons()
     {

@@ -89,6 +89,7 @@ public class GuildWindowNotificationsView : MonoBehaviour, IGuildWindowView
 			item.AccountId = member.playerAccountId;
 
 			item.OnCancelButtonClick = OnInviteeCancelButtonClick;
+			item.OnButtonClicked = this.OnInviteeItemClicked;
 
 			if (m_selectedInviteeItem != null && m_selectedInviteeAccountId == item.AccountId && item != m_selectedInviteeItem)
 			{
@@ -122,14 +123,14 @@ public class GuildWindowNotificationsView : MonoBehaviour, IGuildWindowView
 				// struct.
 				mems[0].playerName = data.guildName;
 
-				if (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE)
+				if (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.REQUESTOR)
 				{
 					DkUtil.PopulateGrid<GuildData.GuildMember, GuildWindowInviteeItem>(InviteesGrid.transform, InviteesPrefab, mems, populateInviteeAction);
 					InviteesGrid.Reposition();
 					InviteeNoPendingRequestsLabel.gameObject.SetActive(false);
 					RequesterNoPendingRequestsLabel.gameObject.SetActive(true);
 				}
-				else if (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.REQUESTOR)
+				else if (data.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE)
 				{
 					DkUtil.PopulateGrid<GuildData.GuildMember, GuildWindowRequesterItem>(RequestersGrid.transform, RequestersPrefab, mems, populateRequesterAction);
 					RequestersGrid.Reposition();

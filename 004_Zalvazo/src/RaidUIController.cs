@@ -13,6 +13,8 @@ public class RaidUIController : MonoSingleton<RaidUIController>
     public UILabel TimerLabel;
     public GameObject StartTimer;
     public GameObject ScoreboardWindow;
+    public GameObject ResupplyWindow;
+    public GameObject PremiumWindow;
 
     private bool m_immortalRecoveredShown;
     private bool m_returning;
@@ -121,6 +123,33 @@ public class RaidUIController : MonoSingleton<RaidUIController>
         request.is_scheduled_raid = false;
         request.first_raid = false;
         ClientNet.SendMessageToUEP<RequestPvpMatch>(MessageType.MsgType_RequestPvpMatch, request, ClientNet.Compression.None);
+    }
+
+    /// <summary>The HUD's leave button asks first, as the back key does.</summary>
+    private void OnQuitClicked()
+    {
+        DialogWindow.ShowQuitRaidPrompt();
+    }
+
+    /// <summary>The scoreboard's resupply button: the offer that came with the combat results.</summary>
+    private void OnResupplyClicked()
+    {
+        if (ResupplyWindow == null || GameManager.CombatManager == null || GameManager.CombatManager.GetResupplyData() == null)
+        {
+            return;
+        }
+        ResupplyWindow.SetActive(true);
+        ResupplyWindow.GetComponent<ResupplyWindow>().SetResupplyData(GameManager.CombatManager.GetCombatSummary(), GameManager.CombatManager.GetResupplyData());
+        BackKeyController.PushNavigationCallback(delegate { ResupplyWindow.SetActive(false); });
+    }
+
+    /// <summary>The scoreboard's premium button: the post-combat boost with this raid's bonus.</summary>
+    private void OnPremiumClicked()
+    {
+        if (PremiumWindow != null && GameManager.CombatManager != null && GameManager.CombatManager.GetCombatSummary() != null)
+        {
+            PremiumWindow.GetComponent<GetDKPremiumWindow>().SetData(GameManager.CombatManager.GetCombatSummary());
+        }
     }
 
     public static void ResupplyAndContinueClicked()

@@ -20,6 +20,7 @@ public class SpellData
 	public uint exp_per_use;
 	public uint exp_to_next_tier;
 	public uint power_rating;
+	[Newtonsoft.Json.JsonProperty(ItemConverterType = typeof(BehaviorBaseConverter))]
 	public List<IBehaviorHack> behaviors = new List<IBehaviorHack>();
     public Dictionary<string, string> ui_data = new Dictionary<string, string>();
     public Dictionary<string, string> unlock_ui_data = new Dictionary<string, string>();

@@ -1,12 +1,16 @@
 using System;
+using UnityEngine;
 using dkprotocol;
 
 /// <summary>
 /// Receives the guild tournament messages ClientNet hands on: keeps the latest status, results
-/// and payout in GameManager.GuildTournamentData and tells the listeners.
+/// and payout in GameManager.GuildTournamentData and tells the listeners. Results not yet seen
+/// (the splash stores the last one seen) open the winners splash of the scene.
 /// </summary>
-public static class TournamentController
+public class TournamentController : MonoSingleton<TournamentController>
 {
+    public TournamentWinnerSplash WinnerSplash;
+
     public static event Action<GuildTournamentData.Status> GuildTournamentStatusResponseReceived;
 
     public static void HandleGuildTournamentStatusResponse(TournamentStatusResponse response)
@@ -27,6 +31,21 @@ public static class TournamentController
         GameManager.GuildTournamentData.LastResults = results;
 
         TelemetryManager.LogGuildTournamentResults(results);
+
+        TournamentController controller = MonoSingleton<TournamentController>.Instance;
+        if (controller != null && controller.WinnerSplash != null
+            && PlayerPrefs.GetInt(DKConsts.c_LAST_RESULTS_TOURNAMENT_ID_KEY, 0) != (int)results.tournament_id)
+        {
+            TournamentWinnerSplash splash = controller.WinnerSplash;
+            splash.SetTournamentId(results.tournament_id);
+            splash.SetGuildTournamentResultsType(TournamentUtil.GetBracketType(results.bracket_id));
+            splash.ClearGuildTournamentEntries();
+            foreach (TournamentEntry entry in results.bracket)
+            {
+                splash.AddGuildTournamentEntry(entry);
+            }
+            splash.ShowGuildTournament();
+        }
     }
 
     /// <summary>

@@ -6,6 +6,7 @@
 //   data/fullset/defense_raids.json    array of PVEDefenseRaidSummary, attack_raids.json of PVEAttackRaidSummary
 //   data/fullset/<section>.json        boosts, achievements, store, guild_perks, scheduled_events,
 //                                      guild_achievements, scheduled_tournaments, leagues, challenges, quests
+//                                      (scheduled_tournaments: a weekly template, laid out over three weeks)
 //   data/daily_raid_schedule.json      the daily raids by hour of day (UTC); the ScheduledRaidData sent
 //                                      is laid out from it over the coming days
 //   data/starting_player.json          the starting record of a new account (PlayerData, with its dungeon)
@@ -39,6 +40,7 @@ namespace GameServer
         public JObject Challenges;
         public JObject GuildPerks;
         public JObject GuildAchievements;
+        public JObject Tournaments;
         public readonly List<dkprotocol.PVEAttackRaidSummary> AttackRaids = new List<dkprotocol.PVEAttackRaidSummary>();
         public readonly List<dkprotocol.PVEDefenseRaidSummary> DefenseRaids = new List<dkprotocol.PVEDefenseRaidSummary>();
         public readonly string Dir;
@@ -68,7 +70,9 @@ namespace GameServer
             set.guildPerks = OptionalJson("guild_perks");
             set.scheduled_events = OptionalJson("scheduled_events");
             set.guild_achievements = OptionalJson("guild_achievements");
-            set.scheduled_tournaments = OptionalJson("scheduled_tournaments");
+            // The tournaments: the weekly template laid out over last, this and next week (UTC).
+            Tournaments = GameSession.WeeklyTournaments(JObject.Parse(Section("scheduled_tournaments")), Server.NowMs());
+            set.scheduled_tournaments = Json(Tournaments);
             set.leagues = OptionalJson("leagues");
             set.challenges = OptionalJson("challenges");
             set.quests = OptionalJson("quests");

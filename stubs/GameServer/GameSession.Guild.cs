@@ -3,7 +3,15 @@
 // request), invites, leave, and the guild chat. A guild is { id, name, icon, recruiting, gold_donated,
 // members: [{ account, rank }], chat: [{ account, title, text, time }] }; ranks are the
 // protocol's GuildPlayerRank numbers.
+// Guild tournaments: the schedule is the data's weekly template laid out over last, this and next week;
+// a guild's tournament points are its members' lifetime combat points. While a tournament qualifies, a
+// guild reaching the threshold has qualified; then the qualified guilds, best first, fill the elite brackets
+// and after them the standard ones. The standings of a tournament that has ended are kept (tournaments.json
+// in the save folder) as they stood at the first status asked after its end, with one lucky-break winner
+// drawn from the standard brackets; each member of a placed guild is sent its bracket's results and its
+// payout once.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using dkprotocol;
@@ -53,6 +61,9 @@ namespace GameServer
             JObject me, guild;
             switch (type)
             {
+                case MessageType.MsgType_TournamentStatusRequest:
+                    return SendTournamentStatus();
+
                 case MessageType.MsgType_GuildStatusQuery:
                     guilds = LoadGuilds();
                     guild = MyGuild(guilds, out me);
@@ -574,6 +585,228 @@ namespace GameServer
                 .Where(a => a != null)
                 .Select(a => (long?)a.Player["elo_rating"] ?? 0).ToList();
             return ratings.Count > 0 ? (long)ratings.Average() : 0;
+        }
+
+        // ---- guild tournaments ------------------------------------------------------------------
+
+        static readonly Random s_lucky = new Random();
+
+        string TournamentFile { get { return Path.Combine(m_server.Settings.SaveDir, "tournaments.json"); } }
+
+        /// <summary>The scheduled_tournaments section: its fixed entries and the weekly template laid out
+        /// over last, this and next week (each from Monday 00:00 UTC, its id the week's number).</summary>
+        public static JObject WeeklyTournaments(JObject section, long nowMs)
+        {
+            JArray schedule = (JArray)section["schedule"]?.DeepClone() ?? new JArray();
+            JObject weekly = section["weekly"] as JObject;
+            if (weekly != null)
+            {
+                DateTime today = DateTimeOffset.FromUnixTimeMilliseconds(nowMs).UtcDateTime.Date;
+                DateTime monday = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
+                for (int week = -1; week <= 1; ++week)
+                {
+                    DateTime start = monday.AddDays(7 * week);
+                    JObject t = (JObject)weekly.DeepClone();
+                    t.Remove("qualifier_hours");
+                    t.Remove("duration_hours");
+                    t["id"] = (uint)((start - DateTime.UnixEpoch).TotalDays / 7);
+                    t["start_time"] = TournamentTime(start);
+                    t["qualifier_end"] = TournamentTime(start.AddHours((int)weekly["qualifier_hours"]));
+                    t["end_time"] = TournamentTime(start.AddHours((int)weekly["duration_hours"]));
+                    schedule.Add(t);
+                }
+            }
+            return new JObject { ["schedule"] = schedule };
+        }
+
+        static string TournamentTime(DateTime utc)
+        {
+            return utc.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        static long TournamentMs(JObject t, string field)
+        {
+            return new DateTimeOffset(DateTime.SpecifyKind(DateTime.ParseExact((string)t[field], "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture), DateTimeKind.Utc)).ToUnixTimeMilliseconds();
+        }
+
+        /// <summary>A guild's tournament points: its members' lifetime combat points.</summary>
+        long TournamentPoints(JObject guild)
+        {
+            return ((JArray)guild["members"]).OfType<JObject>()
+                .Where(m => (int)m["rank"] >= (int)GuildPlayerRecord.GuildPlayerRank.MEMBER)
+                .Select(m => m_server.Accounts.Get((ulong)m["account"]))
+                .Where(a => a != null)
+                .Sum(a => (long?)a.Player["combat_points_lifetime"] ?? 0);
+        }
+
+        /// <summary>The qualified guilds, best first, placed into brackets: [{ guild, points, bracket, standing }].</summary>
+        List<JObject> Brackets(JObject t, JArray guilds)
+        {
+            long threshold = (long)t["qualifier_threshold"];
+            uint eliteSize = (uint)t["elite_bracket_size"], eliteBrackets = (uint)t["elite_brackets"], size = (uint)t["bracket_size"];
+            List<JObject> placed = new List<JObject>();
+            int index = 0;
+            foreach (var g in guilds.OfType<JObject>().Select(g => new { guild = g, points = TournamentPoints(g) })
+                .Where(g => g.points >= threshold).OrderByDescending(g => g.points).ThenBy(g => (ulong)g.guild["id"]))
+            {
+                uint bracket, standing;
+                if (index < eliteSize * eliteBrackets)
+                {
+                    bracket = (uint)index / eliteSize;
+                    standing = (uint)index % eliteSize + 1;
+                }
+                else
+                {
+                    bracket = eliteBrackets + (uint)(index - eliteSize * eliteBrackets) / size;
+                    standing = (uint)(index - eliteSize * eliteBrackets) % size + 1;
+                }
+                if (bracket >= eliteBrackets + (uint)t["brackets"])
+                    break;   // every seat taken
+                placed.Add(new JObject { ["guild"] = g.guild["id"], ["name"] = g.guild["name"], ["icon"] = g.guild["icon"],
+                    ["members"] = ((JArray)g.guild["members"]).Count(m => (int)m["rank"] >= (int)GuildPlayerRecord.GuildPlayerRank.MEMBER),
+                    ["points"] = g.points, ["bracket"] = bracket, ["standing"] = standing });
+                index++;
+            }
+            return placed;
+        }
+
+        static JObject Payout(JObject t, bool elite, uint standing)
+        {
+            return ((JArray)t[elite ? "elite_payout" : "payout"]).OfType<JObject>()
+                .FirstOrDefault(p => standing >= (uint)p["rank_start"] && standing <= ((uint?)p["rank_end"] ?? (uint)p["rank_start"]));
+        }
+
+        static TournamentPayout PayoutMessage(JObject p)
+        {
+            TournamentPayout payout = new TournamentPayout();
+            payout.rank_start = (uint)p["rank_start"];
+            if (p["rank_end"] != null)
+                payout.rank_end = (uint)p["rank_end"];
+            payout.gems = (uint?)p["gems"] ?? 0;
+            payout.dreadstones = (uint?)p["dreadstones"] ?? 0;
+            return payout;
+        }
+
+        TournamentEntry Entry(JObject t, JObject placed, JObject record)
+        {
+            bool elite = (uint)placed["bracket"] < (uint)t["elite_brackets"];
+            JObject payout = Payout(t, elite, (uint)placed["standing"]);
+            bool lucky = (bool?)placed["lucky"] ?? false;
+            TournamentEntry entry = new TournamentEntry();
+            entry.guild_id = (ulong)placed["guild"];
+            entry.guild_name = (string)placed["name"];
+            entry.guild_icon = (uint)placed["icon"];
+            entry.guild_member_count = (uint)placed["members"];
+            entry.tournament_score = (uint)Math.Min((long)placed["points"], uint.MaxValue);
+            // Wins: the ended tournaments the guild finished first in an elite bracket.
+            entry.tournament_wins = (uint)record.Properties().Count(p => p.Value.OfType<JObject>().Any(x => (ulong)x["guild"] == entry.guild_id
+                && (uint)x["bracket"] == 0 && (uint)x["standing"] == 1));
+            entry.final_standing = (uint)placed["standing"];
+            entry.gem_payout_amount = (payout != null ? (uint)payout["gems"] : 0) + (lucky ? (uint)t["lucky_break_payout"]["gems"] : 0);
+            entry.dreadstone_payout_amount = (payout != null ? (uint)payout["dreadstones"] : 0) + (lucky ? (uint)t["lucky_break_payout"]["dreadstones"] : 0);
+            entry.lucky_break_reward_winner = lucky;
+            return entry;
+        }
+
+        /// <summary>Answers the status (after the results and payout of a tournament ended); true when a payout was made.</summary>
+        bool SendTournamentStatus()
+        {
+            long now = Server.NowMs();
+            List<JObject> schedule = ((JArray)Data.Tournaments["schedule"]).OfType<JObject>().ToList();
+            JArray guilds = LoadGuilds();
+            JObject me, guild = MyGuild(guilds, out me);
+            if (!InGuild(me))
+                guild = null;
+
+            // Standings of the tournaments that have ended are kept as they stand now, the first time.
+            JObject record = File.Exists(TournamentFile) ? JObject.Parse(File.ReadAllText(TournamentFile)) : new JObject();
+            bool changed = false;
+            foreach (JObject t in schedule.Where(t => TournamentMs(t, "end_time") < now && record[(string)t["id"]] == null))
+            {
+                List<JObject> placed = Brackets(t, guilds);
+                List<JObject> standard = placed.Where(p => (uint)p["bracket"] >= (uint)t["elite_brackets"]).ToList();
+                if (standard.Count > 0)
+                    standard[s_lucky.Next(standard.Count)]["lucky"] = true;
+                record[(string)t["id"]] = new JArray(placed);
+                changed = true;
+            }
+            if (changed)
+            {
+                File.WriteAllText(TournamentFile + ".tmp", record.ToString(Formatting.Indented));
+                File.Move(TournamentFile + ".tmp", TournamentFile, true);
+            }
+
+            // The last ended tournament: its winners, and for a placed guild's member not yet told, the results and payout.
+            JObject last = schedule.Where(t => record[(string)t["id"]] != null).OrderByDescending(t => TournamentMs(t, "end_time")).FirstOrDefault();
+            List<TournamentEntry> winners = new List<TournamentEntry>();
+            bool paid = false;
+            if (last != null)
+            {
+                List<JObject> placed = ((JArray)record[(string)last["id"]]).OfType<JObject>().ToList();
+                winners.AddRange(placed.Where(p => (uint)p["bracket"] == 0 && (uint)p["standing"] <= 3 || ((bool?)p["lucky"] ?? false)).Select(p => Entry(last, p, record)));
+                JObject mine = guild == null ? null : placed.FirstOrDefault(p => (ulong)p["guild"] == (ulong)guild["id"]);
+                if (mine != null && ((uint?)Player["tournament_results_sent"] ?? 0) != (uint)last["id"])
+                {
+                    TournamentResults results = new TournamentResults();
+                    results.tournament_id = (uint)last["id"];
+                    results.bracket_id = (uint)mine["bracket"];
+                    foreach (JObject p in placed.Where(p => (uint)p["bracket"] == (uint)mine["bracket"]))
+                        results.bracket.Add(Entry(last, p, record));
+                    Send(MessageType.MsgType_TournamentResults, results);
+                    TournamentEntry own = results.bracket.First(e => e.guild_id == (ulong)mine["guild"]);
+                    TournamentPayout payout = new TournamentPayout();
+                    payout.rank_start = own.final_standing;
+                    payout.gems = own.gem_payout_amount;
+                    payout.dreadstones = own.dreadstone_payout_amount;
+                    Player["gems"] = ((long?)Player["gems"] ?? 0) + payout.gems;
+                    Player["dreadstones"] = ((long?)Player["dreadstones"] ?? 0) + payout.dreadstones;
+                    Player["tournament_results_sent"] = (uint)last["id"];
+                    Send(MessageType.MsgType_TournamentPayout, payout);
+                    paid = true;
+                }
+            }
+
+            TournamentStatusResponse response = new TournamentStatusResponse();
+            JObject current = schedule.FirstOrDefault(t => TournamentMs(t, "start_time") <= now && now <= TournamentMs(t, "end_time"));
+            if (current == null)
+            {
+                response.response_status = TournamentStatusResponse.ResponseStatus.NO_ACTIVE_TOURNAMENT;
+                Send(MessageType.MsgType_TournamentStatusResponse, response);
+                return paid;
+            }
+            response.response_status = TournamentStatusResponse.ResponseStatus.SUCCESS;
+            response.tournament_id = (uint)current["id"];
+            response.qualifer_threshold = (uint)current["qualifier_threshold"];
+            response.bracket_size = (uint)current["bracket_size"];
+            response.elite_bracket_size = (uint)current["elite_bracket_size"];
+            response.elite_auto_qualify_count = (uint)current["elite_auto_qualify_count"];
+            response.payout.AddRange(((JArray)current["payout"]).OfType<JObject>().Select(PayoutMessage));
+            response.elite_payout.AddRange(((JArray)current["elite_payout"]).OfType<JObject>().Select(PayoutMessage));
+            response.lucky_break_payout = PayoutMessage((JObject)current["lucky_break_payout"]);
+            response.last_season_winners.AddRange(winners);
+            long points = guild != null ? TournamentPoints(guild) : 0;
+            response.tournament_points = (uint)Math.Min(points, uint.MaxValue);
+            List<JObject> brackets = Brackets(current, guilds);
+            long qualifierEnd = TournamentMs(current, "qualifier_end");
+            if (now < qualifierEnd)
+            {
+                uint seats = (uint)current["elite_bracket_size"] * (uint)current["elite_brackets"] + (uint)current["bracket_size"] * (uint)current["brackets"];
+                response.qualifer_seats_available = (uint)Math.Max(0, seats - brackets.Count);
+                response.state = guild != null && points >= (long)current["qualifier_threshold"] ? TournamentState.TOURNAMENT_QUALIFIED : TournamentState.TOURNAMENT_QUALIFYING;
+                response.start_time = TournamentMs(current, "start_time");
+                response.end_time = qualifierEnd;
+            }
+            else
+            {
+                JObject mine = guild == null ? null : brackets.FirstOrDefault(p => (ulong)p["guild"] == (ulong)guild["id"]);
+                response.state = mine != null ? TournamentState.TOURNAMENT_ACTIVE : TournamentState.TOURNAMENT_CLOSED;
+                if (mine != null)
+                    response.bracket_id = (uint)mine["bracket"];
+                response.start_time = qualifierEnd;
+                response.end_time = TournamentMs(current, "end_time");
+            }
+            Send(MessageType.MsgType_TournamentStatusResponse, response);
+            return paid;
         }
     }
 }

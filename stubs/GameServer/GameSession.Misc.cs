@@ -1,5 +1,5 @@
 // Stands in for the game's server: support tickets and e-mail sign-up, immortals, challenges,
-// tournaments, traps and hints of the job list, each kept in or answered from the record.
+// traps and hints of the job list, each kept in or answered from the record.
 using System;
 using System.IO;
 using System.Linq;
@@ -72,14 +72,6 @@ namespace GameServer
                         }
                         SendImmortals();
                         return owned != null;
-                    }
-                case MessageType.MsgType_TournamentStatusRequest:
-                    {
-                        // No guild of this stand-in plays a tournament.
-                        TournamentStatusResponse response = new TournamentStatusResponse();
-                        response.response_status = TournamentStatusResponse.ResponseStatus.NO_ACTIVE_TOURNAMENT;
-                        Send(MessageType.MsgType_TournamentStatusResponse, response);
-                        return false;
                     }
                 case MessageType.MsgType_ChallengePlayerDataRequest:
                     {

@@ -80,6 +80,95 @@ namespace GameServer
                             m_server.Accounts.Save(owner);
                         return owner == m_account;
                     }
+                case MessageType.MsgType_SpellCast:
+                    {
+                        // A spell cast in a raid spends its tier's mana and earns the spell its
+                        // experience, as the client's Spellbook does.
+                        SpellCast cast = Wire.Unpack<SpellCast>(msg);
+                        JObject spell;
+                        if (m_match == null || !Data.Spells.TryGetValue(cast.name, out spell) || cast.tier >= ((JArray)spell["tiers"]).Count)
+                            return false;
+                        JObject tier = (JObject)spell["tiers"][(int)cast.tier];
+                        Player["mana"] = Math.Max(0, ((long?)Player["mana"] ?? 0) - ((long?)tier["mana_cost"] ?? 0));
+                        JObject known = List(Player, "spell_tiers").OfType<JObject>().FirstOrDefault(t => (string)t["spell_type"] == cast.name);
+                        if (known != null)
+                            known["experience"] = ((long?)known["experience"] ?? 0) + ((long?)tier["exp_per_use"] ?? 0);
+                        return true;
+                    }
+                case MessageType.MsgType_CombatManaPurchase:
+                    // The mana refill bought mid-raid is the one bought in the dungeon.
+                    return m_match != null && HandleShop(MessageType.MsgType_PurchaseMana, msg);
+                case MessageType.MsgType_CombatPurchaseBoost:
+                    {
+                        // A boost bought mid-raid; the client takes the new gem total as the confirmation.
+                        PurchaseBoost boost = new PurchaseBoost();
+                        boost.boost_id = Wire.Unpack<CombatPurchaseBoost>(msg).boost_id;
+                        bool granted = m_match != null && OnPurchaseBoost(boost);
+                        SendGems();
+                        return granted;
+                    }
+                case MessageType.MsgType_CombatReviveImmortal:
+                    {
+                        // The knocked-down active immortal is rushed back for the gems of its time left.
+                        JObject timer = ActiveImmortal(Player)?["knockdown_timer"] as JObject;
+                        if (m_match == null || timer == null)
+                            return false;
+                        long left = (long)timer["start_time_ms"] + (long)timer["duration_ms"] - (long)timer["acceleration_ms"] - Server.NowMs();
+                        if (left <= 0)
+                            return false;
+                        SpendGems(RushGems(left));
+                        timer["acceleration_ms"] = (long)timer["acceleration_ms"] + left;
+                        return true;
+                    }
+                case MessageType.MsgType_CombatImmortalKnockDown:
+                    {
+                        // An immortal that falls is down for its knock-down time: the attacker's own,
+                        // or the defender's (a PvP opponent's, or the player's own in a defense raid).
+                        CombatImmortalKnockDown down = Wire.Unpack<CombatImmortalKnockDown>(msg);
+                        Account owner = down.attacker != m_match?.Defense ? m_account : m_match?.Opponent;
+                        JObject immortal = owner != null ? ActiveImmortal(owner.Player) : null;
+                        JObject creature;
+                        if (m_match == null || immortal == null || (string)immortal["immortal_type"] != down.name || !Data.Creatures.TryGetValue(down.name, out creature))
+                            return false;
+                        immortal["knockdown_timer"] = new JObject { ["start_time_ms"] = Server.NowMs(), ["duration_ms"] = ((long?)creature["knock_down_time_m"] ?? 0) * 60000L,
+                            ["acceleration_ms"] = 0, ["speed_percent"] = 100, ["speed_change_time_ms"] = 0 };
+                        if (owner != m_account)
+                            m_server.Accounts.Save(owner);
+                        return owner == m_account;
+                    }
+                case MessageType.MsgType_CombatCaptureImmortal:
+                    {
+                        // The opponent's active immortal, knocked down, is captured for gold or gems
+                        // (ImmortalCaptureButton): it joins the player's army until its owner wins it back.
+                        uint currency = Wire.Unpack<CombatCaptureImmortal>(msg).currency_type;
+                        JObject immortal = m_match?.Opponent != null ? ActiveImmortal(m_match.Opponent.Player) : null;
+                        if (immortal == null)
+                            return false;
+                        string key = currency == 1 ? "gold" : "gems";
+                        long cost = (long?)Data.Core[currency == 1 ? "capture_immortal_gold_cost" : "capture_immortal_gem_cost"] ?? 0;
+                        if (((long?)Player[key] ?? 0) < cost)
+                            return false;
+                        Player[key] = (long)Player[key] - cost;
+                        immortal["captured_by_id"] = m_account.AccountId;
+                        JObject tier = List(m_match.Opponent.Player, "creature_tiers").OfType<JObject>().FirstOrDefault(t => (string)t["creature_type"] == (string)immortal["immortal_type"]);
+                        Player["army"]["captured_immortal"] = new JObject { ["player_name"] = (string)m_match.Opponent.Player["dungeon_name"] ?? string.Empty,
+                            ["player_id"] = m_match.Opponent.AccountId, ["immortal_type"] = immortal["immortal_type"], ["tier"] = (uint?)tier?["tier"] ?? 0 };
+                        m_server.Accounts.Save(m_match.Opponent);
+                        return true;
+                    }
+                case MessageType.MsgType_GuildDefenderKilled:
+                    {
+                        // A guild defender that dies leaves the defender's guild troops.
+                        string name = Wire.Unpack<GuildDefenderKilled>(msg).name;
+                        Account owner = m_match == null ? null : m_match.Defense ? m_account : m_match.Opponent;
+                        JObject troop = owner != null ? List((JObject)owner.Player["army"], "guild_army_list").OfType<JObject>().FirstOrDefault(c => (string)c["creature"] == name) : null;
+                        if (troop == null)
+                            return false;
+                        troop["count"] = Math.Max(0, (int)troop["count"] - 1);
+                        if (owner != m_account)
+                            m_server.Accounts.Save(owner);
+                        return owner == m_account;
+                    }
                 case MessageType.MsgType_CombatEnd:
                     return OnCombatEnd(Wire.Unpack<CombatEnd>(msg));
                 case MessageType.MsgType_RequestReplay:
@@ -110,6 +199,13 @@ namespace GameServer
                 default:
                     return HandleQuest(type, msg);
             }
+        }
+
+        /// <summary>The owned record of a player's active immortal, or null.</summary>
+        static JObject ActiveImmortal(JObject player)
+        {
+            string active = (string)player["army"]?["active_immortal"];
+            return active == null ? null : (player["army"]["owned_immortals"] as JArray)?.OfType<JObject>().FirstOrDefault(o => (string)o["immortal_type"] == active);
         }
 
         /// <summary>The player view of an account as others see it.</summary>
@@ -234,7 +330,7 @@ namespace GameServer
                         return result;
                     }
                     match.ScheduledId = (uint)scheduled["id"];
-                    if ((uint?)Player["completed_scheduled_raid"]?["id"] == match.ScheduledId)
+                    if ((uint?)(Player["completed_scheduled_raid"] as JObject)?["id"] == match.ScheduledId)
                         SpendGems((uint)scheduled["retry_gem_cost"]);
                     // The raid's waves come with the match (DefenseRaidJson comes before a plain defense raid only).
                     result.raid_json = raid.ToString(Formatting.None);
@@ -337,6 +433,7 @@ namespace GameServer
             if (match.ScheduledId != null)
                 Player["completed_scheduled_raid"] = new JObject { ["id"] = match.ScheduledId, ["achieved_victory"] = victory };
             List(Player, "outgoing_combat_summaries").Add(summary.DeepClone());
+            RevengeTaken(match);
             if (victory && (match.Opponent != null || match.Bot))
                 CheckQuests(QT_PVP_VICTORY);
 
@@ -382,7 +479,7 @@ namespace GameServer
                 ["gem_cost"] = ResourceGemCost((uint)resupplyGold),
                 ["gem_discount"] = 0,
                 ["mana"] = 0,
-                ["active_immortal"] = Player["army"]["active_immortal"],
+                ["active_immortal"] = (string)Player["army"]["active_immortal"] ?? string.Empty,   // the client reads a string
                 ["army_creatures"] = match.Deployed,
                 ["guild_creatures"] = new JObject(),
             };

@@ -159,11 +159,23 @@ namespace GameServer
                         JObject b = BuildingAt(cancel.position);
                         if (b == null)
                             return false;
+                        // As BuildManager.CancelBuilding: the tier being built gives back the core data's share of its gold
+                        // or stone (dreadstones in full), up to the storage.
+                        JObject building = Tier((string)b["type"], (int)b["tier"] + 1);
+                        long percent = (long?)Data.Core["cancel_building_refund_percent"] ?? 0;
                         // A building never completed goes; an upgrade in progress just stops.
                         if ((int)b["tier"] < 0)
                             b.Remove();
                         else
                             b["build_start_time"] = 0;
+                        if (building != null)
+                            foreach (string resource in new[] { "gold", "stone", "dreadstones" })
+                            {
+                                long cost = (long?)building[resource + "_cost"] ?? 0;
+                                long refund = resource == "dreadstones" ? cost : (long)(cost * percent / 100f);
+                                long total = ((long?)Player[resource] ?? 0) + refund;
+                                Player[resource] = resource == "dreadstones" ? total : Math.Min(total, Storage(resource));
+                            }
                         return true;
                     }
                 case MessageType.MsgType_MoveBuilding:
@@ -252,6 +264,16 @@ namespace GameServer
             }
             Send(MessageType.MsgType_NameDungeonResponse, response);
             return error == 0;
+        }
+
+        // What the built buildings can hold of gold or stone (PlayerData.CacheMaxResources).
+        long Storage(string resource)
+        {
+            long storage = 0;
+            foreach (JObject b in List(Dungeon, "buildings").OfType<JObject>())
+                if ((int)b["tier"] >= 0)
+                    storage += (long?)Tier((string)b["type"], (int)b["tier"])?[resource + "_storage"] ?? 0;
+            return storage;
         }
 
         void Deduct(string resource, JToken amount)

@@ -2,6 +2,7 @@
 // its record ("banned": true, or "suspended_until": a time in ms) is dropped as soon as it connects
 // to the game port, with the reason (and the suspension's end) that the client's error screens show.
 // The guild leaderboard: guilds ranked by their members' evil (power rating).
+// With the tutorial setting, a new account starts at the first-time tutorial's first step.
 using System.Linq;
 using dkprotocol;
 using Newtonsoft.Json.Linq;
@@ -10,6 +11,15 @@ namespace GameServer
 {
     partial class GameSession
     {
+        /// <summary>The starting record of a new account made a newcomer's: at the tutorial's welcome step, with
+        /// neither tutorial raid done.</summary>
+        public static void StartAtTutorial(JObject startingPlayer)
+        {
+            startingPlayer["saved_tutorial_sequence"] = 1;   // TUTORIAL_WELCOME
+            startingPlayer["completed_tutorial_attack_raid"] = false;
+            startingPlayer["completed_tutorial_defense_raid"] = false;
+        }
+
         /// <summary>Sends ClientDropped and returns true when the account may not play now.</summary>
         bool DropIfBarred()
         {

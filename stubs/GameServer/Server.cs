@@ -23,6 +23,8 @@ namespace GameServer
         {
             Settings = settings;
             Data = new GameDataSet(settings.DataDir);
+            if (settings.Tutorial)
+                GameSession.StartAtTutorial(Data.StartingPlayer);
             Accounts = new AccountStore(settings.SaveDir, Data);
         }
 

@@ -28,6 +28,9 @@ namespace GameServer
         /// <summary>--max-players / GAMESERVER_MAX_PLAYERS: players connected at once before the login answers
         /// that the server is full (0: no limit).</summary>
         public int MaxPlayers = 0;
+        /// <summary>--tutorial / GAMESERVER_TUTORIAL: 1 starts each new account at the first-time tutorial's first
+        /// step (its scout raid, then the guided steps); 0 (the default) starts it with the tutorial done.</summary>
+        public bool Tutorial = false;
 
         public static Settings FromArgs(string[] args)
         {
@@ -41,6 +44,7 @@ namespace GameServer
             s.ClientVersion = Get(args, "client-version", s.ClientVersion);
             s.Log = Get(args, "log", s.Log ? "1" : "0") != "0";
             s.MaxPlayers = int.Parse(Get(args, "max-players", s.MaxPlayers.ToString()));
+            s.Tutorial = Get(args, "tutorial", "0") != "0";
             return s;
         }
 

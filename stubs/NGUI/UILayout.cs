@@ -39,6 +39,18 @@ public class UIGrid : MonoBehaviour
 		return string.Compare(a.name, b.name);
 	}
 
+	/// <summary>The children a grid or table lays out: all, or the active ones.</summary>
+	public static List<Transform> Children(Transform parent, bool hideInactive)
+	{
+		List<Transform> list = new List<Transform>();
+		for (int i = 0; i < parent.childCount; ++i)
+		{
+			Transform t = parent.GetChild(i);
+			if (!hideInactive || NGUITools.GetActive(t.gameObject)) list.Add(t);
+		}
+		return list;
+	}
+
 	void Start()
 	{
 		mStarted = true;
@@ -63,13 +75,7 @@ public class UIGrid : MonoBehaviour
 			return;
 		}
 
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || NGUITools.GetActive(t.gameObject)) list.Add(t);
-		}
+		List<Transform> list = Children(transform, hideInactive);
 		if (SortFunction != null) list.Sort(SortFunction);
 		else if (sorted) list.Sort(SortByName);
 
@@ -139,13 +145,7 @@ public class UITable : MonoBehaviour
 			return;
 		}
 
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || NGUITools.GetActive(t.gameObject)) list.Add(t);
-		}
+		List<Transform> list = UIGrid.Children(transform, hideInactive);
 		if (sorted) list.Sort(UIGrid.SortByName);
 
 		float xOffset = 0f;

@@ -387,6 +387,7 @@ namespace UnityEngine
 		public static MethodInfo Find(Type type, string name) { return Find(type, name, null); }
 
 		// The most derived type that declares the name; among its overloads one taking the value's type, else none.
+		// Static methods answer too, as Unity's SendMessage calls them (a button may name a controller's static handler).
 		public static MethodInfo Find(Type type, string name, Type valueType)
 		{
 			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, valueType == null ? name : name + "|" + valueType.FullName);
@@ -394,7 +395,7 @@ namespace UnityEngine
 			if (s_Methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (m.Name != name || m.IsGenericMethodDefinition) continue;
 					ParameterInfo[] ps = m.GetParameters();

@@ -1,0 +1,165 @@
+// The host's part of the BuildDungeon HUD for building up the dungeon (jobs 7-27): the HUD's shop, upgrades and
+// summon buttons, the mana and imp meters, the building's action panel (UnitInfo) and the dig's (DigInfo) with
+// their buttons, and the windows they open: upgrade, quick-upgrade list, shop, summon; the build cursor's confirm
+// and cancel buttons. It stands in for the scene's objects and prefabs and their inspector settings: each button
+// sends its click to the handler the code names for it.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		static partial void BuildHud(GameObject hud)
+		{
+			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
+			GameObject controller = buildUI.gameObject;
+
+			// The HUD: shop, quick-upgrade and summon buttons; the mana and imp meters.
+			GameObject bar = Obj("HUD", hud, UI);
+			Set(buildUI, "HUD", bar);
+			GameObject shop = Obj("ShopButton", bar, UI);
+			Set(buildUI, "ShopButton", shop.transform);
+			Button(shop, controller, "OpenShopClicked");
+			Add(Obj("UpgradesButton", bar, UI), "UpgradesButton");
+			GameObject summon = Obj("SummonButton", bar, UI);
+			Add(summon, "SummonButton");
+			Set(buildUI, "SummonButton", summon);
+			Component mana = Meter(buildUI, "ManaMeter", bar, "ManaMeter", "Mana");
+			GameObject purchase = Make(mana, "PurchaseButton", mana.gameObject);
+			Button(purchase, mana.gameObject, "OnPurchaseResourcesClicked");
+			purchase.SetActive(false);
+			Set(mana, "PurchaseButtonTimeoutS", 5f);   // the refill offer stays up for a few seconds
+			Meter(buildUI, "ImpsMeter", bar, "ImpMeter", null);
+
+			// The building's action panel: each button in a slot of its own (the panel shows or hides the slot).
+			Component unit = Add(Obj("UnitInfo", hud, UI), "UnitInfo");
+			Set(buildUI, "UnitInfo", unit.gameObject);
+			foreach (string name in new[] { "Upgrade", "Rush", "CancelRush", "Library", "Cancel", "TrainingRoom", "Traps", "Immortals",
+				"WithdrawTroops", "GuildLair", "Info", "Summon", "Rearm", "RearmAll", "Bolster" })
+			{
+				GameObject slot = Obj(name + "Slot", unit.gameObject, UI);
+				GameObject button = Make(unit, name + "Button", slot);
+				string handler = name == "TrainingRoom" ? "OnTrainClicked" : "On" + name + "Clicked";
+				Button(button, unit.gameObject, handler);
+			}
+			Add(unit.transform.Find("UpgradeSlot/UpgradeButton").gameObject, "UpgradeButton");
+			Add(unit.transform.Find("RearmSlot/RearmButton").gameObject, "RearmButton");
+			Add(unit.transform.Find("RearmAllSlot/RearmAllButton").gameObject, "RearmButton");
+			unit.gameObject.SetActive(false);
+
+			// The dig's panel: rush, cancel, and cancel of a rush's countdown.
+			Component dig = Add(Obj("DigInfo", hud, UI), "DigInfo");
+			Set(buildUI, "DigInfo", dig.gameObject);
+			foreach (string name in new[] { "Rush", "Cancel", "CancelRush" })
+				Button(Make(dig, name + "Button", dig.gameObject), dig.gameObject, "On" + name + "Clicked");
+			dig.gameObject.SetActive(false);
+
+			// The upgrade window: its purchase and back buttons.
+			Component upgrade = HudWindow(buildUI, "UpgradeWindow", hud, "UpgradeWindow");
+			Button(Obj("PurchaseButton", upgrade.gameObject, UI), upgrade.gameObject, "OnPurchaseUpgrade");
+			Button(Obj("BackButton", upgrade.gameObject, UI), upgrade.gameObject, "OnBackButtonClicked");
+
+			// The quick-upgrade list: a card per upgrade, made from the card prefab kept under a hidden holder.
+			Component upgrades = HudWindow(buildUI, "AvailableUpgradesWindow", hud, "AvailableUpgradesWindow");
+			GameObject cards = Obj("Prefabs", upgrades.gameObject, UI);
+			Component card = Add(Obj("AvailableUpgradeItem", cards, UI), "AvailableUpgradeItem");
+			Button(Make(card, "PurchaseButton", card.gameObject), card.gameObject, "OnPurchaseClicked");
+			Button(Make(card, "CancelButton", card.gameObject), card.gameObject, "OnCancelRushClicked");
+			Set(upgrades, "UpgradeItemPrefab", card);
+			cards.SetActive(false);
+			Set(upgrades, "UpgradesGrid", Obj("UpgradesGrid", upgrades.gameObject, UI).AddComponent<UIGrid>());
+			Button(Obj("BackButton", upgrades.gameObject, UI), controller, "HideAvailableUpgradesClicked");
+
+			// The shop: a view per kind of page, each making its item buttons from the item prefab kept under a hidden
+			// holder (a click on an item's Button reaches the item's OnButtonClick); the imps page; back and close.
+			Component shopWindow = HudWindow(buildUI, "Shop", hud, "ShopWindow");
+			GameObject views = Obj("Views", shopWindow.gameObject, UI);
+			Set(shopWindow, "Views", views.transform);
+			foreach (string name in new[] { "MainView", "CategoryView", "SmallCategoryView", "BoostCategoryView", "SubMenuCategoryView" })
+			{
+				Component view = Add(Obj(name, views, UI), "ShopView");
+				Set(shopWindow, name, view);
+				Set(view, "Grid", Obj("Grid", view.gameObject, UI).AddComponent(Find("UIGrid_Shop")));
+				GameObject prefabs = Obj("Prefabs", view.gameObject, UI);
+				Component item = Add(Obj("ShopItemButton", prefabs, UI), "ShopItemButton");
+				Button(Make(item, "Button", item.gameObject), item.gameObject, "OnButtonClick");
+				Set(view, "ButtonPrefab", item);
+				prefabs.SetActive(false);
+				view.gameObject.SetActive(false);
+			}
+			GameObject imps = Obj("ImpView", shopWindow.gameObject, UI);
+			Add(imps, "ImpWindowController");
+			Set(shopWindow, "ImpView", imps);
+			imps.SetActive(false);
+			GameObject back = Obj("BackButton", shopWindow.gameObject, UI);
+			Set(shopWindow, "BackButton", back);
+			Button(back, shopWindow.gameObject, "OnBackButtonClicked");
+			Button(Obj("CloseButton", shopWindow.gameObject, UI), shopWindow.gameObject, "OnCloseButtonClicked");
+
+			// The summon window: a button per creature in its grid (made from the button prefab kept under a hidden holder;
+			// a press and release on a button's Button summons one), its rush and back buttons.
+			Component summonWindow = HudWindow(buildUI, "SummonWindow", hud, "SummonWindow");
+			Component creatures = Add(Obj("CreatureGrid", summonWindow.gameObject, UI), "CreatureGrid");
+			Set(summonWindow, "CreatureGrid", creatures);
+			FieldInfo minions = Field(creatures, "MinionGrid");
+			object minionGrid = Activator.CreateInstance(minions.FieldType);
+			Set(minionGrid, "Grid", Obj("MinionGrid", creatures.gameObject, UI).AddComponent<UIGrid>());
+			minions.SetValue(creatures, minionGrid);
+			GameObject creaturePrefabs = Obj("Prefabs", creatures.gameObject, UI);
+			Component creature = Add(Obj("CreatureGridButton", creaturePrefabs, UI), "CreatureGridButton");
+			GameObject press = Make(creature, "Button", creature.gameObject);
+			press.AddComponent<BoxCollider>();   // disabled while the creature cannot be summoned
+			foreach (string[] message in new[] { new[] { "OnPress", "OnClick" }, new[] { "OnRelease", "OnRelease" } })
+			{
+				UIButtonMessage m = press.AddComponent<UIButtonMessage>();
+				m.target = creature.gameObject;
+				m.trigger = (UIButtonMessage.Trigger)Enum.Parse(typeof(UIButtonMessage.Trigger), message[0]);
+				m.functionName = message[1];
+			}
+			Set(creatures, "ButtonPrefab", creature);
+			creaturePrefabs.SetActive(false);
+			// Its two portals, each with a cancel button (pressed, then released, to refund the creature in it).
+			Type portalType = Find("SummonWindowPortal");
+			Array portals = Array.CreateInstance(portalType, 2);
+			for (int i = 0; i < portals.Length; i++)
+			{
+				Component portal = Add(Obj("Portal" + i, summonWindow.gameObject, UI), "SummonWindowPortal");
+				GameObject cancel = Make(portal, "CancelButton", portal.gameObject);
+				foreach (string[] message in new[] { new[] { "OnPress", "OnCancelClicked" }, new[] { "OnRelease", "OnCancelReleased" } })
+				{
+					UIButtonMessage m = cancel.AddComponent<UIButtonMessage>();
+					m.target = portal.gameObject;
+					m.trigger = (UIButtonMessage.Trigger)Enum.Parse(typeof(UIButtonMessage.Trigger), message[0]);
+					m.functionName = message[1];
+				}
+				portals.SetValue(portal, i);
+			}
+			Field(summonWindow, "Portals").SetValue(summonWindow, portals);
+			Button(Make(summonWindow, "RushButton", summonWindow.gameObject), summonWindow.gameObject, "OnRushButtonClicked");
+			Button(Obj("BackButton", summonWindow.gameObject, UI), summonWindow.gameObject, "OnBackButtonClicked");
+
+			// The confirm and cancel buttons floating over the build cursor, each under a parent of its own.
+			Resources.RegisterPrefab("UI/BuildButtons", delegate (GameObject root)
+			{
+				Add(root, "FloatingUIController");
+				Component buttons = Add(root, "BuildButtonsController");
+				foreach (string name in new[] { "Confirm", "Cancel" })
+					Button(Make(buttons, name + "Button", Obj(name, root, UI)), root, "On" + name + "Clicked");
+			});
+		}
+
+		// A resource meter on the HUD, set into the controller's field, its add button inside it.
+		static Component Meter(Component buildUI, string field, GameObject parent, string script, string resource)
+		{
+			GameObject go = Obj(field, parent, UI);
+			Component meter = Add(go, script);
+			Set(buildUI, field, go.transform);
+			if (resource != null)
+				Set(meter, "ResourceType", Enum.Parse(Field(meter, "ResourceType").FieldType, resource));
+			Make(meter, "AddResourceButton", go);
+			return meter;
+		}
+	}
+}
