@@ -387,7 +387,7 @@ namespace UnityEngine
 		public static MethodInfo Find(Type type, string name) { return Find(type, name, null); }
 
 		// The most derived type that declares the name; among its overloads one taking the value's type, else none.
-		// Static methods answer too, as Unity's SendMessage calls them (a button may name a controller's static handler).
+		// Static methods answer too: a HUD button may name a controller's static handler (BuildUIController.OpenShopClicked).
 		public static MethodInfo Find(Type type, string name, Type valueType)
 		{
 			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, valueType == null ? name : name + "|" + valueType.FullName);
