@@ -1,8 +1,12 @@
 // The host: the user's input and screen. Typed commands, one a line (screen points in pixels, origin bottom left):
 //   click <object name or path>    press and release on that active object (a path is "Root/Child/...", or its end)
 //   tap <x> <y>                    a touch down and up at a screen point
-//   drag <x1> <y1> <x2> <y2>       a touch down at the first point, moved to the second, and up
+//   drag <x1> <y1> <x2> <y2> [s]   a touch down at the first point (held still s seconds first), moved to the second, and up
+//   pinch <x> <y> <d1> <d2>        two touches about a screen point, d1 pixels apart, moved to d2 apart, and up
 //   type <text>                    text for the selected input ("\n" submits)
+//   back                           the device's back key (Escape) for one frame
+//   pause, resume                  the app goes to the background and comes back (OnApplicationPause, OnApplicationFocus)
+//   link <url>                     a deep link opens the app, as the device hands it on
 //   screen                         what the screen shows: the scene, the game's states, active panels and windows and their labels
 //   wait <seconds>                 lets the frames run before the next command
 //   quit
@@ -83,11 +87,29 @@ namespace Host
 				break;
 			case "drag":
 				NetworkActivity();
-				Drag(new Vector2(Number(n[0]), Number(n[1])), new Vector2(Number(n[2]), Number(n[3])));
+				Drag(new Vector2(Number(n[0]), Number(n[1])), new Vector2(Number(n[2]), Number(n[3])), n.Length > 4 ? Number(n[4]) : 0f);
+				break;
+			case "pinch":
+				NetworkActivity();
+				Pinch(new Vector2(Number(n[0]), Number(n[1])), Number(n[2]), Number(n[3]));
 				break;
 			case "type":
 				NetworkActivity();
 				UICamera.Type(rest.Replace("\\n", "\n"));
+				break;
+			case "back":
+				NetworkActivity();
+				EngineHost.TapKey(KeyCode.Escape);
+				break;
+			case "pause":
+			case "resume":
+				EngineHost.SendToAll("OnApplicationPause", verb == "pause");
+				EngineHost.SendToAll("OnApplicationFocus", verb == "resume");
+				break;
+			case "link":
+				// The device keeps the link where the game reads it, then tells the game (its UnitySendMessage).
+				PlayerPrefs.SetString("DeepLink", rest);
+				EngineHost.SendToAll("OnDeepLink", rest);
 				break;
 			case "screen":
 				Console.Write(Screen());
@@ -100,7 +122,7 @@ namespace Host
 				QuitRequested = true;
 				break;
 			default:
-				Console.WriteLine("host: commands are click, tap, drag, type, screen, wait, quit");
+				Console.WriteLine("host: commands are click, tap, drag, pinch, type, back, pause, resume, link, screen, wait, quit");
 				break;
 			}
 		}
@@ -113,10 +135,13 @@ namespace Host
 			if (NetworkController.Instance != null) NetworkController.Instance.SetActive();
 		}
 
-		// Down at from, moved in steps of at most 20 pixels a frame (as a finger moves while the game runs), up at to.
-		static void Drag(Vector2 from, Vector2 to)
+		// Down at from (held still for the given seconds of frames), moved in steps of at most 20 pixels a frame (as a
+		// finger moves while the game runs), up at to.
+		static void Drag(Vector2 from, Vector2 to, float hold)
 		{
 			UICamera.Touch(from, true, -1);
+			for (float held = 0f; held < hold; held += 1f / 30f)
+				EngineHost.Frame(1f / 30f);
 			int steps = Math.Max(1, (int)Math.Ceiling((to - from).magnitude / 20f));
 			Vector2 step = (to - from) / steps;
 			for (int i = 0; i < steps; i++)
@@ -125,6 +150,24 @@ namespace Host
 				EngineHost.Frame(1f / 30f);
 			}
 			UICamera.Touch(to, false, -1);
+		}
+
+		// Two touches (ids 1 and 2) down either side of the point, from apart, moved in steps of at most 20 pixels a frame
+		// each until to apart, and up.
+		static void Pinch(Vector2 at, float from, float to)
+		{
+			UICamera.Touch(at - new Vector2(from / 2f, 0f), true, 1);
+			UICamera.Touch(at + new Vector2(from / 2f, 0f), true, 2);
+			int steps = Math.Max(1, (int)Math.Ceiling(Math.Abs(to - from) / 40f));
+			Vector2 step = new Vector2((to - from) / 2f / steps, 0f);
+			for (int i = 0; i < steps; i++)
+			{
+				UICamera.DragTouch(1, -step);
+				UICamera.DragTouch(2, step);
+				EngineHost.Frame(1f / 30f);
+			}
+			UICamera.Touch(at - new Vector2(to / 2f, 0f), false, 1);
+			UICamera.Touch(at + new Vector2(to / 2f, 0f), false, 2);
 		}
 
 		// An active object by exact name or path, else the first whose name or path ends with the text (ignoring case).

@@ -13,7 +13,7 @@ namespace Host
 	{
 		static partial void BuildHud(GameObject hud)
 		{
-			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
+			Component buildUI = Script(hud, "BuildUIController");
 			GameObject controller = buildUI.gameObject;
 
 			// The HUD: shop, quick-upgrade and summon buttons; the mana and imp meters.
@@ -56,6 +56,17 @@ namespace Host
 				Button(Make(dig, name + "Button", dig.gameObject), dig.gameObject, "On" + name + "Clicked");
 			dig.gameObject.SetActive(false);
 
+			// The bolster window (made hidden: it reads its building when shown): more and fewer imps, its bolster
+			// button in the anchor it shows once the count changes, and back.
+			GameObject bolsterGo = Obj("BolsterWindow", hud, UI);
+			bolsterGo.SetActive(false);
+			Set(buildUI, "BolsterWindow", bolsterGo);
+			Component bolster = Add(bolsterGo, "BolsterWindow");
+			Button(Make(bolster, "m_incButton", bolsterGo), bolsterGo, "OnIncImps");
+			Button(Make(bolster, "m_decButton", bolsterGo), bolsterGo, "OnDecImps");
+			Button(Obj("BolsterButton", Make(bolster, "m_bolsterButtonAnchor", bolsterGo), UI), bolsterGo, "OnBolsterClicked");
+			Button(Obj("BackButton", bolsterGo, UI), bolsterGo, "OnBackButtonClicked");
+
 			// The upgrade window: its purchase and back buttons.
 			Component upgrade = HudWindow(buildUI, "UpgradeWindow", hud, "UpgradeWindow");
 			Button(Obj("PurchaseButton", upgrade.gameObject, UI), upgrade.gameObject, "OnPurchaseUpgrade");
@@ -79,7 +90,7 @@ namespace Host
 			Set(shopWindow, "Views", views.transform);
 			foreach (string name in new[] { "MainView", "CategoryView", "SmallCategoryView", "BoostCategoryView", "SubMenuCategoryView" })
 			{
-				Component view = Add(Obj(name, views, UI), "ShopView");
+				Component view = Add(Obj(name, views, UI), name == "BoostCategoryView" ? "ShopBoostView" : "ShopView");
 				Set(shopWindow, name, view);
 				Set(view, "Grid", Obj("Grid", view.gameObject, UI).AddComponent(Find("UIGrid_Shop")));
 				GameObject prefabs = Obj("Prefabs", view.gameObject, UI);
@@ -140,6 +151,14 @@ namespace Host
 			Button(Make(summonWindow, "RushButton", summonWindow.gameObject), summonWindow.gameObject, "OnRushButtonClicked");
 			Button(Obj("BackButton", summonWindow.gameObject, UI), summonWindow.gameObject, "OnBackButtonClicked");
 
+			// The dialog's gem button (a purchase prompt's "buy for gems"): a click reaches the dialog's first button.
+			GameObject gemParent;
+			object gemButton = DialogButton(hud, "ResourceButton1", out gemParent);
+			Set(gemButton, "ResourceLabel", Obj("ResourceLabel", gemParent, UI).AddComponent<UILabel>());
+			Set(gemButton, "ResourceDisplay", Add(Obj("ResourceDisplay", gemParent, UI), "UIResourceDisplay"));
+			Set(gemButton, "LeftResourceTransform", Obj("Left", gemParent, UI).transform);
+			Set(gemButton, "CenterResourceTransform", Obj("Center", gemParent, UI).transform);
+
 			// The confirm and cancel buttons floating over the build cursor, each under a parent of its own.
 			Resources.RegisterPrefab("UI/BuildButtons", delegate (GameObject root)
 			{
@@ -147,6 +166,10 @@ namespace Host
 				Component buttons = Add(root, "BuildButtonsController");
 				foreach (string name in new[] { "Confirm", "Cancel" })
 					Button(Make(buttons, name + "Button", Obj(name, root, UI)), root, "On" + name + "Clicked");
+				// In the tutorial the confirm button is the place step's exception object.
+				if (GameManager.CurrentPlayer != null && GameManager.CurrentPlayer.saved_tutorial_sequence != TutorialSequenceID.TUTORIAL_COMPLETE)
+					root.transform.Find("Confirm/ConfirmButton").gameObject.AddComponent<UIExceptionObject>().tutorialSequences =
+						new[] { TutorialSequenceID.TUTORIAL_SPIKE_TRAP_PLACE };
 			});
 		}
 

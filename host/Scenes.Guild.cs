@@ -12,7 +12,7 @@ namespace Host
 	{
 		static partial void GuildHud(GameObject hud)
 		{
-			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
+			Component buildUI = Script(hud, "BuildUIController");
 			// The HUD's guild button (shown while the dungeon holds a guild lair) opens the hall.
 			GameObject guildButton = Obj("GuildButton", hud, UI);
 			Add(guildButton, "GuildButton");
@@ -116,7 +116,21 @@ namespace Host
 			TroopsDialog(window, "DonateTroopsDialog", w, "GuildWindowDonateTroopsDialog");
 			TroopsDialog(buildUI, "WithdrawTroopsDialog", hud, "GuildWindowWithdrawTroopsDialog");
 
-			View(window, "AchievementsView", "GuildWindowAchievementsView");
+			// Achievements: the open and the completed list, each a collapsible table holding a grid of rows.
+			// (its script woken once the tab first shows it, when its tables are in place)
+			GameObject achievementsView = Obj("AchievementsView", w, UI);
+			achievementsView.SetActive(false);
+			Component achievements = Add(achievementsView, "GuildWindowAchievementsView");
+			Set(window, "AchievementsView", achievements);
+			foreach (string table in new[] { "IncompleteTable", "CompletedTable" })
+			{
+				Component t = Add(Obj(table, achievements.gameObject, UI), "CollapsibleTable");
+				Obj("Grid", t.gameObject, UI).AddComponent<UIGrid>();
+				Set(t, "Bounds", Obj("Bounds", t.gameObject, UI).AddComponent<UISprite>());
+				Set(achievements, table, t);
+			}
+			Set(achievements, "DraggablePanel", DragPanel(achievements.gameObject, "Panel"));
+			Row(achievements, "GuildAchievementPrefab", "GuildWindowAchievementsItem", new string[0]);
 			// Perks (opened from the roster or the chat): the donate button opens the gold donation dialog, whose
 			// amount is set by its buttons (zero, max) before it is confirmed or cancelled.
 			Component perks = View(window, "PerksView", "GuildWindowPerksView");
@@ -149,16 +163,9 @@ namespace Host
 				}
 
 			// The dialog's image button (the free gems' "connect", with the platform's icon) answers as its first button.
-			Component dialog = hud.transform.Find("DialogWindow").GetComponent(Find("DialogWindow"));
-			System.Reflection.FieldInfo imageField = Field(dialog, "ImageButton1");
-			object image = Activator.CreateInstance(imageField.FieldType);
-			GameObject imageButton = Obj("ImageButton1", dialog.transform.Find("Window").gameObject, UI);
-			Button(imageButton, dialog.gameObject, "OnButton1Clicked");
-			Set(image, "Parent", imageButton);
-			Set(image, "Text", Obj("Text", imageButton, UI).AddComponent<UILabel>());
-			Set(image, "Background", Obj("Background", imageButton, UI).AddComponent<UISprite>());
+			GameObject imageButton;
+			object image = DialogButton(hud, "ImageButton1", out imageButton);
 			Set(image, "ButtonImage", Obj("ButtonImage", imageButton, UI).AddComponent<UISprite>());
-			imageField.SetValue(dialog, image);
 			imageButton.SetActive(false);
 		}
 

@@ -1,5 +1,6 @@
 // The host's raid parts (stands in for the scenes' raid windows and the raid HUD prefab): the build HUD's
-// raid button and raid window (the raid list: find a PvP opponent, the exclusive raid, the campaign list),
+// raid button and raid window (the raid list: find a PvP opponent, the exclusive raid, the campaign list,
+// test your own dungeon, the challenge window),
 // and in RaidDungeon the deploy bar, the spell bar, the leave button and the scoreboard with its
 // resupply and premium windows. Buttons send their clicks to the handlers the inspector would name.
 using UnityEngine;
@@ -11,7 +12,7 @@ namespace Host
 		// BuildDungeon: the HUD's raid button opens the raid window.
 		static partial void RaidEntry(GameObject hud)
 		{
-			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
+			Component buildUI = Script(hud, "BuildUIController");
 			GameObject hudRoot = (GameObject)Field(buildUI, "HUD").GetValue(buildUI);
 			if (hudRoot == null)
 			{
@@ -32,6 +33,11 @@ namespace Host
 			Button(Make(select, "PvpButton", selectObj), selectObj, "OnPvpRaidClicked");
 			Button(Make(select, "ExclusiveRaidButton", selectObj), selectObj, "OnExclusiveRaidClicked");
 			Button(Make(select, "CampaignButton", selectObj), selectObj, "OnCampaignClicked");
+			Button(Obj("TestYourDungeonButton", selectObj, UI), selectObj, "OnTestYourDungeonClicked");
+			// The challenge raid button opens the challenge window.
+			GameObject challengeButton = Obj("ChallengeRaidButton", selectObj, UI);
+			Add(challengeButton, "ChallengeRaidButton");
+			Button(challengeButton, buildUI.gameObject, "OpenChallengeClicked");
 
 			// The campaign list: its row prefab starts each raid from its own button.
 			GameObject campaignObj = Obj("CampaignView", window, UI);
@@ -40,18 +46,44 @@ namespace Host
 			Button(Obj("CloseButton", campaignObj, UI), campaignObj, "OnCloseButtonClicked");
 			GameObject prefabs = Obj("Prefabs", campaignObj, UI);
 			Set(campaign, "PrefabsRoot", prefabs.transform);
-			Button(Make(campaign, "RaidListItemPrefab", prefabs), null, "OnStartRaidClicked");
+			// Each row shows the attack or the defend panel; its start button (inactive while the raid is
+			// locked) starts the row's raid.
+			GameObject row = Make(campaign, "RaidListItemPrefab", prefabs);
+			Component rowItem = row.GetComponent(Find("PVERaidsListItem"));
+			foreach (string[] kind in new[] { new[] { "AttackRaidInfo", "AttackRaidRoot" }, new[] { "DefenseRaidInfo", "DefenseRaidRoot" } })
+			{
+				object info = System.Activator.CreateInstance(Field(rowItem, kind[0]).FieldType);
+				GameObject panelRoot = Make(rowItem, kind[1], row);
+				foreach (System.Reflection.FieldInfo f in info.GetType().GetFields())
+				{
+					GameObject part = Obj(f.Name, panelRoot, UI);
+					f.SetValue(info, f.FieldType == typeof(GameObject) ? (object)part : part.AddComponent(f.FieldType == typeof(Collider) ? typeof(BoxCollider) : f.FieldType));
+				}
+				Button((GameObject)Field(info, "StartRaidButton").GetValue(info), row, "OnStartRaidClicked");
+				Set(rowItem, kind[0], info);
+			}
+			Make(rowItem, "CompleteLabel", row).SetActive(false);   // shown once the raid is plundered
 			foreach (string item in new[] { "FirstListItemPrefab", "EmptyListItemPrefab", "LastListItemPrefab" })
 				Make(campaign, item, prefabs);
 			prefabs.SetActive(false);
+
+			// The challenge window: a row per challenge (a click selects it), and the select button
+			// that starts the selected one.
+			Component challenges = HudWindow(buildUI, "ChallengeWindow", hud, "ChallengeWindow");
+			GameObject challengeObj = challenges.gameObject;
+			GameObject challengePrefabs = Obj("Prefabs", challengeObj, UI);
+			Button(Make(challenges, "ChallengePrefab", challengePrefabs), null, "OnClicked");
+			challengePrefabs.SetActive(false);
+			Button(Make(challenges, "SelectButton", challengeObj), challengeObj, "OnSelectClicked");
+			Button(Obj("BackButton", challengeObj, UI), challengeObj, "OnBackButtonClicked");
 		}
 
 		// RaidDungeon: the raid HUD.
 		static partial void RaidHud(GameObject hud)
 		{
-			Component raidUI = hud.transform.Find("RaidUIController").GetComponent(Find("RaidUIController"));
+			Component raidUI = Script(hud, "RaidUIController");
 			Button(Obj("QuitButton", hud, UI), raidUI.gameObject, "OnQuitClicked");
-			DialogParts(hud.transform.Find("DialogWindow").GetComponent(Find("DialogWindow")));
+			DialogParts(Script(hud, "DialogWindow"));
 
 			// The raid's own creatures (a fresh creature manager, each creature given its view).
 			Single("CreatureSpawnControllerBuild");
@@ -65,6 +97,10 @@ namespace Host
 					GameObject holder = Make(Add(root, "Banner"), "DropInAnimHolder", root);
 					holder.AddComponent<Animation>();
 				});
+
+			// The arrows over a raider's first target building and the immortal's ordered target; the first child is the icon's shadow.
+			foreach (string arrow in new[] { "immortal_target_arrow_01", "immortal_select_arrow_01" })
+				Resources.RegisterPrefab(arrow, delegate (GameObject root) { Obj("IconShadow", root, root.layer); });
 
 			// The health bars floating over each building and creature in the fight.
 			foreach (string bar in new[] { "Building", "Creature" })
@@ -96,11 +132,22 @@ namespace Host
 				Button(Make(offer, "PurchaseButton", go), go, "OnPurchaseClicked");
 			}
 
+			// The immortal offers, each hidden until an immortal falls: revive the player's own, or capture
+			// the opponent's; the purchase button buys it.
+			foreach (string offerType in new[] { "ImmortalReviveButton", "ImmortalCaptureButton" })
+			{
+				GameObject go = Obj(offerType, hud, UI);
+				Component offer = Add(go, offerType);
+				Button(Make(offer, "PurchaseButton", go), go, "OnPurchaseClicked");
+				Make(offer, "PurchaseButtonReveal", go, typeof(TweenScale));
+				Make(offer, "FullButtonReveal", go, typeof(TweenScale));
+			}
+
 			// The deploy bar sits in its own panel (a replay or the scouting tutorial hides that panel); a
 			// button per creature is made from the hidden prefab, and a press selects it for the taps
 			// on the dungeon that deploy it.
 			GameObject panel = Obj("DeployPanel", hud, UI);
-			Component deploy = hud.transform.Find("DeployWindow").GetComponent(Find("DeployWindow"));
+			Component deploy = Script(hud, "DeployWindow");
 			deploy.transform.parent = panel.transform;
 			GameObject deployPrefabs = Obj("Prefabs", deploy.gameObject, UI);
 			Make(deploy, "ButtonPrefab", deployPrefabs);
@@ -109,7 +156,7 @@ namespace Host
 			Button(Make(deploy, "NextButton", deploy.gameObject), deploy.gameObject, "OnNextButtonClicked");
 
 			// The spell bar: a button per known spell, from the hidden prefab; its click casts the spell.
-			Component spellbook = hud.transform.Find("SpellbookController").GetComponent(Find("SpellbookController"));
+			Component spellbook = Script(hud, "SpellbookController");
 			GameObject spellPrefabs = Obj("Prefabs", spellbook.gameObject, UI);
 			Make(spellbook, "SpellButtonPrefab", spellPrefabs);
 			spellPrefabs.SetActive(false);
@@ -117,7 +164,7 @@ namespace Host
 
 			// The scoreboard: return to the dungeon, or first resupply the army or buy the premium bonus,
 			// each in its window (hidden until opened).
-			Component scoreboard = hud.transform.Find("ScoreboardWindow").GetComponent(Find("ScoreboardWindow"));
+			Component scoreboard = Script(hud, "ScoreboardWindow");
 			GameObject board = scoreboard.gameObject;
 			Button(Obj("ReturnButton", board, UI), board, "OnCloseScoreboardPressed");
 			// Its reveal runs from tween to tween, each telling the window when it ends: the background, the

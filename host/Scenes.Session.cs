@@ -11,8 +11,8 @@ namespace Host
 	{
 		static partial void SessionHud(GameObject hud)
 		{
-			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
-			Component menuUI = hud.transform.Find("MenuUIController").GetComponent(Find("MenuUIController"));
+			Component buildUI = Script(hud, "BuildUIController");
+			Component menuUI = Script(hud, "MenuUIController");
 
 			// The HUD's buttons; the inbox's (NotificationsHudButton) is already there.
 			foreach (string script in new[] { "LeaderboardButton", "QuestButton", "AchievementsButton" })
@@ -127,22 +127,55 @@ namespace Host
 				Set(window, images[0], widgets);
 			}
 			anchor.SetActive(false);
-			Component controller = hud.transform.Find("TutorialController").GetComponent(Find("TutorialController"));
+			Component controller = Script(hud, "TutorialController");
 			Set(controller, "tutorialWindow", window);
 		}
 
-		// The buttons the tutorial's tap steps point at: the HUD's raid button and the raid list's player raid button, each
-		// telling the tutorial (its exception object) when it is clicked.
+		// The buttons the tutorial's tap steps point at: the HUD's raid and shop buttons and the raid list's player raid
+		// button, each telling the tutorial (its exception object) when it is clicked.
 		static partial void SessionTutorialButtons(GameObject hud)
 		{
-			foreach (string path in new[] { "HUD/RaidButton", "RaidWindow/SelectView/PvpButton" })
+			foreach (string path in new[] { "HUD/RaidButton", "RaidWindow/SelectView/PvpButton", "HUD/ShopButton" })
 			{
 				Transform button = hud.transform.Find(path);
 				if (button == null) continue;
 				UIExceptionObject exception = button.gameObject.AddComponent<UIExceptionObject>();
 				exception.tutorialSequences = new[] { path.EndsWith("RaidButton") ? TutorialSequenceID.TUTORIAL_TAP_RAID_TO_ATTACK
-					: TutorialSequenceID.TUTORIAL_TAP_MISSION_TO_ATTACK };
+					: path.EndsWith("ShopButton") ? TutorialSequenceID.TUTORIAL_SPIKE_TRAP_OPEN_SHOP : TutorialSequenceID.TUTORIAL_TAP_MISSION_TO_ATTACK };
 				Button(button.gameObject, button.gameObject, "EndAssociatedTutorial");
+			}
+			// In the tutorial, the shop's item buttons (each view's prefab): an item's button points out the steps its item names.
+			Transform views = hud.transform.Find("Shop/Views");
+			if (views != null && GameManager.CurrentPlayer != null && GameManager.CurrentPlayer.saved_tutorial_sequence != TutorialSequenceID.TUTORIAL_COMPLETE)
+				foreach (Transform view in views)
+				{
+					Transform item = view.Find("Prefabs/ShopItemButton/Button");
+					if (item == null) continue;
+					item.gameObject.AddComponent<ShopItemException>();
+					Button(item.gameObject, item.gameObject, "EndAssociatedTutorial");
+				}
+			// In the scout raid: the spell bar's button the tap-spell step points at, and the floor tile where the
+			// tutorial releases its chicken (a free tile of the scouting dungeon).
+			Transform spell = hud.transform.Find("SpellbookController/Prefabs/SpellButtonPrefab");
+			if (spell == null || GameManager.CurrentPlayer == null || GameManager.CurrentPlayer.saved_tutorial_sequence == TutorialSequenceID.TUTORIAL_COMPLETE) return;
+			spell.gameObject.AddComponent<UIExceptionObject>().tutorialSequences = new[] { TutorialSequenceID.TUTORIAL_TAP_SPELL };
+			Button(spell.gameObject, spell.gameObject, "EndAssociatedTutorial");
+			Component tutorial = Script(hud, "TutorialController");
+			Set(tutorial, "chickenStartX", 8);
+			Set(tutorial, "chickenStartY", 4);
+		}
+
+		// The shop item button's exception object (the item prefab's): it takes the tutorial steps its button's item
+		// names (the item's PurchaseTutorialSequences) that the tutorial's data has, when the button starts.
+		class ShopItemException : UIExceptionObject
+		{
+			protected override void Start()
+			{
+				ShopItemData item = transform.parent.GetComponent<ShopItemButton>().ItemData;
+				TutorialData steps = TutorialDataFactory.GetTutorialData();
+				tutorialSequences = item == null || item.PurchaseTutorialSequences == null ? new TutorialSequenceID[0]
+					: item.PurchaseTutorialSequences.FindAll(steps.TutorialSequences.ContainsKey).ToArray();
+				base.Start();
 			}
 		}
 
@@ -234,7 +267,8 @@ namespace Host
 		}
 
 		// The settings window: the main page's buttons to each page, the support page's to contact and report, close and
-		// back; the usage page's switch, the contact page's feedback form and the form's submit button.
+		// back, the platform's sign-in and the social network's switch; the usage page's switch, the contact page's
+		// feedback form and the form's submit button.
 		static void SessionSettings(Component menuUI)
 		{
 			GameObject settings = SessionWindow(menuUI, "SettingsWindow");
@@ -249,6 +283,11 @@ namespace Host
 			GameObject back = Obj("BackButton", settings, UI);
 			Set(settings.GetComponent(Find("SettingsWindow")), "BackButton", back);
 			Button(back, settings, "OnBackButtonClicked");
+			// The social network's sign-in switch: a toggle with its label (the window gives it its texts and callbacks).
+			ToggleButton facebook = Obj("FacebookButton", settings, UI).AddComponent<ToggleButton>();
+			facebook.Label = Obj("Label", facebook.gameObject, UI).AddComponent<UILabel>();
+			Set(settings.GetComponent(Find("SettingsWindow")), "FacebookButton", facebook);
+			Button(settings.transform.Find("GameCenterButton").gameObject, settings, "OnGameCenterClicked");
 			GameObject usage = settings.transform.Find("UsageMenu").gameObject;
 			Button(Obj("UsageSharingButton", usage, UI), usage, "OnButtonClicked");
 			GameObject contact = settings.transform.Find("ContactMenu").gameObject;

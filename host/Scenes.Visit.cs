@@ -13,7 +13,7 @@ namespace Host
 		// BuildDungeon: the replay window (MenuUIController's) and the dialog of recent defences.
 		static partial void ReplayEntry(GameObject hud)
 		{
-			Component menuUI = hud.transform.Find("MenuUIController").GetComponent(Find("MenuUIController"));
+			Component menuUI = Script(hud, "MenuUIController");
 			Component replays = HudWindow(menuUI, "ReplayWindow", hud, "ReplayWindow");
 			GameObject window = replays.gameObject;
 			Button(Obj("CloseButton", window, UI), window, "OnCloseButtonClicked");
@@ -46,7 +46,7 @@ namespace Host
 			prefabs.SetActive(false);
 
 			// The dialog of the attacks since it last closed: its rank view, then the list with its buttons.
-			Component dialog = hud.transform.Find("ReplayDialogWindow").GetComponent(Find("ReplayDialogWindow"));
+			Component dialog = Script(hud, "ReplayDialogWindow");
 			GameObject dialogWindow = Make(dialog, "Window", dialog.gameObject);
 			Make(dialog, "WindowTitle", dialogWindow);
 			Button(Obj("ContinueButton", dialogWindow, UI), dialog.gameObject, "OnContinueClick");

@@ -80,7 +80,7 @@ namespace Host
 			}
 			ProgressWindows(hud);
 			ShopWindows(hud);
-			DialogParts(hud.transform.Find("DialogWindow").GetComponent(Find("DialogWindow")));
+			DialogParts(Script(hud, "DialogWindow"));
 			BuildHud(hud);
 			GuildHud(hud);
 			SessionHud(hud);
@@ -107,8 +107,8 @@ namespace Host
 		// the rate-the-app popup, the settings pages.
 		static void ProgressWindows(GameObject hud)
 		{
-			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
-			Component menuUI = hud.transform.Find("MenuUIController").GetComponent(Find("MenuUIController"));
+			Component buildUI = Script(hud, "BuildUIController");
+			Component menuUI = Script(hud, "MenuUIController");
 			Component boards = HudWindow(buildUI, "LeaderboardWindow", hud, "LeaderboardWindow");
 			GameObject view = Obj("LeaderboardView", boards.gameObject, UI);
 			Component switcher = Add(view, "LeaderboardViewSwitcher");
@@ -196,7 +196,7 @@ namespace Host
 		// The boost purchase dialog: its script stays active, its window shown by Show. The special offer.
 		static void ShopWindows(GameObject hud)
 		{
-			Component buildUI = hud.transform.Find("BuildUIController").GetComponent(Find("BuildUIController"));
+			Component buildUI = Script(hud, "BuildUIController");
 			Component boost = HudWindow(buildUI, "PurchaseBoostDialog", hud, "PurchaseBoostDialogWindow");
 			boost.gameObject.SetActive(true);
 			GameObject window = Obj("Window", boost.gameObject, UI);
@@ -214,7 +214,7 @@ namespace Host
 			GameObject unlocks = Obj("UnlocksWindow", hud, UI);
 			Set(buildUI, "UnlocksWindow", unlocks);
 			unlocks.SetActive(false);
-			Component news = hud.transform.Find("WhatsNewWindow").GetComponent(Find("WhatsNewWindow"));
+			Component news = Script(hud, "WhatsNewWindow");
 			GameObject newsRoot = Obj("WindowRoot", news.gameObject, UI);
 			Set(news, "WindowRoot", newsRoot);
 			newsRoot.SetActive(false);
@@ -239,7 +239,7 @@ namespace Host
 				Single(name);
 			GameObject hud = Hud(new[] { "DialogWindow", "TutorialController", "HelpDialogController", "CenterScreenMessage", "FloatingUIController",
 				"PopupController", "HealthBarPanelController", "PanelManager" });
-			DialogParts(hud.transform.Find("DialogWindow").GetComponent(Find("DialogWindow")));
+			DialogParts(Script(hud, "DialogWindow"));
 			Common();
 		}
 
@@ -259,11 +259,12 @@ namespace Host
 				"HelpDialogController", "CenterScreenMessage", "FloatingUIController", "PopupController", "HealthBarPanelController",
 				"PanelManager", "DeployWindow", "SpellbookController", "ScoreboardWindow" });
 			// The raid HUD opens its scoreboard when the combat results arrive.
-			Component raidUI = hud.transform.Find("RaidUIController").GetComponent(Find("RaidUIController"));
+			Component raidUI = Script(hud, "RaidUIController");
 			Set(raidUI, "ScoreboardWindow", hud.transform.Find("ScoreboardWindow").gameObject);
 			RaidHud(hud);
 			ReplayRaidHud(hud);
 			SessionRaidHud(hud);
+			SessionTutorialButtons(hud);
 			Common();
 		}
 
@@ -543,6 +544,27 @@ namespace Host
 				return null;
 			}
 			return go.AddComponent(t);
+		}
+
+		// One of the HUD dialog's buttons by its field (its object, text and background); a click reaches the dialog's
+		// first button. The caller fills the rest of its kind.
+		static object DialogButton(GameObject hud, string field, out GameObject go)
+		{
+			Component dialog = Script(hud, "DialogWindow");
+			object button = Activator.CreateInstance(Field(dialog, field).FieldType);
+			go = Obj(field, dialog.transform.Find("Window").gameObject, UI);
+			Button(go, dialog.gameObject, "OnButton1Clicked");
+			Set(button, "Parent", go);
+			Set(button, "Text", Obj("Text", go, UI).AddComponent<UILabel>());
+			Set(button, "Background", Obj("Background", go, UI).AddComponent<UISprite>());
+			Set(dialog, field, button);
+			return button;
+		}
+
+		// A script of the HUD by its name (each stands on a child named after it).
+		static Component Script(GameObject hud, string script)
+		{
+			return hud.transform.Find(script).GetComponent(Find(script));
 		}
 
 		static FieldInfo Field(object owner, string field)

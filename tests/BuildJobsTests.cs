@@ -20,34 +20,16 @@ public class BuildJobsSession : IDisposable
 
     public BuildJobsSession()
     {
-        GameServer.Settings settings = GameServer.Settings.FromArgs(new[] { "--host", "127.0.0.9", "--http-port", "18009",
-            "--game-port", "19009", "--save-dir", Path.Combine(m_dir, "saves"), "--log", "0" });
-        Server = new GameServer.Server(settings);
-        Server.Start();
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.9:18009");
-        // A fresh start: no game state left by an earlier session in this process.
-        GameStateMachine.GameState = null;
-        EngineHost.Reset();
-        Application.persistentDataPath = Path.Combine(m_dir, "client");
-        Host.Scenes.RegisterAll();
-        EngineHost.LoadSceneNow("TitleScreen");
+        Server = HostLogin.Server("127.0.0.9", 18009, 19009, m_dir);
+        HostLogin.Title(m_dir);
         // As a user: accept the EULA, slap the imp, until the HUD shows over the dungeon.
-        if (!Pump(delegate
-            {
-                if (LoadingScreen.GetState() == LoadingScreen.State.EULA)
-                    m_input.Run("click EULAAcceptButton", 0);
-                if (LoadingScreen.GetState() == LoadingScreen.State.ImpSlap)
-                    m_input.Run("click BackgroundCollider", 0);
-                return LoadingScreen.GetState() == LoadingScreen.State.Null && BuildUIController.CurrentState == BuildUIController.State.Initial;
-            }, 60))
+        if (!HostLogin.Login(m_input, () => HostLogin.InDungeon() && BuildUIController.CurrentState == BuildUIController.State.Initial))
             throw new InvalidOperationException("not in build mode: " + Host.Commands.Screen());
     }
 
     public void Dispose()
     {
-        GameStateMachine.GameState = null;
-        EngineHost.Reset();
-        Server.Stop();
+        HostLogin.Stop(Server);
     }
 
     public Vector2 ScreenPoint(IntVector2 tile, float height)
@@ -74,12 +56,12 @@ public class BuildJobsSession : IDisposable
     }
 
     /// <summary>A user's drag (the host's "drag x1 y1 x2 y2") from one floor tile to another.</summary>
-    public void Drag(IntVector2 from, IntVector2 to)
+    public void Drag(IntVector2 from, IntVector2 to, float hold = 0f)
     {
         while (GameObject.Find("UI Root/TutorialWindow/TutorialWindowAnchor/ColliderBackground") != null)
             Run("click TutorialWindowAnchor/ColliderBackground");
         Vector2 a = ScreenPoint(from, 0f), b = ScreenPoint(to, 0f);
-        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y));
+        Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3} {4}", a.x, a.y, b.x, b.y, hold));
     }
 
     public long Gems()
@@ -213,24 +195,20 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         return GameManager.Layout.Buildings.Find(b => b.Type == type);
     }
 
-    // Job 13, as a hold, drag and confirm does it: a trap moved to open floor, then the gold mine
-    // dropped on the stone quarry swaps the two (on the server's record too).
+    // Job 13, typed: the trap, held and dragged to open floor, moves there on release; the gold mine, held and
+    // dragged onto the stone quarry, swaps the two (on the server's record too).
     [Fact]
     public void MoveATrapAndSwapTwoRooms()
     {
         Building trap = GameManager.Layout.GetBuildingAt(new IntVector2(13, 13));
-        GameManager.BuildManager.BeginBuildingMove(trap);
-        Assert.True(GameManager.BuildManager.RepositionBuildCursor(m_s.ScreenPoint(new IntVector2(13, 11), 0f)));
-        GameManager.BuildManager.CursorConfirmClicked();
+        m_s.Drag(trap.Tile, new IntVector2(13, 11), 0.6f);
         Assert.Equal(new IntVector2(13, 11), trap.Tile);
         Assert.True(m_s.Until(() => BuildingAt(13, 11) != null && BuildingAt(13, 13) == null), "MoveBuilding not recorded");
 
         Building mine = Owned("gold_mine"), quarry = Owned("stone_quarry");
         IntVector2 mineAt = mine.Tile, quarryAt = quarry.Tile;
-        GameManager.BuildManager.BeginBuildingMove(mine);
         // A larger footprint is centred on the touched tile.
-        Assert.True(GameManager.BuildManager.RepositionBuildCursor(m_s.ScreenPoint(quarryAt + quarry.TileFootprint / 2, 0f)));
-        GameManager.BuildManager.CursorConfirmClicked();
+        m_s.Drag(mine.Tile + mine.TileFootprint / 2, quarryAt + quarry.TileFootprint / 2, 0.6f);
         Assert.Equal(quarryAt, mine.Tile);
         Assert.Equal(mineAt, quarry.Tile);
         Assert.True(m_s.Until(() => (string)BuildingAt(quarryAt.x, quarryAt.y)["type"] == "gold_mine"
@@ -363,21 +341,6 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.True(m_s.Gems() < gems, "the rush cost no gems");
     }
 
-    // Job 18: a third imp bought with gems joins the workers (on the server's record too); the fourth
-    // costs more gems than are left and is refused.
-    [Fact]
-    public void BuyAnImpThenOneTooMany()
-    {
-        PlayerData player = GameManager.CurrentPlayer;
-        int workers = GameManager.JobManager.TotalWorkers;
-        long gems = m_s.Gems();
-        Assert.True(player.PurchaseImp());
-        Assert.Equal(workers + 1, GameManager.JobManager.TotalWorkers);
-        Assert.True(m_s.Until(() => (int)m_s.Player["num_imps"] == 3 && (long)m_s.Player["gems"] == gems - 250), "imp purchase not recorded");
-        Assert.False(player.PurchaseImp());
-        Assert.Equal(3, player.num_imps);
-    }
-
     // Job 26: an immortal hired joins the owned immortals by the server's reply, and set active it
     // guards the dungeon; one not owned cannot be set active.
     [Fact]
@@ -409,20 +372,43 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
             && !GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock").IsDazed), "ReviveImmortalRequest not recorded");
     }
 
-    // Job 17: two imps set to bolster the lair, then one taken off again (on the server's record too).
+    // Job 17, typed: the lair's panel's bolster button opens the bolster window; every free imp added (one more is
+    // refused: none is free). Their gold is more than is left: the prompt offers the rest for gems; refused, nothing
+    // happens; accepted, the imps bolster the lair; then one is taken off again (on the server's record too).
     [Fact]
     public void BolsterTheLairWithTwoImpsThenOne()
     {
         Building lair = Owned("lair");
         int x = lair.Tile.x, y = lair.Tile.y;
-        GameManager.BuildManager.BolsterBuilding(lair, 2);
-        Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["num_bolstering_imps"] == 2), "AddBolsteringImp not recorded");
-        GameManager.BuildManager.BolsterBuilding(lair, -1);
-        Assert.Equal(1, lair.BuildingData.num_bolstering_imps);
-        Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["num_bolstering_imps"] == 1), "RemoveBolsteringImp not recorded");
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != lair; i++)
+            m_s.Tap(lair.Tile + lair.TileFootprint / 2);
+        m_s.Run("click UnitInfo/BolsterSlot/BolsterButton");
+        Assert.Equal(BuildUIController.State.Bolster, BuildUIController.CurrentState);
+        int free = GameManager.JobManager.CountFreeWorkers;
+        for (int i = 0; i < free + 1; i++)
+            m_s.Run("click BolsterWindow/m_incButton");
+        Assert.Equal(free.ToString(), GameObject.Find("UI Root/BolsterWindow/m_currentImps").GetComponent<UILabel>().text);
+        Assert.True(GameManager.CurrentPlayer.gold < 50 * free, "enough gold: no prompt to test");
+        m_s.Run("click BolsterWindow/m_bolsterButtonAnchor/BolsterButton");
+        Assert.Contains("DIALOG_PURCHASE_GOLD_TITLE", Host.Commands.Screen());
+        m_s.Run("click DialogWindow/RightButtonSlot/Button2");
+        Assert.Equal(0, lair.BuildingData.num_bolstering_imps);
+        long gems = m_s.Gems();
+        m_s.Run("click BolsterWindow/m_bolsterButtonAnchor/BolsterButton");
+        m_s.Run("click DialogWindow/LeftButtonSlot/ResourceButton1");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
+        Assert.Equal(free, lair.BuildingData.num_bolstering_imps);
+        Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["num_bolstering_imps"] == free), "AddBolsteringImp not recorded");
+        Assert.True(m_s.Gems() < gems, "the missing gold cost no gems");
+
+        m_s.Run("click UnitInfo/BolsterSlot/BolsterButton");
+        m_s.Run("click BolsterWindow/m_decButton");
+        m_s.Run("click BolsterWindow/m_bolsterButtonAnchor/BolsterButton");
+        Assert.Equal(free - 1, lair.BuildingData.num_bolstering_imps);
+        Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["num_bolstering_imps"] == free - 1), "RemoveBolsteringImp not recorded");
     }
 
-    // Job 15: a tap on the gold mine's resource icon collects what it has made since the account
+    // Job 15, typed: a tap on the gold mine's resource icon collects what it has made since the account
     // began into the gold meter (on the server's record too).
     [Fact]
     public void CollectGoldFromTheMine()
@@ -475,12 +461,40 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         }
     }
 
-    // Job 21, typed: a drag across the dungeon pans the camera the other way.
+    // Job 18, typed (late: the upgrade it lets through keeps an imp busy): with no imp free (two digs queued),
+    // the gold mine's claim offers a third imp for gems; bought (after the gem countdown) it joins the workers
+    // and the claim goes ahead (on the server's record too).
+    [Fact]
+    public void BuyAnImpWhenAllAreBusy()
+    {
+        m_s.Tap(new IntVector2(9, 5), true);
+        m_s.Tap(new IntVector2(10, 5), true);
+        Assert.True(m_s.Until(() => GameManager.JobManager.CountFreeWorkers == 0), "an imp is still free: " + GameManager.JobManager.CountFreeWorkers);
+        Building mine = Owned("gold_mine");
+        int workers = GameManager.JobManager.TotalWorkers;
+        long gems = m_s.Gems();
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != mine; i++)
+            m_s.Tap(mine.Tile + mine.TileFootprint / 2);
+        m_s.Run("click UnitInfo/UpgradeSlot/UpgradeButton");
+        m_s.Run("click UpgradeWindow/PurchaseButton");
+        Assert.Contains("DIALOG_BUY_IMPS_TITLE", Host.Commands.Screen());
+        m_s.Run("click DialogWindow/LeftButtonSlot/ResourceButton1");
+        Assert.True(m_s.Until(() => (int)m_s.Player["num_imps"] == 3, 4), "imp purchase not recorded");
+        Assert.Equal(workers + 1, GameManager.JobManager.TotalWorkers);
+        Assert.True(m_s.Until(() => (long)BuildingAt(mine.Tile.x, mine.Tile.y)["build_start_time"] != 0), "the upgrade did not go ahead");
+        lock (m_s.Server.Accounts.Lock)
+            Assert.True((long)m_s.Player["gems"] <= gems - 250, "the imp cost no gems");
+    }
+
+    // Job 21, typed: a drag across the dungeon pans the camera the other way; two touches drawn apart zoom it in.
     [Fact]
     public void DragPansTheCamera()
     {
         float x = Camera.main.transform.position.x;
         m_s.Run("drag 640 400 400 400");
         Assert.True(m_s.Until(() => Camera.main.transform.position.x > x + 1f), "the camera did not pan");
+        float y = Camera.main.transform.position.y;
+        m_s.Run("pinch 640 400 100 400");
+        Assert.True(m_s.Until(() => Camera.main.transform.position.y < y - 0.5f), "the pinch did not zoom in");
     }
 }

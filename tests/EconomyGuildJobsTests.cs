@@ -18,30 +18,17 @@ public sealed class EconomyGuildSession : IDisposable
     public EconomyGuildSession()
     {
         string dir = Path.Combine(Path.GetTempPath(), "J11-" + Guid.NewGuid().ToString("N"));
-        Server = new GameServer.Server(GameServer.Settings.FromArgs(new[] { "--host", "127.0.0.11", "--http-port", "18011",
-            "--game-port", "19011", "--save-dir", Path.Combine(dir, "saves"), "--log", "0" }));
-        Server.Start();
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.11:18011");
+        Server = HostLogin.Server("127.0.0.11", 18011, 19011, dir);
         // A client left connected or in a game state by an earlier test starts over from nothing.
         Disconnect();
-        EngineHost.Reset();
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        GameManager.GuildData = new GuildData();
-        GameManager.PendingGuildData.Reset();
-        Application.persistentDataPath = Path.Combine(dir, "client");
-        Host.Scenes.RegisterAll();
-        EngineHost.LoadSceneNow("TitleScreen");
-        Host.Commands input = new Host.Commands();
-        bool inBuildMode = EconomyGuildJobsTests.Pump(() =>
+        HostLogin.Title(dir, delegate
         {
-            if (LoadingScreen.GetState() == LoadingScreen.State.EULA)
-                input.Run("click EULAAcceptButton", 0);
-            if (LoadingScreen.GetState() == LoadingScreen.State.ImpSlap)
-                input.Run("click BackgroundCollider", 0);
-            return GameStateMachine.GameState is BuildModeState && Application.loadedLevelName == "BuildDungeon"
-                && LoadingScreen.GetState() == LoadingScreen.State.Null;
-        }, 60);
-        Assert.True(inBuildMode, "not in build mode: " + Host.Commands.Screen());
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            GameManager.GuildData = new GuildData();
+            GameManager.PendingGuildData.Reset();
+        });
+        Host.Commands input = new Host.Commands();
+        Assert.True(HostLogin.Login(input), "not in build mode: " + Host.Commands.Screen());
         MyId = Server.Accounts.All().Single().AccountId;
         // The free gems for connecting a platform account are offered first (job 51): the keeper declines (the
         // sign-in stand-in is always signed out, so connecting fails); nothing is granted.
@@ -132,19 +119,6 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         }
     }
 
-    // The active object at the path (as `click` finds it), or null.
-    static GameObject Shown(string path)
-    {
-        return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.activeInHierarchy && PathOf(g).EndsWith(path));
-    }
-
-    static string PathOf(GameObject go)
-    {
-        string path = go.name;
-        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-        return path;
-    }
-
     // A guild lair in the keeper's dungeon, as building one would leave it (creating a guild asks for one).
     static void GuildLair()
     {
@@ -169,14 +143,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
 
     public static bool Pump(Func<bool> done, double seconds)
     {
-        DateTime end = DateTime.Now.AddSeconds(seconds);
-        while (DateTime.Now < end)
-        {
-            EngineHost.Frame();
-            if (done()) return true;
-            System.Threading.Thread.Sleep(5);
-        }
-        return false;
+        return HostLogin.Pump(done, seconds);
     }
 
     void Until(Func<bool> done, string what)
@@ -265,14 +232,22 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     public void Job47_GemPurchaseFailsUnpaidAndTheServerRefusesReceipts()
     {
         long gems = Gems;
-        MTXManager.PurchaseItem(1);
-        Pump(() => false, 0.3);
-        // The store stand-in answers unpaid: nothing stays pending, a new purchase may start.
+        PlayerPrefs.DeleteKey("has_seen_social_incentive_warning");
+        // The gems tab lists the store's packs; buying one warns first of the unconnected platform account.
+        User("click ShopButton; click 003_Gems/Button");
+        Assert.Equal(3, HostLogin.Shown("SmallCategoryView/Grid").GetComponentsInChildren<ShopItemButton>().Count(b => b.gameObject.activeSelf));
+        User("click 000_gems_small/Button");
+        Assert.True(DialogShows(StringTables.Store["STORE_WARNING_HEADING"]));
+        // Ignored: the purchase goes to the store, which answers unpaid; nothing stays pending, and again without the warning.
+        User("click Button2; click 002_gems_large/Button");
+        Assert.False(DialogShows(StringTables.Store["STORE_WARNING_HEADING"]));
         Assert.True(MTXResolutionCache.AllowNewPurchase());
+        // No store ever hands out a receipt here; one sent anyway is refused by the server.
         MTXManager.SendValidatePurchase(ValidatePurchaseReceipt.FulfillmentResolutionDataType.GOOGLE_RECEIPT, "J11-tx", "receipt");
-        Pump(() => false, 0.5);
+        Pump(() => false, 0.3);
         Assert.Equal(gems, Gems);
         Assert.Equal((uint)gems, GameManager.CurrentPlayer.gems);
+        User("click Shop/CloseButton");
     }
 
     [Fact]
@@ -284,7 +259,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         GameManager.CurrentPlayer.gold = max;
         User("click ShopButton; click 004_Resources/Button");
         ShopItemButton goldItem = ShopItem(DungeonCubeResourceType.DCRT_GOLD);
-        User("click " + PathOf(goldItem.gameObject) + "/Button");
+        User("click " + HostLogin.PathOf(goldItem.gameObject) + "/Button");
         Pump(() => false, 0.5);
         Assert.Equal(max, (long)Mine["gold"]);
         Assert.Equal(5000, Gems);
@@ -299,7 +274,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
             string field = resource == DungeonCubeResourceType.DCRT_GOLD ? "gold" : "stone";
             long had = (long)Mine[field], gems = Gems;
             ShopItemButton item = ShopItem(resource);
-            User("click " + PathOf(item.gameObject) + "/Button");
+            User("click " + HostLogin.PathOf(item.gameObject) + "/Button");
             Until(() => (long)Mine[field] > had, field + " not bought");
             Assert.True(Gems < gems);
         }
@@ -309,7 +284,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     // The shop's item that sells the resource.
     static ShopItemButton ShopItem(DungeonCubeResourceType resource)
     {
-        return Shown("SmallCategoryView/Grid").GetComponentsInChildren<ShopItemButton>().First(b => b.gameObject.activeSelf
+        return HostLogin.Shown("SmallCategoryView/Grid").GetComponentsInChildren<ShopItemButton>().First(b => b.gameObject.activeSelf
             && (typeof(ShopItemButton).GetField("m_data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b) as ShopResourceItemData)?.ResourceType == resource);
     }
 
@@ -336,21 +311,38 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     }
 
     [Fact]
-    public void Job49_BuyTheCaveInShieldAndItCountsDown()
+    public void Job49_BuyTheCaveInShieldItCountsDownAndCoolsDown()
     {
-        PurchaseBoostDialogWindow dialog = MonoSingleton<BuildUIController>.Instance.PurchaseBoostDialog.GetComponent<PurchaseBoostDialogWindow>();
-        BuildUIController.OpenPurchaseBoostDialogClicked(1);
-        Assert.True(dialog.Window.activeInHierarchy);
-        dialog.SendMessage("OnPurchaseClicked");
+        lock (m_server.Accounts.Lock) { List("active_boosts").Clear(); List("boost_cooldowns").Clear(); }
+        GameManager.CurrentPlayer.active_boosts.Clear();
+        GameManager.CurrentPlayer.boost_cooldowns.Clear();
+        // The boosts tab, the cave-in shield's page, its item; confirmed, it is bought after the rush countdown.
+        User("click ShopButton; click 005_Boosts/Button; click 000_BOOST_CAVE_IN/Button");
+        Assert.Single(HostLogin.Shown("BoostCategoryView/Grid").GetComponentsInChildren<ShopItemButton>().Where(b => b.gameObject.activeSelf));
+        User("click BoostCategoryView/Grid/000_BOOST_CAVE_IN/Button");
+        Assert.True(DialogShows(StringTables.Boost["WISH_TO_PURCHASE_BOOST_TITLE"]));
+        User("click Button1");
         Until(() => GameManager.CurrentPlayer.active_boosts.Any(b => b.type == (uint)BoostType.BT_CAVE_IN), "no cave-in shield");
         Assert.Equal(5000 - 100, Gems);
-        long left = GameManager.CurrentPlayer.active_boosts.First(b => b.type == (uint)BoostType.BT_CAVE_IN).expires - GameServer.Server.NowMs();
-        Assert.InRange(left, 1, (long)GameManager.CoreData.GetBoost(1).duration_hours * 3600000L);
-        // Bought again while it cools down: the server refuses and charges nothing more.
-        BuildUIController.OpenPurchaseBoostDialogClicked(1);
-        dialog.SendMessage("OnPurchaseClicked");
-        Pump(() => false, 0.5);
+        // Back on the boosts page, the shield's countdown shows.
+        User("click Shop/BackButton");
+        UILabel timer = HostLogin.Shown("SubMenuCategoryView/Grid/000_BOOST_CAVE_IN/TimerText").GetComponent<UILabel>();
+        Assert.Equal(StringTables.Store["STORE_EXPIRES", DkUtil.FormatShortTimerTextMS(GameManager.CurrentPlayer.active_boosts.First(b => b.type == (uint)BoostType.BT_CAVE_IN).expires - SyncClock.Current, 2)], timer.text);
+        // While it cools down the item is greyed and off; bought anyway, the server refuses and charges nothing more.
+        User("click 000_BOOST_CAVE_IN/Button");
+        ShopItemButton item = HostLogin.Shown("BoostCategoryView/Grid/000_BOOST_CAVE_IN").GetComponent<ShopItemButton>();
+        Assert.False(item.IsEnabled);
+        User("click BoostCategoryView/Grid/000_BOOST_CAVE_IN/Button; click Button1");
+        Pump(() => false, GameManager.CoreData.rush_timer_s + 0.5);
         Assert.Equal(5000 - 100, Gems);
+        Assert.Single(List("boost_cooldowns"));
+        User("click Shop/CloseButton");
+    }
+
+    JArray List(string field)
+    {
+        if (Mine[field] == null) Mine[field] = new JArray();
+        return (JArray)Mine[field];
     }
 
     [Fact]
@@ -379,7 +371,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     {
         User("click GuildButton");
         Assert.Equal(BuildUIController.State.Guild, BuildUIController.CurrentState);
-        Assert.NotNull(Shown("GuildWindow/SearchView"));
+        Assert.NotNull(HostLogin.Shown("GuildWindow/SearchView"));
         User("click SearchView/StartGuildButton; click CreateDialog/InputBox; type Pit Fiends; click CreateDialog/StartGuildButton");
         // The gems are spent after the rush countdown; the hall's poll then shows the guild's roster.
         Until(() => (string)Mine["guild_name"] == "Pit Fiends", "guild not created");
@@ -387,7 +379,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         Until(() => GameManager.GuildData.guildName == "Pit Fiends", "no status");
         Assert.Equal(m_session.MyId, GameManager.GuildData.leader.playerAccountId);
         User("click RosterButton");
-        Until(() => Shown("RosterView/RosterGrid/0") != null, "no roster");
+        Until(() => HostLogin.Shown("RosterView/RosterGrid/0") != null, "no roster");
     }
 
     [Fact]
@@ -432,7 +424,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     void Press(string row, string button)
     {
         User("click " + row + "/ItemButton");
-        if (Shown(row + "/" + button) == null)
+        if (HostLogin.Shown(row + "/" + button) == null)
             User("click " + row + "/ItemButton");
         User("click " + row + "/" + button);
     }
@@ -440,7 +432,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     // A list's rows, and the path of the row whose name label reads the name.
     static List<GameObject> Rows(string grid)
     {
-        GameObject g = Shown(grid);
+        GameObject g = HostLogin.Shown(grid);
         List<GameObject> rows = new List<GameObject>();
         if (g != null)
             foreach (Transform t in g.transform) rows.Add(t.gameObject);
@@ -449,7 +441,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
 
     static string Row(string grid, string name)
     {
-        return PathOf(Rows(grid).First(r => r.activeSelf && r.GetComponentsInChildren<UILabel>().Any(l => l.text == name)));
+        return HostLogin.PathOf(Rows(grid).First(r => r.activeSelf && r.GetComponentsInChildren<UILabel>().Any(l => l.text == name)));
     }
 
     [Fact]
@@ -460,7 +452,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         Assert.True(DialogShows(StringTables.Guild["LEAVE_GUILD_DIALOG_TITLE"]));
         User("click Button1");
         Until(() => (string)Mine["guild_name"] == "", "still in the guild");
-        Until(() => Shown("SearchView/ResponseLabel").GetComponent<UILabel>().text == StringTables.Guild["LEAVE_GUILD_SUCCESS"], "no reply shown");
+        Until(() => HostLogin.Shown("SearchView/ResponseLabel").GetComponent<UILabel>().text == StringTables.Guild["LEAVE_GUILD_SUCCESS"], "no reply shown");
     }
 
     [Fact]
@@ -546,10 +538,10 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         PlayerPrefs.DeleteKey("age_gate_over_age");
         // Born this year (the gate's first date): too young, the gate closes onto the roster.
         User("click ChatButton");
-        Assert.NotNull(Shown("AgeGate/Window"));
+        Assert.NotNull(HostLogin.Shown("AgeGate/Window"));
         User("click AgeGate/Window/SubmitButton");
-        Assert.Null(Shown("AgeGate/Window"));
-        Assert.NotNull(Shown("GuildWindow/RosterView"));
+        Assert.Null(HostLogin.Shown("AgeGate/Window"));
+        Assert.NotNull(HostLogin.Shown("GuildWindow/RosterView"));
         // Thirty years back: old enough, the chat shows the guild's log.
         User("click ChatButton; click YearGrid/30; click AgeGate/Window/SubmitButton");
         Assert.Equal(1, PlayerPrefs.GetInt("age_gate_over_age", 0));
@@ -596,9 +588,12 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     public void Job63_GuildAchievementsAreListed()
     {
         CreateGuild("Pit Fiends");
-        List<GuildAchievement> list = Next<List<GuildAchievement>>(h => GuildController.GuildAchievementsReceived += h, h => GuildController.GuildAchievementsReceived -= h,
-            () => GuildController.SendGuildAchievementsRequest());
-        Assert.True(list.Count > 1);
+        // The tab asks for the guild's achievements; each is listed, open or completed.
+        User("click AchievementsButton");
+        GuildWindowAchievementsView view = HostLogin.Shown("GuildWindow/AchievementsView").GetComponent<GuildWindowAchievementsView>();
+        Func<string, Transform[]> rows = t => view.transform.Find(t + "/Grid").Cast<Transform>().ToArray();
+        Until(() => rows("IncompleteTable").Length + rows("CompletedTable").Length >= GameManager.CoreData.GuildAchievements.guild_achievements.Count, "achievements not listed");
+        Assert.True(GameManager.CoreData.GuildAchievements.guild_achievements.Count > 1);
     }
 
     [Fact]
@@ -617,9 +612,9 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         Mine.Remove("tournament_results_sent");
         PlayerPrefs.DeleteKey(DKConsts.c_LAST_RESULTS_TOURNAMENT_ID_KEY);
         User("click LeaderboardButton; click TournamentTab");
-        Assert.NotNull(Shown("LeaderboardWindow/GuildTournamentView"));
+        Assert.NotNull(HostLogin.Shown("LeaderboardWindow/GuildTournamentView"));
         // The results splash shows the elite bracket, the keeper's guild first; the elite first prize is paid once.
-        Until(() => Shown("TournamentWinnerSplash/GuildTournament") != null, "no results splash");
+        Until(() => HostLogin.Shown("TournamentWinnerSplash/GuildTournament") != null, "no results splash");
         Assert.Equal(new[] { "Pit Fiends", "Dread Hall" }, GameManager.GuildTournamentData.LastResults.bracket.OrderBy(e => e.final_standing).Select(e => e.guild_name));
         Until(() => Gems == 5000 - GameManager.CoreData.guild_creation_gem_cost + 1000, "no payout");
         Assert.Equal(1000u, GameManager.GuildTournamentData.LastGemReward);

@@ -10,50 +10,10 @@ using Xunit;
 // on loopback (its own address, 127.0.0.10, and save folder).
 public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
 {
-    // One login for the class (the host's start against the server until the HUD shows); each test
-    // starts from the player's dungeon.
-    public class Session : IDisposable
+    // One login for the class; each test starts from the player's dungeon.
+    public class Session : HostSession
     {
-        public GameServer.Server Server;
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "J10-" + Guid.NewGuid().ToString("N"));
-
-        public Session()
-        {
-            Server = new GameServer.Server(GameServer.Settings.FromArgs(new[] { "--host", "127.0.0.10", "--http-port", "18010",
-                "--game-port", "19010", "--save-dir", Path.Combine(Dir, "saves"), "--log", "0",
-                "--data-dir", Path.Combine(RepoRoot(), "stubs", "GameServer", "data") }));
-            Server.Start();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.10:18010");
-            Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", Path.Combine(RepoRoot(), "Zalvazo", "StreamingAssets"));
-            Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", Path.Combine(RepoRoot(), "Zalvazo", "Resources"));
-            GameStateMachine.GameState = null;
-            EngineHost.Reset();
-            Application.persistentDataPath = Path.Combine(Dir, "client");
-            Host.Scenes.RegisterAll();
-            EngineHost.LoadSceneNow("TitleScreen");
-            Host.Commands user = new Host.Commands();
-            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.EULA, 30), Host.Commands.Screen());
-            user.Run("click EULAAcceptButton", 0);
-            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.ImpSlap, 30), Host.Commands.Screen());
-            for (int i = 0; i < 10 && LoadingScreen.GetState() == LoadingScreen.State.ImpSlap; i++)
-            {
-                user.Run("drag 300 400 1000 420", 0);
-                Pump(() => false, 0.3);
-            }
-            Assert.True(InDungeon(), "not logged in: " + Host.Commands.Screen());
-        }
-
-        static string RepoRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-        {
-            return Path.GetDirectoryName(Path.GetDirectoryName(file));
-        }
-
-        public void Dispose()
-        {
-            GameStateMachine.GameState = null;
-            EngineHost.Reset();
-            Server.Stop();
-        }
+        public Session() : base("127.0.0.10", 18010, 19010) { }
     }
 
     readonly Session m_session;
@@ -65,33 +25,17 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         m_session = session;
         m_server = session.Server;
         m_dir = session.Dir;
-        // The user's input keeps the connection from the idle drop, as the host's does.
-        NetworkController.Instance.SetActive();
-        if (!InDungeon())
-        {
-            // Back from the last test's raid, the way the game returns after one.
-            GameStateMachine.GameState = new SyncState(SyncState.SyncType.Build_Mode);
-            Assert.True(InDungeon(), "not in the dungeon: " + Host.Commands.Screen());
-        }
+        Assert.True(HostLogin.Home(40), "not in the dungeon: " + Host.Commands.Screen());
     }
 
     static bool InDungeon()
     {
-        return Pump(() => GameStateMachine.GameState is BuildModeState && Application.loadedLevelName == "BuildDungeon"
-            && LoadingScreen.GetState() == LoadingScreen.State.Null, 40);
+        return Pump(HostLogin.InDungeon, 40);
     }
 
-    // Frames on the real clock until the condition holds or the time is up.
     static bool Pump(Func<bool> done, double seconds)
     {
-        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-        while (clock.Elapsed.TotalSeconds < seconds)
-        {
-            try { EngineHost.Frame(); } catch (Exception) { }
-            if (done()) return true;
-            System.Threading.Thread.Sleep(10);
-        }
-        return done();
+        return HostLogin.Pump(done, seconds);
     }
 
     // Another account the server holds, with this dungeon name and gold.
@@ -127,61 +71,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     // The player logged in before any rival was made: the first account.
     GameServer.Account Me { get { return m_server.Accounts.All().OrderBy(a => a.AccountId).First(); } }
 
-    [Fact]
-    public void Job29_NextSkipsToAnotherOpponent()
-    {
-        Rival("Rival Keep", 10000);
-        Rival("Second Keep", 500);
-        RaidSelectUtils.StartRaid(new SelectedRaid(string.Empty, null, SelectedRaid.RaidMode.PVP_RAID));
-        Assert.True(InRaidScene(), Host.Commands.Screen());
-        string first = GameManager.PvpPlayer.dungeon_name;
 
-        RaidUIController.NextRaidClicked();
-        Assert.True(Pump(() => GameManager.PvpPlayer.dungeon_name != first, 10));
-        Assert.True(InRaidScene(), Host.Commands.Screen());
-    }
-
-    [Fact]
-    public void Job38_PveAttackFightsTheCampaignDungeon()
-    {
-        RaidSelectUtils.StartRaid(new SelectedRaid("pve_attack_01", RaidType.RAID_ATTACK, SelectedRaid.RaidMode.PVE_RAID));
-
-        Assert.True(InRaidScene(), Host.Commands.Screen());
-        Assert.True(GameManager.PvpPlayer.IsPVEAttackRaidPlayer);
-        Assert.Equal("pve_attack_01", GameManager.PvpPlayer.dungeon_name);
-    }
-
-    [Fact]
-    public void Job39_DefenseRaidSendsItsWavesAgainstTheOwnDungeon()
-    {
-        BuildUIController.FindDefenseRaidClicked("pve_defend_01");
-
-        Assert.True(InRaidScene(), Host.Commands.Screen());
-        Assert.Equal("pve_defend_01", GameManager.DefenseRaid.raid_name);
-        Assert.False(GameManager.DefenseRaid.IsScheduleRaid);
-        Assert.Equal(GameManager.CurrentPlayer.dungeon_name, GameManager.PvpPlayer.dungeon_name);
-    }
-
-    [Fact]
-    public void Job41_ChallengeLoadsItsFixedDungeon()
-    {
-        DkUtil.RequestChallenge("challenge_01");
-
-        Assert.True(InRaidScene(), Host.Commands.Screen());
-        Assert.Equal("challenge_01", GameManager.ChallengeData.challenge_name);
-        Assert.Equal(dkprotocol.CombatType.PVE_CHALLENGE, GameManager.CombatType);
-    }
-
-    [Fact]
-    public void Job42_TestYourDungeonFightsTheOwnLayoutForGold()
-    {
-        long gold = (long)Me.Player["gold"];
-        RaidSelectUtils.StartRaid(new SelectedRaid(string.Empty, null, SelectedRaid.RaidMode.TEST_SELF));
-
-        Assert.True(InRaidScene(), Host.Commands.Screen());
-        Assert.Same(GameManager.CurrentPlayer, GameManager.PvpPlayer);
-        Assert.True(Pump(() => (long)Me.Player["gold"] == gold - (long)GameManager.CoreData.test_your_dungeon_gold_cost, 5));
-    }
 
 
     // ---- the raid by typed input: the HUD's raid button, the raid list, the raid HUD ----
@@ -337,6 +227,17 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     }
 
     [Fact]
+    public void Job29_TypedNextSkipsTheScoutedOpponentForAnother()
+    {
+        Rival("Second Keep", 500);
+        EnterPvpRaid("Scouted Keep");
+
+        Type("click DeployWindow/NextButton");
+        Assert.True(Pump(() => GameManager.PvpPlayer.dungeon_name != "Scouted Keep", 10), Host.Commands.Screen());
+        Assert.True(InRaidScene(), Host.Commands.Screen());
+    }
+
+    [Fact]
     public void Job40_TypedDailyRaidSendsTheScheduledWavesAgainstTheOwnDungeon()
     {
         Type("click RaidButton");
@@ -345,20 +246,52 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(GameManager.DefenseRaid.IsScheduleRaid);
         Assert.Equal(RaidSelectUtils.GetScheduledRaid().raid_name, GameManager.DefenseRaid.raid_name);
     }
+    // A goblin deployed and lightning on the heart damage the raided dungeon; the fight ends by the
+    // HUD's leave button and its prompt, and the scoreboard shows.
+    void FightThenQuit()
+    {
+        DeployGoblin();
+        Type("click SpellButtonContainer/lightning");
+        Assert.True(Pump(() => GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_heart").FlaggedForDisableTap, 3));
+        Type("tap " + ScreenOf("dungeon_heart"));
+        Assert.True(Pump(() => GameManager.CombatManager.GetDamagePercent() > 0, 10), Host.Commands.Screen());
+        Type("click QuitButton");
+        Pump(() => false, 0.5);
+        Type("click DialogWindow/LeftButtonSlot/Button1");
+        Assert.True(Pump(() => GameObject.Find("ScoreboardWindow") != null, 10), Host.Commands.Screen());
+    }
 
     [Fact]
-    public void Job43_TestRaidAFriendsDungeonFoundBySignInId()
+    public void Job37_TypedPremiumBonusOnTheScoreboardIsBoughtWithGemsAndAddsTheRaidsBonus()
     {
-        GameServer.Account friend = Rival("Friend Keep", 800);
-        friend.Record["platform_ids"] = new JArray("gp-friend-43");
-        m_server.Accounts.Save(friend);
+        EnterPvpRaid("Premium Keep");
+        long mana = (long)Me.Player["mana"];
+        FightThenQuit();
+        Me.Player["mana"] = mana;   // the spell's mana back in the record, as the other raids expect it
+        long gems = (long)Me.Player["gems"], gold = (long)Me.Player["gold"];
+        CombatSummary.ResourceBonus bonus = GameManager.CombatManager.GetCombatSummary().resource_bonuses
+            .Find(b => b.type == "SCOREBOARD_RESOURCE_BONUS_DK_PREMIUM_OPT_IN");
+        Assert.True(bonus.gold > 0);
 
-        RaidSelectUtils.StartRaid(new SelectedRaid(string.Empty, null, SelectedRaid.RaidMode.TEST_FRIEND), false, 0, "gp-friend-43",
-            dkprotocol.GuildInviteRequest.ThirdParty.GOOGLE_PLAY);
+        // Too few gems: the window sends the player to the gem store's error instead.
+        uint had = GameManager.CurrentPlayer.gems;
+        GameManager.CurrentPlayer.gems = 0;
+        Type("click PremiumButton");
+        Type("click PremiumWindow/ConfirmButton");
+        Pump(() => false, 0.3);
+        Assert.Contains("STORE_NOT_ENOUGH_GEMS_TEXT", Host.Commands.Screen());
+        Assert.False(RaidUIController.Instance.CachedPurchasePremiumForRaidFailure);
+        GameManager.CurrentPlayer.gems = had;
+        Type("click DialogWindow/CenterButtonSlot/Button1");
+        Pump(() => false, 0.3);
 
-        Assert.True(InRaidScene(), Host.Commands.Screen());
-        Assert.Equal("Friend Keep", GameManager.PvpPlayer.dungeon_name);
-        Assert.Equal(dkprotocol.CombatType.PVP_FRIEND, GameManager.CombatType);
+        Type("click PremiumButton");
+        Type("click PremiumWindow/ConfirmButton");
+        Assert.Equal((uint)(had - 40), GameManager.CurrentPlayer.gems);   // boosts.json: the premium boost costs 40
+        Type("click ReturnButton");
+        Assert.True(InDungeon(), Host.Commands.Screen());
+        Assert.Equal(gems - 40, (long)Me.Player["gems"]);
+        Assert.Equal(gold + bonus.gold, (long)Me.Player["gold"]);
+        Assert.True(GameManager.CurrentPlayer.IsBoostActive(BoostType.BT_GEM_BOOST));
     }
 }
-

@@ -22,28 +22,10 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
 
         public Session()
         {
-            Server = new GameServer.Server(GameServer.Settings.FromArgs(new[] { "--host", "127.0.0.13", "--http-port", "18013",
-                "--game-port", "19013", "--save-dir", Path.Combine(Dir, "saves"), "--log", "0",
-                "--data-dir", Path.Combine(RepoRoot(), "stubs", "GameServer", "data") }));
-            Server.Start();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.13:18013");
-            Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", Path.Combine(RepoRoot(), "Zalvazo", "StreamingAssets"));
-            Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", Path.Combine(RepoRoot(), "Zalvazo", "Resources"));
-            GameStateMachine.GameState = null;
-            EngineHost.Reset();
-            Application.persistentDataPath = Path.Combine(Dir, "client");
-            Host.Scenes.RegisterAll();
-            EngineHost.LoadSceneNow("TitleScreen");
+            Server = HostLogin.Server("127.0.0.13", 18013, 19013, Dir);
+            HostLogin.Title(Dir);
             Host.Commands user = new Host.Commands();
-            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.EULA, 30), Host.Commands.Screen());
-            user.Run("click EULAAcceptButton", 0);
-            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.ImpSlap, 30), Host.Commands.Screen());
-            for (int i = 0; i < 10 && LoadingScreen.GetState() == LoadingScreen.State.ImpSlap; i++)
-            {
-                user.Run("drag 300 400 1000 420", 0);
-                Pump(() => false, 0.3);
-            }
-            Assert.True(InDungeon(), "not logged in: " + Host.Commands.Screen());
+            Assert.True(HostLogin.Login(user), "not logged in: " + Host.Commands.Screen());
             Raider = Server.Accounts.All().Single();
             Victim = Server.Accounts.FindOrCreate("J10b-victim", null, null, GameServer.Server.NowMs());
             Victim.Player["dungeon_name"] = "Victim Keep";
@@ -66,16 +48,9 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
             ToldOfTheAttack = Pump(() => ReplayDialogWindow.IsWindowOpen, 10);
         }
 
-        static string RepoRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-        {
-            return Path.GetDirectoryName(Path.GetDirectoryName(file));
-        }
-
         public void Dispose()
         {
-            GameStateMachine.GameState = null;
-            EngineHost.Reset();
-            Server.Stop();
+            HostLogin.Stop(Server);
         }
     }
 
@@ -85,18 +60,12 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
     public ReplayVisitJobsTests(Session session)
     {
         m_session = session;
-        NetworkController.Instance.SetActive();
-        if (!InDungeon())
-        {
-            GameStateMachine.GameState = new SyncState(SyncState.SyncType.Build_Mode);
-            Assert.True(InDungeon(), "not in the dungeon: " + Host.Commands.Screen());
-        }
+        Assert.True(HostLogin.Home(40), "not in the dungeon: " + Host.Commands.Screen());
     }
 
     static bool InDungeon()
     {
-        return Pump(() => GameStateMachine.GameState is BuildModeState && Application.loadedLevelName == "BuildDungeon"
-            && LoadingScreen.GetState() == LoadingScreen.State.Null, 40);
+        return Pump(HostLogin.InDungeon, 40);
     }
 
     static bool InRaid<T>()
@@ -105,17 +74,9 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
             && LoadingScreen.GetState() == LoadingScreen.State.Null && GameManager.CombatManager != null, 30);
     }
 
-    // Frames on the real clock until the condition holds or the time is up.
     static bool Pump(Func<bool> done, double seconds)
     {
-        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-        while (clock.Elapsed.TotalSeconds < seconds)
-        {
-            try { EngineHost.Frame(); } catch (Exception) { }
-            if (done()) return true;
-            System.Threading.Thread.Sleep(10);
-        }
-        return done();
+        return HostLogin.Pump(done, seconds);
     }
 
     // One creature of the army deployed by the user: its deploy button, then a tap on a tile of the raided
@@ -156,14 +117,6 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
             return;
         Assert.True(Pump(() => Host.Commands.Screen().Contains("DIALOG_TOURNAMENTS_UNAVAILABLE_TITLE"), 5), Host.Commands.Screen());
         Click("LeftButtonSlot/Button1");
-    }
-
-    static string PathOf(GameObject go)
-    {
-        string path = go.name;
-        for (Transform t = go.transform.parent; t != null; t = t.parent)
-            path = t.name + "/" + path;
-        return path;
     }
 
     // An object of the replay window by its path.
@@ -292,7 +245,7 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
         Func<LeaderboardListItem> row = () => UnityEngine.Object.FindObjectsOfType<LeaderboardListItem>().FirstOrDefault(r => r.PlayerId == m_session.Raider.AccountId);
         Assert.True(Pump(() => row() != null, 10), Host.Commands.Screen());
         // A tap on the row shows its visit button (the board may refill meanwhile: tap again).
-        string path = PathOf(row().gameObject);
+        string path = HostLogin.PathOf(row().gameObject);
         Assert.True(Pump(() => row().ActionButton.activeSelf || Tap(path), 10), Host.Commands.Screen());
         Click(path + "/VisitButton");
         Assert.True(Pump(() => GameStateMachine.GameState is VisitDungeonState && Application.loadedLevelName == "DungeonView"

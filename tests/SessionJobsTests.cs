@@ -24,38 +24,18 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         public Session()
         {
             for (int i = 0; i < m_env.Length; i++) m_saved[i] = Environment.GetEnvironmentVariable(m_env[i]);
-            Application.persistentDataPath = Path.Combine(m_dir, "client");
-            Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", Path.Combine(RepoRoot(), "Zalvazo", "StreamingAssets"));
-            Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", Path.Combine(RepoRoot(), "Zalvazo", "Resources"));
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.12:18012");
             Start();
-            EngineHost.Reset();
-            EngineHost.LogToConsole = false;
-            Host.Scenes.RegisterAll();
             // The fourth start: the ringtone offer comes up (job 2); the user puts it off.
-            PlayerPrefs.SetInt("ringtone_launch_count", 4);
-            EngineHost.LoadSceneNow("TitleScreen");
+            HostLogin.Title(m_dir, () => PlayerPrefs.SetInt("ringtone_launch_count", 4));
             Host.Commands user = new Host.Commands();
             RingtoneOffered = Pump(() => LoadingScreen.IsRingtoneDialogActive(), 20);
             user.Run("click RingtoneLater", 0);
-            // The user accepts the EULA, then slaps the imp once the dungeon is loaded.
-            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.EULA, 20), Host.Commands.Screen());
-            user.Run("click EULAAcceptButton", 0);
-            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.ImpSlap, 30), Host.Commands.Screen());
-            for (int i = 0; i < 10 && LoadingScreen.GetState() == LoadingScreen.State.ImpSlap; i++)
-            {
-                user.Run("drag 300 400 1000 420", 0);
-                Pump(() => false, 0.3);
-            }
-            Assert.True(InDungeon(30), "not logged in: " + Host.Commands.Screen());
+            Assert.True(HostLogin.Login(user), "not logged in: " + Host.Commands.Screen());
         }
 
         public void Start(params string[] extra)
         {
-            string[] args = new[] { "--host", "127.0.0.12", "--http-port", "18012", "--game-port", "19312", "--log", "0",
-                "--save-dir", Path.Combine(m_dir, "server"), "--data-dir", Path.Combine(RepoRoot(), "stubs", "GameServer", "data") };
-            Server = new GameServer.Server(GameServer.Settings.FromArgs(args.Concat(extra).ToArray()));
-            Server.Start();
+            Server = HostLogin.Server("127.0.0.12", 18012, 19312, m_dir, extra);
         }
 
         // The server goes down (its players' connections end) and comes back with these settings.
@@ -67,8 +47,7 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
 
         public bool InDungeon(double seconds)
         {
-            return Pump(() => GameStateMachine.GameState is BuildModeState && Application.loadedLevelName == "BuildDungeon"
-                && GameManager.CurrentPlayer != null && LoadingScreen.GetState() == LoadingScreen.State.Null, seconds);
+            return Pump(() => HostLogin.InDungeon() && GameManager.CurrentPlayer != null, seconds);
         }
 
         // The account's record, changed under the store's lock and saved.
@@ -88,9 +67,7 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
 
         public void Dispose()
         {
-            GameStateMachine.GameState = null;
-            EngineHost.Reset();
-            Server.Stop();
+            HostLogin.Stop(Server);
             for (int i = 0; i < m_env.Length; i++) Environment.SetEnvironmentVariable(m_env[i], m_saved[i]);
         }
     }
@@ -111,22 +88,9 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
             User("click ColliderBackground");
     }
 
-    static string RepoRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-    {
-        return Path.GetDirectoryName(Path.GetDirectoryName(file));
-    }
-
-    // Frames on the real clock until the condition holds or the time is up.
     static bool Pump(Func<bool> done, double seconds)
     {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (clock.Elapsed.TotalSeconds < seconds)
-        {
-            try { EngineHost.Frame(); } catch (Exception) { }
-            if (done()) return true;
-            System.Threading.Thread.Sleep(15);
-        }
-        return done();
+        return HostLogin.Pump(done, seconds);
     }
 
     // The user's typed commands on the host, a few frames apart.
@@ -186,37 +150,41 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     [Fact]
     public void Job78And79_ADeepLinkOpensItsScreenAndTheBackKeyClosesItThenAsksToQuit()
     {
-        PlayerPrefs.SetString("DeepLink", "game://link/view/leaderboard");
-        DeepLinkingController.Instance.OnDeepLink("game://link/view/leaderboard");
+        User("link game://link/view/leaderboard");
         Assert.True(Pump(() => BuildUIController.Instance.LeaderboardWindow.activeSelf, 5));
         Assert.False(PlayerPrefs.HasKey("DeepLink"));
+        TapAwayHints();
 
-        EngineHost.TapKey(KeyCode.Escape);
+        User("back");
         Assert.True(Pump(() => !BuildUIController.Instance.LeaderboardWindow.activeSelf, 5));
-        // With nothing left to walk back through (other tests' pages dropped too), the back key asks whether to quit;
-        // pressed again, the question closes.
-        BackKeyController.ClearCallbacks();
-        EngineHost.TapKey(KeyCode.Escape);
-        Assert.True(Pump(() => DialogWindow.IsShowing(), 5));
-        EngineHost.TapKey(KeyCode.Escape);
-        Assert.True(Pump(() => !DialogWindow.IsShowing(), 5));
+        // Pressed on, the back key walks back through what is left open, then asks whether to quit; no closes it.
+        for (int i = 0; i < 10 && !DialogWindow.IsShowing(); i++)
+            User("back");
+        Assert.True(Host.Commands.Screen().Contains(StringTables.Ui["DIALOG_QUIT_APP_TEXT"]), Host.Commands.Screen());
+        User("click Button2");
+        Assert.False(DialogWindow.IsShowing());
+        Assert.True(HostLogin.InDungeon());
     }
 
     [Fact]
     public void Job3_BarredAccountsAFullServerAndAnOldClientGetTheirErrorScreens()
     {
-        Func<string, bool> shows = text => Pump(() => Host.Commands.Screen().Contains(text), 20);
-        // Suspended for two and a half days: the dialog counts three days and names the account.
+        const string retry = "click LoadingScreenDialogWindow/Window/Button1";
+        // The title screen comes back at each retry; its install offers stay away this time (they count the starts).
+        PlayerPrefs.SetInt("ringtone_launch_count", 1);
+        PlayerPrefs.SetInt("wallpaper_launch_count", 1);
+        // Suspended for two and a half days: the reconnect's dialog counts three days and names the account.
         m_session.Server.Stop();
         m_session.Edit(r => r["suspended_until"] = DateTimeOffset.UtcNow.AddDays(2.5).ToUnixTimeMilliseconds());
         m_session.Start();
-        Assert.True(shows(string.Format(StringTables.Server["DIALOG_ACCOUNT_SUSPENDED_DAYS"], 3u)), Host.Commands.Screen());
+        Assert.True(Shows(string.Format(StringTables.Server["DIALOG_ACCOUNT_SUSPENDED_DAYS"], 3u)), Host.Commands.Screen());
 
+        // Banned: the dialog's retry goes back to the title screen and logs in again, to the ban's dialog.
         m_session.Server.Stop();
         m_session.Edit(r => { r.Remove("suspended_until"); r["banned"] = true; });
         m_session.Start();
-        LoadingScreen.SetState(LoadingScreen.State.Login);
-        Assert.True(shows(StringTables.Server["DIALOG_ACCOUNT_BANNED"]), Host.Commands.Screen());
+        User(retry);
+        Assert.True(Shows(StringTables.Server["DIALOG_ACCOUNT_BANNED"]), Host.Commands.Screen());
 
         // Full: another player holds the only place.
         m_session.Server.Stop();
@@ -224,16 +192,55 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         m_session.Start("--max-players", "1");
         using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient("127.0.0.12", 19312))
         {
-            LoadingScreen.SetState(LoadingScreen.State.Login);
-            Assert.True(shows(LoadingScreen.PrepatchStrings["DIALOG_CONNECTION_FAIL_FULL"]), Host.Commands.Screen());
+            User(retry);
+            Assert.True(Shows(LoadingScreen.PrepatchStrings["DIALOG_CONNECTION_FAIL_FULL"]), Host.Commands.Screen());
         }
 
+        // An old client: the update dialog's one button opens the store's page.
         m_session.Restart("--client-version", "9.9.9");
-        LoadingScreen.SetState(LoadingScreen.State.Login);
-        Assert.True(shows(LoadingScreen.PrepatchStrings["DIALOG_NEED_UPDATE"]), Host.Commands.Screen());
+        User(retry);
+        Assert.True(Shows(LoadingScreen.PrepatchStrings["DIALOG_NEED_UPDATE"]), Host.Commands.Screen());
+        User("click LoadingScreenDialogWindow/Window/Button1");
+        Assert.StartsWith("market://details?id=", Application.lastOpenedURL);
 
+        // The updated client starts again (the update dialog has no way back) and the user is in the dungeon.
         m_session.Restart();
         LoadingScreen.SetState(LoadingScreen.State.Login);
+        Assert.True(BackIn(), Host.Commands.Screen());
+    }
+
+    [Fact]
+    public void Job3_AfterTheIdleDropTheReconnectButtonLogsBackIn()
+    {
+        // Nothing typed for longer than the idle limit (300 s, a second here): the connection drops with its dialog.
+        System.Reflection.FieldInfo limit = typeof(NetworkController).GetField("m_disconnectOnNoActivityTimeS",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        limit.SetValue(NetworkController.Instance, 1.0);
+        bool shown = Shows(LoadingScreen.PrepatchStrings["DIALOG_CONNECTION_IDLE"], 15);
+        limit.SetValue(NetworkController.Instance, 300.0);
+        Assert.True(shown, Host.Commands.Screen());
+        User("click LoadingScreenDialogWindow/Window/Button1");
+        Assert.True(BackIn(), Host.Commands.Screen());
+        Assert.False(NetworkController.Instance.IsIdleDisconnect);
+    }
+
+    // A dialog of the loading screen with this text; the install offers the title screen makes at a retry are put off.
+    static bool Shows(string text, double seconds = 20)
+    {
+        return Pump(() => !PutOffOffers() && Host.Commands.Screen().Contains(text), seconds);
+    }
+
+    // From the title screen into the dungeon, as the user does: the offers put off, the imp slapped.
+    static bool BackIn()
+    {
+        return HostLogin.Login(s_user, () => !PutOffOffers() && HostLogin.InDungeon() && GameManager.CurrentPlayer != null, 40);
+    }
+
+    static bool PutOffOffers()
+    {
+        string later = LoadingScreen.IsRingtoneDialogActive() ? "RingtoneLater" : LoadingScreen.IsWallpaperDialogActive() ? "WallpaperLater" : null;
+        if (later != null) s_user.Run("click " + later, 0);
+        return later != null;
     }
 
     [Fact]
@@ -368,19 +375,23 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
+    // A summon typed in the summon window puts its alert on the device's list (kept while the game is in the
+    // background, when the device shows it); rushing the summon takes it off.
     [Fact]
-    public void Job70_DeviceNotificationsAreScheduledOncePerKindAndCleared()
+    public void Job70_ASummonSchedulesItsDeviceNotificationAndRushingItClearsIt()
     {
-        NotificationController.CancelNotifications();
-        DateTime soon = DateTime.UtcNow.AddHours(1);
-        NotificationController.ScheduleNotification(NotificationController.NotificationType.BUILDING_COMPLETE, "1,2", soon);
-        NotificationController.ScheduleNotification(NotificationController.NotificationType.BUILDING_COMPLETE, "1,2", soon.AddMinutes(5));
-        NotificationController.ScheduleNotification(NotificationController.NotificationType.ARMY_COMPLETE, soon);
-        Assert.Equal(2, NotificationServicesAndroid.scheduledLocalNotifications.Length);
-        Assert.Equal(soon.AddMinutes(8), NotificationServicesAndroid.scheduledLocalNotifications[0].fireDate);
-
-        NotificationController.CancelNotifications();
-        Assert.Empty(NotificationServicesAndroid.scheduledLocalNotifications);
+        Func<LocalNotificationAndroid[]> alerts = () => NotificationServicesAndroid.scheduledLocalNotifications
+            .Where(n => (string)n.userInfo["type"] == "ARMY_COMPLETE").ToArray();
+        User("click HUD/SummonButton", "click MinionGrid/0/Button", "click MinionGrid/0/Button");
+        LocalNotificationAndroid alert = Assert.Single(alerts());
+        Assert.True(alert.fireDate > DateTime.UtcNow.AddMinutes(3));
+        User("pause");
+        Assert.Equal("true", PlayerPrefs.GetString("shutdownOk"));
+        Assert.Single(alerts());
+        User("resume", "click SummonWindow/RushButton");
+        Assert.Empty(alerts());
+        Assert.Contains(AndroidJavaObject.calls, c => c.EndsWith("cancelNotification"));
+        User("click SummonWindow/BackButton");
     }
 
     [Fact]
@@ -410,17 +421,16 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         AgeGate gate = UnityEngine.Object.FindObjectOfType<AgeGate>();
         PlayerPrefs.DeleteKey("age_gate_over_age");
         BuildUIController.Instance.GuildWindow.SetActive(false);   // the gate opens from the guild chat; here the guild window is closed
+        // The guild chat opens it (typed in EconomyGuildJobsTests); the user taps the birth year and submits.
         gate.Show();
         Assert.True(gate.IsShowing());
-        gate.OnClickYear(null, (uint)DateTime.UtcNow.Year - 8);
-        gate.SubmitButtonClicked();
+        User("click YearGrid/8", "click AgeGate/Window/SubmitButton");
         Assert.False(gate.IsShowing());
         Assert.True(PlayHaven.PlayHavenManager.Instance.OptOutStatus);
         Assert.Equal(0, PlayerPrefs.GetInt("age_gate_over_age", 0));
 
         gate.Show();
-        gate.OnClickYear(null, (uint)DateTime.UtcNow.Year - 30);
-        gate.SubmitButtonClicked();
+        User("click YearGrid/30", "click AgeGate/Window/SubmitButton");
         Assert.False(PlayHaven.PlayHavenManager.Instance.OptOutStatus);
         Assert.Equal(1, PlayerPrefs.GetInt("age_gate_over_age", 0));
         gate.Show();
@@ -479,18 +489,24 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     [Fact]
     public void Job75And76_TheSignInStandInsLeaveThePlayerSignedOut()
     {
-        bool? platform = null;
-        SocialController.Instance.AuthenticateAndroidPlatformServices(ok => platform = ok);
-        Assert.True(Pump(() => platform.HasValue, 5));
-        Assert.False(platform.Value);
+        // The platform's button in the settings: not signed in, it tries the sign-in again (refused by the stand-in)
+        // instead of showing the platform's achievements.
+        User("click SettingsButton", "click GameCenterButton");
+        Assert.False(SocialController.Instance.GC_IsUserAuthenticated());
+        Assert.True(Hud("SettingsWindow").activeSelf);
 
-        // The social network: its legal notice first, then a login that the stand-in refuses.
-        SocialController.Instance.FacebookButtonLogin();
+        // The social network's switch: its legal notice first, yes, then a login that the stand-in refuses: the error shows.
+        ToggleButton toggle = Hud("FacebookButton").GetComponent<ToggleButton>();
+        string signedOut = toggle.Label.text;
+        User("click FacebookButton");
         Assert.True(DialogWindow.IsShowing());
-        SocialController.Instance.FacebookLogin();
-        Pump(() => false, 0.5);
+        User("click Button1");
+        Assert.True(Pump(() => Host.Commands.Screen().Contains(StringTables.Guild["DIALOG_FACEBOOK_LOGIN_FAILED"]), 2), Host.Commands.Screen());
+        User("click Button1");
+        Assert.False(DialogWindow.IsShowing());
         Assert.False(SocialController.Instance.FacebookAuthenticated);
-        Assert.False(SocialController.Instance.HasFacebookFriends);
-        DialogWindow.Close();
+        Assert.False(PlayerPrefs.HasKey("FACEBOOK_ID_KEY"));
+        Assert.Equal(signedOut, toggle.Label.text);
+        User("click SettingsWindow/CloseButton");
     }
 }

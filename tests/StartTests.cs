@@ -22,23 +22,13 @@ public class StartTests : IDisposable
 
 	void StartServer(params string[] args)
 	{
-		GameServer.Settings settings = GameServer.Settings.FromArgs(args);
-		settings.HttpPort = 18008;
-		settings.GamePort = 19008;
-		settings.SaveDir = Path.Combine(m_dir, "saves");
-		settings.Log = false;
-		m_server = new GameServer.Server(settings);
-		m_server.Start();
-		Environment.SetEnvironmentVariable("http_proxy", "http://" + settings.Host + ":" + settings.HttpPort);
+		m_server = HostLogin.Server("127.0.0.1", 18008, 19008, m_dir, args);
 	}
 
 	// The host's start: its scenes, then TitleScreen on a client whose files live in m_dir.
 	Host.Commands LoadTitle()
 	{
-		EngineHost.Reset();
-		Application.persistentDataPath = Path.Combine(m_dir, "client");
-		Host.Scenes.RegisterAll();
-		EngineHost.LoadSceneNow("TitleScreen");
+		HostLogin.Title(m_dir);
 		return new Host.Commands();
 	}
 
@@ -77,13 +67,6 @@ public class StartTests : IDisposable
 	// Frames on the real clock (the network runs on its own threads) until the condition holds or 60 s pass.
 	static bool RunUntil(Func<bool> condition)
 	{
-		DateTime end = DateTime.UtcNow.AddSeconds(60);
-		while (DateTime.UtcNow < end)
-		{
-			EngineHost.Frame();
-			if (condition()) return true;
-			Thread.Sleep(5);
-		}
-		return false;
+		return HostLogin.Pump(condition, 60);
 	}
 }

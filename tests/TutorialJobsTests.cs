@@ -21,23 +21,9 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         public Session()
         {
             for (int i = 0; i < m_env.Length; i++) m_saved[i] = Environment.GetEnvironmentVariable(m_env[i]);
-            Application.persistentDataPath = Path.Combine(m_dir, "client");
-            Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", Path.Combine(RepoRoot(), "Zalvazo", "StreamingAssets"));
-            Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", Path.Combine(RepoRoot(), "Zalvazo", "Resources"));
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.14:18014");
-            string[] args = { "--host", "127.0.0.14", "--http-port", "18014", "--game-port", "19314", "--log", "0", "--tutorial", "1",
-                "--save-dir", Path.Combine(m_dir, "server"), "--data-dir", Path.Combine(RepoRoot(), "stubs", "GameServer", "data") };
-            Server = new GameServer.Server(GameServer.Settings.FromArgs(args));
-            Server.Start();
-            EngineHost.Reset();
-            EngineHost.LogToConsole = false;
-            Host.Scenes.RegisterAll();
-            EngineHost.LoadSceneNow("TitleScreen");
-            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.EULA, 20), Host.Commands.Screen());
-            User("click EULAAcceptButton");
-            Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.ImpSlap, 30), Host.Commands.Screen());
-            for (int i = 0; i < 10 && LoadingScreen.GetState() == LoadingScreen.State.ImpSlap; i++)
-                User("drag 300 400 1000 420");
+            Server = HostLogin.Server("127.0.0.14", 18014, 19314, m_dir, "--tutorial", "1");
+            HostLogin.Title(m_dir);
+            Assert.True(HostLogin.Login(s_user, () => Application.loadedLevelName == "RaidDungeon"), Host.Commands.Screen());
         }
 
         // The account's record as the server keeps it.
@@ -49,9 +35,7 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
 
         public void Dispose()
         {
-            GameStateMachine.GameState = null;
-            EngineHost.Reset();
-            Server.Stop();
+            HostLogin.Stop(Server);
             for (int i = 0; i < m_env.Length; i++) Environment.SetEnvironmentVariable(m_env[i], m_saved[i]);
         }
     }
@@ -68,13 +52,26 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         Assert.True(GameStateMachine.GameState is PvpRaidState && TutorialController.Instance.ScoutingTutorialDungeon);
         Pump(() => false, 2);
         User("click ColliderBackground");
+        // The tutorial releases its chicken, the scouting dungeon's one defender, and points at the raid's one spell.
+        Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_TAP_SPELL, 5), Host.Commands.Screen());
+        Creature chicken = GameManager.CreatureManager.Creatures.Single(c => c.Team == Creature.TeamType.Defensive && !c.Dead);
+        User("click SpellButtonContainer/ftue_cluck_off");
+        Assert.Equal("ftue_cluck_off", GameManager.Spellbook.ActiveSpell.Type);
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_SQUISH, 5), Host.Commands.Screen());
         // The raid's last step saves the first dungeon step on the server, for after the raid.
         Assert.True(Pump(() => (int)m_session.Record()["player"]["saved_tutorial_sequence"] == (int)TutorialSequenceID.TUTORIAL_CLAIM_HEART, 5));
-        // No defender stands in the scouting dungeon (its rooms spawn none while scouting) and the raid's one spell is not
-        // in the data set, so the combat ends here as the step ends it once none is left standing.
-        Assert.DoesNotContain(GameManager.CreatureManager.Creatures, c => c.Team == Creature.TeamType.Defensive && !c.Dead);
-        GameManager.CombatManager.EndCombat();
+        // A tap beside the chicken, on the empty floor, hits nothing and spends none of the spell's taps.
+        Vector3 beside = Camera.main.WorldToScreenPoint(new Vector3(chicken.Tile.x - 2.5f, 0f, chicken.Tile.y + 0.5f));
+        User("tap " + (int)beside.x + " " + (int)beside.y);
+        Assert.Equal(chicken.MaxHitPoints, chicken.HitPoints);
+        Assert.Equal("10", GameObject.Find("UseCounterLabel").GetComponent<UILabel>().text);
+        // Each tap on the chicken deals the spell's damage (half its health) and spends one of its taps; the second
+        // squishes it, and with no defender left standing the step ends the combat.
+        Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(chicken.Tile.x + 0.5f, 0f, chicken.Tile.y + 0.5f));
+        User("tap " + (int)at.x + " " + (int)at.y);
+        Assert.True(Pump(() => chicken.HitPoints == chicken.MaxHitPoints / 2, 5), Host.Commands.Screen());
+        User("tap " + (int)at.x + " " + (int)at.y);
+        Assert.True(Pump(() => chicken.Dead, 5), Host.Commands.Screen());
         Assert.True(Pump(() => GameObject.Find("ReturnButton") != null, 20), Host.Commands.Screen());
         User("click ReturnButton");
 
@@ -86,7 +83,37 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         Assert.False((bool)m_session.Record()["player"]["completed_tutorial_attack_raid"]);
         Pump(() => false, 2);
         User("click ColliderBackground");
+        // The dig step: the user taps the rock it points at and an imp digs it out (saved on the server), which ends it.
+        Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_DIG_ONE, 5), Host.Commands.Screen());
+        // Other rock is left alone while the step points at its tile.
+        Vector3 other = Camera.main.WorldToScreenPoint(new Vector3(8.5f, 1f, 5.5f));
+        User("tap " + (int)other.x + " " + (int)other.y);
+        Assert.False(GameManager.JobManager.HasJobAtPosition<DigJob>(new IntVector2(8, 5)));
+        Vector3 rock = Camera.main.WorldToScreenPoint(new Vector3(7.5f, 1f, 5.5f));
+        User("tap " + (int)rock.x + " " + (int)rock.y);
+        Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_SPIKE_TRAP_OPEN_SHOP, 30), Host.Commands.Screen());
+        Assert.Equal(1, (int)m_session.Record()["player"]["dungeons"][0]["rocks"][7][5]);
+        // The build steps: the shop button, its defence page, the spike trap; the place step's cursor then holds the trap.
+        User("click HUD/ShopButton");
+        Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_SPIKE_TRAP_OPEN_TRAPS, 5), Host.Commands.Screen());
+        User("click 001_Defense/Button");
+        Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_SPIKE_TRAP_TAP_SPIKE_TRAP, 5), Host.Commands.Screen());
+        User("click 000_trap_spike/Button");
+        Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_SPIKE_TRAP_PLACE, 5), Host.Commands.Screen());
+        BuildCursor cursor = GameManager.BuildManager.BuildCursor;
+        Assert.True(cursor.Active && cursor.BuildingData.building_name == "trap_spike");
+        // Off the step's tile (12,12) the cursor's spot is not valid and no confirm button shows; dragged onto it and
+        // confirmed, the trap is built, which ends the step (the trap on the server's record, the next step saved there).
+        Drag(cursor.Position, new IntVector2(11, 12));
+        Assert.False(cursor.IsPositionValid);
+        Assert.Null(GameObject.Find("ConfirmButton"));
+        Drag(cursor.Position, new IntVector2(12, 12));
+        Assert.True(cursor.IsPositionValid);
+        User("click ConfirmButton");
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_TAP_RAID_TO_ATTACK, 5), Host.Commands.Screen());
+        Assert.True(Pump(() => ((JArray)m_session.Record()["player"]["dungeons"][0]["buildings"]).Any(b => (string)b["type"] == "trap_spike"
+            && (int)b["position"]["x"] == 12 && (int)b["position"]["y"] == 12), 5));
+        Assert.True(Pump(() => (int)m_session.Record()["player"]["saved_tutorial_sequence"] == (int)TutorialSequenceID.TUTORIAL_TAP_RAID_TO_ATTACK, 5));
         User("click RaidButton");
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_TAP_MISSION_TO_ATTACK, 5), Host.Commands.Screen());
         User("click PvpButton");
@@ -122,22 +149,17 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tc);
     }
 
-    static string RepoRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-    {
-        return Path.GetDirectoryName(Path.GetDirectoryName(file));
-    }
-
-    // Frames on the real clock until the condition holds or the time is up.
     static bool Pump(Func<bool> done, double seconds)
     {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (clock.Elapsed.TotalSeconds < seconds)
-        {
-            try { EngineHost.Frame(); } catch (Exception) { }
-            if (done()) return true;
-            System.Threading.Thread.Sleep(15);
-        }
-        return done();
+        return HostLogin.Pump(done, seconds);
+    }
+
+    // A typed drag on the dungeon's floor from one tile to another.
+    static void Drag(IntVector2 from, IntVector2 to)
+    {
+        Vector3 a = Camera.main.WorldToScreenPoint(new Vector3(from.x + 0.5f, 0f, from.y + 0.5f));
+        Vector3 b = Camera.main.WorldToScreenPoint(new Vector3(to.x + 0.5f, 0f, to.y + 0.5f));
+        User("drag " + (int)a.x + " " + (int)a.y + " " + (int)b.x + " " + (int)b.y);
     }
 
     // The user's typed commands on the host, a few frames apart.

@@ -13,7 +13,9 @@ public class PlaceableAreaMeshController : MonoBehaviour {
     public void Initialize() {
         mf = gameObject.AddComponent<MeshFilter>();
         mr = gameObject.AddComponent<MeshRenderer>();
-        mr.material = GameManager.DungeonMeshController.GetComponent<DungeonBuildingController>().placeableMeshMaterial;
+        // Left plain when made away from the dungeon (a login from the title screen leaves build mode with no dungeon loaded).
+        if (GameManager.DungeonMeshController != null)
+            mr.material = GameManager.DungeonMeshController.GetComponent<DungeonBuildingController>().placeableMeshMaterial;
         m = new Mesh();
     }
 

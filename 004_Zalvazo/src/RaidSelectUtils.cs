@@ -212,7 +212,7 @@ public class RaidSelectUtils
                         // Restarts from the top with the same arguments after the purchase prompt.
                         StartRaid(data, confirmedCaveInRemoval, overridePlayerId, overridePlayerAccountName, overridePlayerPlatformType);
                     };
-                    DkUtil.NotifyPurchaseMoreResources(new Currency(cost, ResourceMeter.Resource.Gems), yesCallback);
+                    DkUtil.NotifyPurchaseMoreResources(new Currency(cost, ResourceMeter.Resource.Gold), yesCallback);
                 } return;
 
                 case DungeonCubeResourceType.DCRT_GEMS:

@@ -76,6 +76,14 @@ public class RaidSelectView : MonoBehaviour, IRaidSelectView
         }
     }
 
+    private void OnTestYourDungeonClicked()
+    {
+        if (OnRaidSelected != null)
+        {
+            OnRaidSelected(new SelectedRaid(null, null, SelectedRaid.RaidMode.TEST_SELF));
+        }
+    }
+
     private void OnCampaignClicked()
     {
         if (OnCampaignSelected != null)

@@ -42,12 +42,18 @@ namespace GameServer
         {
             foreach (JObject g in guilds.OfType<JObject>())
             {
-                me = ((JArray)g["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == m_account.AccountId);
+                me = Member(g, m_account.AccountId);
                 if (me != null)
                     return g;
             }
             me = null;
             return null;
+        }
+
+        // A guild's member record of an account (invitees and requestors included), or null.
+        static JObject Member(JObject guild, ulong account)
+        {
+            return guild != null ? ((JArray)guild["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == account) : null;
         }
 
         static bool InGuild(JObject me)
@@ -276,7 +282,7 @@ namespace GameServer
                         guild = MyGuild(guilds, out me);
                         ProcessJoinResponse response = new ProcessJoinResponse();
                         response.requester_account_id = process.requester_account_id;
-                        JObject asker = guild != null ? ((JArray)guild["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == process.requester_account_id) : null;
+                        JObject asker = Member(guild, process.requester_account_id);
                         Account askerAccount = m_server.Accounts.Get(process.requester_account_id);
                         if (!InGuild(me))
                             response.result = ProcessJoinResponse.ResponseStatus.FAILED_HANDLER_NOT_GUILD_MEMBER;
@@ -314,7 +320,7 @@ namespace GameServer
                         PromoteDemoteResponse response = new PromoteDemoteResponse();
                         response.promoter_id = m_account.AccountId;
                         response.promotee_id = change.promotee_id;
-                        JObject target = guild != null ? ((JArray)guild["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == change.promotee_id) : null;
+                        JObject target = Member(guild, change.promotee_id);
                         int newRank = (int)change.new_rank;
                         if (guild == null)
                             response.status = PromoteDemoteResponse.ResponseStatus.PROMOTER_NOT_FOUND;
@@ -342,7 +348,7 @@ namespace GameServer
                         guilds = LoadGuilds();
                         guild = MyGuild(guilds, out me);
                         BanishGuildMemberResponse response = new BanishGuildMemberResponse();
-                        JObject target = guild != null ? ((JArray)guild["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == banished) : null;
+                        JObject target = Member(guild, banished);
                         if (!InGuild(me))
                             response.status = BanishGuildMemberResponse.ResponseStatus.STATUS_ERROR_NOT_IN_GUILD;
                         else if (target == me)
@@ -477,7 +483,7 @@ namespace GameServer
                         ulong invitee = Wire.Unpack<CancelGuildInviteRequest>(msg).invitee_account_id;
                         guilds = LoadGuilds();
                         guild = MyGuild(guilds, out me);
-                        JObject target = guild != null ? ((JArray)guild["members"]).OfType<JObject>().FirstOrDefault(m => (ulong)m["account"] == invitee) : null;
+                        JObject target = Member(guild, invitee);
                         CancelGuildInviteResponse response = new CancelGuildInviteResponse();
                         if (!InGuild(me))
                             response.status = CancelGuildInviteResponse.ResponseStatus.FAIL_NOT_MY_GUILD;

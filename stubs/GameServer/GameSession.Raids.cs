@@ -396,6 +396,19 @@ namespace GameServer
                 ["allow_revenge"] = false,
                 ["raid_type"] = match.Defense ? 0 : 1,
             };
+            // The premium bonus the scoreboard offers: the premium boost's shares of this raid's
+            // takings (boosts.json), added only when the player buys it (purchase_premium).
+            JObject premium = new JObject
+            {
+                ["type"] = "SCOREBOARD_RESOURCE_BONUS_DK_PREMIUM_OPT_IN",
+                ["gold"] = gold * ((uint?)Data.Boosts?["resources"]?["bonus"] ?? 0) / 100,
+                ["stone"] = stone * ((uint?)Data.Boosts?["resources"]?["bonus"] ?? 0) / 100,
+                ["points"] = (uint)summary["battle_points_delta"] * ((uint?)Data.Boosts?["battle_point"]?["bonus"] ?? 0) / 100,
+                ["gems"] = 0,
+                ["dreadstone"] = 0,
+            };
+            summary["resource_bonuses"] = new JArray { premium };
+            m_account.Record["premium_offer"] = premium;
 
             // The attacker's side.
             Player["gold"] = ((long?)Player["gold"] ?? 0) + gold;
@@ -429,6 +442,16 @@ namespace GameServer
                 record["gold_plundered"] = (long)record["gold_plundered"] + gold;
                 record["stone_plundered"] = (long)record["stone_plundered"] + stone;
                 record["victory"] = (bool)record["victory"] || victory;
+                // A won campaign raid opens the next one of its campaign: the client lists a raid with a record as unlocked.
+                JArray campaign = (Data.Core["pve_campaigns"] as JArray)?.OfType<JArray>().FirstOrDefault(c => c.Any(r => (string)r["raid_name"] == match.RaidName));
+                JToken next = campaign?.SkipWhile(r => (string)r["raid_name"] != match.RaidName).Skip(1).FirstOrDefault();
+                string nextList = next == null ? null : (int)next["type"] == 0 ? "completed_defense_raids" : "completed_attack_raids";
+                if (victory && next != null && (Player[nextList] as JObject)?[(string)next["raid_name"]] == null)
+                {
+                    if (!(Player[nextList] is JObject))
+                        Player[nextList] = new JObject();
+                    Player[nextList][(string)next["raid_name"]] = new JObject { ["gold_plundered"] = 0, ["stone_plundered"] = 0, ["victory"] = false, ["immortal_captured"] = false };
+                }
             }
             if (match.ScheduledId != null)
                 Player["completed_scheduled_raid"] = new JObject { ["id"] = match.ScheduledId, ["achieved_victory"] = victory };
@@ -513,7 +536,20 @@ namespace GameServer
         {
             PurchaseBoost premium = new PurchaseBoost();
             premium.boost_id = (uint?)Data.Core["post_combat_premium_boost_id"] ?? 0;
-            return OnPurchaseBoost(premium);
+            if (!OnPurchaseBoost(premium))
+                return false;
+            // The last raid's premium bonus comes with it, once.
+            JObject bonus = m_account.Record["premium_offer"] as JObject;
+            if (bonus != null)
+            {
+                Player["gold"] = ((long?)Player["gold"] ?? 0) + (long)bonus["gold"];
+                Player["stone"] = ((long?)Player["stone"] ?? 0) + (long)bonus["stone"];
+                Player["combat_points_deductable"] = ((long?)Player["combat_points_deductable"] ?? 0) + (long)bonus["points"];
+                Player["combat_points_lifetime"] = ((long?)Player["combat_points_lifetime"] ?? 0) + (long)bonus["points"];
+                AddGems((uint)bonus["gems"]);
+                m_account.Record.Remove("premium_offer");
+            }
+            return true;
         }
 
         /// <summary>The bot dungeon (data/pvp/*.json) closest in power rating, or null when there is none.</summary>

@@ -294,7 +294,7 @@ namespace GameServer
             uint gemCost = boost != null ? (uint)boost["gem_cost"] : 0;
             // Refused: unknown boost, still cooling down, or not enough gems.
             bool granted = boost != null
-                && (cooldown == null || (long)cooldown["expires"] + (long)cooldown["cooldown"] <= now)
+                && (cooldown == null || (long)cooldown["cooldown"] <= now)
                 && ((long?)Player["gems"] ?? 0) >= gemCost;
             response.granted = granted;
             if (!granted)
@@ -305,7 +305,8 @@ namespace GameServer
 
             SpendGems(gemCost);
             long expires = now + (long)boost["duration_hours"] * 3600000L;
-            long cooldownMs = (long)boost["cooldown_hours"] * 3600000L;
+            // The cooldown is the time (ms) from which the boost may be bought again, as the client compares it.
+            long cooldownMs = now + (long)boost["cooldown_hours"] * 3600000L;
             uint types = (uint)boost["type"];
             for (int bit = 0; bit < 32; ++bit)
             {

@@ -1,7 +1,8 @@
 // Stand-in for the store SDK's in-app purchase bridge (NimbleBridge_MTX and its catalogue items
-// and transactions). Billing is not available: the catalogue stays empty, a catalogue refresh
-// reports failure, every purchase fails at once with BILLING_NOT_AVAILABLE, and there are no
-// transactions to recover, grant or finalize. Nothing is ever paid for.
+// and transactions). Billing is not available: the catalogue lists the game's store offers by
+// their product ids, without a price; a catalogue refresh reports failure, every purchase fails
+// at once with BILLING_NOT_AVAILABLE, and there are no transactions to recover, grant or
+// finalize. Nothing is ever paid for.
 using System.Collections.Generic;
 
 public class NimbleBridge_MTXCatalogItem
@@ -88,10 +89,15 @@ public class NimbleBridge_MTX
 		return new NimbleBridge_Error((int)NimbleBridge_MTXError.Code.UNRECOGNIZED_TRANSACTION_ID, "No such transaction: " + transactionId, null);
 	}
 
-	/// <summary>The store has nothing for sale.</summary>
+	/// <summary>The platform's catalogue: each product id of the game's store offers (once its data is loaded), priced at nothing.</summary>
 	public NimbleBridge_MTXCatalogItem[] GetAvailableCatalogItems()
 	{
-		return new NimbleBridge_MTXCatalogItem[0];
+		List<NimbleBridge_MTXCatalogItem> items = new List<NimbleBridge_MTXCatalogItem>();
+		if (GameManager.CoreData != null && GameManager.CoreData.Store != null && GameManager.CoreData.Store.offers != null)
+			foreach (StoreData.StoreOffer offer in GameManager.CoreData.Store.offers)
+				foreach (string sku in offer.product_ids)
+					items.Add(new NimbleBridge_MTXCatalogItem(sku, offer.name, 0, string.Empty));
+		return items.ToArray();
 	}
 
 	/// <summary>Answers at once that the refresh failed ("result" "0"), so the catalogue stays as it was.</summary>
