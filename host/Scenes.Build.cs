@@ -112,25 +112,8 @@ namespace Host
 			// The summon window: a button per creature in its grid (made from the button prefab kept under a hidden holder;
 			// a press and release on a button's Button summons one), its rush and back buttons.
 			Component summonWindow = HudWindow(buildUI, "SummonWindow", hud, "SummonWindow");
-			Component creatures = Add(Obj("CreatureGrid", summonWindow.gameObject, UI), "CreatureGrid");
-			Set(summonWindow, "CreatureGrid", creatures);
-			FieldInfo minions = Field(creatures, "MinionGrid");
-			object minionGrid = Activator.CreateInstance(minions.FieldType);
-			Set(minionGrid, "Grid", Obj("MinionGrid", creatures.gameObject, UI).AddComponent<UIGrid>());
-			minions.SetValue(creatures, minionGrid);
-			GameObject creaturePrefabs = Obj("Prefabs", creatures.gameObject, UI);
-			Component creature = Add(Obj("CreatureGridButton", creaturePrefabs, UI), "CreatureGridButton");
-			GameObject press = Make(creature, "Button", creature.gameObject);
-			press.AddComponent<BoxCollider>();   // disabled while the creature cannot be summoned
-			foreach (string[] message in new[] { new[] { "OnPress", "OnClick" }, new[] { "OnRelease", "OnRelease" } })
-			{
-				UIButtonMessage m = press.AddComponent<UIButtonMessage>();
-				m.target = creature.gameObject;
-				m.trigger = (UIButtonMessage.Trigger)Enum.Parse(typeof(UIButtonMessage.Trigger), message[0]);
-				m.functionName = message[1];
-			}
-			Set(creatures, "ButtonPrefab", creature);
-			creaturePrefabs.SetActive(false);
+			Component creatures = CreatureGrid(summonWindow, "CreatureGrid");
+			CreatureButtons(creatures);
 			// Its two portals, each with a cancel button (pressed, then released, to refund the creature in it).
 			Type portalType = Find("SummonWindowPortal");
 			Array portals = Array.CreateInstance(portalType, 2);
@@ -150,6 +133,8 @@ namespace Host
 			Field(summonWindow, "Portals").SetValue(summonWindow, portals);
 			Button(Make(summonWindow, "RushButton", summonWindow.gameObject), summonWindow.gameObject, "OnRushButtonClicked");
 			Button(Obj("BackButton", summonWindow.gameObject, UI), summonWindow.gameObject, "OnBackButtonClicked");
+
+			BuildingWindows(buildUI, hud);
 
 			// The dialog's gem button (a purchase prompt's "buy for gems"): a click reaches the dialog's first button.
 			GameObject gemParent;
@@ -171,6 +156,143 @@ namespace Host
 					root.transform.Find("Confirm/ConfirmButton").gameObject.AddComponent<UIExceptionObject>().tutorialSequences =
 						new[] { TutorialSequenceID.TUTORIAL_SPIKE_TRAP_PLACE };
 			});
+		}
+
+		// A creature grid's button prefab, kept under a hidden holder: a press and release on its Button is a click
+		// (the summon window summons one; the training room selects the creature).
+		static void CreatureButtons(Component grid)
+		{
+			GameObject creaturePrefabs = Obj("Prefabs", grid.gameObject, UI);
+			Component creature = Add(Obj("CreatureGridButton", creaturePrefabs, UI), "CreatureGridButton");
+			PressAndRelease(creature);
+			Set(grid, "ButtonPrefab", creature);
+			creaturePrefabs.SetActive(false);
+		}
+
+		// A window's creature grid (of the given script) with its minion grid.
+		static Component CreatureGrid(Component window, string script)
+		{
+			Component grid = Add(Obj("CreatureGrid", window.gameObject, UI), script);
+			Set(window, "CreatureGrid", grid);
+			object minions = Activator.CreateInstance(Field(grid, "MinionGrid").FieldType);
+			Set(minions, "Grid", Obj("MinionGrid", grid.gameObject, UI).AddComponent<UIGrid>());
+			Set(grid, "MinionGrid", minions);
+			return grid;
+		}
+
+		// A creature button's Button: a press, then a release, is its click (disabled while the creature cannot be taken).
+		static void PressAndRelease(Component creature)
+		{
+			GameObject press = Make(creature, "Button", creature.gameObject);
+			press.AddComponent<BoxCollider>();
+			foreach (string[] message in new[] { new[] { "OnPress", "OnClick" }, new[] { "OnRelease", "OnRelease" } })
+			{
+				UIButtonMessage m = press.AddComponent<UIButtonMessage>();
+				m.target = creature.gameObject;
+				m.trigger = (UIButtonMessage.Trigger)Enum.Parse(typeof(UIButtonMessage.Trigger), message[0]);
+				m.functionName = message[1];
+			}
+		}
+
+		// The training room, library and guard post windows (the building panel's TrainingRoom, Library and
+		// Immortals buttons open them): the parts their code reads, each named after its field, and their buttons.
+		static void BuildingWindows(Component buildUI, GameObject hud)
+		{
+			// The training room: a grid of creatures to pick from (as the summon window's), the pick's train,
+			// rush, cancel and rush-undo buttons, and back.
+			Component training = HudWindow(buildUI, "TrainingRoomWindow", hud, "TrainingRoomWindow");
+			GameObject trainingGo = training.gameObject;
+			Component grid = CreatureGrid(training, "CreatureGrid");
+			CreatureButtons(grid);
+			foreach (string name in new[] { "ProgressBar", "ProgressBarLabel", "TrainingInfo", "CreatureIconParent", "CreatureIcon",
+				"CreatureIconBackground", "CreatureTrainingBackground", "BolsterButton", "RushResrouceDisplay", "TrainResourceDisplay",
+				"TimerLabel", "TimerValue", "IdleText", "NextLevelText", "RushCancelSlider" })
+				Make(training, name, trainingGo);
+			foreach (string name in new[] { "Train", "Rush", "Cancel", "RushCancel" })
+				Button(Make(training, name + "Button", trainingGo), trainingGo, "On" + name + "Clicked");
+			Button(Obj("BackButton", trainingGo, UI), trainingGo, "OnBackButtonClicked");
+
+			// The library: the spell list (its item prefab kept under a hidden holder; a click on an item selects
+			// it), the selected spell's page with its research, rush, cancel and rush-undo buttons, and back.
+			Component library = HudWindow(buildUI, "LibraryWindow", hud, "LibraryWindow");
+			GameObject libraryGo = library.gameObject;
+			Make(library, "LeftPagePanel", libraryGo).AddComponent<UIDraggablePanel>();
+			Set(library, "LeftPageGrid", Obj("LeftPageGrid", libraryGo, UI).AddComponent<UIGrid>());
+			GameObject right = Make(library, "RightPagePanel", libraryGo);
+			right.AddComponent<UIDraggablePanel>();
+			right.AddComponent<UIPanelStretch>();
+			GameObject spellPrefabs = Obj("Prefabs", libraryGo, UI);
+			Component spellItem = Add(Obj("LibraryWindowListItem", spellPrefabs, UI), "LibraryWindowListItem");
+			Button(spellItem.gameObject, spellItem.gameObject, "OnClicked");
+			object prefabs = Activator.CreateInstance(Field(library, "Prefabs").FieldType);
+			Set(prefabs, "ListItem", spellItem);
+			Set(library, "Prefabs", prefabs);
+			spellPrefabs.SetActive(false);
+			// The progress bar and the rush-undo slider each sit in a holder of their own (the page shows or hides the holder).
+			Make(library, "ProgressBar", Obj("Progress", libraryGo, UI));
+			Make(library, "RushCancelSlider", Obj("RushCancel", libraryGo, UI));
+			foreach (string name in new[] { "Research", "Rush", "RushCancel" })
+				Button(Make(library, name + "Button", libraryGo), libraryGo, "On" + name + "Clicked");
+			Button(Obj("CancelButton", libraryGo, UI), libraryGo, "OnCancelClicked");
+			Button(Obj("BackButton", libraryGo, UI), libraryGo, "OnBackButtonClicked");
+
+			// The guard post's immortals: the owned and unowned grids (a click on a button reaches its OnClick: it selects the immortal),
+			// the selection's panel with its buy, set-active, revive and cancel buttons, the colours, and back.
+			Component immortals = HudWindow(buildUI, "ImmortalsWindow", hud, "ImmortalWindow");
+			GameObject immortalsGo = immortals.gameObject;
+			Make(immortals, "ColorScheme", immortalsGo);
+			Component immortalGrid = Add(Obj("ImmortalGrid", immortalsGo, UI), "ImmortalGrid");
+			Set(immortals, "ImmortalGrid", immortalGrid);
+			foreach (string name in new[] { "OwnedGrid", "UnownedGrid" })
+			{
+				object collapsible = Parts(Field(immortalGrid, name).FieldType, Obj(name, immortalGrid.gameObject, UI));
+				Set(immortalGrid, name, collapsible);
+				Component table = (Component)Field(collapsible, "Table").GetValue(collapsible);
+				Set(table, "Bounds", Obj("Bounds", table.gameObject, UI).AddComponent<UISprite>());   // the table's backdrop, stretched to its rows
+			}
+			Button(Obj("Background", immortalGrid.gameObject, UI), immortalGrid.gameObject, "OnBackgroundClicked");   // deselects
+			GameObject immortalPrefabs = Obj("Prefabs", immortalGrid.gameObject, UI);
+			Component immortalButton = Add(Obj("ImmortalGridButton", immortalPrefabs, UI), "ImmortalGridButton");
+			Set(immortalGrid, "ButtonPrefab", immortalButton);
+			immortalPrefabs.SetActive(false);
+			object panel = Parts(Field(immortals, "SelectedPanel").FieldType, Obj("SelectedPanel", immortalsGo, UI));
+			Set(immortals, "SelectedPanel", panel);
+			// The countdown of a purchase or a rushed revive has no description (that reads an owned immortal's state).
+			Set(Field(panel, "CancelTimer").GetValue(panel), "DescriptionLabel", null);
+			object controls = Field(panel, "SelectedControls").GetValue(panel);
+			Button((GameObject)Field(controls, "SelectAsActiveButton").GetValue(controls), immortalsGo, "OnSetActiveClicked");
+			Button((GameObject)Field(controls, "CancelButton").GetValue(controls), immortalsGo, "OnCancelClicked");
+			foreach (string[] part in new[] { new[] { "BuyNowButton", "OnBuyNowClicked" }, new[] { "ReviveButton", "OnRushButtonClicked" } })
+			{
+				object button = Field(controls, part[0]).GetValue(controls);
+				Button((GameObject)Field(button, "ParentObject").GetValue(button), immortalsGo, part[1]);
+				// The buy button's price shows in its display's first element.
+				Component display = (Component)Field(button, "ResourceDisplay").GetValue(button);
+				FieldInfo elements = Field(display, "Elements");
+				Array one = Array.CreateInstance(elements.FieldType.GetElementType(), 1);
+				one.SetValue(Parts(elements.FieldType.GetElementType(), display.gameObject), 0);
+				elements.SetValue(display, one);
+			}
+			Button(Obj("BackButton", immortalsGo, UI), immortalsGo, "OnBackButtonClicked");
+		}
+
+		// A [Serializable] part of a script, made before the engine fills the scene (which leaves a set part's own fields
+		// alone): each object or script it names is made under parent, named after its field; nested parts likewise.
+		static object Parts(Type type, GameObject parent)
+		{
+			object part = Activator.CreateInstance(type);
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+			{
+				Type t = f.FieldType;
+				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+				if (t == typeof(GameObject))
+					f.SetValue(part, Obj(f.Name, parent, UI));
+				else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
+					f.SetValue(part, t == typeof(Transform) ? (object)Obj(f.Name, parent, UI).transform : Obj(f.Name, parent, UI).AddComponent(t));
+				else if (t.IsClass && t.IsSerializable && t.Namespace == null && !t.IsArray && t != typeof(string))
+					f.SetValue(part, Parts(t, Obj(f.Name, parent, UI)));
+			}
+			return part;
 		}
 
 		// A resource meter on the HUD, set into the controller's field, its add button inside it.

@@ -265,17 +265,25 @@ namespace Host
 			return panel.AddComponent<UIDraggablePanel>();
 		}
 
-		// A troop dialog, hidden: its creature grid holds a grid of creature buttons (a button's prefab under a hidden holder).
+		// A troop dialog, hidden: its creature grid holds a grid of creature buttons (a button's prefab under a hidden
+		// holder; a press and release on its Button queues one, its cancel button takes one off), the action button
+		// (donate or withdraw, then cancel while it counts down), the cooldown overlay with its gem rush button (and
+		// the rush's cancel while that counts down), and close.
 		static void TroopsDialog(Component owner, string field, GameObject parent, string script)
 		{
 			Component dialog = Add(Obj(field, parent, UI), script);
 			Set(owner, field, dialog);
-			Component grid = Add(Obj("CreatureGrid", dialog.gameObject, UI), "CreatureGrid");
-			Set(dialog, "CreatureGrid", grid);
-			object minions = Activator.CreateInstance(Field(grid, "MinionGrid").FieldType);
-			Set(minions, "Grid", Obj("MinionGrid", grid.gameObject, UI).AddComponent<UIGrid>());
-			Set(grid, "MinionGrid", minions);
-			Row(grid, "ButtonPrefab", "GuildCreatureGridButton", new[] { "CancelButton", "OnCancelClick" });
+			Component grid = CreatureGrid(dialog, "GuildCreatureGrid");
+			PressAndRelease(Row(grid, "ButtonPrefab", "GuildCreatureGridButton", new[] { "CancelButton", "OnCancelClick" }));
+			GameObject action = Make(dialog, "ActionButtonParent", dialog.gameObject);
+			GameObject actionButton = Obj("ActionButton", action, UI);
+			actionButton.AddComponent<BoxCollider>();
+			Button(actionButton, dialog.gameObject, "OnActionButtonClick");
+			GameObject overlay = Make(dialog, "CooldownOverlay", dialog.gameObject);
+			Button(Obj("RushButton", Make(dialog, "CoolDownParent", overlay), UI), dialog.gameObject, "RushCoolDownClicked");
+			Button(Obj("CancelRushButton", Make(dialog, "RushTimeParent", overlay), UI), dialog.gameObject, "CancelRushClicked");
+			overlay.SetActive(false);
+			Button(Obj("CloseButton", dialog.gameObject, UI), dialog.gameObject, "OnCloseButtonClicked");
 			dialog.gameObject.SetActive(false);
 		}
 

@@ -133,14 +133,26 @@ namespace Host
 			}
 
 			// The immortal offers, each hidden until an immortal falls: revive the player's own, or capture
-			// the opponent's; the purchase button buys it.
+			// the opponent's, with its icon, tier and price; the button's reveal opens the purchase button,
+			// which buys it (the expand button reopens it once it folds away).
 			foreach (string offerType in new[] { "ImmortalReviveButton", "ImmortalCaptureButton" })
 			{
 				GameObject go = Obj(offerType, hud, UI);
 				Component offer = Add(go, offerType);
 				Button(Make(offer, "PurchaseButton", go), go, "OnPurchaseClicked");
-				Make(offer, "PurchaseButtonReveal", go, typeof(TweenScale));
-				Make(offer, "FullButtonReveal", go, typeof(TweenScale));
+				Button(Make(offer, "ExpandPurchaseButton", go), go, "OnExpandPurchaseClicked");
+				foreach (string[] reveal in new[] { new[] { "PurchaseButtonReveal", "OnPurchaseButtonTweenComplete" }, new[] { "FullButtonReveal", "OnRevealTweenComplete" } })
+				{
+					TweenScale tween = Make(offer, reveal[0], go, typeof(TweenScale)).GetComponent<TweenScale>();
+					tween.duration = 0.2f;
+					tween.eventReceiver = go;
+					tween.callWhenFinished = reveal[1];
+					tween.enabled = false;
+				}
+				Make(offer, "ImmortalIcon", go);
+				Make(offer, "ImmortalLevelLabel", go);
+				Make(offer, "ResourceDisplay", go);
+				Set(offer, "PurchaseButtonTimeoutS", 5f);
 			}
 
 			// The deploy bar sits in its own panel (a replay or the scouting tutorial hides that panel); a

@@ -179,10 +179,9 @@ namespace Host
 			}
 		}
 
-		// The raid HUD's tutorial window, for the first-time tutorial's raids (their steps show in it).
+		// The raid HUD's tutorial window, for the first-time tutorial's raids (their steps show in it) and the hints of later raids.
 		static partial void SessionRaidHud(GameObject hud)
 		{
-			if (GameManager.CurrentPlayer == null || GameManager.CurrentPlayer.saved_tutorial_sequence == TutorialSequenceID.TUTORIAL_COMPLETE) return;
 			SessionTutorialWindow(hud);
 		}
 

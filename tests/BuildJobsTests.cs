@@ -313,50 +313,135 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Jobs 24 and 25: goblins trained and the training rushed with gems reach tier 1; the heal spell's
-    // research cancelled, then started again and rushed, becomes known (on the server's record too).
-    [Fact]
-    public void TrainAndRushGoblinsThenResearchHeal()
+    /// <summary>A room bought from the shop's rooms page, dragged to a tile and confirmed; rushed from its panel.</summary>
+    Building PlaceAndRushRoom(string type, IntVector2 at)
     {
-        PlayerData player = GameManager.CurrentPlayer;
+        m_s.Run("click HUD/ShopButton");
+        m_s.Run("click 000_Rooms/Button");
+        string item = GameObject.Find("UI Root/Shop/Views/CategoryView/Grid").transform.Cast<Transform>().First(t => t.name.EndsWith("_" + type)).name;
+        m_s.Run("click " + item + "/Button");
+        BuildCursor cursor = GameManager.BuildManager.BuildCursor;
+        m_s.Drag(cursor.Position, at);
+        m_s.Run("click ConfirmButton");
+        BuyShortfall();
+        Assert.True(m_s.Until(() => BuildingAt(at.x, at.y) != null), "PlaceBuilding not recorded");
+        return RushRoom(GameManager.Layout.GetBuildingAt(at));
+    }
+
+    /// <summary>The purchase prompt for resources short of a cost (the earlier jobs spent them): the rest bought with gems.</summary>
+    void BuyShortfall()
+    {
+        if (Host.Commands.Screen().Contains("DIALOG_PURCHASE"))
+            m_s.Run("click ResourceButton1");
+    }
+
+    /// <summary>A room under construction selected and rushed from its panel; selected again.</summary>
+    Building RushRoom(Building room)
+    {
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != room; i++)
+            m_s.Tap(room.Tile);
+        m_s.Run("click RushSlot/RushButton");
+        Assert.True(m_s.Until(() => (int)BuildingAt(room.Tile.x, room.Tile.y)["tier"] == 0), "FinishBuilding not recorded: " + Host.Commands.Screen());
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != room; i++)
+            m_s.Tap(room.Tile);
+        return room;
+    }
+
+    // Job 24, typed: a training room bought from the shop and rushed; its panel's training button opens the
+    // training room, where the goblin picked and trained starts the training (paid, on the server's record);
+    // a second pick while it runs is refused; cancelled (confirmed in the dialog) it ends; trained again and
+    // rushed, the goblin reaches tier 1 for gems (on the server's record too).
+    [Fact]
+    public void TrainAGoblinInANewTrainingRoomAndRushIt()
+    {
+        PlaceAndRushRoom("training_room", new IntVector2(9, 6));
+        m_s.Run("click TrainingRoomSlot/TrainingRoomButton");
+        Assert.Equal(BuildUIController.State.TrainingRoom, BuildUIController.CurrentState);
+        const string goblin = "TrainingRoomWindow/CreatureGrid/MinionGrid/0/Button", troll = "TrainingRoomWindow/CreatureGrid/MinionGrid/1/Button";
+        m_s.Run("click " + goblin);
+        m_s.Run("click TrainingRoomWindow/TrainButton");
+        BuyShortfall();
+        Assert.True(m_s.Until(() => (string)m_s.Player["train_creature"] == "goblin"), "TrainCreature not recorded: " + Host.Commands.Screen());
+        m_s.Run("click " + troll);
+        Assert.Contains("ERR_TRAINING_IN_PROGRESS", Host.Commands.Screen());
+        Assert.Equal("goblin", GameManager.CurrentPlayer.train_creature);
+
+        m_s.Run("click TrainingRoomWindow/CancelButton");
+        m_s.Run("click Button1");
+        Assert.True(m_s.Until(() => m_s.Player["train_creature"].Type == JTokenType.Null), "CancelTrainCreature not recorded: " + Host.Commands.Screen());
+        m_s.Run("click " + goblin);
+        m_s.Run("click TrainingRoomWindow/TrainButton");
+        BuyShortfall();
         long gems = m_s.Gems();
-        Assert.True(player.TrainCreature("goblin"));
-        Assert.False(player.TrainCreature("troll"));   // one at a time
-        Assert.True(m_s.Until(() => (string)m_s.Player["train_creature"] == "goblin"), "TrainCreature not recorded");
-        Assert.True(player.FinishTrainCreature(true));
-        Assert.Equal(1u, player.GetCreatureTier("goblin"));
+        m_s.Run("click TrainingRoomWindow/RushButton");
+        Assert.Equal(1u, GameManager.CurrentPlayer.GetCreatureTier("goblin"));
         Assert.True(m_s.Until(() => m_s.Player["train_creature"].Type == JTokenType.Null
             && ((JArray)m_s.Player["creature_tiers"]).Any(t => (string)t["creature_type"] == "goblin" && (int)t["tier"] == 1)), "FinishTrainCreature not recorded");
         Assert.True(m_s.Gems() < gems, "the rush cost no gems");
-
-        Assert.True(player.ResearchSpell("heal", SyncClock.Current));
-        Assert.True(m_s.Until(() => (string)m_s.Player["research_spell"] == "heal"), "ResearchSpell not recorded");
-        Assert.True(player.CancelSpellResearch());
-        Assert.True(m_s.Until(() => m_s.Player["research_spell"].Type == JTokenType.Null), "CancelResearchSpell not recorded");
-        Assert.True(player.ResearchSpell("heal", SyncClock.Current));
-        gems = m_s.Gems();
-        Assert.True(player.FinishSpellResearch(true));
-        Assert.True(player.SpellKnown("heal"));
-        Assert.True(m_s.Until(() => ((JArray)m_s.Player["spell_tiers"]).Any(t => (string)t["spell_type"] == "heal")), "FinishResearchSpell not recorded");
-        Assert.True(m_s.Gems() < gems, "the rush cost no gems");
+        m_s.Run("click TrainingRoomWindow/BackButton");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 26: an immortal hired joins the owned immortals by the server's reply, and set active it
-    // guards the dungeon; one not owned cannot be set active.
+    // Job 25, typed: a library (put on free floor by code: the one spot the starting dungeon leaves for a room
+    // holds the training room) rushed from its panel; its library button opens the spell list, where heal picked
+    // and researched (the gold short bought with gems) starts the research (on the server's record); rushed, heal
+    // becomes known for gems (on the server's record too).
+    [Fact]
+    public void ResearchHealInANewLibraryAndRushIt()
+    {
+        // Rooms keep a tile apart: placing from the shop is job 9's path.
+        RushRoom(GameManager.BuildManager.PlaceBuilding(new IntVector2(12, 8), "library"));
+        m_s.Run("click LibrarySlot/LibraryButton");
+        Assert.Equal(BuildUIController.State.Library, BuildUIController.CurrentState);
+        string heal = GameObject.Find("LeftPageGrid").transform.Cast<Transform>()
+            .First(t => t.GetComponent<LibraryWindowListItem>().Data.spell_name == "heal").name;
+        m_s.Run("click LeftPageGrid/" + heal);
+        m_s.Run("click LibraryWindow/ResearchButton");
+        BuyShortfall();
+        Assert.True(m_s.Until(() => (string)m_s.Player["research_spell"] == "heal"), "ResearchSpell not recorded: " + Host.Commands.Screen());
+        long gems = m_s.Gems();
+        m_s.Run("click LibraryWindow/RushButton");
+        Assert.True(GameManager.CurrentPlayer.SpellKnown("heal"));
+        Assert.True(m_s.Until(() => ((JArray)m_s.Player["spell_tiers"]).Any(t => (string)t["spell_type"] == "heal")), "FinishResearchSpell not recorded");
+        Assert.True(m_s.Gems() < gems, "the rush cost no gems");
+        m_s.Run("click LibraryWindow/BackButton");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
+    }
+
+    // Job 26, typed: a guard post (put on free floor by code: the one spot the starting dungeon leaves for a room
+    // holds the training room) rushed from its panel; its immortals button opens the immortals window, where the
+    // warlock picked and bought is hired after the purchase's countdown, unless cancelled in it; hired and set
+    // active, it guards the dungeon (on the server's record too).
     [Fact]
     public void HireAnImmortalAndSetItActive()
     {
-        GameManager.CreatureManager.PurchaseCreature("immortal_warlock");
-        Assert.True(m_s.Until(() => GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock") != null), "no immortals reply");
-        GameManager.CreatureManager.SetActiveImmortal("immortal_warlock");
+        RushRoom(GameManager.BuildManager.PlaceBuilding(new IntVector2(10, 12), "guard_post"));
+        m_s.Run("click ImmortalsSlot/ImmortalsButton");
+        Assert.Equal(BuildUIController.State.Immortals, BuildUIController.CurrentState);
+        m_s.Run("click ImmortalGrid/UnownedGrid/Grid/0");
+        m_s.Run("click BuyNowButton/ParentObject");
+        m_s.Run("click SelectedControls/CancelButton");
+        m_s.Until(() => false, GameManager.CoreData.rush_timer_s + 0.5);
+        Assert.Null(GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock"));
+
+        long stone;
+        lock (m_s.Server.Accounts.Lock)
+            stone = (long)m_s.Player["stone"];
+        m_s.Run("click BuyNowButton/ParentObject");
+        Assert.True(m_s.Until(() => GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock") != null
+            && ((JArray)m_s.Player["army"]["owned_immortals"]).Count == 1), "no immortals reply: " + Host.Commands.Screen());
+        lock (m_s.Server.Accounts.Lock)
+            Assert.Equal(stone - 100, (long)m_s.Player["stone"]);   // the warlock's price
+        m_s.Run("click SelectedControls/SelectAsActiveButton");
         Assert.True(m_s.Until(() => (string)m_s.Player["army"]["active_immortal"] == "immortal_warlock"), "SetActiveImmortal not recorded");
         Assert.Equal("immortal_warlock", GameManager.CurrentPlayer.army.active_immortal);
-        GameManager.CreatureManager.SetActiveImmortal("goblin");
-        Assert.Equal("immortal_warlock", GameManager.CurrentPlayer.army.active_immortal);
+        m_s.Run("click ImmortalsWindow/BackButton");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 26: the active immortal knocked down (as a lost defence leaves it: the client's army and the server's
-    // record) has its revive rushed for gems; the server's reply leaves it standing.
+    // Job 26, typed: the active immortal knocked down (set up by code as a lost defence leaves it: the client's
+    // army and the server's record); in the guard post's immortals window its revive is rushed for gems, and the
+    // server's reply leaves it standing.
     [Fact]
     public void RushTheReviveOfAKnockedDownImmortal()
     {
@@ -366,10 +451,18 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock").knockdown_timer.Start(3600000, 100);
         Assert.True(GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock").IsDazed);
         uint gems = GameManager.CurrentPlayer.gems;
-        GameManager.CreatureManager.ReviveImmortal("immortal_warlock", true);
+        Building post = Owned("guard_post");
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != post; i++)
+            m_s.Tap(post.Tile);
+        m_s.Run("click ImmortalsSlot/ImmortalsButton");
+        m_s.Run("click ImmortalGrid/Background");   // the selection shown as it was: deselected, then picked again
+        m_s.Run("click ImmortalGrid/OwnedGrid/Grid/0");
+        m_s.Run("click ReviveButton/ParentObject");
         Assert.True(GameManager.CurrentPlayer.gems < gems, "the rush cost no gems");
         Assert.True(m_s.Until(() => (long)((JArray)m_s.Player["army"]["owned_immortals"]).OfType<JObject>().Single()["knockdown_timer"]["acceleration_ms"] > 0
             && !GameManager.CurrentPlayer.army.GetOwnedImmortal("immortal_warlock").IsDazed), "ReviveImmortalRequest not recorded");
+        m_s.Run("click ImmortalsWindow/BackButton");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
     // Job 17, typed: the lair's panel's bolster button opens the bolster window; every free imp added (one more is

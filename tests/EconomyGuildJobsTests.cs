@@ -554,34 +554,156 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         Assert.DoesNotContain("damn", said);
     }
 
+    // Job 61, typed: the hall's donate button opens the troop dialog; two goblins tapped and donated (after the
+    // action's countdown) leave the keeper's army for the guild's, and the cooldown that starts is bought off
+    // with gems from its overlay (after the rush countdown). Tapped more often than the keeper has goblins,
+    // only the goblins there are queued: the rest are donated.
     [Fact]
-    public void Job61_DonateTroopsThenBuyOffTheCooldownAndWithdraw()
+    public void Job61_DonateTroopsBuyOffTheCooldownAndDonateTheRest()
     {
         CreateGuild("Pit Fiends");
         JObject goblins = ((JArray)Mine["army"]["army_list"]).OfType<JObject>().First(c => (string)c["creature"] == "goblin");
         int had = (int)goblins["count"];
-        GuildCreatureCount two = new GuildCreatureCount { creature_type = "goblin", creature_count = 2 };
-        GuildController.SendCreatureDeposit(new List<GuildCreatureCount> { two });
+        long gems = Gems;
+        User("click DonateTroopsButton");
+        string goblin = CreatureButton("DonateTroopsDialog", "goblin");
+        User("click " + goblin + "; click " + goblin + "; click DonateTroopsDialog/ActionButtonParent/ActionButton");
         Until(() => (int)goblins["count"] == had - 2, "troops not donated");
-        GuildController.SendCreatureDeposit(new List<GuildCreatureCount> { two });
-        Until(() => DialogShows(StringTables.Guild["DIALOG_GUILD_ERROR_TITLE"]), "cooldown not shown");
-        GuildController.SendResetArmyDonationCooldownRequest();
-        Until(() => Gems == 5000 - GameManager.CoreData.guild_creation_gem_cost - 200, "cooldown not bought off");
-        GuildController.SendCreatureWithdrawal(new List<GuildCreatureCount> { two });
-        Until(() => Mine["army"]["guild_army_list"].Any(), "troops not withdrawn");
+        Assert.Equal(2, (int)Guild()["army"]["goblin"]);
+        Until(() => HostLogin.Shown("DonateTroopsDialog/CooldownOverlay") != null, "no cooldown shown");
+        Assert.False(GameObject.Find(goblin).GetComponent<BoxCollider>().enabled);
+        // The cooldown, bought off from its overlay.
+        User("click DonateTroopsDialog/CooldownOverlay/CoolDownParent/RushButton");
+        Until(() => Gems == gems - GameManager.CoreData.guild_variables.donation_accelerate_cost, "cooldown not bought off");
+        Until(() => HostLogin.Shown("DonateTroopsDialog/CooldownOverlay") == null, "cooldown still shown");
+        // One tap more than the goblins left: the last is refused; the rest are donated.
+        for (int i = 0; i <= had - 2; i++)
+            User("click " + goblin);
+        Assert.False(GameObject.Find(goblin).GetComponent<BoxCollider>().enabled);
+        User("click DonateTroopsDialog/ActionButtonParent/ActionButton");
+        Until(() => (int)goblins["count"] == 0, "the rest not donated");
+        Assert.Equal(had, (int)Guild()["army"]["goblin"]);
     }
 
+    // Job 61, typed: with other members' goblins in the guild's pool, the guild lair's panel opens the withdraw
+    // dialog; two goblins tapped and withdrawn (after the action's countdown) join the keeper's guild army from the
+    // pool, and the cooldown is bought off with gems.
     [Fact]
-    public void Job62_DonateGoldRaisesTheGuildsTotal()
+    public void Job61_WithdrawGuildTroopsAtTheLairAndBuyOffTheCooldown()
+    {
+        CreateGuild("Pit Fiends");
+        SeedGuild(g =>
+        {
+            g.OfType<JObject>().First(x => (string)x["name"] == "Pit Fiends")["army"] = new JObject { ["goblin"] = 3 };
+            return g;
+        });
+        User("click GuildWindow/CloseButton");
+        Building lair = BuildGuildLair();
+        Tap(lair.Tile + IntVector2.One);
+        User("click UnitInfo/WithdrawTroopsSlot/WithdrawTroopsButton");
+        Assert.Equal(BuildUIController.State.WithdrawTroops, BuildUIController.CurrentState);
+        string goblin = CreatureButton("WithdrawTroopsDialog", "goblin");
+        Until(() => GameObject.Find(goblin).GetComponent<BoxCollider>().enabled, "no goblins to withdraw");
+        User("click " + goblin + "; click " + goblin + "; click WithdrawTroopsDialog/ActionButtonParent/ActionButton");
+        Until(() => Mine["army"]["guild_army_list"].Any(c => (string)c["creature"] == "goblin" && (int)c["count"] == 2), "troops not withdrawn");
+        Assert.Equal(1, (int)Guild()["army"]["goblin"]);
+        Until(() => HostLogin.Shown("WithdrawTroopsDialog/CooldownOverlay") != null, "no cooldown shown");
+        long gems = Gems;
+        User("click WithdrawTroopsDialog/CooldownOverlay/CoolDownParent/RushButton");
+        Until(() => Gems == gems - GameManager.CoreData.guild_variables.withdrawal_accelerate_cost, "cooldown not bought off");
+        User("click WithdrawTroopsDialog/CloseButton");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
+    }
+
+    // The keeper's guild lair, built the way a user does: the one the class's start put in the dungeon's data (for
+    // the guild's windows) gives way to one from the shop's rooms, set beside the floor east of the heart once six
+    // rock tiles there are dug (each dig rushed from its panel), and rushed from its own panel.
+    Building BuildGuildLair()
+    {
+        Building lair = GameManager.Layout.Buildings.Find(b => b.Type == "guild_lair");
+        if (lair != null)
+            return lair;
+        GameManager.DungeonData.RemoveBuilding(GameManager.DungeonData.GetBuildingByType("guild_lair"));
+        lock (m_server.Accounts.Lock) Mine["stone"] = 5000;
+        GameManager.CurrentPlayer.stone = 5000;
+        for (int x = 14; x <= 15; x++)
+            for (int y = 9; y <= 11; y++)
+            {
+                IntVector2 rock = new IntVector2(x, y);
+                Tap(rock, 1f);
+                Until(() => GameManager.JobManager.HasJobAtPosition<DigJob>(rock), "no dig at " + rock);
+                Tap(rock, 1f);
+                User("click DigInfo/RushButton");
+                Until(() => GameManager.Layout[rock].IsFlat, "not dug: " + rock);
+            }
+        User("click ShopButton; click 000_Rooms/Button");
+        User("click " + HostLogin.PathOf(HostLogin.Shown("_guild_lair/Button")));
+        BuildCursor cursor = GameManager.BuildManager.BuildCursor;
+        Vector2 a = ScreenPoint(cursor.Position, 0f), b = ScreenPoint(new IntVector2(13, 9), 0f);
+        User(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y));
+        Assert.True(cursor.IsPositionValid, "no room at " + cursor.Position);
+        User("click ConfirmButton");
+        lair = GameManager.Layout.Buildings.Find(b => b.Type == "guild_lair");
+        Tap(lair.Tile + IntVector2.One);
+        User("click UnitInfo/RushSlot/RushButton");
+        Until(() => !lair.IsBuilding, "lair not built");
+        Until(() => Mine["dungeons"][0]["buildings"].Any(x => (string)x["type"] == "guild_lair" && (int)x["tier"] == 0), "lair not recorded");
+        return lair;
+    }
+
+    static Vector2 ScreenPoint(IntVector2 tile, float height)
+    {
+        return Camera.main.WorldToScreenPoint(new Vector3(tile.x + 0.5f, height, tile.y + 0.5f));
+    }
+
+    // A user's tap on a dungeon tile (the floor, or the top of rock).
+    void Tap(IntVector2 tile, float height = 0f)
+    {
+        Vector2 at = ScreenPoint(tile, height);
+        User(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.y));
+    }
+
+    // The path of a troop dialog's creature button.
+    static string CreatureButton(string dialog, string creature)
+    {
+        GuildCreatureGridButton button = HostLogin.Shown(dialog).GetComponentsInChildren<GuildCreatureGridButton>().First(b => b.Creature == creature);
+        return HostLogin.PathOf(button.gameObject) + "/Button";
+    }
+
+    // The keeper's guild in the server's file.
+    JObject Guild()
+    {
+        return JArray.Parse(File.ReadAllText(Path.Combine(m_server.Settings.SaveDir, "guilds.json"))).OfType<JObject>()
+            .First(g => ((JArray)g["members"]).Any(m => (ulong)m["account"] == m_session.MyId));
+    }
+
+    // Job 62, typed: the perks view (from the roster) offers the donation only once the guild has reached the next
+    // perk's level: its level follows the achievement ranks the members have earned (a hundred combat points earn
+    // the first). Donating the gold the perk still needs with too little gold shows the gold prompt; the rest
+    // bought there with gems, the donation goes on: the keeper's gold goes to the guild, the perk bar fills.
+    [Fact]
+    public void Job62_DonateGoldForTheNextPerkOnceTheGuildHasItsLevel()
     {
         CreateGuild("Gold Hoard");
-        GuildDonateGoldResponse donated = Next<GuildDonateGoldResponse>(h => GuildController.GuildDonateGoldResponseReceived += h, h => GuildController.GuildDonateGoldResponseReceived -= h,
-            () => GuildController.SendGuildDonateGoldRequest(300));
-        Assert.Equal(300u, donated.total_gold_donated);
-        Assert.Equal(4700, (long)Mine["gold"]);
-        donated = Next<GuildDonateGoldResponse>(h => GuildController.GuildDonateGoldResponseReceived += h, h => GuildController.GuildDonateGoldResponseReceived -= h,
-            () => GuildController.SendGuildDonateGoldRequest(1000000));
-        Assert.Equal(GuildDonateGoldResponse.ResponseStatus.INSUFFICIENT_GOLD, donated.status);
+        User("click RosterButton; click ViewPerksButton");
+        Assert.NotNull(HostLogin.Shown("GuildWindow/PerksView"));
+        Assert.Null(HostLogin.Shown("PerksView/DonateButton"));
+        lock (m_server.Accounts.Lock) { Mine["combat_points_lifetime"] = 100; Mine["gold"] = 1000; }
+        GameManager.CurrentPlayer.gold = 1000;
+        Refresh(() => GameManager.GuildData.GuildLevel == 1, "guild level not raised");
+        User("click RosterButton; click ViewPerksButton");
+        uint needed = GuildWindowPerksView.GoldNeeded;
+        Assert.True(needed > 1000);
+        User("click PerksView/DonateButton; click DonateDialog/MaxButton; click DonateDialog/ConfirmButton");
+        Assert.True(DialogShows(StringTables.Ui["DIALOG_PURCHASE_GOLD_TITLE"]));
+        long gems = Gems;
+        User("click DialogWindow/LeftButtonSlot/ResourceButton1");
+        Until(() => (uint)Guild()["gold_donated"] == needed, "gold not donated");
+        Assert.True(Gems < gems);
+        Assert.Equal(0, (long)Mine["gold"]);
+        Until(() => GameManager.GuildData.goldDonated == needed && HostLogin.Shown("PerksView/DonateDialog") == null, "donation not shown");
+        Assert.Equal(1f, HostLogin.Shown("GuildWindow/PerksView").GetComponent<GuildWindowPerksView>().GoldDonatedSlider.sliderValue);
+        lock (m_server.Accounts.Lock) Mine["combat_points_lifetime"] = 0;
     }
 
     [Fact]

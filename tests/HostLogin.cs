@@ -9,6 +9,15 @@ using UnityEngine;
 // user's typed input (the EULA accepted, the imp slapped) until the HUD shows over the dungeon.
 public static class HostLogin
 {
+	// The environment settings the start sets, as they were before it; Stop puts them back.
+	static readonly string[] s_env = { "UNITY_STREAMING_ASSETS_PATH", "UNITY_RESOURCES_PATH", "http_proxy" };
+	static string[] s_saved;
+
+	static void SaveEnvironment()
+	{
+		if (s_saved == null) s_saved = s_env.Select(Environment.GetEnvironmentVariable).ToArray();
+	}
+
 	// The server stand-in on this address and ports, saving under dir, with the game's data and these options.
 	public static GameServer.Server Server(string address, int httpPort, int gamePort, string dir, params string[] options)
 	{
@@ -16,6 +25,7 @@ public static class HostLogin
 			"--save-dir", Path.Combine(dir, "saves"), "--data-dir", Path.Combine(RepoRoot(), "stubs", "GameServer", "data") };
 		GameServer.Server server = new GameServer.Server(GameServer.Settings.FromArgs(args.Concat(options).ToArray()));
 		server.Start();
+		SaveEnvironment();
 		Environment.SetEnvironmentVariable("http_proxy", "http://" + address + ":" + httpPort);
 		return server;
 	}
@@ -23,6 +33,7 @@ public static class HostLogin
 	// A fresh client in dir: the host's scenes, then TitleScreen (setUp runs just before it loads).
 	public static void Title(string dir, Action setUp = null)
 	{
+		SaveEnvironment();
 		Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", Path.Combine(RepoRoot(), "Zalvazo", "StreamingAssets"));
 		Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", Path.Combine(RepoRoot(), "Zalvazo", "Resources"));
 		EngineHost.Reset();
@@ -63,12 +74,14 @@ public static class HostLogin
 			&& LoadingScreen.GetState() == LoadingScreen.State.Null;
 	}
 
-	// The class's end: no game state left, the server down.
+	// The class's end: no game state left, the server down, the environment as it was.
 	public static void Stop(GameServer.Server server)
 	{
 		GameStateMachine.GameState = null;
 		EngineHost.Reset();
 		server.Stop();
+		for (int i = 0; s_saved != null && i < s_env.Length; i++) Environment.SetEnvironmentVariable(s_env[i], s_saved[i]);
+		s_saved = null;
 	}
 
 	// Frames on the real clock until the condition holds or the time is up; as the engine does, an exception

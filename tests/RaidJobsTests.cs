@@ -104,6 +104,12 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.Equal(rival, GameManager.PvpPlayer.dungeon_name);
         Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<DeployButton>().Any(b => b.CreatureType == "goblin")
             && UnityEngine.Object.FindObjectsOfType<SpellbookButton>().Any(b => b.SpellType == "lightning"), 5));
+        // A raid's hint (the first raid with an immortal) is tapped away first, as a user does.
+        for (int i = 0; i < 20 && HostLogin.Shown("UI Root/TutorialWindow/TutorialWindowAnchor/ColliderBackground") != null; i++)
+        {
+            Type("click TutorialWindowAnchor/ColliderBackground");
+            Pump(() => false, 0.2);
+        }
     }
 
     // The screen point over the middle of a building of the raided dungeon.
@@ -126,6 +132,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(Pump(() => (int)Me.Player["army"]["army_list"][0]["count"] == army - 1, 5), Host.Commands.Screen());
         Assert.Single(GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_MINION), c => c.Team == Creature.TeamType.Offensive);
         Assert.True(GameManager.CombatManager.Started);
+        LeaveRaid();
     }
 
     [Fact]
@@ -142,6 +149,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(Pump(() => (long)Me.Player["mana"] == mana - 20, 5), Host.Commands.Screen());
         Assert.Equal(mana - 20, GameManager.CurrentPlayer.mana);
         Assert.Equal(experience + 1, (long)Me.Player["spell_tiers"][0]["experience"]);
+        LeaveRaid();
     }
 
     // Deploys one goblin by the user's taps.
@@ -202,6 +210,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.Equal(gems - 10 - 7, (long)Me.Player["gems"]);   // 5 + 20 mana at 0.1 a gem
         Assert.Equal(100u, GameManager.CurrentPlayer.mana);
         Assert.Equal((uint)(gems - 17), GameManager.CurrentPlayer.gems);
+        LeaveRaid();
     }
 
     [Fact]
@@ -255,6 +264,187 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(Pump(() => GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_heart").FlaggedForDisableTap, 3));
         Type("tap " + ScreenOf("dungeon_heart"));
         Assert.True(Pump(() => GameManager.CombatManager.GetDamagePercent() > 0, 10), Host.Commands.Screen());
+        QuitToScoreboard();
+    }
+
+    // The player owns the warlock immortal and has it active, on the server and in the client's army.
+    void GiveImmortal()
+    {
+        JObject army = (JObject)Me.Player["army"];
+        army["owned_immortals"] = new JArray(new JObject { ["immortal_type"] = "immortal_warlock", ["captured_by_id"] = 0 });
+        army["active_immortal"] = "immortal_warlock";
+        ArmyData mine = GameManager.CurrentPlayer.army;
+        mine.owned_immortals.Clear();
+        mine.owned_immortals.Add(new ArmyData.OwnedImmortal { immortal_type = "immortal_warlock" });
+        mine.active_immortal = "immortal_warlock";
+    }
+
+    // The immortal given back, so that the other raids go without it.
+    void TakeImmortal()
+    {
+        Me.Player["army"]["owned_immortals"] = new JArray();
+        Me.Player["army"]["active_immortal"] = null;
+        GameManager.CurrentPlayer.army.owned_immortals.Clear();
+        GameManager.CurrentPlayer.army.active_immortal = null;
+    }
+
+    [Fact]
+    public void Job32_TypedImmortalDeploysThenTakesTheTargetTappedForIt()
+    {
+        GiveImmortal();
+        try
+        {
+            EnterPvpRaid("Hero Keep");
+            Type("click DeployWindow/Grid/immortal_warlock");
+            DeployButton button = GameManager.CombatController.CurrentDeployButton;
+            Assert.Equal("immortal_warlock", button.CreatureType);
+            Vector2 at = DeployPoint();
+            Type("tap " + at.x + " " + at.y);
+            Creature hero = button.ControlledCreature;
+            Assert.NotNull(hero);
+            Assert.Equal(DeployButton.DeployButtonBehavior.Control, button.State);
+
+            // Its button, still selected, now commands the hero: a tap on a building makes it the hero's target
+            // (the target arrow over it), and the hero makes for it.
+            Building mine = GameManager.Layout.Buildings.Find(b => b.Type == "gold_mine");
+            Type("tap " + ScreenOf("gold_mine"));
+            Assert.Same(mine, hero.CommandedTarget);
+            Assert.False(button.Selected);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("immortal_target_arrow"));
+            Assert.True(Pump(() => hero.Target == mine, 5), "target " + hero.Target);
+
+            // Pressed again, the button shows the arrows over the buildings the hero may be sent to.
+            Type("click DeployWindow/Grid/immortal_warlock");
+            Assert.True(GameManager.CombatController.ShowControlIndicators);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("immortal_select_arrow"));
+            Type("tap " + ScreenOf("dungeon_heart"));
+            Assert.Equal("dungeon_heart", hero.CommandedTarget.Type);
+            LeaveRaid();
+        }
+        finally
+        {
+            TakeImmortal();
+        }
+    }
+
+    [Fact]
+    public void Job33_TypedReviveBringsTheKnockedDownImmortalBackForGemsOnTheServer()
+    {
+        GiveImmortal();
+        try
+        {
+            EnterPvpRaid("Revive Keep");
+            Type("click DeployWindow/Grid/immortal_warlock");
+            Type("tap " + ScreenOf("dungeon_entrance"));
+            Creature hero = GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_ACTIVE_IMMORTAL).Single();
+            long gems = (long)Me.Player["gems"];
+
+            // Knocked down (brought about here): the server starts its knock-down time, the revive offer shows.
+            hero.Kill(null);
+            JObject immortal = (JObject)Me.Player["army"]["owned_immortals"][0];
+            Assert.True(Pump(() => immortal["knockdown_timer"] != null && HostLogin.Shown("UI Root/ImmortalReviveButton/PurchaseButton") != null, 5), Host.Commands.Screen());
+            uint cost = DkUtil.GetReviveImmortalGemCost();
+            Assert.True(cost > 0);
+
+            // Too few gems: the gem store's prompt, nothing bought.
+            uint had = GameManager.CurrentPlayer.gems;
+            GameManager.CurrentPlayer.gems = 0;
+            Type("click ImmortalReviveButton/PurchaseButton");
+            Assert.Contains("STORE_NOT_ENOUGH_GEMS_TEXT", Host.Commands.Screen());
+            GameManager.CurrentPlayer.gems = had;
+            Type("click DialogWindow/CenterButtonSlot/Button1");
+            Pump(() => false, 0.3);
+
+            Type("click ImmortalReviveButton/PurchaseButton");
+            Assert.True(Pump(() => (long)Me.Player["gems"] == gems - cost, 5), Host.Commands.Screen());
+            Assert.Equal(had - cost, GameManager.CurrentPlayer.gems);
+            Assert.True((long)immortal["knockdown_timer"]["acceleration_ms"] > 0);
+            Creature revived = GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_ACTIVE_IMMORTAL).Single();
+            Assert.NotSame(hero, revived);
+            Assert.False(revived.Dead);
+            LeaveRaid();
+        }
+        finally
+        {
+            TakeImmortal();
+        }
+    }
+
+    [Fact]
+    public void Job33_TypedCaptureTakesTheOpponentsKnockedDownImmortalForGoldOnTheServer()
+    {
+        // The opponent keeps an active immortal at its guard post; the player has a guard post to hold a captive.
+        GameServer.Account rival = Rival("Captor Keep", 5000);
+        rival.Player["army"]["owned_immortals"] = new JArray(new JObject { ["immortal_type"] = "immortal_warlock", ["captured_by_id"] = 0 });
+        rival.Player["army"]["active_immortal"] = "immortal_warlock";
+        ((JArray)rival.Player["dungeons"][0]["buildings"]).Add(new JObject { ["type"] = "guard_post", ["tier"] = 0, ["position"] = new JObject { ["x"] = 12, ["y"] = 11 },
+            ["build_start_time"] = 0, ["build_acceleration_ms"] = 0, ["time_of_last_harvest"] = 0, ["num_bolstering_imps"] = 0, ["pvp_damage_percent"] = 0, ["consumed"] = false });
+        m_server.Accounts.Save(rival);
+        var own = GameManager.CurrentPlayer.Dungeon.buildings;
+        own.Add(new DungeonData.Building { type = "guard_post", tier = 0 });
+        try
+        {
+            EnterPvpRaid("Captor Keep");
+            DeployGoblin();
+            // The defender's immortal stands at its guard post (nothing in the raid spawns it yet) and is
+            // knocked down (both brought about here); the server starts its knock-down time, the capture offer shows.
+            Creature enemy = GameManager.CreatureManager.SpawnCreature("immortal_warlock", SpawnType.ST_INIT, "guard_post", Creature.TeamType.Defensive, -1, MinionType.MT_ACTIVE_IMMORTAL);
+            enemy.Kill(null);
+            JObject immortal = (JObject)rival.Player["army"]["owned_immortals"][0];
+            Assert.True(Pump(() => immortal["knockdown_timer"] != null && HostLogin.Shown("UI Root/ImmortalCaptureButton/PurchaseButton") != null, 5), Host.Commands.Screen());
+            own.RemoveAll(b => b.type == "guard_post");   // the player's dungeon as it was, before it loads again
+            long gold = (long)Me.Player["gold"];
+
+            // Too little gold: the message, nothing captured.
+            uint had = GameManager.CurrentPlayer.gold;
+            GameManager.CurrentPlayer.gold = 0;
+            Type("click ImmortalCaptureButton/PurchaseButton");
+            Assert.Contains("IMMORTAL_CAPTURE_NO_GOLD", Host.Commands.Screen());
+            GameManager.CurrentPlayer.gold = had;
+            Type("click ImmortalCaptureButton/ExpandPurchaseButton");
+
+            Type("click ImmortalCaptureButton/PurchaseButton");
+            Assert.True(Pump(() => (long)Me.Player["gold"] == gold - 1000, 5), Host.Commands.Screen());   // core.json: capture for 1000 gold
+            Assert.Equal(had - 1000, GameManager.CurrentPlayer.gold);
+            Assert.Equal((long)Me.AccountId, (long)immortal["captured_by_id"]);
+            Assert.Equal("immortal_warlock", (string)Me.Player["army"]["captured_immortal"]["immortal_type"]);
+            Assert.Empty(GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_ACTIVE_IMMORTAL).Where(c => c.Team == Creature.TeamType.Defensive));
+            LeaveRaid();
+        }
+        finally
+        {
+            own.RemoveAll(b => b.type == "guard_post");
+            Me.Player["army"]["captured_immortal"] = null;
+        }
+    }
+
+    [Fact]
+    public void Job35_AGoblinWalkingIntoTheOpponentsSpikeTrapSpendsItOnTheServer()
+    {
+        // The opponent's spike trap lies between its entrance (where raiders land) and its heart.
+        GameServer.Account rival = Rival("Trap Keep", 5000);
+        JObject trap = ((JArray)rival.Player["dungeons"][0]["buildings"]).OfType<JObject>().Single(b => (string)b["type"] == "trap_spike");
+        trap["position"] = new JObject { ["x"] = 9, ["y"] = 12 };
+        m_server.Accounts.Save(rival);
+        EnterPvpRaid("Trap Keep");
+
+        DeployGoblin();
+        Assert.True(Pump(() => (bool)trap["consumed"], 10), Host.Commands.Screen());
+        LeaveRaid();
+    }
+
+    // A raid once fought left by the HUD's leave button, its prompt and the scoreboard's return, so that
+    // the next test need not wait for the raid's end.
+    void LeaveRaid()
+    {
+        QuitToScoreboard();
+        Type("click ReturnButton");
+        Assert.True(InDungeon(), Host.Commands.Screen());
+    }
+
+    // The HUD's leave button and its prompt end the fight; the scoreboard shows.
+    void QuitToScoreboard()
+    {
         Type("click QuitButton");
         Pump(() => false, 0.5);
         Type("click DialogWindow/LeftButtonSlot/Button1");

@@ -11,19 +11,15 @@ using Xunit;
 public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
 {
     // The host's scenes and the server stand-in; the user starts the game from TitleScreen (the ringtone offer,
-    // the EULA, the imp slap) until the HUD shows over the dungeon. The settings it sets are put back at the end.
+    // the EULA, the imp slap) until the HUD shows over the dungeon.
     public class Session : IDisposable
     {
         public GameServer.Server Server;
         public bool RingtoneOffered;
         readonly string m_dir = Path.Combine(Path.GetTempPath(), "J12-test-" + Guid.NewGuid().ToString("N"));
 
-        readonly string[] m_env = { "UNITY_STREAMING_ASSETS_PATH", "UNITY_RESOURCES_PATH", "http_proxy" };
-        readonly string[] m_saved = new string[3];
-
         public Session()
         {
-            for (int i = 0; i < m_env.Length; i++) m_saved[i] = Environment.GetEnvironmentVariable(m_env[i]);
             Start();
             // The fourth start: the ringtone offer comes up (job 2); the user puts it off.
             HostLogin.Title(m_dir, () => PlayerPrefs.SetInt("ringtone_launch_count", 4));
@@ -68,7 +64,6 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         public void Dispose()
         {
             HostLogin.Stop(Server);
-            for (int i = 0; i < m_env.Length; i++) Environment.SetEnvironmentVariable(m_env[i], m_saved[i]);
         }
     }
 
@@ -196,16 +191,9 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
             Assert.True(Shows(LoadingScreen.PrepatchStrings["DIALOG_CONNECTION_FAIL_FULL"]), Host.Commands.Screen());
         }
 
-        // An old client: the update dialog's one button opens the store's page.
-        m_session.Restart("--client-version", "9.9.9");
+        // The other player has left: the retry logs in to the dungeon. (An old client's update dialog, whose one
+        // button opens the store's page and leaves the dialog up, ends a start of its own in StartTests.)
         User(retry);
-        Assert.True(Shows(LoadingScreen.PrepatchStrings["DIALOG_NEED_UPDATE"]), Host.Commands.Screen());
-        User("click LoadingScreenDialogWindow/Window/Button1");
-        Assert.StartsWith("market://details?id=", Application.lastOpenedURL);
-
-        // The updated client starts again (the update dialog has no way back) and the user is in the dungeon.
-        m_session.Restart();
-        LoadingScreen.SetState(LoadingScreen.State.Login);
         Assert.True(BackIn(), Host.Commands.Screen());
     }
 

@@ -62,6 +62,10 @@ public class StartTests : IDisposable
 		input.Run("click EULAAcceptButton", 0);
 		Assert.True(RunUntil(() => Host.Commands.Screen().Contains(LoadingScreen.PrepatchStrings["DIALOG_NEED_UPDATE_TITLE"])), Host.Commands.Screen());
 		Assert.Equal("TitleScreen", Application.loadedLevelName);
+		// Its one button opens the store's page; the dialog stays, with no way on to the login.
+		input.Run("click LoadingScreenDialogWindow/Window/Button1", 0);
+		Assert.StartsWith("market://details?id=", Application.lastOpenedURL);
+		Assert.False(HostLogin.Pump(() => !Host.Commands.Screen().Contains(LoadingScreen.PrepatchStrings["DIALOG_NEED_UPDATE_TITLE"]), 1));
 	}
 
 	// Frames on the real clock (the network runs on its own threads) until the condition holds or 60 s pass.

@@ -15,12 +15,9 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
     {
         public GameServer.Server Server;
         readonly string m_dir = Path.Combine(Path.GetTempPath(), "J12b-test-" + Guid.NewGuid().ToString("N"));
-        readonly string[] m_env = { "UNITY_STREAMING_ASSETS_PATH", "UNITY_RESOURCES_PATH", "http_proxy" };
-        readonly string[] m_saved = new string[3];
 
         public Session()
         {
-            for (int i = 0; i < m_env.Length; i++) m_saved[i] = Environment.GetEnvironmentVariable(m_env[i]);
             Server = HostLogin.Server("127.0.0.14", 18014, 19314, m_dir, "--tutorial", "1");
             HostLogin.Title(m_dir);
             Assert.True(HostLogin.Login(s_user, () => Application.loadedLevelName == "RaidDungeon"), Host.Commands.Screen());
@@ -36,7 +33,6 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         public void Dispose()
         {
             HostLogin.Stop(Server);
-            for (int i = 0; i < m_env.Length; i++) Environment.SetEnvironmentVariable(m_env[i], m_saved[i]);
         }
     }
 

@@ -272,6 +272,7 @@ public sealed class ImmortalGridButton : GuardPostGridButton
 		public void SetImmortal(string immortal)
 		{
 			m_immortalName = immortal;
+			m_immortal = null;
 		}
 
 		public void Refresh(ref ImmortalGrid.Preset setting)

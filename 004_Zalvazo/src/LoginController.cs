@@ -56,6 +56,9 @@ public class LoginController : MonoBehaviour
     private void Awake()
     {
         s_instance = this;
+        // A start of the title scene (a retry or reconnect comes back here) ends the last session: its managers and
+        // the dungeon scene's objects are gone, and the next login makes them anew.
+        GameManager.Wipe();
 
         TextAsset version = Resources.Load(c_VERSION_RESOURCE, typeof(TextAsset)) as TextAsset;
         if (version != null)

@@ -13,9 +13,7 @@ public class PlaceableAreaMeshController : MonoBehaviour {
     public void Initialize() {
         mf = gameObject.AddComponent<MeshFilter>();
         mr = gameObject.AddComponent<MeshRenderer>();
-        // Left plain when made away from the dungeon (a login from the title screen leaves build mode with no dungeon loaded).
-        if (GameManager.DungeonMeshController != null)
-            mr.material = GameManager.DungeonMeshController.GetComponent<DungeonBuildingController>().placeableMeshMaterial;
+        mr.material = GameManager.DungeonMeshController.GetComponent<DungeonBuildingController>().placeableMeshMaterial;
         m = new Mesh();
     }
 

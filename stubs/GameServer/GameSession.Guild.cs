@@ -414,32 +414,7 @@ namespace GameServer
                             response.status = GuildAchievementsResponse.ResponseStatus.PLAYER_NOT_FOUND;
                         else
                         {
-                            var members = ((JArray)guild["members"]).OfType<JObject>().Where(InGuild)
-                                .Select(m => m_server.Accounts.Get((ulong)m["account"])).Where(a => a != null).ToList();
-                            JObject defs = Data.GuildAchievements;
-                            foreach (JObject def in defs != null ? ((JArray)defs["guild_achievements"]).OfType<JObject>() : Enumerable.Empty<JObject>())
-                            {
-                                string field = (int)def["type"] == 3 || (int)def["type"] == 4 ? "combat_points_lifetime" : "power_rating";
-                                bool perMember = (int)def["type"] == 2 || (int)def["type"] == 4;
-                                var values = members.Select(a => (uint)((long?)a.Player[field] ?? 0)).ToList();
-                                uint value = perMember ? (values.Count > 0 ? values.Max() : 0) : (uint)values.Sum(v => (long)v);
-                                uint rank = 0;
-                                foreach (JObject r in ((JArray)def["ranks"]).OfType<JObject>())
-                                {
-                                    uint need = (uint)r["value"];
-                                    bool reached = perMember && r["num_members"] != null
-                                        ? values.Count(v => v >= need) >= (int)r["num_members"]
-                                        : value >= need;
-                                    if (!reached)
-                                        break;
-                                    rank++;
-                                }
-                                GuildAchievement a = new GuildAchievement();
-                                a.key = (string)def["key"];
-                                a.rank = rank;
-                                a.value = value;
-                                response.achievements.Add(a);
-                            }
+                            response.achievements.AddRange(Achievements(guild));
                             response.status = GuildAchievementsResponse.ResponseStatus.SUCCESS;
                         }
                         Send(MessageType.MsgType_GuildAchievementsResponse, response);
@@ -541,6 +516,39 @@ namespace GameServer
             }
         }
 
+        /// <summary>Each guild achievement's rank and value, from what the members have done: combat points and evil.</summary>
+        List<GuildAchievement> Achievements(JObject guild)
+        {
+            List<GuildAchievement> list = new List<GuildAchievement>();
+            var members = ((JArray)guild["members"]).OfType<JObject>().Where(InGuild)
+                .Select(m => m_server.Accounts.Get((ulong)m["account"])).Where(a => a != null).ToList();
+            JObject defs = Data.GuildAchievements;
+            foreach (JObject def in defs != null ? ((JArray)defs["guild_achievements"]).OfType<JObject>() : Enumerable.Empty<JObject>())
+            {
+                string field = (int)def["type"] == 3 || (int)def["type"] == 4 ? "combat_points_lifetime" : "power_rating";
+                bool perMember = (int)def["type"] == 2 || (int)def["type"] == 4;
+                var values = members.Select(a => (uint)((long?)a.Player[field] ?? 0)).ToList();
+                uint value = perMember ? (values.Count > 0 ? values.Max() : 0) : (uint)values.Sum(v => (long)v);
+                uint rank = 0;
+                foreach (JObject r in ((JArray)def["ranks"]).OfType<JObject>())
+                {
+                    uint need = (uint)r["value"];
+                    bool reached = perMember && r["num_members"] != null
+                        ? values.Count(v => v >= need) >= (int)r["num_members"]
+                        : value >= need;
+                    if (!reached)
+                        break;
+                    rank++;
+                }
+                GuildAchievement a = new GuildAchievement();
+                a.key = (string)def["key"];
+                a.rank = rank;
+                a.value = value;
+                list.Add(a);
+            }
+            return list;
+        }
+
         /// <summary>The guild as GuildStatusResponse shows it; PLAYER_NOT_FOUND when the player has none.</summary>
         GuildStatusResponse GuildStatus(JObject guild)
         {
@@ -556,6 +564,8 @@ namespace GameServer
             response.guildRecruitingStatus = (GuildRecord.GuildRecruitingStatus)(int)guild["recruiting"];
             response.guild_elo_rating = (uint)GuildElo(guild);
             response.guild_gold_donated = (uint)guild["gold_donated"];
+            // The guild's level follows the achievement ranks earned.
+            response.guild_achievements_earned = (uint)Achievements(guild).Sum(a => (long)a.rank);
             foreach (JObject m in ((JArray)guild["members"]).OfType<JObject>())
             {
                 Account member = m_server.Accounts.Get((ulong)m["account"]);

@@ -128,9 +128,10 @@ namespace GameServer
                         Account owner = down.attacker != m_match?.Defense ? m_account : m_match?.Opponent;
                         JObject immortal = owner != null ? ActiveImmortal(owner.Player) : null;
                         JObject creature;
-                        if (m_match == null || immortal == null || (string)immortal["immortal_type"] != down.name || !Data.Creatures.TryGetValue(down.name, out creature))
+                        if (m_match == null || immortal == null || (string)immortal["immortal_type"] != down.name || !Data.Creatures.TryGetValue(down.name, out creature)
+                            || down.tier >= ((JArray)creature["tiers"]).Count)
                             return false;
-                        immortal["knockdown_timer"] = new JObject { ["start_time_ms"] = Server.NowMs(), ["duration_ms"] = ((long?)creature["knock_down_time_m"] ?? 0) * 60000L,
+                        immortal["knockdown_timer"] = new JObject { ["start_time_ms"] = Server.NowMs(), ["duration_ms"] = ((long?)creature["tiers"][(int)down.tier]["knock_down_time_m"] ?? 0) * 60000L,
                             ["acceleration_ms"] = 0, ["speed_percent"] = 100, ["speed_change_time_ms"] = 0 };
                         if (owner != m_account)
                             m_server.Accounts.Save(owner);
