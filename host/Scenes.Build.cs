@@ -100,10 +100,7 @@ namespace Host
 				prefabs.SetActive(false);
 				view.gameObject.SetActive(false);
 			}
-			GameObject imps = Obj("ImpView", shopWindow.gameObject, UI);
-			Add(imps, "ImpWindowController");
-			Set(shopWindow, "ImpView", imps);
-			imps.SetActive(false);
+			ImpPage(shopWindow);
 			GameObject back = Obj("BackButton", shopWindow.gameObject, UI);
 			Set(shopWindow, "BackButton", back);
 			Button(back, shopWindow.gameObject, "OnBackButtonClicked");
@@ -156,6 +153,34 @@ namespace Host
 					root.transform.Find("Confirm/ConfirmButton").gameObject.AddComponent<UIExceptionObject>().tutorialSequences =
 						new[] { TutorialSequenceID.TUTORIAL_SPIKE_TRAP_PLACE };
 			});
+		}
+
+		// The shop's imps page (the imp meter's add button opens it): a slot per imp the dungeon may have, in a row under
+		// the row's transform (each owned imp's model goes in its slot), its own slap controller with the screen-wide
+		// collider a swipe starts on, the camera of the models, and the boost label (its backdrop stretches around it).
+		static void ImpPage(Component shopWindow)
+		{
+			GameObject imps = Obj("ImpView", shopWindow.gameObject, UI);
+			imps.SetActive(false);
+			Component page = Add(imps, "ImpWindowController");
+			Set(shopWindow, "ImpView", imps);
+			GameObject row = Make(page, "ImpsTransform", imps);
+			Type slotType = Find("UIImpStateController");
+			Array slots = Array.CreateInstance(slotType, 5);   // max_imps: one per imp price
+			for (int i = 0; i < slots.Length; i++)
+			{
+				GameObject slot = Obj("Imp" + i, row, UI);
+				slot.transform.localPosition = new Vector3((i - 2) * 200f, 0f, 0f);
+				slots.SetValue(slot.AddComponent(slotType), i);
+			}
+			Field(page, "UIImps").SetValue(page, slots);
+			GameObject slapObj = Obj("SlapImpController", imps, UI);
+			Component slap = Add(slapObj, "SlapImpController");
+			Set(slap, "BackgroundCollider", ScreenCollider("BackgroundCollider", slapObj, 10f));
+			Set(page, "SlapImpControllerObj", slap);
+			Set(page, "ImpCamera", Obj("ImpCamera", imps, UI3D).AddComponent<Camera>());
+			Make(page, "BoostLabelBackground", imps).AddComponent<UIStretch>();
+			Set(page, "NormalScreenDimensions", new Vector2(1024f, 768f));
 		}
 
 		// A creature grid's button prefab, kept under a hidden holder: a press and release on its Button is a click

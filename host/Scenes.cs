@@ -457,8 +457,10 @@ namespace Host
 			Resources.RegisterPrefab("UIImp", delegate (GameObject root)
 			{
 				root.AddComponent<Animation>();
+				root.AddComponent<BoxCollider>().size = new Vector3(120f, 170f, 1f);   // a swipe over it slaps it (the shop's imps page)
 				Component imp = Add(root, "UIImpController");
-				Set(imp, "ImpPrefabs", new GameObject[] { (GameObject)Resources.Load("UIImpModel", typeof(GameObject)) });
+				GameObject model = (GameObject)Resources.Load("UIImpModel", typeof(GameObject));
+				Set(imp, "ImpPrefabs", new GameObject[] { model, model, model, model, model });   // a model per worker slot
 			});
 		}
 

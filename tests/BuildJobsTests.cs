@@ -313,15 +313,20 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    /// <summary>A room bought from the shop's rooms page, dragged to a tile and confirmed; rushed from its panel.</summary>
+    /// <summary>A room bought from the shop's rooms page (resources short bought with gems), dragged to a tile and
+    /// confirmed; rushed from its panel.</summary>
     Building PlaceAndRushRoom(string type, IntVector2 at)
     {
         m_s.Run("click HUD/ShopButton");
         m_s.Run("click 000_Rooms/Button");
         string item = GameObject.Find("UI Root/Shop/Views/CategoryView/Grid").transform.Cast<Transform>().First(t => t.name.EndsWith("_" + type)).name;
         m_s.Run("click " + item + "/Button");
+        BuyShortfall();
         BuildCursor cursor = GameManager.BuildManager.BuildCursor;
-        m_s.Drag(cursor.Position, at);
+        // Let go a quarter tile past the spot's centre: the cursor keeps its grab point, and its tile is rounded down.
+        Vector2 from = m_s.ScreenPoint(cursor.Position, 0f), to = Camera.main.WorldToScreenPoint(new Vector3(at.x + 0.75f, 0f, at.y + 0.75f));
+        m_s.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, to.x, to.y));
+        Assert.True(cursor.IsPositionValid, "no room at " + cursor.Position);
         m_s.Run("click ConfirmButton");
         BuyShortfall();
         Assert.True(m_s.Until(() => BuildingAt(at.x, at.y) != null), "PlaceBuilding not recorded");
@@ -331,7 +336,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
     /// <summary>The purchase prompt for resources short of a cost (the earlier jobs spent them): the rest bought with gems.</summary>
     void BuyShortfall()
     {
-        if (Host.Commands.Screen().Contains("DIALOG_PURCHASE"))
+        if (DialogWindow.IsShowing() && Host.Commands.Screen().Contains("DIALOG_PURCHASE"))
             m_s.Run("click ResourceButton1");
     }
 
@@ -382,15 +387,30 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 25, typed: a library (put on free floor by code: the one spot the starting dungeon leaves for a room
-    // holds the training room) rushed from its panel; its library button opens the spell list, where heal picked
-    // and researched (the gold short bought with gems) starts the research (on the server's record); rushed, heal
-    // becomes known for gems (on the server's record too).
+    /// <summary>Soft rock dug out by typed taps: each dig queued (a first tap may only deselect a building), then,
+    /// once an imp starts it, rushed from its panel.</summary>
+    void DigOut(params IntVector2[] tiles)
+    {
+        foreach (IntVector2 tile in tiles)
+        {
+            for (int i = 0; i < 3 && !GameManager.JobManager.HasJobAtPosition<DigJob>(tile); i++)
+                m_s.Tap(tile, true);
+            Assert.True(m_s.Until(() => DigTag(tile.x, tile.y) != null), "no CubeDigStart recorded at " + tile);
+            m_s.Tap(tile, true);
+            m_s.Run("click DigInfo/RushButton");
+            Assert.True(m_s.Until(() => Rock(tile.x, tile.y) == 1), "rushed dig not recorded at " + tile);
+        }
+    }
+
+    // Job 25, typed: a library bought from the shop (on room dug out beside the floor: rooms keep a tile apart, and
+    // the one spot the starting dungeon leaves for a room holds the training room) and rushed; its library button
+    // opens the spell list, where heal picked and researched (the gold short bought with gems) starts the research
+    // (on the server's record); rushed, heal becomes known for gems (on the server's record too).
     [Fact]
     public void ResearchHealInANewLibraryAndRushIt()
     {
-        // Rooms keep a tile apart: placing from the shop is job 9's path.
-        RushRoom(GameManager.BuildManager.PlaceBuilding(new IntVector2(12, 8), "library"));
+        DigOut(new IntVector2(14, 9), new IntVector2(14, 10));
+        PlaceAndRushRoom("library", new IntVector2(13, 9));
         m_s.Run("click LibrarySlot/LibraryButton");
         Assert.Equal(BuildUIController.State.Library, BuildUIController.CurrentState);
         string heal = GameObject.Find("LeftPageGrid").transform.Cast<Transform>()
@@ -408,14 +428,15 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 26, typed: a guard post (put on free floor by code: the one spot the starting dungeon leaves for a room
-    // holds the training room) rushed from its panel; its immortals button opens the immortals window, where the
-    // warlock picked and bought is hired after the purchase's countdown, unless cancelled in it; hired and set
-    // active, it guards the dungeon (on the server's record too).
+    // Job 26, typed: a guard post bought from the shop (on room dug out beside the floor, as the library's) and
+    // rushed; its immortals button opens the immortals window, where the warlock picked and bought is hired after
+    // the purchase's countdown, unless cancelled in it; hired and set active, it guards the dungeon (on the server's
+    // record too).
     [Fact]
     public void HireAnImmortalAndSetItActive()
     {
-        RushRoom(GameManager.BuildManager.PlaceBuilding(new IntVector2(10, 12), "guard_post"));
+        DigOut(new IntVector2(12, 14), new IntVector2(13, 14));
+        PlaceAndRushRoom("guard_post", new IntVector2(12, 13));
         m_s.Run("click ImmortalsSlot/ImmortalsButton");
         Assert.Equal(BuildUIController.State.Immortals, BuildUIController.CurrentState);
         m_s.Run("click ImmortalGrid/UnownedGrid/Grid/0");
@@ -589,5 +610,36 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         float y = Camera.main.transform.position.y;
         m_s.Run("pinch 640 400 100 400");
         Assert.True(m_s.Until(() => Camera.main.transform.position.y < y - 0.5f), "the pinch did not zoom in");
+    }
+
+    // Job 19, typed: the imp meter's add button opens the shop's imps page; a swipe above an imp slaps nothing, a swipe
+    // across it slaps it: the speed buff runs for the imps' slap duration (on the server's record too) and the local
+    // notification of its end is scheduled.
+    [Fact]
+    public void SlapAnImpOnTheImpsPage()
+    {
+        PlayerData player = GameManager.CurrentPlayer;
+        long before = player.imp_slap_time;
+        m_s.Run("click HUD/ImpsMeter/AddResourceButton");
+        GameObject shop = MonoSingleton<BuildUIController>.Instance.Shop;
+        Collider imp = shop.GetComponentInChildren<UIImpController>().collider;
+        Vector2 at = NGUITools.FindCameraForLayer(shop.layer).WorldToScreenPoint(imp.bounds.center);
+        Swipe(at.x, at.y + 150f);
+        Assert.Equal(before, player.imp_slap_time);
+
+        Swipe(at.x, at.y);
+        Assert.True(player.imp_slap_time > before, "no slap");
+        Assert.True(DkUtil.IsImpSlapBoostActive());
+        Assert.Equal(player.GetSlapDurationByNumberOfImps(player.num_imps), player.imp_slap_duration_ms);
+        Assert.True(m_s.Until(() => (long)m_s.Player["imp_slap_time"] > 0 && (long)m_s.Player["imp_slap_duration_ms"] == player.imp_slap_duration_ms),
+            "ImpSlap not recorded");
+        Assert.Contains(NotificationServicesAndroid.scheduledLocalNotifications, n => (string)n.userInfo["type"] == "SLAP_IMP_BUFF_EXPIRED");
+        m_s.Run("click Shop/CloseButton");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
+    }
+
+    void Swipe(float x, float y)
+    {
+        m_s.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", x - 60f, y, x + 60f));
     }
 }

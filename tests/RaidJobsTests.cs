@@ -386,9 +386,10 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         {
             EnterPvpRaid("Captor Keep");
             DeployGoblin();
-            // The defender's immortal stands at its guard post (nothing in the raid spawns it yet) and is
-            // knocked down (both brought about here); the server starts its knock-down time, the capture offer shows.
-            Creature enemy = GameManager.CreatureManager.SpawnCreature("immortal_warlock", SpawnType.ST_INIT, "guard_post", Creature.TeamType.Defensive, -1, MinionType.MT_ACTIVE_IMMORTAL);
+            // The raid stands the defender's immortal at its guard post; knocked down (brought about here), the
+            // server starts its knock-down time and the capture offer shows.
+            Creature enemy = GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_ACTIVE_IMMORTAL).Single(c => c.Team == Creature.TeamType.Defensive);
+            Assert.Equal("immortal_warlock", enemy.Type);
             enemy.Kill(null);
             JObject immortal = (JObject)rival.Player["army"]["owned_immortals"][0];
             Assert.True(Pump(() => immortal["knockdown_timer"] != null && HostLogin.Shown("UI Root/ImmortalCaptureButton/PurchaseButton") != null, 5), Host.Commands.Screen());

@@ -4,7 +4,8 @@
  * bundle (a blank object when the bundle has none) with its CreatureController, parented here. In
  * build mode Start (and Reinit, for a new session in the loaded scene) also spawns the player's
  * imps, army and active immortal, and puts the saved portal summons, immortal revivals and dig tags
- * back in the job queue. Teardown removes every creature and its view.
+ * back in the job queue; in a raid Start spawns the defender's available active immortal at its
+ * guard post. Teardown removes every creature and its view.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,6 +25,11 @@ public class CreatureSpawnControllerBuild : MonoBehaviour
         if (DkUtil.IsCurrentGameState<BuildModeState>())
         {
             SpawnPlayerCreatures();
+        }
+        else if (DkUtil.IsCurrentGameState<PvpRaidState>() && GameManager.PvpPlayer != null && GameManager.PvpPlayer.army.HasAvailableActiveImmortal())
+        {
+            // The defender's immortal stands at its guard post.
+            GameManager.CreatureManager.SpawnCreature(GameManager.PvpPlayer.army.active_immortal, SpawnType.ST_INIT, "guard_post", Creature.TeamType.Defensive, -1, MinionType.MT_ACTIVE_IMMORTAL);
         }
     }
 
