@@ -84,6 +84,12 @@ public static class HostLogin
 		s_saved = null;
 	}
 
+	public static bool InRaidScene()
+	{
+		return Pump(() => GameStateMachine.GameState is PvpRaidState && Application.loadedLevelName == "RaidDungeon"
+			&& LoadingScreen.GetState() == LoadingScreen.State.Null, 30);
+	}
+
 	// Frames on the real clock until the condition holds or the time is up; as the engine does, an exception
 	// in one frame's scripts does not stop the next.
 	public static bool Pump(Func<bool> done, double seconds)
@@ -122,6 +128,8 @@ public static class HostLogin
 public class HostSession : IDisposable
 {
 	public readonly GameServer.Server Server;
+	// The player logged in first (before any other account the tests make): the first account.
+	public GameServer.Account Me { get { return Server.Accounts.All().OrderBy(a => a.AccountId).First(); } }
 	public readonly string Dir = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N"));
 
 	protected HostSession(string address, int httpPort, int gamePort)

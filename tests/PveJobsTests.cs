@@ -45,15 +45,6 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
         }
     }
 
-    // The player logged in first: the first account.
-    GameServer.Account Me { get { return m_server.Accounts.All().OrderBy(a => a.AccountId).First(); } }
-
-    bool InRaidScene()
-    {
-        return Pump(() => GameStateMachine.GameState is PvpRaidState && Application.loadedLevelName == "RaidDungeon"
-            && LoadingScreen.GetState() == LoadingScreen.State.Null, 30);
-    }
-
     // The raid window's campaign list, filled a row a frame.
     void OpenCampaign()
     {
@@ -71,7 +62,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
         Assert.IsType<BuildModeState>(GameStateMachine.GameState);
 
         Type("click pve_attack_01/AttackRaidRoot/StartRaidButton");
-        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
         Assert.True(GameManager.PvpPlayer.IsPVEAttackRaidPlayer);
         Assert.Equal("pve_attack_01", GameManager.PvpPlayer.dungeon_name);
         Assert.Equal(dkprotocol.CombatType.PVE_ATTACK, GameManager.CombatType);
@@ -81,12 +72,12 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
     public void Job39_TypedCampaignDefenseSendsItsWavesAgainstTheOwnDungeon()
     {
         // The first defense raid, opened as a won first attack leaves it (a record of no plunder yet).
-        Me.Player["completed_defense_raids"]["pve_defend_01"] = new JObject { ["gold_plundered"] = 0, ["stone_plundered"] = 0, ["victory"] = false, ["immortal_captured"] = false };
+        m_session.Me.Player["completed_defense_raids"]["pve_defend_01"] = new JObject { ["gold_plundered"] = 0, ["stone_plundered"] = 0, ["victory"] = false, ["immortal_captured"] = false };
         GameManager.CurrentPlayer.completed_defense_raids["pve_defend_01"] = new PlayerData.CompletedPVERaidRecord();
         OpenCampaign();
         Type("click pve_defend_01/DefenseRaidRoot/StartRaidButton");
 
-        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
         Assert.Equal("pve_defend_01", GameManager.DefenseRaid.raid_name);
         Assert.False(GameManager.DefenseRaid.IsScheduleRaid);
         Assert.Equal(GameManager.CurrentPlayer.dungeon_name, GameManager.PvpPlayer.dungeon_name);
@@ -99,7 +90,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
         Assert.True(Pump(() => HostLogin.Shown("ChallengeWindow/SelectButton") != null, 3), Host.Commands.Screen());
         Type("click ChallengeWindow/ItemGrid/0; click ChallengeWindow/SelectButton");
 
-        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
         Assert.Equal("challenge_01", GameManager.ChallengeData.challenge_name);
         Assert.Equal(dkprotocol.CombatType.PVE_CHALLENGE, GameManager.CombatType);
     }
@@ -107,7 +98,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
     [Fact]
     public void Job42_TypedTestYourDungeonFightsTheOwnLayoutForGoldAndTooLittleGoldIsRefused()
     {
-        long gold = (long)Me.Player["gold"];
+        long gold = (long)m_session.Me.Player["gold"];
         uint had = GameManager.CurrentPlayer.gold;
         GameManager.CurrentPlayer.gold = GameManager.CoreData.test_your_dungeon_gold_cost - 1;
         Type("click RaidButton; click TestYourDungeonButton");
@@ -119,10 +110,10 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
         Type("click DialogWindow/RightButtonSlot/Button2");
 
         Type("click TestYourDungeonButton");
-        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
         Assert.Same(GameManager.CurrentPlayer, GameManager.PvpPlayer);
         Assert.Equal(dkprotocol.CombatType.PVP_SELF, GameManager.CombatType);
-        Assert.True(Pump(() => (long)Me.Player["gold"] == gold - GameManager.CoreData.test_your_dungeon_gold_cost, 5));
+        Assert.True(Pump(() => (long)m_session.Me.Player["gold"] == gold - GameManager.CoreData.test_your_dungeon_gold_cost, 5));
     }
 
     [Fact]
@@ -131,11 +122,11 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
         // The keeper leads a guild that another keeper has joined (as their own requests would have left it).
         GameServer.Account member = m_server.Accounts.FindOrCreate("J10c-member", null, null, GameServer.Server.NowMs());
         member.Player["dungeon_name"] = "Member Keep";
-        foreach (GameServer.Account a in new[] { Me, member })
+        foreach (GameServer.Account a in new[] { m_session.Me, member })
             a.Player["guild_name"] = "Test Fiends";
         m_server.Accounts.Save(member);
         JArray members = new JArray(
-            new JObject { ["account"] = Me.AccountId, ["rank"] = (int)dkprotocol.GuildPlayerRecord.GuildPlayerRank.LEADER },
+            new JObject { ["account"] = m_session.Me.AccountId, ["rank"] = (int)dkprotocol.GuildPlayerRecord.GuildPlayerRank.LEADER },
             new JObject { ["account"] = member.AccountId, ["rank"] = (int)dkprotocol.GuildPlayerRecord.GuildPlayerRank.MEMBER });
         File.WriteAllText(Path.Combine(m_server.Settings.SaveDir, "guilds.json"), new JArray(new JObject { ["id"] = 100, ["name"] = "Test Fiends",
             ["icon"] = 0, ["recruiting"] = (int)dkprotocol.GuildRecord.GuildRecruitingStatus.OPEN, ["gold_donated"] = 0, ["members"] = members, ["chat"] = new JArray() }).ToString());
@@ -153,7 +144,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
             .FirstOrDefault(r => r.activeInHierarchy && r.GetComponentsInChildren<UILabel>().Any(l => l.text == "Member Keep"))) != null, 5), Host.Commands.Screen());
         Type("click " + HostLogin.PathOf(row) + "/ItemButton; click " + HostLogin.PathOf(row) + "/TestButton");
 
-        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
         Assert.Equal("Member Keep", GameManager.PvpPlayer.dungeon_name);
         Assert.Equal(dkprotocol.CombatType.PVP_GUILD, GameManager.CombatType);
         Assert.Equal(gold, GameManager.CurrentPlayer.gold);   // a guild member's dungeon is tested for free

@@ -46,15 +46,9 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         rival.Player["gold"] = gold;
         // The closest match: the others are moved away from the player's rating.
         foreach (GameServer.Account a in m_server.Accounts.All())
-            a.Player["power_rating"] = a == rival ? (long)Me.Player["elo_rating"] : 0;
+            a.Player["power_rating"] = a == rival ? (long)m_session.Me.Player["elo_rating"] : 0;
         m_server.Accounts.Save(rival);
         return rival;
-    }
-
-    bool InRaidScene()
-    {
-        return Pump(() => GameStateMachine.GameState is PvpRaidState && Application.loadedLevelName == "RaidDungeon"
-            && LoadingScreen.GetState() == LoadingScreen.State.Null, 30);
     }
 
     [Fact]
@@ -63,16 +57,10 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Rival("Rival Keep", 10000);
         RaidSelectUtils.StartRaid(new SelectedRaid(string.Empty, null, SelectedRaid.RaidMode.PVP_RAID));
 
-        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
         Assert.Equal("Rival Keep", GameManager.PvpPlayer.dungeon_name);
         Assert.Equal(2000u, GameManager.PvpPlayer.gold);   // the raidable share the server offered
     }
-
-    // The player logged in before any rival was made: the first account.
-    GameServer.Account Me { get { return m_server.Accounts.All().OrderBy(a => a.AccountId).First(); } }
-
-
-
 
     // ---- the raid by typed input: the HUD's raid button, the raid list, the raid HUD ----
 
@@ -100,7 +88,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Type("click RaidButton");
         Assert.Equal(BuildUIController.State.Raid, BuildUIController.CurrentState);
         Type("click PvpButton");
-        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
         Assert.Equal(rival, GameManager.PvpPlayer.dungeon_name);
         Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<DeployButton>().Any(b => b.CreatureType == "goblin")
             && UnityEngine.Object.FindObjectsOfType<SpellbookButton>().Any(b => b.SpellType == "lightning"), 5));
@@ -124,12 +112,12 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     public void Job28_30_TypedPvpRaidDeploysFromTheArmyOnTheServer()
     {
         EnterPvpRaid("Typed Keep");
-        int army = (int)Me.Player["army"]["army_list"][0]["count"];
+        int army = (int)m_session.Me.Player["army"]["army_list"][0]["count"];
         Type("click DeployWindow/Grid/goblin");
         Vector2 at = DeployPoint();
         Type("tap " + at.x + " " + at.y);
 
-        Assert.True(Pump(() => (int)Me.Player["army"]["army_list"][0]["count"] == army - 1, 5), Host.Commands.Screen());
+        Assert.True(Pump(() => (int)m_session.Me.Player["army"]["army_list"][0]["count"] == army - 1, 5), Host.Commands.Screen());
         Assert.Single(GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_MINION), c => c.Team == Creature.TeamType.Offensive);
         Assert.True(GameManager.CombatManager.Started);
         LeaveRaid();
@@ -139,16 +127,16 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     public void Job31_TypedSpellOnABuildingSpendsItsManaOnTheServer()
     {
         EnterPvpRaid("Spell Keep");
-        long mana = (long)Me.Player["mana"], experience = (long)Me.Player["spell_tiers"][0]["experience"];
+        long mana = (long)m_session.Me.Player["mana"], experience = (long)m_session.Me.Player["spell_tiers"][0]["experience"];
         Type("click SpellButtonContainer/lightning");
         Assert.Equal("lightning", GameManager.Spellbook.ActiveSpell.Type);
         // The spell marks the buildings it may strike on its first turn; a tap on one tags it.
         Assert.True(Pump(() => GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_heart").FlaggedForDisableTap, 3));
         Type("tap " + ScreenOf("dungeon_heart"));
 
-        Assert.True(Pump(() => (long)Me.Player["mana"] == mana - 20, 5), Host.Commands.Screen());
+        Assert.True(Pump(() => (long)m_session.Me.Player["mana"] == mana - 20, 5), Host.Commands.Screen());
         Assert.Equal(mana - 20, GameManager.CurrentPlayer.mana);
-        Assert.Equal(experience + 1, (long)Me.Player["spell_tiers"][0]["experience"]);
+        Assert.Equal(experience + 1, (long)m_session.Me.Player["spell_tiers"][0]["experience"]);
         LeaveRaid();
     }
 
@@ -165,8 +153,8 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     public void Job36_37_TypedQuitShowsTheScoreboardThenResupplyRefillsTheArmyForGems()
     {
         EnterPvpRaid("Board Keep");
-        int army = (int)Me.Player["army"]["army_list"][0]["count"];
-        long gems = (long)Me.Player["gems"], raids = ((JArray)Me.Player["outgoing_combat_summaries"]).Count;
+        int army = (int)m_session.Me.Player["army"]["army_list"][0]["count"];
+        long gems = (long)m_session.Me.Player["gems"], raids = ((JArray)m_session.Me.Player["outgoing_combat_summaries"]).Count;
         DeployGoblin();
         Type("click QuitButton");
         Pump(() => false, 0.5);   // the prompt shows on the next frames
@@ -174,7 +162,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
 
         // CombatEnd settled on the server; its CombatResult opens the scoreboard with the summary.
         Assert.True(Pump(() => GameObject.Find("ScoreboardWindow") != null, 10), Host.Commands.Screen());
-        Assert.Equal(raids + 1, ((JArray)Me.Player["outgoing_combat_summaries"]).Count);
+        Assert.Equal(raids + 1, ((JArray)m_session.Me.Player["outgoing_combat_summaries"]).Count);
         Assert.Equal("Board Keep", GameManager.CombatManager.GetCombatSummary().player_name);
         Assert.Equal(1u, GameManager.CombatManager.GetResupplyData().army_creatures["goblin"]);
 
@@ -182,8 +170,8 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Pump(() => false, 0.5);
         Type("click ResupplyWindow/ConfirmButton");
         Assert.True(InDungeon(), Host.Commands.Screen());
-        Assert.Equal(army, (int)Me.Player["army"]["army_list"][0]["count"]);
-        Assert.Equal(gems - 1, (long)Me.Player["gems"]);   // 25 gold of goblin bought with gems
+        Assert.Equal(army, (int)m_session.Me.Player["army"]["army_list"][0]["count"]);
+        Assert.Equal(gems - 1, (long)m_session.Me.Player["gems"]);   // 25 gold of goblin bought with gems
         Assert.Equal((uint)army, GameManager.CurrentPlayer.army.army_list[0].count);
     }
 
@@ -191,23 +179,23 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     public void Job34_TypedManaRefillAndScoutBoostMidRaidAreBoughtWithGemsOnTheServer()
     {
         EnterPvpRaid("Boost Keep");
-        long gems = (long)Me.Player["gems"];
+        long gems = (long)m_session.Me.Player["gems"];
         // The scout boost, offered while scouting: asked first, then bought.
         Type("click ScoutBoostButton/PurchaseButton");
         Pump(() => false, 0.5);
         Type("click DialogWindow/LeftButtonSlot/Button1");
         Assert.True(Pump(() => GameManager.CurrentPlayer.IsBoostActive(BoostType.BT_SCOUT), 5), Host.Commands.Screen());
-        Assert.Equal(gems - 10, (long)Me.Player["gems"]);
+        Assert.Equal(gems - 10, (long)m_session.Me.Player["gems"]);
 
         // A spell spends mana; the meter's refill buys it back to the heart's storage.
         Type("click SpellButtonContainer/lightning");
         Assert.True(Pump(() => GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_heart").FlaggedForDisableTap, 3));
         Type("tap " + ScreenOf("dungeon_heart"));
-        Assert.True(Pump(() => (long)Me.Player["mana"] == 80, 5));
+        Assert.True(Pump(() => (long)m_session.Me.Player["mana"] == 80, 5));
         Type("click ManaMeter/AddResourceButton");
         Type("click ManaMeter/PurchaseButton");
-        Assert.True(Pump(() => (long)Me.Player["mana"] == 100, 5), Host.Commands.Screen());
-        Assert.Equal(gems - 10 - 7, (long)Me.Player["gems"]);   // 5 + 20 mana at 0.1 a gem
+        Assert.True(Pump(() => (long)m_session.Me.Player["mana"] == 100, 5), Host.Commands.Screen());
+        Assert.Equal(gems - 10 - 7, (long)m_session.Me.Player["gems"]);   // 5 + 20 mana at 0.1 a gem
         Assert.Equal(100u, GameManager.CurrentPlayer.mana);
         Assert.Equal((uint)(gems - 17), GameManager.CurrentPlayer.gems);
         LeaveRaid();
@@ -243,7 +231,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
 
         Type("click DeployWindow/NextButton");
         Assert.True(Pump(() => GameManager.PvpPlayer.dungeon_name != "Scouted Keep", 10), Host.Commands.Screen());
-        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
     }
 
     [Fact]
@@ -251,7 +239,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     {
         Type("click RaidButton");
         Type("click ExclusiveRaidButton");
-        Assert.True(InRaidScene(), Host.Commands.Screen());
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
         Assert.True(GameManager.DefenseRaid.IsScheduleRaid);
         Assert.Equal(RaidSelectUtils.GetScheduledRaid().raid_name, GameManager.DefenseRaid.raid_name);
     }
@@ -270,7 +258,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     // The player owns the warlock immortal and has it active, on the server and in the client's army.
     void GiveImmortal()
     {
-        JObject army = (JObject)Me.Player["army"];
+        JObject army = (JObject)m_session.Me.Player["army"];
         army["owned_immortals"] = new JArray(new JObject { ["immortal_type"] = "immortal_warlock", ["captured_by_id"] = 0 });
         army["active_immortal"] = "immortal_warlock";
         ArmyData mine = GameManager.CurrentPlayer.army;
@@ -282,8 +270,8 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     // The immortal given back, so that the other raids go without it.
     void TakeImmortal()
     {
-        Me.Player["army"]["owned_immortals"] = new JArray();
-        Me.Player["army"]["active_immortal"] = null;
+        m_session.Me.Player["army"]["owned_immortals"] = new JArray();
+        m_session.Me.Player["army"]["active_immortal"] = null;
         GameManager.CurrentPlayer.army.owned_immortals.Clear();
         GameManager.CurrentPlayer.army.active_immortal = null;
     }
@@ -337,11 +325,11 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
             Type("click DeployWindow/Grid/immortal_warlock");
             Type("tap " + ScreenOf("dungeon_entrance"));
             Creature hero = GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_ACTIVE_IMMORTAL).Single();
-            long gems = (long)Me.Player["gems"];
+            long gems = (long)m_session.Me.Player["gems"];
 
             // Knocked down (brought about here): the server starts its knock-down time, the revive offer shows.
             hero.Kill(null);
-            JObject immortal = (JObject)Me.Player["army"]["owned_immortals"][0];
+            JObject immortal = (JObject)m_session.Me.Player["army"]["owned_immortals"][0];
             Assert.True(Pump(() => immortal["knockdown_timer"] != null && HostLogin.Shown("UI Root/ImmortalReviveButton/PurchaseButton") != null, 5), Host.Commands.Screen());
             uint cost = DkUtil.GetReviveImmortalGemCost();
             Assert.True(cost > 0);
@@ -356,7 +344,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
             Pump(() => false, 0.3);
 
             Type("click ImmortalReviveButton/PurchaseButton");
-            Assert.True(Pump(() => (long)Me.Player["gems"] == gems - cost, 5), Host.Commands.Screen());
+            Assert.True(Pump(() => (long)m_session.Me.Player["gems"] == gems - cost, 5), Host.Commands.Screen());
             Assert.Equal(had - cost, GameManager.CurrentPlayer.gems);
             Assert.True((long)immortal["knockdown_timer"]["acceleration_ms"] > 0);
             Creature revived = GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_ACTIVE_IMMORTAL).Single();
@@ -394,7 +382,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
             JObject immortal = (JObject)rival.Player["army"]["owned_immortals"][0];
             Assert.True(Pump(() => immortal["knockdown_timer"] != null && HostLogin.Shown("UI Root/ImmortalCaptureButton/PurchaseButton") != null, 5), Host.Commands.Screen());
             own.RemoveAll(b => b.type == "guard_post");   // the player's dungeon as it was, before it loads again
-            long gold = (long)Me.Player["gold"];
+            long gold = (long)m_session.Me.Player["gold"];
 
             // Too little gold: the message, nothing captured.
             uint had = GameManager.CurrentPlayer.gold;
@@ -405,17 +393,17 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
             Type("click ImmortalCaptureButton/ExpandPurchaseButton");
 
             Type("click ImmortalCaptureButton/PurchaseButton");
-            Assert.True(Pump(() => (long)Me.Player["gold"] == gold - 1000, 5), Host.Commands.Screen());   // core.json: capture for 1000 gold
+            Assert.True(Pump(() => (long)m_session.Me.Player["gold"] == gold - 1000, 5), Host.Commands.Screen());   // core.json: capture for 1000 gold
             Assert.Equal(had - 1000, GameManager.CurrentPlayer.gold);
-            Assert.Equal((long)Me.AccountId, (long)immortal["captured_by_id"]);
-            Assert.Equal("immortal_warlock", (string)Me.Player["army"]["captured_immortal"]["immortal_type"]);
+            Assert.Equal((long)m_session.Me.AccountId, (long)immortal["captured_by_id"]);
+            Assert.Equal("immortal_warlock", (string)m_session.Me.Player["army"]["captured_immortal"]["immortal_type"]);
             Assert.Empty(GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_ACTIVE_IMMORTAL).Where(c => c.Team == Creature.TeamType.Defensive));
             LeaveRaid();
         }
         finally
         {
             own.RemoveAll(b => b.type == "guard_post");
-            Me.Player["army"]["captured_immortal"] = null;
+            m_session.Me.Player["army"]["captured_immortal"] = null;
         }
     }
 
@@ -456,10 +444,10 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     public void Job37_TypedPremiumBonusOnTheScoreboardIsBoughtWithGemsAndAddsTheRaidsBonus()
     {
         EnterPvpRaid("Premium Keep");
-        long mana = (long)Me.Player["mana"];
+        long mana = (long)m_session.Me.Player["mana"];
         FightThenQuit();
-        Me.Player["mana"] = mana;   // the spell's mana back in the record, as the other raids expect it
-        long gems = (long)Me.Player["gems"], gold = (long)Me.Player["gold"];
+        m_session.Me.Player["mana"] = mana;   // the spell's mana back in the record, as the other raids expect it
+        long gems = (long)m_session.Me.Player["gems"], gold = (long)m_session.Me.Player["gold"];
         CombatSummary.ResourceBonus bonus = GameManager.CombatManager.GetCombatSummary().resource_bonuses
             .Find(b => b.type == "SCOREBOARD_RESOURCE_BONUS_DK_PREMIUM_OPT_IN");
         Assert.True(bonus.gold > 0);
@@ -481,8 +469,8 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.Equal((uint)(had - 40), GameManager.CurrentPlayer.gems);   // boosts.json: the premium boost costs 40
         Type("click ReturnButton");
         Assert.True(InDungeon(), Host.Commands.Screen());
-        Assert.Equal(gems - 40, (long)Me.Player["gems"]);
-        Assert.Equal(gold + bonus.gold, (long)Me.Player["gold"]);
+        Assert.Equal(gems - 40, (long)m_session.Me.Player["gems"]);
+        Assert.Equal(gold + bonus.gold, (long)m_session.Me.Player["gold"]);
         Assert.True(GameManager.CurrentPlayer.IsBoostActive(BoostType.BT_GEM_BOOST));
     }
 }
