@@ -31,7 +31,7 @@ namespace UnityEngine
 		public int GetInstanceID() { return m_InstanceID; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public override bool Equals(object other) { Object o = other as Object; if (o == null && other != null) return false; return this == o; }
+		public override bool Equals(object other) { Object o = other as Object; if ((object)o == null && other != null) return false; return this == o; }
 		public override int GetHashCode() { return m_InstanceID; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
