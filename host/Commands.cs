@@ -26,7 +26,9 @@ namespace Host
 		readonly ConcurrentQueue<string> m_queue = new ConcurrentQueue<string>();
 		double m_waitUntil;
 
-		public bool QuitRequested { get; private set; }
+		bool m_quit;
+		// A typed quit, or the game's own Application.Quit (the player program ends then too).
+		public bool QuitRequested { get { return m_quit || EngineHost.QuitRequested; } }
 
 		public void Enqueue(string line) { m_queue.Enqueue(line); }
 
@@ -119,7 +121,7 @@ namespace Host
 				break;
 			case "quit":
 			case "exit":
-				QuitRequested = true;
+				m_quit = true;
 				break;
 			default:
 				Console.WriteLine("host: commands are click, tap, drag, pinch, type, back, pause, resume, link, screen, wait, quit");

@@ -51,7 +51,9 @@ namespace Host
 				Button(Obj(choice + "Button", rate, UI), rate, "On" + choice + "Clicked");
 
 			SessionSettings(menuUI);
+			SessionSupportPages(menuUI);
 			SessionGameSettings(menuUI);
+			SessionWhatsNew(hud);
 			SessionTutorialWindow(hud);
 			SessionNameDungeonWindow(hud);
 
@@ -343,6 +345,91 @@ namespace Host
 				notify[i].eventReceiver = sound.gameObject;
 				notify[i].functionName = "On" + names[i] + "NotifyActivate";
 			}
+			SessionSoundSettings((SoundSettingsWindow)sound);
+		}
+
+		// The sound settings' five volume sliders (in the order of the sound types), bars 400 units long stacked at the
+		// screen's middle, each telling the window of its value; the outputs (earbuds, headphones, speakers) and the
+		// subtitles (off, on), each a radio group of its own, every output box and the subtitles' on box telling the window.
+		static void SessionSoundSettings(SoundSettingsWindow sound)
+		{
+			string[] types = { "Master", "UI", "Music", "Voice", "SFX" };
+			for (int i = 0; i < sound.VolumeSliders.Length && i < types.Length; i++)
+			{
+				UISlider slider = sound.VolumeSliders[i];
+				slider.gameObject.name = types[i] + "Slider";
+				slider.transform.localPosition = new Vector3(0f, 120f - 60f * i, -5f);
+				slider.gameObject.AddComponent<BoxCollider>().size = new Vector3(400f, 40f, 1f);
+				slider.eventReceiver = sound.gameObject;
+				slider.functionName = "On" + types[i] + "SliderChange";
+			}
+			foreach (string[] group in new[] { new[] { "Outputs", "Earbuds", "Headphones", "Speakers" }, new[] { "Subtitles", "SubtitlesOff", "SubtitlesOn" } })
+			{
+				UICheckbox[] boxes = group[0] == "Outputs" ? sound.OptimizeOptionButtons : sound.SubtitlesButtons;
+				Transform root = Obj(group[0], sound.gameObject, UI).transform;
+				for (int i = 0; i < boxes.Length && i + 1 < group.Length; i++)
+				{
+					boxes[i].gameObject.name = group[i + 1];
+					boxes[i].transform.parent = root;
+					boxes[i].radioButtonRoot = root;
+					boxes[i].startsChecked = false;
+					if (group[i + 1] == "SubtitlesOff") continue;
+					boxes[i].eventReceiver = sound.gameObject;
+					boxes[i].functionName = group[i + 1] == "SubtitlesOn" ? "OnSubtitlesActivate" : "On" + group[i + 1] + "Activate";
+				}
+			}
+		}
+
+		// The report page's categories and the contact page's store-purchase and resource-spending categories with their
+		// issues: each category or issue a SupportCategorySelector whose label is the form's category or issue, its click
+		// telling the page; the report's categories on its list, the contact page's categories on its main menu (shown
+		// and hidden with it) and each issue on its category's list. Each page's title label is inside the title it hides.
+		static void SessionSupportPages(Component menuUI)
+		{
+			GameObject settings = SessionWindow(menuUI, "SettingsWindow");
+			ReportMenu report = settings.transform.Find("ReportMenu").GetComponent<ReportMenu>();
+			report.CategoryTitleParent = Obj("CategoryTitleParent", report.gameObject, UI);
+			report.CategoryTitle = Obj("CategoryTitle", report.CategoryTitleParent, UI).AddComponent<UILabel>();
+			report.MainReportMenu = Obj("MainReportMenu", report.gameObject, UI);
+			foreach (string category in new[] { "NAME", "CONTENT", "BEHAVIOR", "VIOLENCE", "TERRORISM", "SUICIDE", "ENDANGERMENT", "SOLICITATION" })
+				SessionSupportButton(report.MainReportMenu, "REPORT_CATEGORY_" + category, report.gameObject, "OnReportCategoryClicked");
+			ContactMenu contact = settings.transform.Find("ContactMenu").GetComponent<ContactMenu>();
+			contact.CategoryTitleParent = Obj("CategoryTitleParent", contact.gameObject, UI);
+			contact.CategoryTitle = Obj("CategoryTitle", contact.CategoryTitleParent, UI).AddComponent<UILabel>();
+			contact.MainContactMenu = Obj("MainContactMenu", contact.gameObject, UI);
+			contact.StorePurchaseIssueView = Obj("StorePurchaseIssueView", contact.gameObject, UI);
+			contact.ResourceSpendingIssueView = Obj("ResourceSpendingIssueView", contact.gameObject, UI);
+			foreach (string[] kind in new[] { new[] { "StorePurchase", "PURCHASE_CATEGORY_", "GEMS", "BOOST", "IMPS", "RESOURCES", "RUSH", "DAILY" },
+				new[] { "ResourceSpending", "SPEND_CATEGORY_", "BUILDING", "SPELL", "MINION", "RAID" } })
+			{
+				Button(Obj(kind[0] + "Button", contact.MainContactMenu, UI), contact.gameObject, "On" + kind[0] + "CategoryClicked");
+				GameObject issues = kind[0] == "StorePurchase" ? contact.StorePurchaseIssueView : contact.ResourceSpendingIssueView;
+				for (int i = 2; i < kind.Length; i++)
+					SessionSupportButton(issues, kind[1] + kind[i], contact.gameObject, "On" + kind[0] + "IssueClicked");
+				issues.SetActive(false);
+			}
+		}
+
+		// A category or issue button named after its text's key, its label showing the text.
+		static void SessionSupportButton(GameObject parent, string key, GameObject page, string function)
+		{
+			SupportCategorySelector selector = Obj(key, parent, UI).AddComponent<SupportCategorySelector>();
+			selector.Label = Obj("Label", selector.gameObject, UI).AddComponent<UILabel>();
+			selector.Label.text = StringTables.Support[key];
+			Button(selector.gameObject, page, function);
+		}
+
+		// The what's-new window's entry slots (three, each with its icon, title and text) and its close button.
+		static void SessionWhatsNew(GameObject hud)
+		{
+			WhatsNewWindow news = hud.transform.Find("WhatsNewWindow").GetComponent<WhatsNewWindow>();
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject go = Obj("Entry" + i, news.WindowRoot, UI);
+				news.Entries.Add(new WhatsNewWindow.EntrySlot { Root = go, Icon = Obj("Icon", go, UI).AddComponent<UISprite>(),
+					Title = Obj("Title", go, UI).AddComponent<UILabel>(), Description = Obj("Description", go, UI).AddComponent<UILabel>() });
+			}
+			Button(Obj("CloseButton", news.WindowRoot, UI), news.gameObject, "OnCloseClicked");
 		}
 	}
 }

@@ -42,6 +42,8 @@ public static class HostLogin
 		Host.Scenes.RegisterAll();
 		if (setUp != null) setUp();
 		EngineHost.LoadSceneNow("TitleScreen");
+		// This version's news counts as seen: the what's-new window does not come up by itself over the jobs.
+		PlayerPrefs.SetString(WhatsNewWindow.c_WHATS_NEW_SHOWN_VERSION_KEY, ((TextAsset)Resources.Load("version", typeof(TextAsset))).text);
 	}
 
 	// The user accepts the EULA and slaps the imp, until done holds (by default: the HUD over the dungeon).

@@ -454,9 +454,35 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         FormView form = Hud("SettingsWindow").GetComponent<SettingsWindow>().FormMenu.GetComponent<FormView>();
         Assert.True(Pump(() => form.gameObject.activeInHierarchy, 2));
         User("click DescriptionInput", "type The imps keep wandering off.", "click EmailInput", "type keeper@mail.example", "click SubmitButton");
+        Assert.NotNull(Ticket("The imps keep wandering off."));
+        User("click SettingsWindow/CloseButton");
+    }
+
+    // The ticket the server filed with this text, once it has (null after a few seconds without).
+    JObject Ticket(string text)
+    {
         string tickets = Path.Combine(m_session.Server.Settings.SaveDir, "tickets");
-        Assert.True(Pump(() => Directory.Exists(tickets) && Directory.GetFiles(tickets).Length == 1, 5));
-        Assert.Contains("The imps keep wandering off.", File.ReadAllText(Directory.GetFiles(tickets)[0]));
+        Func<string> file = () => Directory.Exists(tickets) ? Directory.GetFiles(tickets).FirstOrDefault(f => File.ReadAllText(f).Contains(text)) : null;
+        return Pump(() => file() != null, 5) ? JObject.Parse(File.ReadAllText(file())) : null;
+    }
+
+    [Fact]
+    public void Job74_APlayerReportIsFiledFromItsCategoryAndAStoreIssueOpensTheContactForm()
+    {
+        User("click SettingsButton", "click SupportButton", "click ReportButton", "click REPORT_CATEGORY_BEHAVIOR");
+        FormView form = Hud("SettingsWindow").GetComponent<SettingsWindow>().FormMenu.GetComponent<FormView>();
+        Assert.True(Pump(() => form.gameObject.activeInHierarchy, 2));
+        User("click DungeonNameInput", "type Rival", "click DescriptionInput", "type Rude words in the chat.",
+            "click EmailInput", "type keeper@mail.example", "click SubmitButton");
+        Assert.Equal((int)dkprotocol.SubmitCSTicket.CSTicketType.TICKET_TYPE_HARASSMENT_REPORT, (int)Ticket("Rude words in the chat.")["issue_type"]);
+        TapAwayHints();
+
+        // The contact page: the store-purchase category lists its issues; an issue opens the contact form under its name.
+        User("click SettingsWindow/CloseButton", "click SettingsButton", "click SupportButton", "click ContactButton", "click StorePurchaseButton");
+        Assert.NotNull(HostLogin.Shown("StorePurchaseIssueView/PURCHASE_CATEGORY_IMPS"));
+        User("click PURCHASE_CATEGORY_IMPS");
+        Assert.True(Pump(() => form.gameObject.activeInHierarchy, 2));
+        Assert.Equal(StringTables.Support["PURCHASE_CATEGORY_IMPS"], Hud("ContactMenu").GetComponent<ContactMenu>().CategoryTitle.text);
         User("click SettingsWindow/CloseButton");
     }
 
@@ -472,6 +498,52 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         User("click VoiceNotifyButton");
         Assert.Equal(AudioController.NotificationOption.VOICE, AudioController.AudioNotifyOption);
         User("click GameSettingsWindow/CloseButton");
+    }
+
+    [Fact]
+    public void Job73_ADragOnTheMusicSliderSetsItsVolumeAndTheOutputAndSubtitleBoxesReachTheWindow()
+    {
+        // The music slider: 400 wide about the screen's middle (440 to 840 at 1280x800).
+        User("click GameSettingsButton", "drag 500 400 740 400", "click Headphones", "click SubtitlesOn");
+        Assert.Equal(0.75f, AudioController.GetVolume(AudioController.SoundType.MUSIC), 2);
+        Assert.Equal(AudioController.OptimizeOption.HEADPHONES, AudioController.SoundOptimizeOption);
+        Assert.True(AudioController.Subtitles);
+        User("click SubtitlesOff");
+        Assert.False(AudioController.Subtitles);
+        User("click GameSettingsWindow/CloseButton");
+    }
+
+    [Fact]
+    public void Job80_TheWhatsNewWindowListsTheNewFeatureAndClosesByTheBackKeyOrItsButton()
+    {
+        User("click SettingsButton", "click WhatsNewButton");
+        WhatsNewWindow news = WhatsNewWindow.Instance;
+        Assert.True(news.WindowRoot.activeInHierarchy);
+        Assert.Equal(new[] { true, false, false }, news.Entries.Select(e => e.Root.activeSelf));
+        Assert.Equal(StringTables.Ui[GameManager.CoreData.new_features[0].title], news.Entries[0].Title.text);
+        User("back");
+        Assert.False(news.WindowRoot.activeSelf);
+        Assert.False(DialogWindow.IsShowing());
+        User("click SettingsButton", "click WhatsNewButton", "click WhatsNewWindow/WindowRoot/CloseButton");
+        Assert.False(news.WindowRoot.activeSelf);
+    }
+
+    [Fact]
+    public void Job79_TheGamesOwnQuitEndsTheHostProgram()
+    {
+        // The host program at the title with no server: the back key there quits the game (Application.Quit), and the
+        // host ends though its input is still open.
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Host.Commands).Assembly.Location + "\" --no-server --run \"wait 3; back\"")
+            { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        start.Environment["UNITY_PERSISTENT_DATA_PATH"] = Path.Combine(Path.GetTempPath(), "J79-test-" + Guid.NewGuid().ToString("N"));
+        start.Environment["http_proxy"] = "http://127.0.0.1:9";
+        using (Process host = Process.Start(start))
+        {
+            host.StandardOutput.ReadToEndAsync();
+            host.StandardError.ReadToEndAsync();
+            Assert.True(host.WaitForExit(60000));
+            Assert.Equal(0, host.ExitCode);
+        }
     }
 
     [Fact]

@@ -64,6 +64,8 @@ public class WhatsNewWindow : MonoSingleton<WhatsNewWindow>
         }
 
         WindowRoot.SetActive(true);
+        // The back key closes it, as it does the other windows.
+        BackKeyController.PushNavigationCallback(OnCloseClicked);
 
         PlayerPrefs.SetString(c_WHATS_NEW_SHOWN_VERSION_KEY, ClientNet.VersionString);
         PlayerPrefs.Save();
@@ -71,6 +73,8 @@ public class WhatsNewWindow : MonoSingleton<WhatsNewWindow>
 
     void OnCloseClicked()
     {
+        // Closed by its button, its back-key entry goes too (the back key has taken it already otherwise).
+        BackKeyController.RemoveAllLastWithTarget(this);
         WindowRoot.SetActive(false);
 
         // Opened by the build UI's state, it is closed through it; opened from the settings, there

@@ -1,6 +1,6 @@
 // Stand-in for NGUI (UI toolkit): the layout and scrolling pieces UIGrid, UITable, UIDraggablePanel,
 // UIDragPanelContents, UIScrollBar, UICenterOnChild and UISlider, with the game's UIGrid additions
-// (SortFunction, GridHeight). Written from the game's calls. A draggable panel moves its content by
+// (SortFunction, GridHeight). A slider with a box collider follows a touch pressed or dragged on it. Written from the game's calls. A draggable panel moves its content by
 // moving its own transform and shifting its panel's clip area the other way, as NGUI 2.x does;
 // springs are not animated: content is put back inside the clip area at once.
 using System.Collections.Generic;
@@ -487,22 +487,52 @@ public class UISlider : IgnoreTimeScale
 	/// <summary>Size of the foreground at value 1; taken from the foreground when left at zero.</summary>
 	public Vector2 fullSize = Vector2.zero;
 
+	/// <summary>Receives functionName with the new value whenever the value changes (and once at start).</summary>
+	public GameObject eventReceiver;
+	public string functionName = "OnSliderChange";
+
 	[SerializeField] float rawValue = 1f;
 
 	public float sliderValue
 	{
 		get { return rawValue; }
-		set { Set(value); }
+		set { Set(value, false); }
 	}
 
 	void Start()
 	{
-		Set(rawValue);
+		Set(rawValue, true);
 	}
 
-	void Set(float value)
+	void OnPress(bool pressed)
 	{
+		if (pressed) UpdateDrag();
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		UpdateDrag();
+	}
+
+	// The value where the touch meets the slider's plane, along the collider's length from its near end.
+	void UpdateDrag()
+	{
+		BoxCollider box = GetComponent<BoxCollider>();
+		if (box == null || UICamera.currentCamera == null || UICamera.currentTouch == null) return;
+		Ray ray = UICamera.currentCamera.ScreenPointToRay(UICamera.currentTouch.pos);
+		Plane plane = new Plane(transform.rotation * Vector3.back, transform.position);
+		float dist;
+		if (!plane.Raycast(ray, out dist)) return;
+		Vector3 local = transform.InverseTransformPoint(ray.GetPoint(dist)) - (box.center - box.size * 0.5f);
+		Set(direction == Direction.Horizontal ? local.x / box.size.x : local.y / box.size.y, false);
+	}
+
+	void Set(float value, bool forceEvent)
+	{
+		float before = rawValue;
 		rawValue = Mathf.Clamp01(value);
+		if ((forceEvent || before != rawValue) && eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName, rawValue, SendMessageOptions.DontRequireReceiver);
 		if (foreground == null) return;
 		if (fullSize == Vector2.zero) fullSize = foreground.localScale;
 

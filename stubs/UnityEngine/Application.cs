@@ -114,8 +114,13 @@ namespace UnityEngine
 			Debug.Log("Application.OpenURL: " + url);
 		}
 
+		// The player ends after this frame (the host's loop asks EngineHost.QuitRequested); the scripts hear it once.
+		internal static bool s_Quitting;
+
 		public static void Quit()
 		{
+			if (s_Quitting) return;
+			s_Quitting = true;
 			EngineHost.SendToAll("OnApplicationQuit", null);
 			PlayerPrefs.Save();
 		}

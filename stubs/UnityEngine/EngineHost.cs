@@ -245,6 +245,9 @@ namespace UnityEngine
 
 		public static void SetScreenSize(int width, int height) { Screen.SetResolution(width, height, true); }
 
+		// Whether the game has called Application.Quit: the player program ends.
+		public static bool QuitRequested { get { return Application.s_Quitting; } }
+
 		// ---- lifecycle ----------------------------------------------------------------------------------
 
 		internal static void BeginDefer() { s_DeferDepth++; }
@@ -429,6 +432,7 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++) Input.s_MouseWanted[i] = false;
 			Input.BeginFrame();
 			Application.s_LoadedLevelName = "";
+			Application.s_Quitting = false;
 		}
 	}
 }
