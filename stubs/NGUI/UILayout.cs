@@ -1,8 +1,9 @@
 // Stand-in for NGUI (UI toolkit): the layout and scrolling pieces UIGrid, UITable, UIDraggablePanel,
 // UIDragPanelContents, UIScrollBar, UICenterOnChild and UISlider, with the game's UIGrid additions
-// (SortFunction, GridHeight). A slider with a box collider follows a touch pressed or dragged on it. Written from the game's calls. A draggable panel moves its content by
+// (SortFunction, GridHeight). Written from the game's calls. A draggable panel moves its content by
 // moving its own transform and shifting its panel's clip area the other way, as NGUI 2.x does;
-// springs are not animated: content is put back inside the clip area at once.
+// springs are not animated: content is put back inside the clip area at once. A slider with a box
+// collider follows a touch pressed or dragged on it and tells its event receiver, as NGUI's does.
 using System.Collections.Generic;
 using UnityEngine;
 
