@@ -192,6 +192,28 @@ namespace Host
 				tween.enabled = false;
 			}
 			Make(scoreboard, "SpellXPProgressWidget", board, typeof(UISprite));
+			// The loot row: the won amounts' grid and the bonus column's grid (its icon a sprite), under the resources
+			// heading; each amount a display in a slot of its grid, faded by its tween, showing its resource.
+			GameObject loot = Make(scoreboard, "Resources", board);
+			Make(scoreboard, "BonusResourcesIcon", loot).AddComponent<UISprite>();
+			foreach (string[] grid in new[] { new[] { "ResourcesGrid", "Gold", "Stone", "BattlePoints", "ELODelta", "Gems" },
+				new[] { "BonusResourcesGrid", "BonusGold", "BonusStone", "BonusBattlePoints", "BonusEvil", "BonusGem" } })
+			{
+				GameObject cells = Make(scoreboard, grid[0], loot);
+				ResourceMeter.Resource[] kinds = { ResourceMeter.Resource.Gold, ResourceMeter.Resource.Stone, ResourceMeter.Resource.Battle,
+					ResourceMeter.Resource.ELORating, ResourceMeter.Resource.Gems };
+				for (int i = 1; i < grid.Length; i++)
+				{
+					GameObject go = Obj(grid[i] + "ResourceDisplay", Obj(grid[i], cells, UI), UI);
+					UIResourceDisplay display = go.AddComponent<UIResourceDisplay>();
+					go.AddComponent<TweenAlpha>().enabled = false;
+					UIResourceDisplay.ResourceDisplayElement element = new UIResourceDisplay.ResourceDisplayElement();
+					element.Resource = kinds[i - 1];
+					element.Text = Obj("Text", go, UI).AddComponent<UILabel>();
+					display.Elements = new[] { element };
+					Set(scoreboard, go.name, display);
+				}
+			}
 			board.SetActive(false);   // shown when the results arrive
 			Button(Obj("ResupplyButton", board, UI), raidUI.gameObject, "OnResupplyClicked");
 			Button(Obj("PremiumButton", board, UI), raidUI.gameObject, "OnPremiumClicked");

@@ -176,6 +176,21 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     }
 
     [Fact]
+    public void Job36_TypedFightsLootShowsOnTheScoreboard()
+    {
+        EnterPvpRaid("Loot Keep");
+        long mana = (long)m_session.Me.Player["mana"];
+        FightThenQuit();
+        m_session.Me.Player["mana"] = mana;
+        int gold = GameManager.CombatManager.GetCombatSummary().gold;
+        Assert.True(gold > 0);
+        // The reveal runs on to the loot row: the gold won shows in its display.
+        Assert.True(Pump(() => Host.Commands.Screen().Contains("GoldResourceDisplay/Gold/Text: " + DkUtil.FormatShortAmountText(gold)), 10), Host.Commands.Screen());
+        Type("click ReturnButton");
+        Assert.True(InDungeon(), Host.Commands.Screen());
+    }
+
+    [Fact]
     public void Job34_TypedManaRefillAndScoutBoostMidRaidAreBoughtWithGemsOnTheServer()
     {
         EnterPvpRaid("Boost Keep");
