@@ -37,6 +37,24 @@ namespace Host
 			Button(Obj("AbandonButton", card.gameObject, UI), card.gameObject, "OnAbandon");
 			Button(Obj("ClaimButton", card.gameObject, UI), card.gameObject, "OnPressed");
 			Set(quests.GetComponent(Find("QuestWindow")), "ItemPrefab", card);
+			// The reward window a claim pays through, hidden (its own object is the part it shows): the chest prefab (its
+			// controller and animation) that it spawns at its chest parent, the gems it pays, and the screen-wide tap
+			// target whose taps shake and open the chest, then close the window.
+			GameObject rewardGo = Obj("RewardWindow", quests, UI);
+			Component reward = Add(rewardGo, "RewardWindow");
+			Set(reward, "Parent", rewardGo);
+			GameObject chest = Obj("RewardChest", questPrefabs, UI3D);
+			Component chestController = Add(chest, "RewardChestController");
+			Set(chestController, "Root", chest);
+			Set(chestController, "Animator", chest.AddComponent<Animation>());
+			Set(reward, "ChestPrefab", chest);
+			Make(reward, "ChestParent", rewardGo);
+			UIResourceDisplay payout = ResourceDisplay(rewardGo, "Payout");
+			payout.Elements[0].Resource = ResourceMeter.Resource.Gems;
+			Set(reward, "Payout", payout);
+			Button(ScreenCollider("ChestCollider", rewardGo, -50f), rewardGo, "OnPressed");
+			Set(quests.GetComponent(Find("QuestWindow")), "RewardWindow", reward);
+			rewardGo.SetActive(false);
 			questPrefabs.SetActive(false);
 
 			GameObject inbox = SessionWindow(buildUI, "NotificationsWindow");

@@ -308,6 +308,29 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     }
 
     [Fact]
+    public void Job67_ClaimingACompletedQuestOpensTheRewardChestAndSendsTheClaim()
+    {
+        PlayerData player = GameManager.CurrentPlayer;
+        PlayerData.QuestInfo quest = player.active_quests[0];
+        // The server has counted the quest's goal reached, and says so.
+        m_session.Edit(r => r["player"]["active_quests"][0]["status"] = 2);
+        QuestController.HandleQuestComplete(new dkprotocol.NotifyQuestComplete { quest_id = quest.quest_key, rank = quest.rank });
+        long gems = (long)m_session.Edit()["player"]["gems"];
+        User("click QuestButton", "click ClaimButton");
+        // Taps on the spawned chest (three) open it; once its gems are paid, a tap closes the window and claims.
+        GameObject window = Hud("RewardWindow");
+        Assert.True(window.activeSelf);
+        GameObject footer = window.transform.Find("FooterParent").gameObject;
+        Assert.True(Pump(() => { User("click ChestCollider"); return !footer.activeSelf; }, 5), Host.Commands.Screen());
+        Assert.True(Pump(() => Host.Commands.Screen().Contains("TAP_TO_CONTINUE"), 10), Host.Commands.Screen());
+        User("click ChestCollider");
+        Assert.False(window.activeSelf);
+        Assert.True(Pump(() => (long)m_session.Edit()["player"]["gems"] == gems + 5, 5), Host.Commands.Screen());   // quests.json: 5 gems
+        Assert.Contains(m_session.Edit()["player"]["completed_quests"], q => (string)q["quest_key"] == quest.quest_key);
+        User("click QuestWindow/BackButton");
+    }
+
+    [Fact]
     public void Job68_BuyingAnImpUnlocksItsAchievementAndClaimingPaysTheGems()
     {
         PlayerData player = GameManager.CurrentPlayer;
