@@ -328,6 +328,7 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         Assert.True(Pump(() => (long)m_session.Edit()["player"]["gems"] == gems + 5, 5), Host.Commands.Screen());   // quests.json: 5 gems
         Assert.Contains(m_session.Edit()["player"]["completed_quests"], q => (string)q["quest_key"] == quest.quest_key);
         User("click QuestWindow/BackButton");
+        m_session.Edit(r => ((JArray)r["player"]["completed_quests"]).Clear());   // the data's two quests stay to be handed out
     }
 
     [Fact]
