@@ -3,6 +3,7 @@
 // buttons of the windows Scenes.ProgressWindows made, each a UIButtonMessage to the handler the scene's inspector
 // would have named, or the game's own button script.
 using System;
+using ScoreType = dkprotocol.ScoreType;
 using UnityEngine;
 
 namespace Host
@@ -254,6 +255,24 @@ namespace Host
 				Set(row, "ActionButton", visit);
 				Button(visit, row.gameObject, "OnActionClicked");
 				visit.SetActive(false);
+				// The board's score kinds, a selector each (named and labelled by its kind) that asks the board for its kind.
+				GameObject boardGo = view.transform.Find(board).gameObject;
+				ScoreType[] kinds = board.StartsWith("Player") ? new[] { ScoreType.PLAYER_EVIL, ScoreType.PLAYER_COMBAT_POINTS,
+					ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED, ScoreType.PLAYER_RESOURCES_PLUNDERED } : new[] { ScoreType.GUILD_EVIL };
+				LeaderboardSelector[] kindSelectors = new LeaderboardSelector[kinds.Length];
+				for (int i = 0; i < kinds.Length; i++)
+				{
+					LeaderboardSelector selector = Obj(kinds[i].ToString(), boardGo, UI).AddComponent<LeaderboardSelector>();
+					selector.ScoreType = kinds[i];
+					selector.Label = Obj("Label", selector.gameObject, UI).AddComponent<UILabel>();
+					selector.Label.text = kinds[i].ToString();
+					selector.Background = Obj("Background", selector.gameObject, UI).AddComponent<UISprite>();
+					selector.SelectedTextColor = selector.SelectedBackgroundColor = Color.white;
+					selector.DeselectedTextColor = selector.DeselectedBackgroundColor = Color.grey;
+					Button(selector.gameObject, boardGo, "OnSelectorClick");
+					kindSelectors[i] = selector;
+				}
+				boardGo.GetComponent<LeaderboardController>().Selectors = kindSelectors;
 			}
 		}
 

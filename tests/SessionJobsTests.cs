@@ -292,6 +292,27 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     }
 
     [Fact]
+    public void Job65_TheBoardsSelectorAsksForCombatPoints()
+    {
+        lock (m_session.Server.Accounts.Lock)
+        {
+            GameServer.Account rival = m_session.Server.Accounts.FindOrCreate("rival-device", null, null, 0);
+            rival.Player["dungeon_name"] = "Rival";
+            rival.Player["power_rating"] = 900000;
+            m_session.Server.Accounts.Save(rival);
+        }
+        m_session.Edit(r => r["player"]["combat_points_lifetime"] = 50);
+        User("click LeaderboardButton");
+        TapAwayHints();
+        User("click LeaderboardsTab", "click PlayersTab", "click PlayerLeaderboardView/PLAYER_COMBAT_POINTS");
+        LeaderboardController board = Hud("PlayerLeaderboardView").GetComponent<LeaderboardController>();
+        Assert.Equal(dkprotocol.ScoreType.PLAYER_COMBAT_POINTS, board.ScoreType);
+        // The board ranks by combat points now: the player (50) above the rival (none).
+        Assert.True(Pump(() => board.Panel.GetComponentsInChildren<LeaderboardListItem>().Select(i => i.Name.text).FirstOrDefault() == GameManager.CurrentPlayer.dungeon_name, 5), Host.Commands.Screen());
+        User("click PlayerLeaderboardView/PLAYER_EVIL", "click LeaderboardWindow/BackButton");
+    }
+
+    [Fact]
     public void Job67_AbandoningAQuestRecordsItAndBringsAnother()
     {
         PlayerData player = GameManager.CurrentPlayer;
