@@ -311,6 +311,9 @@ namespace Host
 			GameObject main = settings.transform.Find("MainMenu").gameObject;
 			foreach (string page in new[] { "About", "Support", "Usage", "Credits", "EULA", "Terms", "Privacy", "FAQ", "WhatsNew" })
 				Button(Obj(page + "Button", main, UI), settings, "On" + page + "Clicked");
+			// The privacy seal's and the forums' web pages.
+			foreach (string page in new[] { "TRUSTe", "Forums" })
+				Button(Obj(page + "Button", main, UI), settings, "On" + page + "Clicked");
 			// The support page leads on to the contact and report pages (their back goes to it).
 			GameObject support = settings.transform.Find("SupportMenu").gameObject;
 			foreach (string page in new[] { "Contact", "Report" })

@@ -428,6 +428,16 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     }
 
     [Fact]
+    public void Job71_TheTRUSTeAndForumsButtonsOpenTheirWebPages()
+    {
+        Func<int> browsers = () => AndroidJavaObject.calls.Count(c => c.EndsWith(".showInGameBrowser"));
+        int opened = browsers();
+        User("click SettingsButton", "click TRUSTeButton", "click ForumsButton");
+        Assert.Equal(opened + 2, browsers());
+        User("click SettingsWindow/CloseButton");
+    }
+
+    [Fact]
     public void Job71And72_UsageSharingOptOutAndThePushSettingAreKept()
     {
         User("click SettingsButton", "click UsageButton");
