@@ -3,6 +3,7 @@
 // buttons of the windows Scenes.ProgressWindows made, each a UIButtonMessage to the handler the scene's inspector
 // would have named, or the game's own button script.
 using System;
+using ScoreType = dkprotocol.ScoreType;
 using UnityEngine;
 
 namespace Host
@@ -37,6 +38,24 @@ namespace Host
 			Button(Obj("AbandonButton", card.gameObject, UI), card.gameObject, "OnAbandon");
 			Button(Obj("ClaimButton", card.gameObject, UI), card.gameObject, "OnPressed");
 			Set(quests.GetComponent(Find("QuestWindow")), "ItemPrefab", card);
+			// The reward window a claim pays through, hidden (its own object is the part it shows): the chest prefab (its
+			// controller and animation) that it spawns at its chest parent, the gems it pays, and the screen-wide tap
+			// target whose taps shake and open the chest, then close the window.
+			GameObject rewardGo = Obj("RewardWindow", quests, UI);
+			Component reward = Add(rewardGo, "RewardWindow");
+			Set(reward, "Parent", rewardGo);
+			GameObject chest = Obj("RewardChest", questPrefabs, UI3D);
+			Component chestController = Add(chest, "RewardChestController");
+			Set(chestController, "Root", chest);
+			Set(chestController, "Animator", chest.AddComponent<Animation>());
+			Set(reward, "ChestPrefab", chest);
+			Make(reward, "ChestParent", rewardGo);
+			UIResourceDisplay payout = ResourceDisplay(rewardGo, "Payout");
+			payout.Elements[0].Resource = ResourceMeter.Resource.Gems;
+			Set(reward, "Payout", payout);
+			Button(ScreenCollider("ChestCollider", rewardGo, -50f), rewardGo, "OnPressed");
+			Set(quests.GetComponent(Find("QuestWindow")), "RewardWindow", reward);
+			rewardGo.SetActive(false);
 			questPrefabs.SetActive(false);
 
 			GameObject inbox = SessionWindow(buildUI, "NotificationsWindow");
@@ -238,6 +257,24 @@ namespace Host
 				Set(row, "ActionButton", visit);
 				Button(visit, row.gameObject, "OnActionClicked");
 				visit.SetActive(false);
+				// The board's score kinds, a selector each (named and labelled by its kind) that asks the board for its kind.
+				GameObject boardGo = view.transform.Find(board).gameObject;
+				ScoreType[] kinds = board.StartsWith("Player") ? new[] { ScoreType.PLAYER_EVIL, ScoreType.PLAYER_COMBAT_POINTS,
+					ScoreType.PLAYER_DUNGEON_HEARTS_DESTROYED, ScoreType.PLAYER_RESOURCES_PLUNDERED } : new[] { ScoreType.GUILD_EVIL };
+				LeaderboardSelector[] kindSelectors = new LeaderboardSelector[kinds.Length];
+				for (int i = 0; i < kinds.Length; i++)
+				{
+					LeaderboardSelector selector = Obj(kinds[i].ToString(), boardGo, UI).AddComponent<LeaderboardSelector>();
+					selector.ScoreType = kinds[i];
+					selector.Label = Obj("Label", selector.gameObject, UI).AddComponent<UILabel>();
+					selector.Label.text = kinds[i].ToString();
+					selector.Background = Obj("Background", selector.gameObject, UI).AddComponent<UISprite>();
+					selector.SelectedTextColor = selector.SelectedBackgroundColor = Color.white;
+					selector.DeselectedTextColor = selector.DeselectedBackgroundColor = Color.grey;
+					Button(selector.gameObject, boardGo, "OnSelectorClick");
+					kindSelectors[i] = selector;
+				}
+				boardGo.GetComponent<LeaderboardController>().Selectors = kindSelectors;
 			}
 		}
 
@@ -275,6 +312,9 @@ namespace Host
 			GameObject settings = SessionWindow(menuUI, "SettingsWindow");
 			GameObject main = settings.transform.Find("MainMenu").gameObject;
 			foreach (string page in new[] { "About", "Support", "Usage", "Credits", "EULA", "Terms", "Privacy", "FAQ", "WhatsNew" })
+				Button(Obj(page + "Button", main, UI), settings, "On" + page + "Clicked");
+			// The privacy seal's and the forums' web pages.
+			foreach (string page in new[] { "TRUSTe", "Forums" })
 				Button(Obj(page + "Button", main, UI), settings, "On" + page + "Clicked");
 			// The support page leads on to the contact and report pages (their back goes to it).
 			GameObject support = settings.transform.Find("SupportMenu").gameObject;

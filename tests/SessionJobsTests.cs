@@ -292,6 +292,27 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     }
 
     [Fact]
+    public void Job65_TheBoardsSelectorAsksForCombatPoints()
+    {
+        lock (m_session.Server.Accounts.Lock)
+        {
+            GameServer.Account rival = m_session.Server.Accounts.FindOrCreate("rival-device", null, null, 0);
+            rival.Player["dungeon_name"] = "Rival";
+            rival.Player["power_rating"] = 900000;
+            m_session.Server.Accounts.Save(rival);
+        }
+        m_session.Edit(r => r["player"]["combat_points_lifetime"] = 50);
+        User("click LeaderboardButton");
+        TapAwayHints();
+        User("click LeaderboardsTab", "click PlayersTab", "click PlayerLeaderboardView/PLAYER_COMBAT_POINTS");
+        LeaderboardController board = Hud("PlayerLeaderboardView").GetComponent<LeaderboardController>();
+        Assert.Equal(dkprotocol.ScoreType.PLAYER_COMBAT_POINTS, board.ScoreType);
+        // The board ranks by combat points now: the player (50) above the rival (none).
+        Assert.True(Pump(() => board.Panel.GetComponentsInChildren<LeaderboardListItem>().Select(i => i.Name.text).FirstOrDefault() == GameManager.CurrentPlayer.dungeon_name, 5), Host.Commands.Screen());
+        User("click PlayerLeaderboardView/PLAYER_EVIL", "click LeaderboardWindow/BackButton");
+    }
+
+    [Fact]
     public void Job67_AbandoningAQuestRecordsItAndBringsAnother()
     {
         PlayerData player = GameManager.CurrentPlayer;
@@ -305,6 +326,30 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         User("click QuestWindow/BackButton");
         Assert.NotEqual(quest.quest_key + quest.rank, player.active_quests[0].quest_key + player.active_quests[0].rank);
         Assert.Equal(quest.quest_key + ":" + quest.rank, (string)m_session.Edit()["player"]["abandoned_quest_composite_key"]);
+    }
+
+    [Fact]
+    public void Job67_ClaimingACompletedQuestOpensTheRewardChestAndSendsTheClaim()
+    {
+        PlayerData player = GameManager.CurrentPlayer;
+        PlayerData.QuestInfo quest = player.active_quests[0];
+        // The server has counted the quest's goal reached, and says so.
+        m_session.Edit(r => r["player"]["active_quests"][0]["status"] = 2);
+        QuestController.HandleQuestComplete(new dkprotocol.NotifyQuestComplete { quest_id = quest.quest_key, rank = quest.rank });
+        long gems = (long)m_session.Edit()["player"]["gems"];
+        User("click QuestButton", "click ClaimButton");
+        // Taps on the spawned chest (three) open it; once its gems are paid, a tap closes the window and claims.
+        GameObject window = Hud("RewardWindow");
+        Assert.True(window.activeSelf);
+        GameObject footer = window.transform.Find("FooterParent").gameObject;
+        Assert.True(Pump(() => { User("click ChestCollider"); return !footer.activeSelf; }, 5), Host.Commands.Screen());
+        Assert.True(Pump(() => Host.Commands.Screen().Contains("TAP_TO_CONTINUE"), 10), Host.Commands.Screen());
+        User("click ChestCollider");
+        Assert.False(window.activeSelf);
+        Assert.True(Pump(() => (long)m_session.Edit()["player"]["gems"] == gems + 5, 5), Host.Commands.Screen());   // quests.json: 5 gems
+        Assert.Contains(m_session.Edit()["player"]["completed_quests"], q => (string)q["quest_key"] == quest.quest_key);
+        User("click QuestWindow/BackButton");
+        m_session.Edit(r => ((JArray)r["player"]["completed_quests"]).Clear());   // the data's two quests stay to be handed out
     }
 
     [Fact]
@@ -380,6 +425,16 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         Assert.Empty(alerts());
         Assert.Contains(AndroidJavaObject.calls, c => c.EndsWith("cancelNotification"));
         User("click SummonWindow/BackButton");
+    }
+
+    [Fact]
+    public void Job71_TheTRUSTeAndForumsButtonsOpenTheirWebPages()
+    {
+        Func<int> browsers = () => AndroidJavaObject.calls.Count(c => c.EndsWith(".showInGameBrowser"));
+        int opened = browsers();
+        User("click SettingsButton", "click TRUSTeButton", "click ForumsButton");
+        Assert.Equal(opened + 2, browsers());
+        User("click SettingsWindow/CloseButton");
     }
 
     [Fact]
