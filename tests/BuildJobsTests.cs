@@ -270,9 +270,11 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Null(GameObject.Find("UI Root/HUD/ManaMeter/AddResourceButton"));
     }
 
+    // Summoned and not yet spawned: in the queue or a portal.
     int Queued(string creature)
     {
-        return ((JArray)m_s.Player["summon_queue"]).OfType<JObject>().Where(q => (string)q["creature_type"] == creature).Sum(q => (int)q["count"]);
+        return ((JArray)m_s.Player["summon_queue"]).OfType<JObject>().Where(q => (string)q["creature_type"] == creature).Sum(q => (int)q["count"])
+            + ((JArray)m_s.Player["portals"]).OfType<JObject>().Count(p => (string)p["creature_type"] == creature);
     }
 
     int InArmy(string creature)
@@ -282,7 +284,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
 
     // Jobs 22 and 23: three goblins summoned by typed clicks in the summon window (the HUD's summon button)
     // fill both portals and the queue and are paid for; one refunded from the queue and one from a portal give
-    // their gold back; the window's rush button sends the last into the army (on the server's record too).
+    // their gold back; the window's rush button sends the last into the army for the client's gems (on the server's record too).
     [Fact]
     public void SummonThreeRefundTwoAndRushTheRest()
     {
@@ -307,8 +309,12 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Single(GameManager.CurrentPlayer.portals, p => p == null);
         Assert.True(m_s.Until(() => Queued("goblin") == 1 && (long)m_s.Player["gold"] == gold - 25), "refunds not recorded");
 
+        uint cost = GameManager.CreatureManager.GetPendingSummonCost();
+        long gems = m_s.Gems();
         m_s.Run("click SummonWindow/RushButton");
         Assert.True(m_s.Until(() => Queued("goblin") == 0 && InArmy("goblin") == army + 1), "AccelerateSummon not recorded");
+        Assert.True(cost > 0);
+        Assert.Equal(gems - cost, m_s.Gems());
         m_s.Run("click SummonWindow/BackButton");
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
@@ -502,6 +508,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         for (int i = 0; i < free + 1; i++)
             m_s.Run("click BolsterWindow/m_incButton");
         Assert.Equal(free.ToString(), GameObject.Find("UI Root/BolsterWindow/m_currentImps").GetComponent<UILabel>().text);
+        Assert.Equal("0% ▶ " + lair.TieredBuildingData.primary_imp_bolster_percents[free - 1] + "%", GameObject.Find("UI Root/BolsterWindow/m_primaryBoostAmount").GetComponent<UILabel>().text);
         Assert.True(GameManager.CurrentPlayer.gold < 50 * free, "enough gold: no prompt to test");
         m_s.Run("click BolsterWindow/m_bolsterButtonAnchor/BolsterButton");
         Assert.Contains("DIALOG_PURCHASE_GOLD_TITLE", Host.Commands.Screen());
@@ -636,6 +643,25 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Contains(NotificationServicesAndroid.scheduledLocalNotifications, n => (string)n.userInfo["type"] == "SLAP_IMP_BUFF_EXPIRED");
         m_s.Run("click Shop/CloseButton");
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
+    }
+
+    // Job 11, typed: the heart's upgrade from its panel charges the one currency the client's cost names, its gold
+    // (on the server's record too).
+    [Fact]
+    public void UpgradeTheHeartForItsGoldAlone()
+    {
+        Building heart = Owned("dungeon_heart");
+        lock (m_s.Server.Accounts.Lock)
+            m_s.Player["gold"] = m_s.Player["stone"] = 5000;
+        GameManager.CurrentPlayer.gold = GameManager.CurrentPlayer.stone = 5000;
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != heart; i++)
+            m_s.Tap(heart.Tile + heart.TileFootprint / 2);
+        m_s.Run("click UnitInfo/UpgradeSlot/UpgradeButton");
+        m_s.Run("click UpgradeWindow/PurchaseButton");
+        Assert.True(m_s.Until(() => (long)BuildingAt(heart.Tile.x, heart.Tile.y)["build_start_time"] != 0), "UpgradeBuilding not recorded");
+        lock (m_s.Server.Accounts.Lock)
+            Assert.Equal(new[] { 3000L, 5000L }, new[] { (long)m_s.Player["gold"], (long)m_s.Player["stone"] });
+        Assert.Equal(new[] { 3000u, 5000u }, new[] { GameManager.CurrentPlayer.gold, GameManager.CurrentPlayer.stone });
     }
 
     void Swipe(float x, float y)

@@ -413,6 +413,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         Assert.Equal(new[] { "Dread Hall", "Dread Keep" }, Rows("GuildListGrid").Where(r => r.activeSelf).Select(r => r.GetComponent<GuildWindowSearchItem>().GuildNameLabel.text).OrderBy(n => n));
         // An invite-only guild takes a request; an open one takes the keeper at once.
         User("click " + Row("GuildListGrid", "Dread Keep") + "/JoinButton");
+        Until(() => UnityEngine.Object.FindObjectOfType<GuildWindowSearchView>().ResponseLabel.text == StringTables.Guild["JOIN_GUILD_REQUEST_SUCCESS"], "the request not read as sent");
         Refresh(() => GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.REQUESTOR, "no request pending");
         User("click SearchButton; click SearchBox; type dread; click SearchGuildsButton");
         Until(() => Rows("GuildListGrid").Count(r => r.activeSelf) == 2, "no search result");

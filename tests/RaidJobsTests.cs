@@ -90,6 +90,12 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Type("click PvpButton");
         Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
         Assert.Equal(rival, GameManager.PvpPlayer.dungeon_name);
+        ReadyToDeploy();
+    }
+
+    // The raid's army and spells shown, its hints tapped away.
+    void ReadyToDeploy()
+    {
         Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<DeployButton>().Any(b => b.CreatureType == "goblin")
             && UnityEngine.Object.FindObjectsOfType<SpellbookButton>().Any(b => b.SpellType == "lightning"), 5));
         // A raid's hint (the first raid with an immortal) is tapped away first, as a user does.
@@ -232,6 +238,52 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Type("click DeployWindow/NextButton");
         Assert.True(Pump(() => GameManager.PvpPlayer.dungeon_name != "Scouted Keep", 10), Host.Commands.Screen());
         Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
+    }
+
+    [Fact]
+    public void Job29_30_TypedNextToTheSecondBotDungeonDeploysAtItsEntrance()
+    {
+        // With every other keeper shielded, the matches are the data folder's bot dungeons, the closest rating first.
+        var others = m_server.Accounts.All().Where(a => a.AccountId != m_session.Me.AccountId).ToList();
+        lock (m_server.Accounts.Lock)
+            foreach (GameServer.Account a in others)
+                ((JArray)a.Player["active_boosts"]).Add(new JObject { ["type"] = 1, ["expires"] = GameServer.Server.NowMs() + 3600000 });
+        try
+        {
+            Type("click RaidButton");
+            Type("click PvpButton");
+            Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
+            ReadyToDeploy();
+            Type("click DeployWindow/NextButton");
+            Assert.True(Pump(() => GameManager.PvpPlayer.dungeon_name == "Mirefoot Hold", 10) && HostLogin.InRaidScene(), Host.Commands.Screen());
+            ReadyToDeploy();
+            int army = (int)m_session.Me.Player["army"]["army_list"][0]["count"];
+            DeployGoblin();
+            Assert.True(Pump(() => (int)m_session.Me.Player["army"]["army_list"][0]["count"] == army - 1, 5), Host.Commands.Screen());
+            LeaveRaid();
+        }
+        finally
+        {
+            lock (m_server.Accounts.Lock)
+                foreach (GameServer.Account a in others)
+                    ((JArray)a.Player["active_boosts"]).Where(b => (int)b["type"] == 1).ToList().ForEach(b => b.Remove());
+        }
+    }
+
+    [Fact]
+    public void Job36_37_TypedQuitBeforeAnyActionShowsAScoreboardOfNothingTakenThenHome()
+    {
+        EnterPvpRaid("Scout Keep");
+        long gold = (long)m_session.Me.Player["gold"], raids = ((JArray)m_session.Me.Player["outgoing_combat_summaries"]).Count;
+        QuitToScoreboard();
+        CombatSummary summary = GameManager.CombatManager.GetCombatSummary();
+        Assert.Equal("Scout Keep", summary.player_name);
+        Assert.Equal(new[] { 0, 0 }, new[] { summary.gold, summary.elo_delta });
+        Assert.False(summary.destroyed_heart);
+        Type("click ReturnButton");
+        Assert.True(InDungeon(), Host.Commands.Screen());
+        Assert.Equal(gold, (long)m_session.Me.Player["gold"]);
+        Assert.Equal(raids, ((JArray)m_session.Me.Player["outgoing_combat_summaries"]).Count);
     }
 
     [Fact]
@@ -437,7 +489,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Type("click QuitButton");
         Pump(() => false, 0.5);
         Type("click DialogWindow/LeftButtonSlot/Button1");
-        Assert.True(Pump(() => GameObject.Find("ScoreboardWindow") != null, 10), Host.Commands.Screen());
+        Assert.True(Pump(() => GameStateMachine.GameState is PvpScoreboardState && GameObject.Find("ScoreboardWindow") != null, 10), Host.Commands.Screen());
     }
 
     [Fact]

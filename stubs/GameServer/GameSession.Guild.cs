@@ -199,7 +199,8 @@ namespace GameServer
                                 Player["guild_name"] = guild["name"];
                                 Player["guild_icon"] = guild["icon"];
                             }
-                            response.status = open ? JoinGuildResponse.ResponseStatus.JOIN_SUCCESS : JoinGuildResponse.ResponseStatus.PETITION_SENT;
+                            // The client reads JOIN_SUCCESS to an invite-only guild as its request sent.
+                            response.status = JoinGuildResponse.ResponseStatus.JOIN_SUCCESS;
                         }
                         Send(MessageType.MsgType_JoinGuildResponse, response);
                         return response.status == JoinGuildResponse.ResponseStatus.JOIN_SUCCESS;

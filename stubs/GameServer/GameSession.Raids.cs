@@ -353,18 +353,19 @@ namespace GameServer
             if (end.end_type == CombatEndType.COMBAT_END_UPDATE_NOT_END)
                 return false;
             CombatResult result = new CombatResult();
-            if (match == null || end.end_type == CombatEndType.COMBAT_END_SKIP)
+            if (match == null)
             {
                 result.success = false;
                 Send(MessageType.MsgType_CombatResult, result);
-                m_match = null;
                 return false;
             }
             m_match = null;
 
-            uint percent = Math.Min(100u, end.percent);
-            bool heartDown = HeartHit(match.Dungeon, end);
-            bool victory = match.Defense ? !heartDown : heartDown;
+            // A raid left before any action (a scout) took nothing: its summary shows it, and nothing else is recorded.
+            bool skip = end.end_type == CombatEndType.COMBAT_END_SKIP;
+            uint percent = skip ? 0 : Math.Min(100u, end.percent);
+            bool heartDown = !skip && HeartHit(match.Dungeon, end);
+            bool victory = !skip && (match.Defense ? !heartDown : heartDown);
             long now = Server.NowMs();
             string replayName = m_account.AccountId + "_" + now;
             if (end.replaySpecified && end.replay != null)
@@ -375,7 +376,7 @@ namespace GameServer
 
             uint gold = match.Defense ? (victory ? match.RaidableGold : 0) : match.RaidableGold * percent / 100;
             uint stone = match.Defense ? (victory ? match.RaidableStone : 0) : match.RaidableStone * percent / 100;
-            int trophies = match.Opponent == null && !match.Bot ? 0 : victory ? (int)match.TrophyGain : -(int)match.TrophyLoss;
+            int trophies = skip || match.Opponent == null && !match.Bot ? 0 : victory ? (int)match.TrophyGain : -(int)match.TrophyLoss;
 
             JObject summary = new JObject
             {
@@ -410,6 +411,34 @@ namespace GameServer
             };
             summary["resource_bonuses"] = new JArray { premium };
             m_account.Record["premium_offer"] = premium;
+
+            // The offer to refill what was deployed, priced as buying its gold in gems; it is kept
+            // in the record until the next sync or raid request takes it up (request_resupply).
+            long resupplyGold = 0;
+            foreach (var deployed in match.Deployed)
+            {
+                JObject tier = CreatureTier(deployed.Key);
+                resupplyGold += (long)deployed.Value * ((long?)tier?["gold_cost"] ?? 0);
+            }
+            JObject resupply = new JObject
+            {
+                ["gem_cost"] = ResourceGemCost((uint)resupplyGold),
+                ["gem_discount"] = 0,
+                ["mana"] = 0,
+                ["active_immortal"] = (string)Player["army"]["active_immortal"] ?? string.Empty,   // the client reads a string
+                ["army_creatures"] = match.Deployed,
+                ["guild_creatures"] = new JObject(),
+            };
+            m_account.Record["resupply_offer"] = resupply;
+
+            result.success = true;
+            result.summary_json = summary.ToString(Formatting.None);
+            result.resupply_json = resupply.ToString(Formatting.None);
+            if (skip)
+            {
+                Send(MessageType.MsgType_CombatResult, result);
+                return true;
+            }
 
             // The attacker's side.
             Player["gold"] = ((long?)Player["gold"] ?? 0) + gold;
@@ -490,28 +519,6 @@ namespace GameServer
                 m_server.Accounts.Save(match.Opponent);
             }
 
-            // The offer to refill what was deployed, priced as buying its gold in gems; it is kept
-            // in the record until the next sync or raid request takes it up (request_resupply).
-            long resupplyGold = 0;
-            foreach (var deployed in match.Deployed)
-            {
-                JObject tier = CreatureTier(deployed.Key);
-                resupplyGold += (long)deployed.Value * ((long?)tier?["gold_cost"] ?? 0);
-            }
-            JObject resupply = new JObject
-            {
-                ["gem_cost"] = ResourceGemCost((uint)resupplyGold),
-                ["gem_discount"] = 0,
-                ["mana"] = 0,
-                ["active_immortal"] = (string)Player["army"]["active_immortal"] ?? string.Empty,   // the client reads a string
-                ["army_creatures"] = match.Deployed,
-                ["guild_creatures"] = new JObject(),
-            };
-            m_account.Record["resupply_offer"] = resupply;
-
-            result.success = true;
-            result.summary_json = summary.ToString(Formatting.None);
-            result.resupply_json = resupply.ToString(Formatting.None);
             Send(MessageType.MsgType_CombatResult, result);
             return true;
         }

@@ -123,12 +123,12 @@ namespace GameServer
                         b["build_start_time"] = upgrade.upgrade_time;
                         b["time_of_last_harvest"] = 0;
                         JObject next = Tier((string)b["type"], (int)b["tier"] + 1);
-                        if (next != null)
-                        {
-                            Deduct("gold", next["gold_cost"]);
-                            Deduct("stone", next["stone_cost"]);
-                            Deduct("dreadstones", next["dreadstone_cost"]);
-                        }
+                        // One currency, as the client's BuildingData.GetCost picks it: the first cost the tier sets.
+                        string[] costs = { "gold_cost", "stone_cost", "gem_cost", "combat_points_cost", "dreadstone_cost" };
+                        string[] resources = { "gold", "stone", "gems", "combat_points_deductable", "dreadstones" };
+                        int paid = next == null ? -1 : Array.FindIndex(costs, c => ((long?)next[c] ?? 0) > 0);
+                        if (paid >= 0)
+                            Deduct(resources[paid], next[costs[paid]]);
                         return true;
                     }
                 case MessageType.MsgType_FinishBuilding:

@@ -57,9 +57,15 @@ namespace GameServer
                             SendImmortals();
                             return true;
                         }
-                        // A bought creature waits in the summon queue until a portal spawns it.
+                        // A bought creature takes a free portal, as the client's does, else waits in the summon queue.
                         Deduct("gold", tier["gold_cost"]);
                         Deduct("stone", tier["stone_cost"]);
+                        int free = List(Player, "portals").ToList().FindIndex(p => p.Type == JTokenType.Null);
+                        if (free >= 0)
+                        {
+                            Summon(free, buy.unit_name, buy.purchase_time);
+                            return true;
+                        }
                         JArray queue = List(Player, "summon_queue");
                         JObject last = queue.Count > 0 ? (JObject)queue[queue.Count - 1] : null;
                         if (last != null && (string)last["creature_type"] == buy.unit_name)
@@ -70,16 +76,13 @@ namespace GameServer
                     }
                 case MessageType.MsgType_SpawnPortal:
                     {
-                        // The next queued creature joins the army.
-                        JArray queue = List(Player, "summon_queue");
-                        if (queue.Count == 0)
+                        // The portal's creature joins the army; the next queued one takes the portal.
+                        SpawnPortal spawn = Wire.Unpack<SpawnPortal>(msg);
+                        JObject portal = Portal((int)spawn.portal_index);
+                        if (portal == null)
                             return false;
-                        JObject first = (JObject)queue[0];
-                        string creature = (string)first["creature_type"];
-                        if ((int)first["count"] <= 1)
-                            queue.RemoveAt(0);
-                        else
-                            first["count"] = (int)first["count"] - 1;
+                        string creature = (string)portal["creature_type"];
+                        NextSummon((int)spawn.portal_index, spawn.spawn_time);
                         AddToArmy(creature, 1);
                         Achieve(AE_SUMMON, null, 1);
                         Achieve(AE_SUMMON_BY_CREATURE, creature, 1);
@@ -103,41 +106,32 @@ namespace GameServer
                     }
                 case MessageType.MsgType_RefundCreatureFromPortal:
                     {
-                        // Portals take the queue's creatures in order, so portal i holds the i-th queued one.
+                        // The portal's creature is refunded; the client fills the portal from the queue on its next frame.
                         int index = (int)Wire.Unpack<RefundCreatureFromPortal>(msg).portal_index;
-                        foreach (JObject stack in List(Player, "summon_queue").OfType<JObject>().ToList())
-                        {
-                            if (index >= (int)stack["count"])
-                            {
-                                index -= (int)stack["count"];
-                                continue;
-                            }
-                            JObject tier = CreatureTier((string)stack["creature_type"]);
-                            if ((int)stack["count"] <= 1)
-                                stack.Remove();
-                            else
-                                stack["count"] = (int)stack["count"] - 1;
-                            if (tier != null)
-                            {
-                                Player["gold"] = ((long?)Player["gold"] ?? 0) + ((long?)tier["gold_cost"] ?? 0);
-                                Player["stone"] = ((long?)Player["stone"] ?? 0) + ((long?)tier["stone_cost"] ?? 0);
-                            }
-                            return true;
-                        }
-                        return false;
+                        JObject portal = Portal(index);
+                        JObject tier = portal == null ? null : CreatureTier((string)portal["creature_type"]);
+                        if (tier == null)
+                            return false;
+                        NextSummon(index, Server.NowMs());
+                        Player["gold"] = ((long?)Player["gold"] ?? 0) + ((long?)tier["gold_cost"] ?? 0);
+                        Player["stone"] = ((long?)Player["stone"] ?? 0) + ((long?)tier["stone_cost"] ?? 0);
+                        return true;
                     }
                 case MessageType.MsgType_AccelerateSummon:
                     {
-                        // An empty type rushes every pending summon into the army.
-                        string only = Wire.Unpack<AccelerateSummon>(msg).creature_type;
-                        JArray queue = List(Player, "summon_queue");
-                        foreach (JObject stack in queue.OfType<JObject>().ToList())
-                        {
-                            if (!string.IsNullOrEmpty(only) && (string)stack["creature_type"] != only)
-                                continue;
+                        // CreatureManager.SpawnSummonQueue: every queued and portal creature joins the army, for the
+                        // gems of the time until the queue would have run out.
+                        SpendGems(RushGems(SummonQueueFinishTime() - Wire.Unpack<AccelerateSummon>(msg).finish_time));
+                        JArray portals = List(Player, "portals"), queue = List(Player, "summon_queue");
+                        for (int i = 0; i < portals.Count; i++)
+                            if (portals[i] is JObject portal)
+                            {
+                                AddToArmy((string)portal["creature_type"], 1);
+                                portals[i] = JValue.CreateNull();
+                            }
+                        foreach (JObject stack in queue.OfType<JObject>())
                             AddToArmy((string)stack["creature_type"], (int)stack["count"]);
-                            stack.Remove();
-                        }
+                        queue.Clear();
                         return true;
                     }
                 case MessageType.MsgType_PurchaseMana:
@@ -405,6 +399,66 @@ namespace GameServer
             string resource = ((long?)gold ?? 0) > 0 ? "gold" : "stone";
             long amount = (((long?)gold ?? 0) > 0 ? (long)gold : ((long?)stone ?? 0)) * percent / 100;
             Player[resource] = ((long?)Player[resource] ?? 0) + amount;
+        }
+
+        /// <summary>A filled portal, or null.</summary>
+        JObject Portal(int index)
+        {
+            JArray portals = List(Player, "portals");
+            return index >= 0 && index < portals.Count ? portals[index] as JObject : null;
+        }
+
+        /// <summary>CreatureManager.StartSummon: the creature in the portal, its summon timed from start (at speed 100, as the
+        /// server's other timers).</summary>
+        void Summon(int portal, string creature, long start)
+        {
+            List(Player, "portals")[portal] = new JObject
+            {
+                ["creature_type"] = creature,
+                ["summon_timer"] = new JObject { ["start_time_ms"] = start, ["duration_ms"] = SummonMs(creature), ["acceleration_ms"] = 0, ["speed_percent"] = 100, ["speed_change_time_ms"] = start },
+            };
+        }
+
+        /// <summary>CreatureManager.QueueNextSummonJobForPortal: the portal takes the queue's next creature, else stands empty.</summary>
+        void NextSummon(int portal, long start)
+        {
+            JArray queue = List(Player, "summon_queue");
+            JObject first = queue.FirstOrDefault() as JObject;
+            if (first == null)
+            {
+                List(Player, "portals")[portal] = JValue.CreateNull();
+                return;
+            }
+            if ((int)first["count"] <= 1)
+                queue.RemoveAt(0);
+            else
+                first["count"] = (int)first["count"] - 1;
+            Summon(portal, (string)first["creature_type"], start);
+        }
+
+        long SummonMs(string creature)
+        {
+            JObject def;
+            return Data.Creatures.TryGetValue(creature, out def) ? ((long?)def["summon_time_s"] ?? 0) * 1000 : 0;
+        }
+
+        /// <summary>PlayerData.GetSummonQueueFinishTime: the queue run through the filled portals, each taking the next
+        /// creature when its summon ends; the last end.</summary>
+        long SummonQueueFinishTime()
+        {
+            List<long> ends = List(Player, "portals").OfType<JObject>().Select(p => (long)p["summon_timer"]["start_time_ms"] + (long)p["summon_timer"]["duration_ms"]).ToList();
+            List<string> waiting = List(Player, "summon_queue").OfType<JObject>().SelectMany(q => Enumerable.Repeat((string)q["creature_type"], (int)q["count"])).ToList();
+            long last = 0;
+            for (int next = 0; ends.Count > 0; )
+            {
+                int i = ends.IndexOf(ends.Min());
+                last = ends[i];
+                if (next < waiting.Count)
+                    ends[i] = last + SummonMs(waiting[next++]);
+                else
+                    ends.RemoveAt(i);
+            }
+            return last;
         }
 
         /// <summary>CoreData.GetRushGems: gems for the time left, over the data set's rush_gems_* bands.</summary>
