@@ -263,6 +263,8 @@ public class LoginController : MonoBehaviour
             yield break;
         }
 
+        // The string tables and text blobs come from the Strings bundle just registered.
+        StringTables.LoadTables();
         LoadingScreen.PatchingFinished();
     }
 }
