@@ -128,8 +128,8 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         // While the server is down, two raids fill the inbox; the reconnect brings them.
         m_session.Server.Stop();
         m_session.Edit(r => r["player"]["cs_messages"] = new JArray(
-            new JObject { ["uuid"] = "raid-1", ["string_id"] = "NOTIFICATION_DEFENSE_WON", ["start_time"] = "2020-01-01 00:00" },
-            new JObject { ["uuid"] = "raid-2", ["string_id"] = "NOTIFICATION_DEFENSE_LOST", ["start_time"] = "2020-01-02 00:00" }));
+            new JObject { ["uuid"] = "raid-1", ["string_id"] = "NOTIFICATION_DEFENSE_WON", ["string_params"] = new JArray("Rival", "5", "5"), ["start_time"] = "2020-01-01 00:00" },
+            new JObject { ["uuid"] = "raid-2", ["string_id"] = "NOTIFICATION_DEFENSE_LOST", ["string_params"] = new JArray("Rival", "5", "5"), ["start_time"] = "2020-01-02 00:00" }));
         m_session.Start();
         Assert.True(Pump(() => LoadingScreen.GetState() == LoadingScreen.State.Reconnecting, 10), Host.Commands.LoadingState());
         Assert.True(m_session.InDungeon(30), Host.Commands.Screen());
@@ -380,6 +380,18 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         Assert.Empty(alerts());
         Assert.Contains(AndroidJavaObject.calls, c => c.EndsWith("cancelNotification"));
         User("click SummonWindow/BackButton");
+    }
+
+    [Fact]
+    public void Job71_TheHudMetersReadAsTheirNumbersAndTheAboutPageShowsTheVersion()
+    {
+        // The strings bundle's formats put the values in: the mana meter reads as its amount.
+        ManaMeter mana = BuildUIController.Instance.ManaMeter.GetComponent<ManaMeter>();
+        Assert.True(Pump(() => uint.Parse(mana.ValueLabel.text, System.Globalization.NumberStyles.AllowThousands, StringTables.NumberFormat) == mana.Resources, 5), mana.ValueLabel.text);
+
+        User("click SettingsButton", "click AboutButton");
+        Assert.Equal("Version " + File.ReadAllText(Path.Combine(HostLogin.RepoRoot(), "Zalvazo/Resources/version.txt")).Replace("\n", "."), HostLogin.Shown("AboutMenu/AboutLabel").GetComponent<UILabel>().text);
+        User("click SettingsWindow/CloseButton");
     }
 
     [Fact]
