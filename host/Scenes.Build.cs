@@ -22,7 +22,14 @@ namespace Host
 			GameObject shop = Obj("ShopButton", bar, UI);
 			Set(buildUI, "ShopButton", shop.transform);
 			Button(shop, controller, "OpenShopClicked");
-			Add(Obj("UpgradesButton", bar, UI), "UpgradesButton");
+			GameObject upgradesButton = Obj("UpgradesButton", bar, UI);
+			Add(upgradesButton, "UpgradesButton");
+			// Its caption fills itself from the ui string table (StringTabler): the first such label to start loads the
+			// tables, which the windows' stat bars look up by name.
+			Component caption = Add(Obj("Label", upgradesButton, UI), "StringTabler");
+			Set(caption, "Target", caption.gameObject.AddComponent<UILabel>());
+			Set(caption, "Table", "ui");
+			Set(caption, "Key", "HUD_BUTTON_UPGRADE");
 			GameObject summon = Obj("SummonButton", bar, UI);
 			Add(summon, "SummonButton");
 			Set(buildUI, "SummonButton", summon);
@@ -32,6 +39,10 @@ namespace Host
 			purchase.SetActive(false);
 			Set(mana, "PurchaseButtonTimeoutS", 5f);   // the refill offer stays up for a few seconds
 			Meter(buildUI, "ImpsMeter", bar, "ImpMeter", null);
+			// The gold, stone and gems meters; a tap on a meter's icon shows its resource's help bubble.
+			foreach (string resource in new[] { "Gold", "Stone", "Gems" })
+				Meter(buildUI, resource + "Meter", bar, "ResourceMeter", resource);
+			HelpBubble();
 
 			// The building's action panel: each button in a slot of its own (the panel shows or hides the slot).
 			Component unit = Add(Obj("UnitInfo", hud, UI), "UnitInfo");
@@ -67,8 +78,10 @@ namespace Host
 			Button(Obj("BolsterButton", Make(bolster, "m_bolsterButtonAnchor", bolsterGo), UI), bolsterGo, "OnBolsterClicked");
 			Button(Obj("BackButton", bolsterGo, UI), bolsterGo, "OnBackButtonClicked");
 
-			// The upgrade window: its purchase and back buttons.
+			// The upgrade window: its purchase and back buttons; its stats panel's bars, made with the window (the engine
+			// fills each bar's sliders and labels).
 			Component upgrade = HudWindow(buildUI, "UpgradeWindow", hud, "UpgradeWindow");
+			Set(upgrade, "Stats", Parts(Field(upgrade, "Stats").FieldType, Obj("Stats", upgrade.gameObject, UI)));
 			Button(Obj("PurchaseButton", upgrade.gameObject, UI), upgrade.gameObject, "OnPurchaseUpgrade");
 			Button(Obj("BackButton", upgrade.gameObject, UI), upgrade.gameObject, "OnBackButtonClicked");
 
@@ -117,21 +130,21 @@ namespace Host
 			for (int i = 0; i < portals.Length; i++)
 			{
 				Component portal = Add(Obj("Portal" + i, summonWindow.gameObject, UI), "SummonWindowPortal");
-				GameObject cancel = Make(portal, "CancelButton", portal.gameObject);
-				foreach (string[] message in new[] { new[] { "OnPress", "OnCancelClicked" }, new[] { "OnRelease", "OnCancelReleased" } })
-				{
-					UIButtonMessage m = cancel.AddComponent<UIButtonMessage>();
-					m.target = portal.gameObject;
-					m.trigger = (UIButtonMessage.Trigger)Enum.Parse(typeof(UIButtonMessage.Trigger), message[0]);
-					m.functionName = message[1];
-				}
+				PressAndRelease(Make(portal, "CancelButton", portal.gameObject), portal.gameObject, "OnCancelClicked", "OnCancelReleased");
 				portals.SetValue(portal, i);
 			}
 			Field(summonWindow, "Portals").SetValue(summonWindow, portals);
+			// Its queue's row prefab, kept under a hidden holder, with a cancel button as the portals' (refunds from the queue).
+			GameObject queuePrefabs = Obj("Prefabs", summonWindow.gameObject, UI);
+			Component row = Add(Obj("SummonWindowQueueItem", queuePrefabs, UI), "SummonWindowQueueItem");
+			PressAndRelease(Obj("CancelButton", row.gameObject, UI), row.gameObject, "OnCancelClicked", "OnCancelReleased");
+			Set(summonWindow, "QueuePrefab", row);
+			queuePrefabs.SetActive(false);
 			Button(Make(summonWindow, "RushButton", summonWindow.gameObject), summonWindow.gameObject, "OnRushButtonClicked");
 			Button(Obj("BackButton", summonWindow.gameObject, UI), summonWindow.gameObject, "OnBackButtonClicked");
 
 			BuildingWindows(buildUI, hud);
+			UnitInfoWindow(buildUI, hud);
 
 			// The dialog's gem button (a purchase prompt's "buy for gems"): a click reaches the dialog's first button.
 			GameObject gemParent;
@@ -210,10 +223,16 @@ namespace Host
 		{
 			GameObject press = Make(creature, "Button", creature.gameObject);
 			press.AddComponent<BoxCollider>();
-			foreach (string[] message in new[] { new[] { "OnPress", "OnClick" }, new[] { "OnRelease", "OnRelease" } })
+			PressAndRelease(press, creature.gameObject, "OnClick", "OnRelease");
+		}
+
+		// A button that sends its press to one handler of the target and its release to another.
+		static void PressAndRelease(GameObject button, GameObject target, string onPress, string onRelease)
+		{
+			foreach (string[] message in new[] { new[] { "OnPress", onPress }, new[] { "OnRelease", onRelease } })
 			{
-				UIButtonMessage m = press.AddComponent<UIButtonMessage>();
-				m.target = creature.gameObject;
+				UIButtonMessage m = button.AddComponent<UIButtonMessage>();
+				m.target = target;
 				m.trigger = (UIButtonMessage.Trigger)Enum.Parse(typeof(UIButtonMessage.Trigger), message[0]);
 				m.functionName = message[1];
 			}
@@ -299,6 +318,56 @@ namespace Host
 				elements.SetValue(display, one);
 			}
 			Button(Obj("BackButton", immortalsGo, UI), immortalsGo, "OnBackButtonClicked");
+		}
+
+		// The building's stats window (the panel's info button opens it), sliding in over the dungeon: its bounds, its
+		// scrolled content panel holding the building's info display: the stat bars in their grid, the stat row prefab kept
+		// under a hidden holder.
+		static void UnitInfoWindow(Component buildUI, GameObject hud)
+		{
+			Component window = HudWindow(buildUI, "UnitInfoWindow", hud, "UnitInfoWindow");
+			GameObject go = window.gameObject;
+			Set(window, "PositionTween", go.AddComponent<TweenPosition>());
+			Make(window, "WindowBounds", go).AddComponent<UIStretch>();
+			GameObject content = Make(window, "ContentPanel", go);
+			content.AddComponent<UIAnchor>();
+			Component info = Add(Obj("BuildingInfo", content, UI), "BuildingInfoDisplay");
+			Set(window, "BuildingInfo", info);
+			Set(info, "DragPanel", content.AddComponent<UIDraggablePanel>());
+			GameObject bars = Make(info, "BarLayout", info.gameObject);
+			foreach (string bar in new[] { "Health", "Attack", "StoneCapacity", "StoneRate", "GoldCapacity", "GoldRate", "ManaCapacity", "ManaRate" })
+				Make(info, bar, bars);
+			GameObject rows = Obj("Prefabs", info.gameObject, UI);
+			Make(info, "StatPrefab", rows);
+			rows.SetActive(false);
+		}
+
+		// The help bubble a meter's icon shows: its panel (faded in) and the bubble (slid in) with its labels in the order
+		// the bubble fills them (title, production caption and value, storage caption and value, description), its body
+		// (a tap on it closes the bubble), border and arrow.
+		static void HelpBubble()
+		{
+			Resources.RegisterPrefab("UI/Help Dialog", delegate (GameObject root)
+			{
+				root.layer = UI;
+				root.AddComponent<UIPanel>();
+				root.AddComponent<TweenAlpha>();
+				GameObject go = Obj("HelpDialog", root, UI);
+				go.AddComponent<TweenPosition>();
+				Component bubble = Add(go, "HelpDialog");
+				GameObject labels = Obj("Labels", go, UI);
+				UILabel[] texts = Array.ConvertAll(new[] { "Title", "DripLabel", "ResourceDrip", "MaxLabel", "MaxStorage", "Description" },
+					name => Obj(name, labels, UI).AddComponent<UILabel>());
+				texts[0].gameObject.AddComponent<UIAnchor>();
+				Set(bubble, "Labels", texts);
+				GameObject body = Make(bubble, "DialogBodySprite", go);
+				body.AddComponent<UIAnchor>();
+				body.AddComponent<BoxCollider>();
+				Make(bubble, "DialogBorderSprite", go);
+				GameObject arrow = Obj("Arrow", go, UI);
+				Make(bubble, "ArrowFillAnchor", arrow).AddComponent<UISprite>();
+				Make(bubble, "ArrowBorderSprite", arrow);
+			});
 		}
 
 		// A [Serializable] part of a script, made before the engine fills the scene (which leaves a set part's own fields

@@ -291,6 +291,16 @@ namespace Host
 			foreach (string name in new[] { "DungeonMeshController", "DungeonBuildingController", "DungeonPatchController",
 				"DungeonShadowMeshController" })
 				Add(mesh, name);
+			// The walls' art: a blank mesh per wall piece, one tunnel wall and one decoration of each kind to pick from,
+			// and the lantern prefab with its light.
+			DungeonMeshController walls = mesh.GetComponent<DungeonMeshController>();
+			foreach (FieldInfo f in typeof(DungeonMeshController.WallMeshSet).GetFields())
+				if (f.FieldType == typeof(Mesh)) f.SetValue(walls.WallMeshes, new Mesh { name = f.Name });
+			walls.WallMeshes.TunnelWalls = new[] { new Mesh { name = "TunnelWall" } };
+			walls.WallMeshes.TunnelWallDecorations.Add(new Mesh { name = "TunnelWallDecoration" });
+			walls.WallMeshes.TunnelFloorDecorations.Add(new Mesh { name = "TunnelFloorDecoration" });
+			Resources.RegisterPrefab("Lantern", delegate (GameObject root) { Obj("Light", root, 0).AddComponent<Light>(); });
+			walls.LightingSettings.LightPrefab = (GameObject)Resources.Load("Lantern", typeof(GameObject));
 			Obj("ScreenGradient", null, 0);
 			// Each building's prefab holds its controller and its mesh (moving a building hands the mesh to the cursor).
 			if (GameManager.CoreData != null)

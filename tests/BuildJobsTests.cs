@@ -114,6 +114,22 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
 
     int Rock(int x, int y) { return (int)m_s.Dungeon["rocks"][x][y]; }
 
+    // Job 1, typed: the dungeon's mesh patches are made; the HUD's gold, stone and gems meters hold the player's
+    // balances, and a tap on the gold meter's icon shows the gold help bubble with the storage cap.
+    [Fact]
+    public void TapTheGoldMeterForItsHelp()
+    {
+        Assert.NotNull(GameObject.Find("DungeonMesh/Patch 0_0"));
+        BuildUIController hud = MonoSingleton<BuildUIController>.Instance;
+        PlayerData player = GameManager.CurrentPlayer;
+        Assert.Equal(new[] { player.gold, player.stone, player.gems },
+            new[] { hud.GoldMeter, hud.StoneMeter, hud.GemsMeter }.Select(m => m.GetComponent<ResourceMeter>().Resources));
+        m_s.Run("click HUD/GoldMeter/Icon");
+        string screen = Host.Commands.Screen();
+        Assert.Contains("Labels/Title: HUD_HELP_DIALOG_GOLD_TITLE", screen);
+        Assert.Contains("Labels/MaxStorage: " + player.MaxGold, screen);
+    }
+
     JObject DigTag(int x, int y)
     {
         return ((JArray)m_s.Dungeon["dig_tags"]).OfType<JObject>().FirstOrDefault(t => (int)t["position"]["x"] == x && (int)t["position"]["y"] == y);
@@ -231,6 +247,11 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
             m_s.Tap(quarry.Tile + quarry.TileFootprint / 2);
         m_s.Run("click UnitInfo/UpgradeSlot/UpgradeButton");
         Assert.Equal(BuildUIController.State.Upgrade, BuildUIController.CurrentState);
+        // Its stats show the stone storage now and after the claim.
+        TieredBuildingData tiers = GameManager.CoreData.GetTieredBuildingData("stone_quarry");
+        InfoDisplayStatBar stone = GameObject.Find("UI Root/UpgradeWindow/Stats/StoneCapacity").GetComponent<InfoDisplayStatBar>();
+        Assert.Equal((int)tiers.GetTier(quarry.Tier).stone_storage, stone.GetCurrentValue());
+        Assert.Equal((int?)tiers.GetTier(quarry.Tier + 1).stone_storage, stone.GetNextValue());
         m_s.Run("click UpgradeWindow/PurchaseButton");
         Assert.True(m_s.Until(() => (long)BuildingAt(x, y)["build_start_time"] != 0), "UpgradeBuilding not recorded");
         lock (m_s.Server.Accounts.Lock)
@@ -281,8 +302,9 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
     }
 
     // Jobs 22 and 23: three goblins summoned by typed clicks in the summon window (the HUD's summon button)
-    // fill both portals and the queue and are paid for; one refunded from the queue and one from a portal give
-    // their gold back; the window's rush button sends the last into the army (on the server's record too).
+    // fill both portals and the queue and are paid for; one refunded from the queue (typed: its row's cancel button)
+    // and one from a portal give their gold back; the window's rush button sends the last into the army (on the
+    // server's record too).
     [Fact]
     public void SummonThreeRefundTwoAndRushTheRest()
     {
@@ -300,7 +322,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Single(GameManager.CurrentPlayer.summon_queue);
         Assert.True(m_s.Until(() => Queued("goblin") == 3 && (long)m_s.Player["gold"] == gold - 75), "PurchaseCreature not recorded");
 
-        GameManager.CreatureManager.RefundCreatureFromQueue("goblin");
+        m_s.Run("click QueueGrid/0/CancelButton");
         Assert.Empty(GameManager.CurrentPlayer.summon_queue);
         PlayerData.Portal portal = GameManager.CurrentPlayer.portals[1];
         GameManager.CreatureManager.RefundCreatureFromPortal("goblin", portal.summon_timer.StartTimeMS);
@@ -538,7 +560,8 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.True(m_s.Until(() => (long)m_s.Player["gold"] > recorded), "HarvestBuilding not recorded");
     }
 
-    // Job 20, typed: a tap on the lair selects it and its panel shows; the panel's info button opens its stats window.
+    // Job 20, typed: a tap on the lair selects it and its panel shows; the panel's info button opens its stats window
+    // with its name and hit points; the back key closes it.
     [Fact]
     public void TapTheLairForItsInfo()
     {
@@ -548,7 +571,11 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.True(MonoSingleton<BuildUIController>.Instance.UnitInfo.activeSelf);
         m_s.Run("click UnitInfo/InfoSlot/InfoButton");
         Assert.Equal(BuildUIController.State.UnitInfo, BuildUIController.CurrentState);
-        BuildUIController.HideUnitInfoWindow();
+        Assert.Contains("BuildingInfo/BuildingName: BUILDING_lair", Host.Commands.Screen());
+        InfoDisplayStatBar health = GameObject.Find("UI Root/UnitInfoWindow/ContentPanel/BuildingInfo/BarLayout/Health").GetComponent<InfoDisplayStatBar>();
+        Assert.Equal((int)GameManager.CoreData.GetTieredBuildingData("lair").GetTier(lair.Tier).hit_points, health.GetCurrentValue());
+        m_s.Run("back");
+        Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
     // Job 16: the moved spike trap, spent as a defended raid leaves it (its record and the client's

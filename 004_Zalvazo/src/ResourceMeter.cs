@@ -60,6 +60,13 @@ public class ResourceMeter : MonoBehaviour
             message.target = gameObject;
             message.functionName = "OnAddResourcesClicked";
         }
+        // A tap on the icon sends its click to OnIconClicked on this meter.
+        if (Icon != null)
+        {
+            UIButtonMessage message = Icon.gameObject.AddComponent<UIButtonMessage>();
+            message.target = gameObject;
+            message.functionName = "OnIconClicked";
+        }
     }
 
     protected virtual void Start()
@@ -242,6 +249,17 @@ public class ResourceMeter : MonoBehaviour
         {
             TelemetryManager.LogStoreVisit(ResourceType + "Icon", "Resources");
             BuildUIController.OpenResourceShopClicked();
+        }
+    }
+
+    /// <summary>
+    /// Shows the help bubble of the meter's resource at its icon.
+    /// </summary>
+    private void OnIconClicked()
+    {
+        if (ResourceType != Resource.None)
+        {
+            HelpDialogController.ShowResourceHelpDialog(ResourceType, Icon, Vector2.zero);
         }
     }
 
