@@ -1,7 +1,7 @@
 // The host's part of the BuildDungeon HUD for building up the dungeon (jobs 7-27): the HUD's shop, upgrades and
-// summon buttons, the mana and imp meters, the building's action panel (UnitInfo) and the dig's (DigInfo) with
-// their buttons, and the windows they open: upgrade, quick-upgrade list, shop, summon; the build cursor's confirm
-// and cancel buttons. It stands in for the scene's objects and prefabs and their inspector settings: each button
+// summon buttons, the mana, imp, gold, stone and gems meters (with the help bubble), the building's action panel
+// (UnitInfo) and the dig's (DigInfo) with their buttons, and the windows they open: upgrade, quick-upgrade list, shop,
+// summon, the building's stats (UnitInfoWindow); the build cursor's confirm and cancel buttons. It stands in for the scene's objects and prefabs and their inspector settings: each button
 // sends its click to the handler the code names for it.
 using System;
 using System.Reflection;
@@ -344,7 +344,7 @@ namespace Host
 
 		// The help bubble a meter's icon shows: its panel (faded in) and the bubble (slid in) with its labels in the order
 		// the bubble fills them (title, production caption and value, storage caption and value, description), its body
-		// (a tap on it closes the bubble), border and arrow.
+		// (its collider flips with it), border and arrow.
 		static void HelpBubble()
 		{
 			Resources.RegisterPrefab("UI/Help Dialog", delegate (GameObject root)
