@@ -275,6 +275,9 @@ namespace Host
 			// The progress bar and the rush-undo slider each sit in a holder of their own (the page shows or hides the holder).
 			Make(library, "ProgressBar", Obj("Progress", libraryGo, UI));
 			Make(library, "RushCancelSlider", Obj("RushCancel", libraryGo, UI));
+			// The spell's stat bars, made with the window (the engine fills each bar's sliders and labels).
+			foreach (string bar in new[] { "AttackStat", "UsesStat" })
+				Make(library, bar, libraryGo);
 			foreach (string name in new[] { "Research", "Rush", "RushCancel" })
 				Button(Make(library, name + "Button", libraryGo), libraryGo, "On" + name + "Clicked");
 			Button(Obj("CancelButton", libraryGo, UI), libraryGo, "OnCancelClicked");
