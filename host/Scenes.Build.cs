@@ -1,7 +1,7 @@
 // The host's part of the BuildDungeon HUD for building up the dungeon (jobs 7-27): the HUD's shop, upgrades and
-// summon buttons, the mana and imp meters, the building's action panel (UnitInfo) and the dig's (DigInfo) with
-// their buttons, and the windows they open: upgrade, quick-upgrade list, shop, summon; the build cursor's confirm
-// and cancel buttons. It stands in for the scene's objects and prefabs and their inspector settings: each button
+// summon buttons, the mana, imp, gold, stone and gems meters (with the help bubble), the building's action panel
+// (UnitInfo) and the dig's (DigInfo) with their buttons, and the windows they open: upgrade, quick-upgrade list, shop,
+// summon, the building's stats (UnitInfoWindow); the build cursor's confirm and cancel buttons. It stands in for the scene's objects and prefabs and their inspector settings: each button
 // sends its click to the handler the code names for it.
 using System;
 using System.Reflection;
@@ -32,6 +32,10 @@ namespace Host
 			purchase.SetActive(false);
 			Set(mana, "PurchaseButtonTimeoutS", 5f);   // the refill offer stays up for a few seconds
 			Meter(buildUI, "ImpsMeter", bar, "ImpMeter", null);
+			// The gold, stone and gems meters; a tap on a meter's icon shows its resource's help bubble.
+			foreach (string resource in new[] { "Gold", "Stone", "Gems" })
+				Meter(buildUI, resource + "Meter", bar, "ResourceMeter", resource);
+			HelpBubble();
 
 			// The building's action panel: each button in a slot of its own (the panel shows or hides the slot).
 			Component unit = Add(Obj("UnitInfo", hud, UI), "UnitInfo");
@@ -67,8 +71,10 @@ namespace Host
 			Button(Obj("BolsterButton", Make(bolster, "m_bolsterButtonAnchor", bolsterGo), UI), bolsterGo, "OnBolsterClicked");
 			Button(Obj("BackButton", bolsterGo, UI), bolsterGo, "OnBackButtonClicked");
 
-			// The upgrade window: its purchase and back buttons.
+			// The upgrade window: its purchase and back buttons; its stats panel's bars, made with the window (the engine
+			// fills each bar's sliders and labels).
 			Component upgrade = HudWindow(buildUI, "UpgradeWindow", hud, "UpgradeWindow");
+			Set(upgrade, "Stats", Parts(Field(upgrade, "Stats").FieldType, Obj("Stats", upgrade.gameObject, UI)));
 			Button(Obj("PurchaseButton", upgrade.gameObject, UI), upgrade.gameObject, "OnPurchaseUpgrade");
 			Button(Obj("BackButton", upgrade.gameObject, UI), upgrade.gameObject, "OnBackButtonClicked");
 
@@ -117,21 +123,21 @@ namespace Host
 			for (int i = 0; i < portals.Length; i++)
 			{
 				Component portal = Add(Obj("Portal" + i, summonWindow.gameObject, UI), "SummonWindowPortal");
-				GameObject cancel = Make(portal, "CancelButton", portal.gameObject);
-				foreach (string[] message in new[] { new[] { "OnPress", "OnCancelClicked" }, new[] { "OnRelease", "OnCancelReleased" } })
-				{
-					UIButtonMessage m = cancel.AddComponent<UIButtonMessage>();
-					m.target = portal.gameObject;
-					m.trigger = (UIButtonMessage.Trigger)Enum.Parse(typeof(UIButtonMessage.Trigger), message[0]);
-					m.functionName = message[1];
-				}
+				PressAndRelease(Make(portal, "CancelButton", portal.gameObject), portal.gameObject, "OnCancelClicked", "OnCancelReleased");
 				portals.SetValue(portal, i);
 			}
 			Field(summonWindow, "Portals").SetValue(summonWindow, portals);
+			// Its queue's row prefab, kept under a hidden holder, with a cancel button as the portals' (refunds from the queue).
+			GameObject queuePrefabs = Obj("Prefabs", summonWindow.gameObject, UI);
+			Component row = Add(Obj("SummonWindowQueueItem", queuePrefabs, UI), "SummonWindowQueueItem");
+			PressAndRelease(Obj("CancelButton", row.gameObject, UI), row.gameObject, "OnCancelClicked", "OnCancelReleased");
+			Set(summonWindow, "QueuePrefab", row);
+			queuePrefabs.SetActive(false);
 			Button(Make(summonWindow, "RushButton", summonWindow.gameObject), summonWindow.gameObject, "OnRushButtonClicked");
 			Button(Obj("BackButton", summonWindow.gameObject, UI), summonWindow.gameObject, "OnBackButtonClicked");
 
 			BuildingWindows(buildUI, hud);
+			UnitInfoWindow(buildUI, hud);
 
 			// The dialog's gem button (a purchase prompt's "buy for gems"): a click reaches the dialog's first button.
 			GameObject gemParent;
@@ -210,10 +216,16 @@ namespace Host
 		{
 			GameObject press = Make(creature, "Button", creature.gameObject);
 			press.AddComponent<BoxCollider>();
-			foreach (string[] message in new[] { new[] { "OnPress", "OnClick" }, new[] { "OnRelease", "OnRelease" } })
+			PressAndRelease(press, creature.gameObject, "OnClick", "OnRelease");
+		}
+
+		// A button that sends its press to one handler of the target and its release to another.
+		static void PressAndRelease(GameObject button, GameObject target, string onPress, string onRelease)
+		{
+			foreach (string[] message in new[] { new[] { "OnPress", onPress }, new[] { "OnRelease", onRelease } })
 			{
-				UIButtonMessage m = press.AddComponent<UIButtonMessage>();
-				m.target = creature.gameObject;
+				UIButtonMessage m = button.AddComponent<UIButtonMessage>();
+				m.target = target;
 				m.trigger = (UIButtonMessage.Trigger)Enum.Parse(typeof(UIButtonMessage.Trigger), message[0]);
 				m.functionName = message[1];
 			}
@@ -256,6 +268,9 @@ namespace Host
 			// The progress bar and the rush-undo slider each sit in a holder of their own (the page shows or hides the holder).
 			Make(library, "ProgressBar", Obj("Progress", libraryGo, UI));
 			Make(library, "RushCancelSlider", Obj("RushCancel", libraryGo, UI));
+			// The spell's stat bars, made with the window (the engine fills each bar's sliders and labels).
+			foreach (string bar in new[] { "AttackStat", "UsesStat" })
+				Make(library, bar, libraryGo);
 			foreach (string name in new[] { "Research", "Rush", "RushCancel" })
 				Button(Make(library, name + "Button", libraryGo), libraryGo, "On" + name + "Clicked");
 			Button(Obj("CancelButton", libraryGo, UI), libraryGo, "OnCancelClicked");
@@ -299,6 +314,56 @@ namespace Host
 				elements.SetValue(display, one);
 			}
 			Button(Obj("BackButton", immortalsGo, UI), immortalsGo, "OnBackButtonClicked");
+		}
+
+		// The building's stats window (the panel's info button opens it), sliding in over the dungeon: its bounds, its
+		// scrolled content panel holding the building's info display: the stat bars in their grid, the stat row prefab kept
+		// under a hidden holder.
+		static void UnitInfoWindow(Component buildUI, GameObject hud)
+		{
+			Component window = HudWindow(buildUI, "UnitInfoWindow", hud, "UnitInfoWindow");
+			GameObject go = window.gameObject;
+			Set(window, "PositionTween", go.AddComponent<TweenPosition>());
+			Make(window, "WindowBounds", go).AddComponent<UIStretch>();
+			GameObject content = Make(window, "ContentPanel", go);
+			content.AddComponent<UIAnchor>();
+			Component info = Add(Obj("BuildingInfo", content, UI), "BuildingInfoDisplay");
+			Set(window, "BuildingInfo", info);
+			Set(info, "DragPanel", content.AddComponent<UIDraggablePanel>());
+			GameObject bars = Make(info, "BarLayout", info.gameObject);
+			foreach (string bar in new[] { "Health", "Attack", "StoneCapacity", "StoneRate", "GoldCapacity", "GoldRate", "ManaCapacity", "ManaRate" })
+				Make(info, bar, bars);
+			GameObject rows = Obj("Prefabs", info.gameObject, UI);
+			Make(info, "StatPrefab", rows);
+			rows.SetActive(false);
+		}
+
+		// The help bubble a meter's icon shows: its panel (faded in) and the bubble (slid in) with its labels in the order
+		// the bubble fills them (title, production caption and value, storage caption and value, description), its body
+		// (its collider flips with it), border and arrow.
+		static void HelpBubble()
+		{
+			Resources.RegisterPrefab("UI/Help Dialog", delegate (GameObject root)
+			{
+				root.layer = UI;
+				root.AddComponent<UIPanel>();
+				root.AddComponent<TweenAlpha>();
+				GameObject go = Obj("HelpDialog", root, UI);
+				go.AddComponent<TweenPosition>();
+				Component bubble = Add(go, "HelpDialog");
+				GameObject labels = Obj("Labels", go, UI);
+				UILabel[] texts = Array.ConvertAll(new[] { "Title", "DripLabel", "ResourceDrip", "MaxLabel", "MaxStorage", "Description" },
+					name => Obj(name, labels, UI).AddComponent<UILabel>());
+				texts[0].gameObject.AddComponent<UIAnchor>();
+				Set(bubble, "Labels", texts);
+				GameObject body = Make(bubble, "DialogBodySprite", go);
+				body.AddComponent<UIAnchor>();
+				body.AddComponent<BoxCollider>();
+				Make(bubble, "DialogBorderSprite", go);
+				GameObject arrow = Obj("Arrow", go, UI);
+				Make(bubble, "ArrowFillAnchor", arrow).AddComponent<UISprite>();
+				Make(bubble, "ArrowBorderSprite", arrow);
+			});
 		}
 
 		// A [Serializable] part of a script, made before the engine fills the scene (which leaves a set part's own fields
