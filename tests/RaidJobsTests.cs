@@ -422,6 +422,20 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         LeaveRaid();
     }
 
+    // Jobs 42, 43: a test raid left by the leave button and its prompt before any action goes straight home.
+    [Fact]
+    public void Job42_TypedTestRaidLeftBeforeAnyActionGoesHome()
+    {
+        Type("click RaidButton");
+        Type("click TestYourDungeonButton");
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
+        Type("click QuitButton");
+        Pump(() => false, 0.5);
+        Type("click DialogWindow/LeftButtonSlot/Button1");
+        Assert.True(InDungeon(), Host.Commands.Screen());
+        Assert.False(Pump(() => !HostLogin.InDungeon(), 1), Host.Commands.Screen());
+    }
+
     // A raid once fought left by the HUD's leave button, its prompt and the scoreboard's return, so that
     // the next test need not wait for the raid's end.
     void LeaveRaid()

@@ -3,7 +3,8 @@
  * Each dungeon scene has one; it makes a fresh TurnManager when it wakes. A frame that owes more
  * than one turn runs them back to back (at most MaxTurnsPerFrame) and sets SkipInterpolation, so
  * movers jump to their new places instead of interpolating. While paused no turn runs; on resume
- * the turns missed meanwhile are either caught up or dropped, as the pause asked.
+ * the turns missed meanwhile are either caught up or dropped, as the pause asked. A fight's scene
+ * runs no turn once the game has left the fight for another state.
  */
 using UnityEngine;
 
@@ -82,6 +83,14 @@ public class TurnController : MonoSingleton<TurnController>
         }
 
         m_skipInterpolation = false;
+        // A fight's scene runs turns only while the game is in the fight or on its scoreboard. Once
+        // the game has left it (a quit before any action goes home at once), a turn would find the
+        // fight ending and open the scoreboard.
+        if (GameManager.CombatController != null && !DkUtil.IsCurrentGameState<PvpRaidState>()
+            && !DkUtil.IsCurrentGameState<PvpReplayState>() && !DkUtil.IsCurrentGameState<PvpScoreboardState>())
+        {
+            return;
+        }
         if (m_paused)
         {
             if (m_resumeCatchUp == ResumeCatchUpType.CATCH_UP)
