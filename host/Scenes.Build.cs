@@ -1,8 +1,8 @@
 // The host's part of the BuildDungeon HUD for building up the dungeon (jobs 7-27): the HUD's shop, upgrades and
 // summon buttons, the mana and imp meters, the building's action panel (UnitInfo) and the dig's (DigInfo) with
-// their buttons, and the windows they open: upgrade, quick-upgrade list, shop, summon; the build cursor's confirm
-// and cancel buttons. It stands in for the scene's objects and prefabs and their inspector settings: each button
-// sends its click to the handler the code names for it.
+// their buttons, and the windows they open: rearm, upgrade, quick-upgrade list, shop, summon; the build cursor's
+// confirm and cancel buttons. It stands in for the scene's objects and prefabs and their inspector settings: each
+// button sends its click to the handler the code names for it.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -66,6 +66,30 @@ namespace Host
 			Button(Make(bolster, "m_decButton", bolsterGo), bolsterGo, "OnDecImps");
 			Button(Obj("BolsterButton", Make(bolster, "m_bolsterButtonAnchor", bolsterGo), UI), bolsterGo, "OnBolsterClicked");
 			Button(Obj("BackButton", bolsterGo, UI), bolsterGo, "OnBackButtonClicked");
+
+			// The rearm window (the panel's rearm-all button and the attacked dialog's rearm open it): an icon per kind of
+			// spent trap in a grid inside its clipped panel (made from the icon prefab kept under a hidden holder), its
+			// title, info and gold cost, its confirm and close buttons.
+			Component rearm = HudWindow(buildUI, "RearmWindow", hud, "RearmWindow");
+			GameObject rearmGo = rearm.gameObject;
+			GameObject trapPanel = Make(rearm, "TrapDragPanel", Make(rearm, "Content", rearmGo));
+			trapPanel.AddComponent<UIPanel>();
+			Make(rearm, "TrapGrid", trapPanel);
+			GameObject iconPrefabs = Obj("Prefabs", rearmGo, UI);
+			Component icon = Make(rearm, "IconPrefab", iconPrefabs).GetComponent(Find("RearmIcon"));
+			Make(icon, "Icon", icon.gameObject);
+			Make(icon, "CountLabel", icon.gameObject);
+			iconPrefabs.SetActive(false);
+			Make(rearm, "Title", rearmGo);
+			Make(rearm, "InfoLabel", rearmGo);
+			Component cost = Make(rearm, "Cost", rearmGo).GetComponent(Find("UIResourceDisplay"));
+			FieldInfo costElements = Field(cost, "Elements");
+			Array gold = Array.CreateInstance(costElements.FieldType.GetElementType(), 1);
+			gold.SetValue(Parts(costElements.FieldType.GetElementType(), cost.gameObject), 0);
+			Set(gold.GetValue(0), "Resource", ResourceMeter.Resource.Gold);
+			costElements.SetValue(cost, gold);
+			Button(Obj("ConfirmButton", rearmGo, UI), rearmGo, "OnConfirmClicked");
+			Button(Obj("CloseButton", rearmGo, UI), rearmGo, "OnClosedClicked");
 
 			// The upgrade window: its purchase and back buttons.
 			Component upgrade = HudWindow(buildUI, "UpgradeWindow", hud, "UpgradeWindow");

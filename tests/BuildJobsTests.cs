@@ -553,7 +553,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
 
     // Job 16: the moved spike trap, spent as a defended raid leaves it (its record and the client's
     // data), is rearmed alone from its panel's rearm button (typed), then spent again and rearmed with
-    // "rearm all" (on the server's record too).
+    // "rearm all" and the rearm window's confirm (typed; on the server's record too).
     [Fact]
     public void RearmASpentTrapThenAll()
     {
@@ -563,13 +563,18 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
             lock (m_s.Server.Accounts.Lock)
                 BuildingAt(13, 11)["consumed"] = true;
             trap.BuildingData.consumed = true;
+            // In the second pass the lair is tapped first: the trap's panel, still up from the first, shows afresh.
+            if (pass == 1)
+                m_s.Tap(Owned("lair").Tile + Owned("lair").TileFootprint / 2);
+            m_s.Tap(trap.Tile);
             if (pass == 0)
-            {
-                m_s.Tap(trap.Tile);
                 m_s.Run("click RearmSlot/RearmButton");
-            }
             else
-                GameManager.BuildManager.RearmAllTraps();
+            {
+                m_s.Run("click RearmAllSlot/RearmAllButton");
+                Assert.Equal(BuildUIController.State.Rearm, BuildUIController.CurrentState);
+                m_s.Run("click RearmWindow/ConfirmButton");
+            }
             Assert.False(trap.IsConsumedTrap);
             Assert.True(m_s.Until(() => !(bool)BuildingAt(13, 11)["consumed"]), "rearm not recorded");
         }
