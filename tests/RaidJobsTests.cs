@@ -26,6 +26,10 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         m_server = session.Server;
         m_dir = session.Dir;
         Assert.True(HostLogin.Home(40), "not in the dungeon: " + Host.Commands.Screen());
+        // The class's raids spend goblins: each test starts with the starting army's five, on both sides.
+        lock (m_server.Accounts.Lock)
+            m_session.Me.Player["army"]["army_list"][0]["count"] = 5;
+        GameManager.CurrentPlayer.army.army_list[0].count = 5;
     }
 
     static bool InDungeon()
