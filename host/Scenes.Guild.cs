@@ -148,6 +148,7 @@ namespace Host
 			donateDialog.gameObject.SetActive(false);
 
 			Tournaments(hud, buildUI);
+			Friends(buildUI);
 
 			// The shop's items show their price and what they hold in a resource display of one element each.
 			Transform views = hud.transform.Find("Shop/Views");
@@ -218,6 +219,39 @@ namespace Host
 			Set(winners, "Winners", rows);
 			winners.gameObject.SetActive(false);
 			holder.SetActive(false);
+		}
+
+		// The leaderboard window's friends view and its tab: the social network's switch and the platform's sign-in
+		// button, the list (a title row per service; a friend's row opens its invite, visit and test buttons).
+		static void Friends(Component buildUI)
+		{
+			GameObject boards = (GameObject)Field(buildUI, "LeaderboardWindow").GetValue(buildUI);
+			Component view = Add(Obj("FriendsListView", boards, UI), "GuildWindowFriendsView");
+			Set(boards.GetComponent(Find("LeaderboardWindow")), "FriendsListView", view);
+			GameObject social = Obj("FacebookButton", view.gameObject, UI);
+			Set(view, "FacebookButton", social);
+			Component toggle = Add(social, "ToggleButton");
+			Set(view, "FacebookToggleButton", toggle);
+			Make(toggle, "Label", social);
+			GameObject platform = Obj("PlatformSocialButton", view.gameObject, UI);
+			Set(view, "PlatformSocialButton", platform);
+			Button(platform, view.gameObject, "OnPlatfromSocialButtonClick");
+			GameObject container = Obj("FriendsContainer", view.gameObject, UI);
+			Set(view, "FriendsContainer", container);
+			UIDraggablePanel panel = DragPanel(container, "FriendsListPanel");
+			Set(view, "FriendsDragPanel", panel);
+			Set(view, "FriendsListPanel", panel.GetComponent<UIPanel>());
+			Set(view, "FriendsGrid", Obj("FriendsGrid", panel.gameObject, UI).AddComponent<UIGrid>());
+			Component friend = Row(view, "FriendPrefab", "GuildWindowFriendItem", new[] { "ItemButton", "OnClick",
+				"InviteButton", "OnClickInvite", "VisitButton", "OnClickVisit", "TestButton", "OnClickTest" });
+			foreach (Transform button in friend.transform)
+				button.gameObject.SetActive(button.name == "ItemButton");
+			Make(friend, "ButtonsShadow", friend.gameObject).SetActive(false);
+			Row(view, "FriendsTitlePrefab", "GuildWindowFriendsTitleItem", new string[0]);
+			view.gameObject.SetActive(false);
+			GameObject tab = Obj("FriendsTab", boards, UI);
+			Make(Add(tab, "LeaderboardCategorySelector"), "Label", tab).GetComponent<UILabel>().text = StringTables.Guild["FRIENDS_LIST_TITLE"];
+			Button(tab, boards, "OnSelectorClick");
 		}
 
 		// A standing's row: the leaderboard row with its labels, background and guild icon, under a hidden holder.

@@ -456,22 +456,30 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     }
 
     [Fact]
-    public void Job57_InviteAFriendThenCancelTheInvite()
+    public void Job57_InviteAFriendFromTheFriendsListThenCancelTheInvite()
     {
-        GameServer.Account friend = SecondKeeper();
+        // The friend's social id, recorded at their own sign-in; the setting names them and one never linked.
+        GameServer.Account friend = m_server.Accounts.FindOrCreate("J11-friend-device", null, "31", GameServer.Server.NowMs());
+        Environment.SetEnvironmentVariable("SOCIAL_FRIENDS", "31:Friend Keep,32:Stranger");
         CreateGuild("Pit Fiends");
-        GuildInviteResponse invited = Next<GuildInviteResponse>(h => GuildController.GuildInviteResponseReceived += h, h => GuildController.GuildInviteResponseReceived -= h,
-            () => GuildController.SendGuildInviteRequest("gp-second", GuildInviteRequest.ThirdParty.GAME_CIRCLE));
-        Assert.Equal(GuildInviteResponse.ResponseStatus.SUCCESS, invited.status);
-        Refresh(() => GameManager.GuildData.invitees.Any(i => i.playerAccountId == friend.AccountId), "invitee not listed");
+        // Signed in from the friends list (its legal notice, yes), the list opened again shows the friends.
+        User("click GuildWindow/CloseButton; click LeaderboardButton; click FriendsTab; click FriendsListView/FacebookButton; click Button1; click LeagueTab; click FriendsTab");
+        Until(() => ((JArray)m_server.Accounts.Get(m_session.MyId).Record["platform_ids"]).Count == 1, "social id not linked");
+        Press(Row("FriendsGrid", "Friend Keep"), "InviteButton");
+        Until(() => DialogShows(StringTables.Guild["INVITE_BUTTON"]), "invite not sent");
+        User("click Button1");
+        Press(Row("FriendsGrid", "Stranger"), "InviteButton");
+        Until(() => Host.Commands.Screen().Contains(StringTables.Guild["DIALOG_USER_NOT_LINKED"]), "a stranger invited");
         // The invite is cancelled from the hall's messages.
+        User("click Button1; click LeaderboardWindow/BackButton; click GuildButton");
+        Refresh(() => GameManager.GuildData.invitees.Any(i => i.playerAccountId == friend.AccountId), "invitee not listed");
         User("click MessagesButton");
         Press(Row("InviteesGrid", (string)friend.Player["dungeon_name"]), "CancelButton");
         Refresh(() => !GameManager.GuildData.invitees.Any(), "invite still listed");
-        // A friend the server has never seen cannot be invited.
-        invited = Next<GuildInviteResponse>(h => GuildController.GuildInviteResponseReceived += h, h => GuildController.GuildInviteResponseReceived -= h,
-            () => GuildController.SendGuildInviteRequest("gp-nobody", GuildInviteRequest.ThirdParty.GAME_CIRCLE));
-        Assert.Equal(GuildInviteResponse.ResponseStatus.USER_NOT_LINKED, invited.status);
+        // Signed out in the settings, the server forgets the social id.
+        User("click GuildWindow/CloseButton; click SettingsButton; click SettingsWindow/FacebookButton; click SettingsWindow/CloseButton");
+        Until(() => ((JArray)m_server.Accounts.Get(m_session.MyId).Record["platform_ids"]).Count == 0, "social id still linked");
+        Assert.False(MonoSingleton<SocialController>.Instance.FacebookAuthenticated);
     }
 
     [Fact]

@@ -473,4 +473,34 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.Equal(gold + bonus.gold, (long)m_session.Me.Player["gold"]);
         Assert.True(GameManager.CurrentPlayer.IsBoostActive(BoostType.BT_GEM_BOOST));
     }
+
+    // Jobs 43 and 46 from the friends list: signed in to the social network there (its legal notice, yes), the list
+    // opened again shows the friend the setting names; their dungeon visited, then test-raided.
+    [Fact]
+    public void Job43_46_TypedVisitThenTestRaidOfAFriendsDungeonFromTheFriendsList()
+    {
+        GameServer.Account friend = Rival("Friend Keep", 5000);
+        lock (m_server.Accounts.Lock)
+            ((JArray)friend.Record["platform_ids"]).Add("41");   // their social id, linked at their own sign-in
+        Environment.SetEnvironmentVariable("SOCIAL_FRIENDS", "41:Friend Keep");
+        GuildWindowFriendItem item = null;
+        Func<string> row = () =>
+        {
+            Assert.True(Pump(() => (item = UnityEngine.Object.FindObjectsOfType<GuildWindowFriendItem>().FirstOrDefault(r => r.gameObject.activeInHierarchy && r.DisplayName.text == "Friend Keep")) != null, 5), Host.Commands.Screen());
+            return HostLogin.PathOf(item.gameObject);
+        };
+        Action<string> typed = commands => { foreach (string c in commands.Split(';')) { Type(c.Trim()); Pump(() => false, 0.1); } };
+        typed("click LeaderboardButton; click FriendsTab; click FriendsListView/FacebookButton; click Button1; click LeagueTab; click FriendsTab");
+        typed("click " + row() + "/ItemButton; click " + row() + "/VisitButton");
+        Assert.True(Pump(() => GameStateMachine.GameState is VisitDungeonState && Application.loadedLevelName == "DungeonView"
+            && LoadingScreen.GetState() == LoadingScreen.State.Null, 30), Host.Commands.Screen());
+        Assert.Equal("Friend Keep", GameManager.CurrentPlayer.dungeon_name);
+        typed("click HomeButton; click LeftButtonSlot/Button1");
+        Assert.True(InDungeon(), Host.Commands.Screen());
+        typed("click LeaderboardButton; click FriendsTab");
+        typed("click " + row() + "/ItemButton; click " + row() + "/TestButton");
+        Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());
+        Assert.Equal("Friend Keep", GameManager.PvpPlayer.dungeon_name);
+        Assert.Equal(dkprotocol.CombatType.PVP_FRIEND, GameManager.CombatType);
+    }
 }

@@ -475,7 +475,7 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     }
 
     [Fact]
-    public void Job75And76_TheSignInStandInsLeaveThePlayerSignedOut()
+    public void Job75And76_ThePlatformSignInFailsTheSocialNetworksConnectsAndDisconnects()
     {
         // The platform's button in the settings: not signed in, it tries the sign-in again (refused by the stand-in)
         // instead of showing the platform's achievements.
@@ -483,17 +483,21 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         Assert.False(SocialController.Instance.GC_IsUserAuthenticated());
         Assert.True(Hud("SettingsWindow").activeSelf);
 
-        // The social network's switch: its legal notice first, yes, then a login that the stand-in refuses: the error shows.
+        // The social network's switch: its legal notice first, yes, then signed in as this device's user, whose id
+        // the server records; the switch again signs out, and the server forgets the id.
         ToggleButton toggle = Hud("FacebookButton").GetComponent<ToggleButton>();
         string signedOut = toggle.Label.text;
         User("click FacebookButton");
         Assert.True(DialogWindow.IsShowing());
         User("click Button1");
-        Assert.True(Pump(() => Host.Commands.Screen().Contains(StringTables.Guild["DIALOG_FACEBOOK_LOGIN_FAILED"]), 2), Host.Commands.Screen());
-        User("click Button1");
-        Assert.False(DialogWindow.IsShowing());
+        Assert.True(SocialController.Instance.FacebookAuthenticated);
+        string id = PlayerPrefs.GetString("FACEBOOK_ID_KEY");
+        Assert.Equal(id, SocialController.Instance.FacebookId);
+        Assert.True(Pump(() => m_session.Edit()["platform_ids"].Any(t => (string)t == id), 5));
+        Assert.NotEqual(signedOut, toggle.Label.text);
+        User("click FacebookButton");
         Assert.False(SocialController.Instance.FacebookAuthenticated);
-        Assert.False(PlayerPrefs.HasKey("FACEBOOK_ID_KEY"));
+        Assert.True(Pump(() => !m_session.Edit()["platform_ids"].Any(), 5));
         Assert.Equal(signedOut, toggle.Label.text);
         User("click SettingsWindow/CloseButton");
     }

@@ -108,6 +108,20 @@ namespace GameServer
                 case MessageType.MsgType_LeaderboardRequest:
                     Send(MessageType.MsgType_LeaderboardResponse, Leaderboard(Wire.Unpack<LeaderboardRequest>(msg)));
                     return false;
+                case MessageType.MsgType_LinkFacebookAccount:
+                case MessageType.MsgType_UnlinkFacebookAccount:
+                    // The social network's user id, by which friends invite, visit and test-raid this account.
+                    lock (m_server.Accounts.Lock)
+                    {
+                        JArray ids = (JArray)m_account.Record["platform_ids"];
+                        bool link = type == MessageType.MsgType_LinkFacebookAccount;
+                        string id = link ? Wire.Unpack<LinkFacebookAccount>(msg).facebook_id : Wire.Unpack<UnlinkFacebookAccount>(msg).facebook_id;
+                        foreach (JToken old in ids.Where(t => (string)t == id).ToList())
+                            old.Remove();
+                        if (link)
+                            ids.Add(id);
+                        return true;
+                    }
                 default:
                     return HandleRecord(type, msg);
             }
