@@ -483,15 +483,21 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     }
 
     [Fact]
-    public void Job57_AcceptAnInviteFromAnotherKeepersGuild()
+    public void Job57_DeclineAnInviteThenAcceptAnotherKeepersInvite()
     {
         GameServer.Account other = SecondKeeper();
-        OthersGuild("Dread Hall", GuildRecord.GuildRecruitingStatus.INVITE_ONLY, other.AccountId, GuildPlayerRecord.GuildPlayerRank.LEADER,
-                    m_session.MyId, GuildPlayerRecord.GuildPlayerRank.INVITEE);
-        Refresh(() => GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE, "invite not seen");
-        // The invite shows in the hall's messages, accepted there.
-        User("click GuildButton; click MessagesButton");
-        Press(Row("RequestersGrid", "Dread Hall"), "AcceptButton");
+        // Each invite shows in the hall's messages: one declined there, the next accepted.
+        foreach (string guild in new[] { "Dread Keep", "Dread Hall" })
+        {
+            OthersGuild(guild, GuildRecord.GuildRecruitingStatus.INVITE_ONLY, other.AccountId, GuildPlayerRecord.GuildPlayerRank.LEADER,
+                        m_session.MyId, GuildPlayerRecord.GuildPlayerRank.INVITEE);
+            Refresh(() => GameManager.GuildData.guildName == guild && GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE, "invite not seen");
+            User("click GuildButton; click MessagesButton");
+            Press(Row("RequestersGrid", guild), guild == "Dread Keep" ? "DeclineButton" : "AcceptButton");
+            if (guild == "Dread Keep")
+                Refresh(() => string.IsNullOrEmpty(GameManager.GuildData.guildName), "invite not declined");
+            User("click GuildWindow/CloseButton");
+        }
         Until(() => (string)Mine["guild_name"] == "Dread Hall", "invite not accepted");
     }
 

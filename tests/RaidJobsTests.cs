@@ -474,7 +474,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(GameManager.CurrentPlayer.IsBoostActive(BoostType.BT_GEM_BOOST));
     }
 
-    // Jobs 43 and 46 from the friends list: signed in to the social network there (its legal notice, yes), the list
+    // Jobs 43 and 46 from the friends list (its link): signed in to the social network there (its legal notice, yes), the list
     // opened again shows the friend the setting names; their dungeon visited, then test-raided.
     [Fact]
     public void Job43_46_TypedVisitThenTestRaidOfAFriendsDungeonFromTheFriendsList()
@@ -490,7 +490,9 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
             return HostLogin.PathOf(item.gameObject);
         };
         Action<string> typed = commands => { foreach (string c in commands.Split(';')) { Type(c.Trim()); Pump(() => false, 0.1); } };
-        typed("click LeaderboardButton; click FriendsTab; click FriendsListView/FacebookButton; click Button1; click LeagueTab; click FriendsTab");
+        typed("link game://link/view/leaderboard/friends");
+        Assert.True(Pump(() => HostLogin.Shown("FriendsListView/FacebookButton") != null, 5), Host.Commands.Screen());
+        typed("click FriendsListView/FacebookButton; click Button1; click LeagueTab; click FriendsTab");
         typed("click " + row() + "/ItemButton; click " + row() + "/VisitButton");
         Assert.True(Pump(() => GameStateMachine.GameState is VisitDungeonState && Application.loadedLevelName == "DungeonView"
             && LoadingScreen.GetState() == LoadingScreen.State.Null, 30), Host.Commands.Screen());
