@@ -31,7 +31,7 @@ public sealed class EconomyGuildSession : IDisposable
         Assert.True(HostLogin.Login(input), "not in build mode: " + Host.Commands.Screen());
         MyId = Server.Accounts.All().Single().AccountId;
         // The free gems for connecting a platform account are offered first (job 51): the keeper declines (the
-        // sign-in stand-in is always signed out, so connecting fails); nothing is granted.
+        // platform sign-in stand-in is always signed out, so connecting fails); nothing is granted.
         DialogWindow dialog = MonoSingleton<DialogWindow>.Instance;
         IncentiveShown = EconomyGuildJobsTests.Pump(() => dialog.Window.activeInHierarchy && dialog.Title.text == StringTables.Ui["DIALOG_SOCIAL_INCENTIVE_GEMS_TITLE"], 10);
         input.Run("click Button2", 0);
