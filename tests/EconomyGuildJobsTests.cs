@@ -31,7 +31,7 @@ public sealed class EconomyGuildSession : IDisposable
         Assert.True(HostLogin.Login(input), "not in build mode: " + Host.Commands.Screen());
         MyId = Server.Accounts.All().Single().AccountId;
         // The free gems for connecting a platform account are offered first (job 51): the keeper declines (the
-        // sign-in stand-in is always signed out, so connecting fails); nothing is granted.
+        // platform sign-in stand-in is always signed out, so connecting fails); nothing is granted.
         DialogWindow dialog = MonoSingleton<DialogWindow>.Instance;
         IncentiveShown = EconomyGuildJobsTests.Pump(() => dialog.Window.activeInHierarchy && dialog.Title.text == StringTables.Ui["DIALOG_SOCIAL_INCENTIVE_GEMS_TITLE"], 10);
         input.Run("click Button2", 0);
@@ -457,34 +457,48 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
     }
 
     [Fact]
-    public void Job57_InviteAFriendThenCancelTheInvite()
+    public void Job57_InviteAFriendFromTheFriendsListThenCancelTheInvite()
     {
-        GameServer.Account friend = SecondKeeper();
+        // The friend's social id, recorded at their own sign-in; the setting names them and one never linked.
+        GameServer.Account friend = m_server.Accounts.FindOrCreate("J11-friend-device", null, "31", GameServer.Server.NowMs());
+        Environment.SetEnvironmentVariable("SOCIAL_FRIENDS", "31:Friend Keep,32:Stranger");
         CreateGuild("Pit Fiends");
-        GuildInviteResponse invited = Next<GuildInviteResponse>(h => GuildController.GuildInviteResponseReceived += h, h => GuildController.GuildInviteResponseReceived -= h,
-            () => GuildController.SendGuildInviteRequest("gp-second", GuildInviteRequest.ThirdParty.GAME_CIRCLE));
-        Assert.Equal(GuildInviteResponse.ResponseStatus.SUCCESS, invited.status);
-        Refresh(() => GameManager.GuildData.invitees.Any(i => i.playerAccountId == friend.AccountId), "invitee not listed");
+        // Signed in from the friends list (its legal notice, yes), the list opened again shows the friends.
+        User("click GuildWindow/CloseButton; click LeaderboardButton; click FriendsTab; click FriendsListView/FacebookButton; click Button1; click LeagueTab; click FriendsTab");
+        Until(() => ((JArray)m_server.Accounts.Get(m_session.MyId).Record["platform_ids"]).Count == 1, "social id not linked");
+        Press(Row("FriendsGrid", "Friend Keep"), "InviteButton");
+        Until(() => DialogShows(StringTables.Guild["INVITE_BUTTON"]), "invite not sent");
+        User("click Button1");
+        Press(Row("FriendsGrid", "Stranger"), "InviteButton");
+        Until(() => Host.Commands.Screen().Contains(StringTables.Guild["DIALOG_USER_NOT_LINKED"]), "a stranger invited");
         // The invite is cancelled from the hall's messages.
+        User("click Button1; click LeaderboardWindow/BackButton; click GuildButton");
+        Refresh(() => GameManager.GuildData.invitees.Any(i => i.playerAccountId == friend.AccountId), "invitee not listed");
         User("click MessagesButton");
         Press(Row("InviteesGrid", (string)friend.Player["dungeon_name"]), "CancelButton");
         Refresh(() => !GameManager.GuildData.invitees.Any(), "invite still listed");
-        // A friend the server has never seen cannot be invited.
-        invited = Next<GuildInviteResponse>(h => GuildController.GuildInviteResponseReceived += h, h => GuildController.GuildInviteResponseReceived -= h,
-            () => GuildController.SendGuildInviteRequest("gp-nobody", GuildInviteRequest.ThirdParty.GAME_CIRCLE));
-        Assert.Equal(GuildInviteResponse.ResponseStatus.USER_NOT_LINKED, invited.status);
+        // Signed out in the settings, the server forgets the social id.
+        User("click GuildWindow/CloseButton; click SettingsButton; click SettingsWindow/FacebookButton; click SettingsWindow/CloseButton");
+        Until(() => ((JArray)m_server.Accounts.Get(m_session.MyId).Record["platform_ids"]).Count == 0, "social id still linked");
+        Assert.False(MonoSingleton<SocialController>.Instance.FacebookAuthenticated);
     }
 
     [Fact]
-    public void Job57_AcceptAnInviteFromAnotherKeepersGuild()
+    public void Job57_DeclineAnInviteThenAcceptAnotherKeepersInvite()
     {
         GameServer.Account other = SecondKeeper();
-        OthersGuild("Dread Hall", GuildRecord.GuildRecruitingStatus.INVITE_ONLY, other.AccountId, GuildPlayerRecord.GuildPlayerRank.LEADER,
-                    m_session.MyId, GuildPlayerRecord.GuildPlayerRank.INVITEE);
-        Refresh(() => GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE, "invite not seen");
-        // The invite shows in the hall's messages, accepted there.
-        User("click GuildButton; click MessagesButton");
-        Press(Row("RequestersGrid", "Dread Hall"), "AcceptButton");
+        // Each invite shows in the hall's messages: one declined there, the next accepted.
+        foreach (string guild in new[] { "Dread Keep", "Dread Hall" })
+        {
+            OthersGuild(guild, GuildRecord.GuildRecruitingStatus.INVITE_ONLY, other.AccountId, GuildPlayerRecord.GuildPlayerRank.LEADER,
+                        m_session.MyId, GuildPlayerRecord.GuildPlayerRank.INVITEE);
+            Refresh(() => GameManager.GuildData.guildName == guild && GameManager.GuildData.thisPlayer.rank == GuildPlayerRecord.GuildPlayerRank.INVITEE, "invite not seen");
+            User("click GuildButton; click MessagesButton");
+            Press(Row("RequestersGrid", guild), guild == "Dread Keep" ? "DeclineButton" : "AcceptButton");
+            if (guild == "Dread Keep")
+                Refresh(() => string.IsNullOrEmpty(GameManager.GuildData.guildName), "invite not declined");
+            User("click GuildWindow/CloseButton");
+        }
         Until(() => (string)Mine["guild_name"] == "Dread Hall", "invite not accepted");
     }
 
