@@ -153,6 +153,10 @@ namespace Host
 					root.transform.Find("Confirm/ConfirmButton").gameObject.AddComponent<UIExceptionObject>().tutorialSequences =
 						new[] { TutorialSequenceID.TUTORIAL_SPIKE_TRAP_PLACE };
 			});
+
+			// The rise of a finished building's copy and of its walls: blank clips.
+			foreach (string clip in new[] { "shared_centerup01_animation", "shared_wallup01_animation", "shared_wallup02_animation", "shared_wallup03_animation" })
+				Resources.RegisterAsset(clip, new AnimationClip { name = clip });
 		}
 
 		// The shop's imps page (the imp meter's add button opens it): a slot per imp the dungeon may have, in a row under
@@ -194,14 +198,23 @@ namespace Host
 			creaturePrefabs.SetActive(false);
 		}
 
-		// A window's creature grid (of the given script) with its minion grid.
+		// A window's creature grid (of the given script) with its minion and immortal grids, each with its collapsible
+		// table (the table's backdrop stretches to its rows once the buttons are made).
 		static Component CreatureGrid(Component window, string script)
 		{
 			Component grid = Add(Obj("CreatureGrid", window.gameObject, UI), script);
 			Set(window, "CreatureGrid", grid);
 			object minions = Activator.CreateInstance(Field(grid, "MinionGrid").FieldType);
 			Set(minions, "Grid", Obj("MinionGrid", grid.gameObject, UI).AddComponent<UIGrid>());
+			Set(minions, "Table", Obj("MinionTable", grid.gameObject, UI).AddComponent(Find("CollapsibleTable")));
 			Set(grid, "MinionGrid", minions);
+			object immortals = Parts(minions.GetType(), Obj("ImmortalGrid", grid.gameObject, UI));
+			Set(grid, "ImmortalGrid", immortals);
+			foreach (object part in new[] { minions, immortals })
+			{
+				Component table = (Component)Field(part, "Table").GetValue(part);
+				Set(table, "Bounds", Obj("Bounds", table.gameObject, UI).AddComponent<UISprite>());
+			}
 			return grid;
 		}
 

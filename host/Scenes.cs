@@ -390,6 +390,9 @@ namespace Host
 			Set(dialog, "Window", window);
 			Make(dialog, "Title", window);
 			Make(dialog, "Text", window);
+			// The slots the dialog moves its buttons and title into are inside the window too (they hide with it).
+			foreach (string slot in new[] { "LeftButtonSlot", "RightButtonSlot", "CenterButtonSlot", "LeftTitleSlot", "CenterTitleSlot" })
+				if (dialog.GetType().GetField(slot) != null) Make(dialog, slot, window);
 			for (int i = 1; i <= 2; i++)
 			{
 				FieldInfo f = Field(dialog, "Button" + i);

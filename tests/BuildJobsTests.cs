@@ -505,11 +505,11 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.True(GameManager.CurrentPlayer.gold < 50 * free, "enough gold: no prompt to test");
         m_s.Run("click BolsterWindow/m_bolsterButtonAnchor/BolsterButton");
         Assert.Contains("DIALOG_PURCHASE_GOLD_TITLE", Host.Commands.Screen());
-        m_s.Run("click DialogWindow/RightButtonSlot/Button2");
+        m_s.Run("click DialogWindow/Window/RightButtonSlot/Button2");
         Assert.Equal(0, lair.BuildingData.num_bolstering_imps);
         long gems = m_s.Gems();
         m_s.Run("click BolsterWindow/m_bolsterButtonAnchor/BolsterButton");
-        m_s.Run("click DialogWindow/LeftButtonSlot/ResourceButton1");
+        m_s.Run("click DialogWindow/Window/LeftButtonSlot/ResourceButton1");
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
         Assert.Equal(free, lair.BuildingData.num_bolstering_imps);
         Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["num_bolstering_imps"] == free), "AddBolsteringImp not recorded");
@@ -592,7 +592,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         m_s.Run("click UnitInfo/UpgradeSlot/UpgradeButton");
         m_s.Run("click UpgradeWindow/PurchaseButton");
         Assert.Contains("DIALOG_BUY_IMPS_TITLE", Host.Commands.Screen());
-        m_s.Run("click DialogWindow/LeftButtonSlot/ResourceButton1");
+        m_s.Run("click DialogWindow/Window/LeftButtonSlot/ResourceButton1");
         Assert.True(m_s.Until(() => (int)m_s.Player["num_imps"] == 3, 4), "imp purchase not recorded");
         Assert.Equal(workers + 1, GameManager.JobManager.TotalWorkers);
         Assert.True(m_s.Until(() => (long)BuildingAt(mine.Tile.x, mine.Tile.y)["build_start_time"] != 0), "the upgrade did not go ahead");

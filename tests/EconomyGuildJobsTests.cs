@@ -697,7 +697,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         User("click PerksView/DonateButton; click DonateDialog/MaxButton; click DonateDialog/ConfirmButton");
         Assert.True(DialogShows(StringTables.Ui["DIALOG_PURCHASE_GOLD_TITLE"]));
         long gems = Gems;
-        User("click DialogWindow/LeftButtonSlot/ResourceButton1");
+        User("click DialogWindow/Window/LeftButtonSlot/ResourceButton1");
         Until(() => (uint)Guild()["gold_donated"] == needed, "gold not donated");
         Assert.True(Gems < gems);
         Assert.Equal(0, (long)Mine["gold"]);

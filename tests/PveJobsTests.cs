@@ -107,7 +107,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
         Assert.True(MonoSingleton<DialogWindow>.Instance.Window.activeInHierarchy);
         Assert.Equal(StringTables.Ui["DIALOG_PURCHASE_GOLD_TITLE"], MonoSingleton<DialogWindow>.Instance.Title.text);
         GameManager.CurrentPlayer.gold = had;
-        Type("click DialogWindow/RightButtonSlot/Button2");
+        Type("click DialogWindow/Window/RightButtonSlot/Button2");
 
         Type("click TestYourDungeonButton");
         Assert.True(HostLogin.InRaidScene(), Host.Commands.Screen());

@@ -158,7 +158,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         DeployGoblin();
         Type("click QuitButton");
         Pump(() => false, 0.5);   // the prompt shows on the next frames
-        Type("click DialogWindow/LeftButtonSlot/Button1");
+        Type("click DialogWindow/Window/LeftButtonSlot/Button1");
 
         // CombatEnd settled on the server; its CombatResult opens the scoreboard with the summary.
         Assert.True(Pump(() => GameObject.Find("ScoreboardWindow") != null, 10), Host.Commands.Screen());
@@ -183,7 +183,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         // The scout boost, offered while scouting: asked first, then bought.
         Type("click ScoutBoostButton/PurchaseButton");
         Pump(() => false, 0.5);
-        Type("click DialogWindow/LeftButtonSlot/Button1");
+        Type("click DialogWindow/Window/LeftButtonSlot/Button1");
         Assert.True(Pump(() => GameManager.CurrentPlayer.IsBoostActive(BoostType.BT_SCOUT), 5), Host.Commands.Screen());
         Assert.Equal(gems - 10, (long)m_session.Me.Player["gems"]);
 
@@ -218,7 +218,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         finally
         {
             goblins.count = count;
-            Type("click DialogWindow/LeftButtonSlot/Button1");
+            Type("click DialogWindow/Window/LeftButtonSlot/Button1");
             Type("click RaidWindow/CloseButton");
         }
     }
@@ -340,7 +340,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
             Type("click ImmortalReviveButton/PurchaseButton");
             Assert.Contains("STORE_NOT_ENOUGH_GEMS_TEXT", Host.Commands.Screen());
             GameManager.CurrentPlayer.gems = had;
-            Type("click DialogWindow/CenterButtonSlot/Button1");
+            Type("click DialogWindow/Window/CenterButtonSlot/Button1");
             Pump(() => false, 0.3);
 
             Type("click ImmortalReviveButton/PurchaseButton");
@@ -436,7 +436,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     {
         Type("click QuitButton");
         Pump(() => false, 0.5);
-        Type("click DialogWindow/LeftButtonSlot/Button1");
+        Type("click DialogWindow/Window/LeftButtonSlot/Button1");
         Assert.True(Pump(() => GameObject.Find("ScoreboardWindow") != null, 10), Host.Commands.Screen());
     }
 
@@ -461,7 +461,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.Contains("STORE_NOT_ENOUGH_GEMS_TEXT", Host.Commands.Screen());
         Assert.False(RaidUIController.Instance.CachedPurchasePremiumForRaidFailure);
         GameManager.CurrentPlayer.gems = had;
-        Type("click DialogWindow/CenterButtonSlot/Button1");
+        Type("click DialogWindow/Window/CenterButtonSlot/Button1");
         Pump(() => false, 0.3);
 
         Type("click PremiumButton");

@@ -119,7 +119,7 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         Pump(() => false, 2);
         User("click ColliderBackground");
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_NONE, 5), Host.Commands.Screen());
-        User("click QuitButton", "click DialogWindow/LeftButtonSlot/Button1");
+        User("click QuitButton", "click DialogWindow/Window/LeftButtonSlot/Button1");
         Assert.True(Pump(() => (bool)m_session.Record()["player"]["completed_tutorial_attack_raid"], 20), Host.Commands.Screen());
         Assert.True(Pump(() => GameObject.Find("ReturnButton") != null, 20), Host.Commands.Screen());
         User("click ReturnButton");

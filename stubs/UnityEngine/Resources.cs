@@ -30,6 +30,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Action<GameObject>> s_Prefabs = new Dictionary<string, Action<GameObject>>();
+		static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
 
 		// The Resources folder: UNITY_RESOURCES_PATH, or Zalvazo/Resources of the repository.
 		public static string folder
@@ -49,6 +50,9 @@ namespace UnityEngine
 			RegisterPrefab(path, delegate (GameObject root) { foreach (Type t in components) root.AddComponent(t); });
 		}
 
+		// The host names an asset that is not a prefab (art of another kind, as an animation clip): Load answers it by its path.
+		public static void RegisterAsset(string path, Object asset) { s_Assets[path] = asset; }
+
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		public static Object Load(string path, Type systemTypeInstance)
@@ -56,6 +60,7 @@ namespace UnityEngine
 			string key = path + "|" + systemTypeInstance.FullName;
 			Object found;
 			if (s_Loaded.TryGetValue(key, out found) && found != null) return found;
+			if (s_Assets.TryGetValue(path, out found) && systemTypeInstance.IsInstanceOfType(found)) return found;
 			found = LoadFrom(folder, path, systemTypeInstance);
 			s_Loaded[key] = found;
 			return found;
@@ -120,6 +125,7 @@ namespace UnityEngine
 		{
 			s_Loaded.Clear();
 			s_Prefabs.Clear();
+			s_Assets.Clear();
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()
