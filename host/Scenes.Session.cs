@@ -98,6 +98,9 @@ namespace Host
 			Button(collider, holder.gameObject, "OnTapToContinue");
 			Set(window, "ColliderBackground", collider);
 			collider.SetActive(false);
+			// The pointing hand, loaded by its path (the loading screen's imp shows it too): its animation on the inner of two holders.
+			Set(window, "ArrowObjectPrefabPath", "UI/TutorialHand");
+			Resources.RegisterPrefab("UI/TutorialHand", delegate (GameObject root) { Obj("Point", Obj("Hand", root, UI), UI).AddComponent<Animation>(); });
 			string[] speakers = { "Narrator", "Antagonist" };
 			GameObject[] windows = new GameObject[2], pictures = new GameObject[2], texts = new GameObject[2];
 			UILabel[] labels = new UILabel[2];

@@ -25,7 +25,11 @@ public class BuildJobsSession : IDisposable
         // As a user: accept the EULA, slap the imp, until the HUD shows over the dungeon.
         if (!HostLogin.Login(m_input, () => HostLogin.InDungeon() && BuildUIController.CurrentState == BuildUIController.State.Initial))
             throw new InvalidOperationException("not in build mode: " + Host.Commands.Screen());
+        // The exceptions the game's scripts raise from here on (the engine logs and goes on).
+        Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) Exceptions.Add(text + "\n" + stack); });
     }
+
+    public readonly List<string> Exceptions = new List<string>();
 
     public void Dispose()
     {
@@ -270,6 +274,28 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Null(GameObject.Find("UI Root/HUD/ManaMeter/AddResourceButton"));
     }
 
+    // Job 22, typed: the summon window's creature grid lays out its minion and immortal tables as it opens.
+    [Fact]
+    public void TheSummonWindowLaysOutItsCreatureTables()
+    {
+        m_s.Run("click HUD/SummonButton");
+        m_s.Run("click SummonWindow/BackButton");
+        Assert.DoesNotContain(m_s.Exceptions, e => e.Contains("CreatureGrid"));
+    }
+
+    // The back key's quit prompt (typed), answered no, closes with its title and buttons: none is left to click.
+    [Fact]
+    public void AClosedDialogLeavesNoButtons()
+    {
+        for (int i = 0; i < 10 && !DialogWindow.IsShowing(); i++)
+            m_s.Run("back");
+        Assert.Contains(StringTables.Ui["DIALOG_QUIT_APP_TEXT"], Host.Commands.Screen());
+        m_s.Run("click DialogWindow/Window/RightButtonSlot/Button2");
+        Assert.False(DialogWindow.IsShowing());
+        Assert.Null(GameObject.Find("UI Root/DialogWindow/Window/RightButtonSlot/Button2"));
+        Assert.DoesNotContain("DialogWindow", Host.Commands.Screen());
+    }
+
     int Queued(string creature)
     {
         return ((JArray)m_s.Player["summon_queue"]).OfType<JObject>().Where(q => (string)q["creature_type"] == creature).Sum(q => (int)q["count"]);
@@ -330,7 +356,9 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         m_s.Run("click ConfirmButton");
         BuyShortfall();
         Assert.True(m_s.Until(() => BuildingAt(at.x, at.y) != null), "PlaceBuilding not recorded");
-        return RushRoom(GameManager.Layout.GetBuildingAt(at));
+        Building room = RushRoom(GameManager.Layout.GetBuildingAt(at));
+        Assert.DoesNotContain(m_s.Exceptions, e => e.Contains("AnimatedBuildingConstruction"));   // the room's rise ran
+        return room;
     }
 
     /// <summary>The purchase prompt for resources short of a cost (the earlier jobs spent them): the rest bought with gems.</summary>
