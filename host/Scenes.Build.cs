@@ -150,7 +150,7 @@ namespace Host
 					Button(Make(buttons, name + "Button", Obj(name, root, UI)), root, "On" + name + "Clicked");
 				// In the tutorial the confirm button is the place step's exception object.
 				if (GameManager.CurrentPlayer != null && GameManager.CurrentPlayer.saved_tutorial_sequence != TutorialSequenceID.TUTORIAL_COMPLETE)
-					root.transform.Find("Confirm/ConfirmButton").gameObject.AddComponent<UIExceptionObject>().tutorialSequences =
+					HandMark(root.transform.Find("Confirm/ConfirmButton").gameObject.AddComponent<UIExceptionObject>()).tutorialSequences =
 						new[] { TutorialSequenceID.TUTORIAL_SPIKE_TRAP_PLACE };
 			});
 

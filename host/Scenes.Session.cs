@@ -138,34 +138,43 @@ namespace Host
 		// button, each telling the tutorial (its exception object) when it is clicked.
 		static partial void SessionTutorialButtons(GameObject hud)
 		{
+			bool inTutorial = GameManager.CurrentPlayer != null && GameManager.CurrentPlayer.saved_tutorial_sequence != TutorialSequenceID.TUTORIAL_COMPLETE;
 			foreach (string path in new[] { "HUD/RaidButton", "RaidWindow/SelectView/PvpButton", "HUD/ShopButton" })
 			{
 				Transform button = hud.transform.Find(path);
 				if (button == null) continue;
 				UIExceptionObject exception = button.gameObject.AddComponent<UIExceptionObject>();
+				if (inTutorial) HandMark(exception);
 				exception.tutorialSequences = new[] { path.EndsWith("RaidButton") ? TutorialSequenceID.TUTORIAL_TAP_RAID_TO_ATTACK
 					: path.EndsWith("ShopButton") ? TutorialSequenceID.TUTORIAL_SPIKE_TRAP_OPEN_SHOP : TutorialSequenceID.TUTORIAL_TAP_MISSION_TO_ATTACK };
 				Button(button.gameObject, button.gameObject, "EndAssociatedTutorial");
 			}
 			// In the tutorial, the shop's item buttons (each view's prefab): an item's button points out the steps its item names.
 			Transform views = hud.transform.Find("Shop/Views");
-			if (views != null && GameManager.CurrentPlayer != null && GameManager.CurrentPlayer.saved_tutorial_sequence != TutorialSequenceID.TUTORIAL_COMPLETE)
+			if (views != null && inTutorial)
 				foreach (Transform view in views)
 				{
 					Transform item = view.Find("Prefabs/ShopItemButton/Button");
 					if (item == null) continue;
-					item.gameObject.AddComponent<ShopItemException>();
+					HandMark(item.gameObject.AddComponent<ShopItemException>());
 					Button(item.gameObject, item.gameObject, "EndAssociatedTutorial");
 				}
 			// In the scout raid: the spell bar's button the tap-spell step points at, and the floor tile where the
 			// tutorial releases its chicken (a free tile of the scouting dungeon).
 			Transform spell = hud.transform.Find("SpellbookController/Prefabs/SpellButtonPrefab");
-			if (spell == null || GameManager.CurrentPlayer == null || GameManager.CurrentPlayer.saved_tutorial_sequence == TutorialSequenceID.TUTORIAL_COMPLETE) return;
-			spell.gameObject.AddComponent<UIExceptionObject>().tutorialSequences = new[] { TutorialSequenceID.TUTORIAL_TAP_SPELL };
+			if (spell == null || !inTutorial) return;
+			HandMark(spell.gameObject.AddComponent<UIExceptionObject>()).tutorialSequences = new[] { TutorialSequenceID.TUTORIAL_TAP_SPELL };
 			Button(spell.gameObject, spell.gameObject, "EndAssociatedTutorial");
 			Component tutorial = Script(hud, "TutorialController");
 			Set(tutorial, "chickenStartX", 8);
 			Set(tutorial, "chickenStartY", 4);
+		}
+
+		// The widget an exception object's pointing hand anchors to: the button's background.
+		static UIExceptionObject HandMark(UIExceptionObject exception)
+		{
+			exception.anchorWidget = Obj("Background", exception.gameObject, UI).AddComponent<UISprite>();
+			return exception;
 		}
 
 		// The shop item button's exception object (the item prefab's): it takes the tutorial steps its button's item
@@ -186,6 +195,7 @@ namespace Host
 		static partial void SessionRaidHud(GameObject hud)
 		{
 			SessionTutorialWindow(hud);
+			SessionNameDungeonWindow(hud);   // its controller's naming window, hidden (a blank one would show at load)
 		}
 
 		// The window object a controller's field holds.
