@@ -111,6 +111,8 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
             && (int)b["position"]["x"] == 12 && (int)b["position"]["y"] == 12), 5));
         Assert.True(Pump(() => (int)m_session.Record()["player"]["saved_tutorial_sequence"] == (int)TutorialSequenceID.TUTORIAL_TAP_RAID_TO_ATTACK, 5));
         User("click RaidButton");
+        // The raid list's exclusive raid is the tutorial's defend raid until it is won: its button shows that raid's loot.
+        Assert.Equal(300u, GameManager.CoreData.GetDefenseRaidSummary("ftue_defense_01").total_gold_reward);
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_TAP_MISSION_TO_ATTACK, 5), Host.Commands.Screen());
         User("click PvpButton");
         // The tutorial's attack raid: its first step told, the user leaves the raid; its end reports the tutorial raid.
