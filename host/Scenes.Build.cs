@@ -157,6 +157,14 @@ namespace Host
 			// The rise of a finished building's copy and of its walls: blank clips.
 			foreach (string clip in new[] { "shared_centerup01_animation", "shared_wallup01_animation", "shared_wallup02_animation", "shared_wallup03_animation" })
 				Resources.RegisterAsset(clip, new AnimationClip { name = clip });
+
+			// The shop button's caption, filled from the ui string table by its StringTabler, which loads the string tables
+			// by name (the stat bars of the windows look their table up by name).
+			UILabel caption = Obj("Label", shop, UI).AddComponent<UILabel>();
+			Component tabler = Add(caption.gameObject, "StringTabler");
+			Set(tabler, "Target", caption);
+			Set(tabler, "Table", "ui");
+			Set(tabler, "Key", "SHOP_BUTTON");
 		}
 
 		// The shop's imps page (the imp meter's add button opens it): a slot per imp the dungeon may have, in a row under

@@ -213,6 +213,28 @@ namespace Host
 			// The offer waits for the unlock and what's-new windows, which start hidden.
 			GameObject unlocks = Obj("UnlocksWindow", hud, UI);
 			Set(buildUI, "UnlocksWindow", unlocks);
+			// What an achievement or a tier unlocks, one page at a time (its window closes the holder); its stat bars, its icon
+			// that slides in, and its level bar's ten pips, each a sprite of the pip atlas.
+			GameObject unlockGo = Obj("SingleUnlockWindow", unlocks, UI);
+			Component unlock = Add(unlockGo, "SingleUnlockWindow");
+			Component pips = Add(Obj("PipBar", unlockGo, UI), "UnlockWindowPipBar");
+			Set(unlock, "PipBar", pips);
+			foreach (string bar in new[] { "AttackStatBar", "HealthStatBar", "ProductionStatBar", "CapacityStatBar", "UsesStatBar" })
+				Make(unlock, bar, unlockGo);
+			Make(unlock, "IconBackground", unlockGo).AddComponent<TweenPosition>();
+			UIAtlas pipAtlas = Obj("PipAtlas", pips.gameObject, UI).AddComponent<UIAtlas>();
+			pipAtlas.spriteList.Add(new UIAtlas.Sprite { name = "pip", outer = new Rect(0f, 0f, 28f, 28f) });
+			foreach (string field in new[] { "BackgroundPips", "ForegroundPips" })
+			{
+				UISprite[] sprites = new UISprite[10];
+				for (int i = 0; i < sprites.Length; i++)
+				{
+					sprites[i] = Obj(field + i, pips.gameObject, UI).AddComponent<UISprite>();
+					sprites[i].atlas = pipAtlas;
+					sprites[i].spriteName = "pip";
+				}
+				Set(pips, field, sprites);
+			}
 			unlocks.SetActive(false);
 			Component news = Script(hud, "WhatsNewWindow");
 			GameObject newsRoot = Obj("WindowRoot", news.gameObject, UI);

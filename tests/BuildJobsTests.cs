@@ -666,6 +666,31 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
+    // Jobs 11 and 68, typed: the dungeon heart upgraded from its panel (the gold short bought with gems) and rushed;
+    // the unlock window pages through what its tier unlocks, then the tier's achievement shows.
+    [Fact]
+    public void UpgradeTheHeartAndPageThroughItsUnlocks()
+    {
+        Building heart = Owned("dungeon_heart");
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != heart; i++)
+            m_s.Tap(heart.Tile + heart.TileFootprint / 2);
+        m_s.Run("click UnitInfo/UpgradeSlot/UpgradeButton");
+        m_s.Run("click UpgradeWindow/PurchaseButton");
+        BuyShortfall();
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != heart; i++)
+            m_s.Tap(heart.Tile + heart.TileFootprint / 2);
+        m_s.Run("click RushSlot/RushButton");
+        Assert.True(m_s.Until(() => MonoSingleton<BuildUIController>.Instance.UnlocksWindow.activeSelf, 5), Host.Commands.Screen());
+        for (int i = 0; i < 5 && MonoSingleton<BuildUIController>.Instance.UnlocksWindow.activeSelf; i++)
+        {
+            m_s.Run("click UnlocksWindow/SingleUnlockWindow");
+            m_s.Until(() => false, 1.5);
+        }
+        Assert.False(MonoSingleton<BuildUIController>.Instance.UnlocksWindow.activeSelf);
+        Assert.Contains("UI Root/AchievementUnlockedWindow", Host.Commands.Screen());
+        m_s.Run("click AchievementUnlockedWindow/WindowRoot/CloseButton");
+    }
+
     void Swipe(float x, float y)
     {
         m_s.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", x - 60f, y, x + 60f));
