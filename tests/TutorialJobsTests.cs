@@ -46,6 +46,7 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         // The scout raid opens on the welcome step, which hands on to the raid's introduction.
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_FAKE_RAID_INTRO, 40), Host.Commands.Screen());
         Assert.True(GameStateMachine.GameState is PvpRaidState && TutorialController.Instance.ScoutingTutorialDungeon);
+        Assert.False(TutorialController.Instance.nameDungeonWindow.gameObject.activeSelf);   // naming waits for the dungeon
         Pump(() => false, 2);
         User("click ColliderBackground");
         // The tutorial releases its chicken, the scouting dungeon's one defender, and points at the raid's one spell.
