@@ -20,6 +20,11 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         {
             Server = HostLogin.Server("127.0.0.14", 18014, 19314, m_dir, "--tutorial", "1");
             HostLogin.Title(m_dir);
+            // Left unslapped a moment, the loading screen's imp gets the tutorial's hint hand swiping across it.
+            HostLogin.Pump(() => LoadingScreen.GetState() == LoadingScreen.State.EULA, 60);
+            s_user.Run("click EULAAcceptButton", 0);
+            Assert.True(HostLogin.Pump(() => GameObject.Find("TutorialHand(Clone)") != null
+                && GameObject.Find("TutorialHand(Clone)").GetComponentInChildren<Animation>()["swipe_01_16FPS"].enabled, 60), Host.Commands.Screen());
             Assert.True(HostLogin.Login(s_user, () => Application.loadedLevelName == "RaidDungeon"), Host.Commands.Screen());
         }
 
