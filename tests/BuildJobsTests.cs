@@ -25,7 +25,11 @@ public class BuildJobsSession : IDisposable
         // As a user: accept the EULA, slap the imp, until the HUD shows over the dungeon.
         if (!HostLogin.Login(m_input, () => HostLogin.InDungeon() && BuildUIController.CurrentState == BuildUIController.State.Initial))
             throw new InvalidOperationException("not in build mode: " + Host.Commands.Screen());
+        // The exceptions the game's scripts raise from here on (the engine logs and goes on).
+        Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) Exceptions.Add(text + "\n" + stack); });
     }
+
+    public readonly List<string> Exceptions = new List<string>();
 
     public void Dispose()
     {
@@ -291,6 +295,28 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Null(GameObject.Find("UI Root/HUD/ManaMeter/AddResourceButton"));
     }
 
+    // Job 22, typed: the summon window's creature grid lays out its minion and immortal tables as it opens.
+    [Fact]
+    public void TheSummonWindowLaysOutItsCreatureTables()
+    {
+        m_s.Run("click HUD/SummonButton");
+        m_s.Run("click SummonWindow/BackButton");
+        Assert.DoesNotContain(m_s.Exceptions, e => e.Contains("CreatureGrid"));
+    }
+
+    // The back key's quit prompt (typed), answered no, closes with its title and buttons: none is left to click.
+    [Fact]
+    public void AClosedDialogLeavesNoButtons()
+    {
+        for (int i = 0; i < 10 && !DialogWindow.IsShowing(); i++)
+            m_s.Run("back");
+        Assert.Contains(StringTables.Ui["DIALOG_QUIT_APP_TEXT"], Host.Commands.Screen());
+        m_s.Run("click DialogWindow/Window/RightButtonSlot/Button2");
+        Assert.False(DialogWindow.IsShowing());
+        Assert.Null(GameObject.Find("UI Root/DialogWindow/Window/RightButtonSlot/Button2"));
+        Assert.DoesNotContain("DialogWindow", Host.Commands.Screen());
+    }
+
     // Summoned and not yet spawned: in the queue or a portal.
     int Queued(string creature)
     {
@@ -358,7 +384,9 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         m_s.Run("click ConfirmButton");
         BuyShortfall();
         Assert.True(m_s.Until(() => BuildingAt(at.x, at.y) != null), "PlaceBuilding not recorded");
-        return RushRoom(GameManager.Layout.GetBuildingAt(at));
+        Building room = RushRoom(GameManager.Layout.GetBuildingAt(at));
+        Assert.DoesNotContain(m_s.Exceptions, e => e.Contains("AnimatedBuildingConstruction"));   // the room's rise ran
+        return room;
     }
 
     /// <summary>The purchase prompt for resources short of a cost (the earlier jobs spent them): the rest bought with gems.</summary>
@@ -534,11 +562,11 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.True(GameManager.CurrentPlayer.gold < 50 * free, "enough gold: no prompt to test");
         m_s.Run("click BolsterWindow/m_bolsterButtonAnchor/BolsterButton");
         Assert.Contains("DIALOG_PURCHASE_GOLD_TITLE", Host.Commands.Screen());
-        m_s.Run("click DialogWindow/RightButtonSlot/Button2");
+        m_s.Run("click DialogWindow/Window/RightButtonSlot/Button2");
         Assert.Equal(0, lair.BuildingData.num_bolstering_imps);
         long gems = m_s.Gems();
         m_s.Run("click BolsterWindow/m_bolsterButtonAnchor/BolsterButton");
-        m_s.Run("click DialogWindow/LeftButtonSlot/ResourceButton1");
+        m_s.Run("click DialogWindow/Window/LeftButtonSlot/ResourceButton1");
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
         Assert.Equal(free, lair.BuildingData.num_bolstering_imps);
         Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["num_bolstering_imps"] == free), "AddBolsteringImp not recorded");
@@ -631,7 +659,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         m_s.Run("click UnitInfo/UpgradeSlot/UpgradeButton");
         m_s.Run("click UpgradeWindow/PurchaseButton");
         Assert.Contains("DIALOG_BUY_IMPS_TITLE", Host.Commands.Screen());
-        m_s.Run("click DialogWindow/LeftButtonSlot/ResourceButton1");
+        m_s.Run("click DialogWindow/Window/LeftButtonSlot/ResourceButton1");
         Assert.True(m_s.Until(() => (int)m_s.Player["num_imps"] == 3, 4), "imp purchase not recorded");
         Assert.Equal(workers + 1, GameManager.JobManager.TotalWorkers);
         Assert.True(m_s.Until(() => (long)BuildingAt(mine.Tile.x, mine.Tile.y)["build_start_time"] != 0), "the upgrade did not go ahead");
@@ -677,10 +705,11 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 11, typed: the heart's upgrade from its panel charges the one currency the client's cost names, its gold
-    // (on the server's record too).
+    // Jobs 11 and 68, typed: the heart's upgrade from its panel charges the one currency the client's cost names, its
+    // gold (on the server's record too); rushed, the unlock window pages through what its tier unlocks, then the tier's
+    // achievement shows.
     [Fact]
-    public void UpgradeTheHeartForItsGoldAlone()
+    public void UpgradeTheHeartForItsGoldAloneAndPageThroughItsUnlocks()
     {
         Building heart = Owned("dungeon_heart");
         lock (m_s.Server.Accounts.Lock)
@@ -694,6 +723,18 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         lock (m_s.Server.Accounts.Lock)
             Assert.Equal(new[] { 3000L, 5000L }, new[] { (long)m_s.Player["gold"], (long)m_s.Player["stone"] });
         Assert.Equal(new[] { 3000u, 5000u }, new[] { GameManager.CurrentPlayer.gold, GameManager.CurrentPlayer.stone });
+        for (int i = 0; i < 3 && GameManager.BuildController.SelectedBuilding != heart; i++)
+            m_s.Tap(heart.Tile + heart.TileFootprint / 2);
+        m_s.Run("click RushSlot/RushButton");
+        Assert.True(m_s.Until(() => MonoSingleton<BuildUIController>.Instance.UnlocksWindow.activeSelf, 5), Host.Commands.Screen());
+        for (int i = 0; i < 5 && MonoSingleton<BuildUIController>.Instance.UnlocksWindow.activeSelf; i++)
+        {
+            m_s.Run("click UnlocksWindow/SingleUnlockWindow");
+            m_s.Until(() => false, 1.5);
+        }
+        Assert.False(MonoSingleton<BuildUIController>.Instance.UnlocksWindow.activeSelf);
+        Assert.Contains("UI Root/AchievementUnlockedWindow", Host.Commands.Screen());
+        m_s.Run("click AchievementUnlockedWindow/WindowRoot/CloseButton");
     }
 
     void Swipe(float x, float y)

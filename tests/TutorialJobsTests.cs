@@ -20,6 +20,11 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         {
             Server = HostLogin.Server("127.0.0.14", 18014, 19314, m_dir, "--tutorial", "1");
             HostLogin.Title(m_dir);
+            // Left unslapped a moment, the loading screen's imp gets the tutorial's hint hand swiping across it.
+            HostLogin.Pump(() => LoadingScreen.GetState() == LoadingScreen.State.EULA, 60);
+            s_user.Run("click EULAAcceptButton", 0);
+            Assert.True(HostLogin.Pump(() => GameObject.Find("TutorialHand(Clone)") != null
+                && GameObject.Find("TutorialHand(Clone)").GetComponentInChildren<Animation>()["swipe_01_16FPS"].enabled, 60), Host.Commands.Screen());
             Assert.True(HostLogin.Login(s_user, () => Application.loadedLevelName == "RaidDungeon"), Host.Commands.Screen());
         }
 
@@ -46,6 +51,7 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         // The scout raid opens on the welcome step, which hands on to the raid's introduction.
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_FAKE_RAID_INTRO, 40), Host.Commands.Screen());
         Assert.True(GameStateMachine.GameState is PvpRaidState && TutorialController.Instance.ScoutingTutorialDungeon);
+        Assert.False(TutorialController.Instance.nameDungeonWindow.gameObject.activeSelf);   // naming waits for the dungeon
         Pump(() => false, 2);
         User("click ColliderBackground");
         // The tutorial releases its chicken, the scouting dungeon's one defender, and points at the raid's one spell.
@@ -111,6 +117,8 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
             && (int)b["position"]["x"] == 12 && (int)b["position"]["y"] == 12), 5));
         Assert.True(Pump(() => (int)m_session.Record()["player"]["saved_tutorial_sequence"] == (int)TutorialSequenceID.TUTORIAL_TAP_RAID_TO_ATTACK, 5));
         User("click RaidButton");
+        // The raid list's exclusive raid is the tutorial's defend raid until it is won: its button shows that raid's loot.
+        Assert.Equal(300u, GameManager.CoreData.GetDefenseRaidSummary("ftue_defense_01").total_gold_reward);
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_TAP_MISSION_TO_ATTACK, 5), Host.Commands.Screen());
         User("click PvpButton");
         // The tutorial's attack raid: its first step told, the user leaves the raid; its end reports the tutorial raid.
@@ -119,7 +127,7 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         Pump(() => false, 2);
         User("click ColliderBackground");
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_NONE, 5), Host.Commands.Screen());
-        User("click QuitButton", "click DialogWindow/LeftButtonSlot/Button1");
+        User("click QuitButton", "click DialogWindow/Window/LeftButtonSlot/Button1");
         Assert.True(Pump(() => (bool)m_session.Record()["player"]["completed_tutorial_attack_raid"], 20), Host.Commands.Screen());
         Assert.True(Pump(() => GameObject.Find("ReturnButton") != null, 20), Host.Commands.Screen());
         User("click ReturnButton");
