@@ -256,12 +256,13 @@ namespace Host
 		static void DungeonView()
 		{
 			Dungeon();
-			foreach (string name in new[] { "JobController", "TurnController", "InputController", "EffectController",
+			foreach (string name in new[] { "CreatureSpawnControllerBuild", "JobController", "TurnController", "InputController", "EffectController",
 				"DungeonTombstoneController", "ProjectileSpawnController" })
 				Single(name);
-			GameObject hud = Hud(new[] { "DialogWindow", "TutorialController", "HelpDialogController", "CenterScreenMessage", "FloatingUIController",
+			GameObject hud = Hud(new[] { "DialogWindow", "TutorialController", "TutorialWindow", "HelpDialogController", "CenterScreenMessage", "FloatingUIController",
 				"PopupController", "HealthBarPanelController", "PanelManager" });
 			DialogParts(Script(hud, "DialogWindow"));
+			SessionRaidHud(hud);   // the tutorial controller's window and its naming window, hidden, as in a raid
 			Common();
 		}
 

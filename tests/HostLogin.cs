@@ -70,6 +70,14 @@ public static class HostLogin
 		return Pump(InDungeon, 40);
 	}
 
+	// The exceptions the game's scripts raise from now on (the engine logs each and goes on), with their stacks.
+	public static System.Collections.Generic.List<string> Thrown()
+	{
+		var thrown = new System.Collections.Generic.List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) thrown.Add(text + "\n" + stack); });
+		return thrown;
+	}
+
 	public static bool InDungeon()
 	{
 		return GameStateMachine.GameState is BuildModeState && Application.loadedLevelName == "BuildDungeon"

@@ -247,6 +247,7 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
         // A tap on the row shows its visit button (the board may refill meanwhile: tap again).
         string path = HostLogin.PathOf(row().gameObject);
         Assert.True(Pump(() => row().ActionButton.activeSelf || Tap(path), 10), Host.Commands.Screen());
+        var thrown = HostLogin.Thrown();
         Click(path + "/VisitButton");
         Assert.True(Pump(() => GameStateMachine.GameState is VisitDungeonState && Application.loadedLevelName == "DungeonView"
             && GameObject.Find("HomeButton") != null && LoadingScreen.GetState() == LoadingScreen.State.Null, 30), Host.Commands.Screen());
@@ -257,5 +258,7 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
         Click("LeftButtonSlot/Button1");
         Assert.True(InDungeon(), Host.Commands.Screen());
         Assert.Equal("Victim Keep", GameManager.CurrentPlayer.dungeon_name);
+        // The visit's scene has its creatures' manager and its tutorial windows: only the popups' own fault is left.
+        Assert.DoesNotContain(thrown, e => !e.Contains("BuildingPopup.OnEnable"));
     }
 }
