@@ -162,10 +162,12 @@ namespace Host
 				Set(settings, page[0], go);
 				go.SetActive(false);
 			}
-			// The form's text inputs take touches through their colliders.
+			// The form's text inputs take touches through their colliders, in its scrolled panel (the e-mail input drags it).
 			Component formView = settings.transform.Find("FormMenu").GetComponent(Find("FormView"));
+			GameObject formPanel = ScrolledList(formView, "DragPanel", formView.gameObject);
 			foreach (string input in new[] { "DungeonNameInput", "DescriptionInput", "EmailInput" })
-				Make(formView, input, formView.gameObject).AddComponent<BoxCollider>();
+				Make(formView, input, formPanel).AddComponent<BoxCollider>();
+			formPanel.transform.Find("EmailInput").gameObject.AddComponent<UIDragPanelContents>().draggablePanel = formPanel.GetComponent<UIDraggablePanel>();
 			// The contact and report pages open the one form.
 			foreach (string menu in new[] { "ContactMenu", "ReportMenu" })
 				Set(settings.transform.Find(menu).GetComponent(Find(menu)), "FormMenu", settings.transform.Find("FormMenu").gameObject);

@@ -520,8 +520,10 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         User("click SettingsButton", "click SupportButton", "click ContactButton", "click NegativeFeedbackButton");
         FormView form = Hud("SettingsWindow").GetComponent<SettingsWindow>().FormMenu.GetComponent<FormView>();
         Assert.True(Pump(() => form.gameObject.activeInHierarchy, 2));
+        var thrown = HostLogin.Thrown();
         User("click DescriptionInput", "type The imps keep wandering off.", "click EmailInput", "type keeper@mail.example", "click SubmitButton");
         Assert.NotNull(Ticket("The imps keep wandering off."));
+        Assert.DoesNotContain(thrown, e => e.Contains("FormView"));   // the e-mail input scrolls the form's panel
         User("click SettingsWindow/CloseButton");
     }
 
