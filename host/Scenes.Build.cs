@@ -37,6 +37,7 @@ namespace Host
 			foreach (string resource in new[] { "Gold", "Stone", "Gems" })
 				Meter(buildUI, resource + "Meter", bar, "ResourceMeter", resource);
 			HelpBubble();
+			bar.SetActive(false);   // as the controller's first state (Null) has it: the first move to Initial shows it
 
 			// The building's action panel: each button in a slot of its own (the panel shows or hides the slot).
 			Component unit = Add(Obj("UnitInfo", hud, UI), "UnitInfo");

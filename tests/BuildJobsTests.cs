@@ -119,7 +119,8 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
     int Rock(int x, int y) { return (int)m_s.Dungeon["rocks"][x][y]; }
 
     // Job 1, typed: the dungeon's mesh patches are made; the HUD's gold, stone and gems meters hold the player's
-    // balances, and a tap on the gold meter's icon shows the gold help bubble with the storage cap.
+    // balances, the imp meter its idle imps; a tap on the gold meter's icon shows the gold help bubble with the storage cap,
+    // a tap off the dungeon closes it.
     [Fact]
     public void TapTheGoldMeterForItsHelp()
     {
@@ -132,6 +133,9 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         string screen = Host.Commands.Screen();
         Assert.Contains("Labels/Title: HUD_HELP_DIALOG_GOLD_TITLE", screen);
         Assert.Contains("Labels/MaxStorage: " + player.MaxGold, screen);
+        Assert.Contains("HUD/ImpsMeter/ValueLabel: 2/2", screen);   // the starting imps, idle
+        m_s.Tap(new IntVector2(20, 20));   // a tap off the dungeon closes the bubble
+        Assert.DoesNotContain("HUD_HELP_DIALOG_GOLD_TITLE", Host.Commands.Screen());
     }
 
     JObject DigTag(int x, int y)
