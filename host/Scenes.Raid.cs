@@ -196,12 +196,12 @@ namespace Host
 			// heading; each amount a display in a slot of its grid, faded by its tween, showing its resource.
 			GameObject loot = Make(scoreboard, "Resources", board);
 			Make(scoreboard, "BonusResourcesIcon", loot).AddComponent<UISprite>();
+			ResourceMeter.Resource[] kinds = { ResourceMeter.Resource.Gold, ResourceMeter.Resource.Stone, ResourceMeter.Resource.Battle,
+				ResourceMeter.Resource.ELORating, ResourceMeter.Resource.Gems };
 			foreach (string[] grid in new[] { new[] { "ResourcesGrid", "Gold", "Stone", "BattlePoints", "ELODelta", "Gems" },
 				new[] { "BonusResourcesGrid", "BonusGold", "BonusStone", "BonusBattlePoints", "BonusEvil", "BonusGem" } })
 			{
 				GameObject cells = Make(scoreboard, grid[0], loot);
-				ResourceMeter.Resource[] kinds = { ResourceMeter.Resource.Gold, ResourceMeter.Resource.Stone, ResourceMeter.Resource.Battle,
-					ResourceMeter.Resource.ELORating, ResourceMeter.Resource.Gems };
 				for (int i = 1; i < grid.Length; i++)
 				{
 					GameObject go = Obj(grid[i] + "ResourceDisplay", Obj(grid[i], cells, UI), UI);

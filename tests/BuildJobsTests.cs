@@ -26,10 +26,10 @@ public class BuildJobsSession : IDisposable
         if (!HostLogin.Login(m_input, () => HostLogin.InDungeon() && BuildUIController.CurrentState == BuildUIController.State.Initial))
             throw new InvalidOperationException("not in build mode: " + Host.Commands.Screen());
         // The exceptions the game's scripts raise from here on (the engine logs and goes on).
-        Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) Exceptions.Add(text + "\n" + stack); });
+        Exceptions = HostLogin.Thrown();
     }
 
-    public readonly List<string> Exceptions = new List<string>();
+    public readonly List<string> Exceptions;
 
     public void Dispose()
     {
