@@ -88,9 +88,12 @@ namespace Host
 			iconPrefabs.SetActive(false);
 			Make(rearm, "Title", rearmGo);
 			Make(rearm, "InfoLabel", rearmGo);
-			UIResourceDisplay cost = ResourceDisplay(rearmGo, "Cost");
-			cost.Elements[0].Resource = ResourceMeter.Resource.Gold;
-			Set(rearm, "Cost", cost);
+			Component cost = Make(rearm, "Cost", rearmGo).GetComponent(Find("UIResourceDisplay"));
+			FieldInfo costElements = Field(cost, "Elements");
+			Array gold = Array.CreateInstance(costElements.FieldType.GetElementType(), 1);
+			gold.SetValue(Parts(costElements.FieldType.GetElementType(), cost.gameObject), 0);
+			Set(gold.GetValue(0), "Resource", ResourceMeter.Resource.Gold);
+			costElements.SetValue(cost, gold);
 			Button(Obj("ConfirmButton", rearmGo, UI), rearmGo, "OnConfirmClicked");
 			Button(Obj("CloseButton", rearmGo, UI), rearmGo, "OnClosedClicked");
 
