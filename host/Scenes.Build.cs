@@ -113,7 +113,7 @@ namespace Host
 			Set(upgrades, "UpgradeItemPrefab", card);
 			cards.SetActive(false);
 			Set(upgrades, "UpgradesGrid", Obj("UpgradesGrid", upgrades.gameObject, UI).AddComponent<UIGrid>());
-			Button(Obj("BackButton", upgrades.gameObject, UI), controller, "HideAvailableUpgradesClicked");
+			Button(Obj("BackButton", upgrades.gameObject, UI), upgrades.gameObject, "CloseButtonClicked");
 
 			// The shop: a view per kind of page, each making its item buttons from the item prefab kept under a hidden
 			// holder (a click on an item's Button reaches the item's OnButtonClick); the imps page; back and close.
@@ -149,6 +149,10 @@ namespace Host
 			for (int i = 0; i < portals.Length; i++)
 			{
 				Component portal = Add(Obj("Portal" + i, summonWindow.gameObject, UI), "SummonWindowPortal");
+				// Its count and time labels under the parent the portal hides when it empties.
+				GameObject active = Make(portal, "ActiveParent", portal.gameObject);
+				Make(portal, "QuantityLabel", active);
+				Make(portal, "TimeLabel", active);
 				PressAndRelease(Make(portal, "CancelButton", portal.gameObject), portal.gameObject, "OnCancelClicked", "OnCancelReleased");
 				portals.SetValue(portal, i);
 			}

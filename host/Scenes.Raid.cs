@@ -173,6 +173,13 @@ namespace Host
 			Make(spellbook, "SpellButtonPrefab", spellPrefabs);
 			spellPrefabs.SetActive(false);
 			Make(spellbook, "SpellButtonContainer", spellbook.gameObject);
+			// The panel of the spell being cast: its widgets under its root, which shows while a spell is selected.
+			Component spellUI = Script(hud, "ActiveSpellUI");
+			GameObject spellRoot = Make(spellUI, "SharedRoot", spellUI.gameObject);
+			foreach (string f in new[] { "SpellIcon", "SpellNameLabel", "SpellHelpLabel", "ManaCostLabel", "ManaIcon", "SpellTierLabel",
+				"UseCounterLabel", "CameraHelpLabel", "CancelLabel", "CancelTween", "UseCounterTween" })
+				Make(spellUI, f, spellRoot);
+			spellRoot.SetActive(false);
 
 			// The scoreboard: return to the dungeon, or first resupply the army or buy the premium bonus,
 			// each in its window (hidden until opened).

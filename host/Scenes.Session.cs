@@ -318,8 +318,8 @@ namespace Host
 		}
 
 		// The settings window: the main page's buttons to each page, the support page's to contact and report, close and
-		// back, the platform's sign-in and the social network's switch; the usage page's switch, the contact page's
-		// feedback form and the form's submit button.
+		// back, the platform's sign-in button and switch, the social network's switch; the usage page's switch, the
+		// contact page's feedback form and the form's submit button.
 		static void SessionSettings(Component menuUI)
 		{
 			GameObject settings = SessionWindow(menuUI, "SettingsWindow");
@@ -342,6 +342,8 @@ namespace Host
 			facebook.Label = Obj("Label", facebook.gameObject, UI).AddComponent<UILabel>();
 			Set(settings.GetComponent(Find("SettingsWindow")), "FacebookButton", facebook);
 			Button(settings.transform.Find("GameCenterButton").gameObject, settings, "OnGameCenterClicked");
+			// The platform's sign-in switch, which finds itself by this name to change its sprite.
+			Obj("Icon", Add(Obj("Google Play Button", settings, UI), "GooglePlayButton").gameObject, UI).AddComponent<UISprite>();
 			GameObject usage = settings.transform.Find("UsageMenu").gameObject;
 			Button(Obj("UsageSharingButton", usage, UI), usage, "OnButtonClicked");
 			GameObject contact = settings.transform.Find("ContactMenu").gameObject;

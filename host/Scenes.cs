@@ -456,10 +456,12 @@ namespace Host
 		static void RegisterPrefabs()
 		{
 			Resources.RegisterPrefab(TransitionScreenPath, delegate (GameObject root) { Add(root, "TransitionScreenController"); });
+			// The icon over a building: hidden until the popup controller shows it (its building set first).
 			Resources.RegisterPrefab("UI/GenericPopup", delegate (GameObject root)
 			{
 				Add(root, "FloatingUIController");
 				Add(root, "PopupBase");
+				root.SetActive(false);
 			});
 			// The timers floating over a dig and a building under construction.
 			foreach (string timer in new[] { "UI/Timers/NewDigTimer", "UI/Timers/BuildTimer" })

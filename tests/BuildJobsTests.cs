@@ -22,11 +22,11 @@ public class BuildJobsSession : IDisposable
     {
         Server = HostLogin.Server("127.0.0.9", 18009, 19009, m_dir);
         HostLogin.Title(m_dir);
+        // The exceptions the game's scripts raise from here on, the dungeon's load included (the engine logs and goes on).
+        Exceptions = HostLogin.Thrown();
         // As a user: accept the EULA, slap the imp, until the HUD shows over the dungeon.
         if (!HostLogin.Login(m_input, () => HostLogin.InDungeon() && BuildUIController.CurrentState == BuildUIController.State.Initial))
             throw new InvalidOperationException("not in build mode: " + Host.Commands.Screen());
-        // The exceptions the game's scripts raise from here on (the engine logs and goes on).
-        Exceptions = HostLogin.Thrown();
     }
 
     public readonly List<string> Exceptions;
@@ -363,10 +363,13 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
 
         uint cost = GameManager.CreatureManager.GetPendingSummonCost();
         long gems = m_s.Gems();
+        Assert.Contains("QuantityLabel: x1", Host.Commands.Screen());
         m_s.Run("click SummonWindow/RushButton");
         Assert.True(m_s.Until(() => Queued("goblin") == 0 && InArmy("goblin") == army + 1), "AccelerateSummon not recorded");
         Assert.True(cost > 0);
         Assert.Equal(gems - cost, m_s.Gems());
+        // The empty portals show no count or time.
+        Assert.DoesNotContain("Portal", Host.Commands.Screen());
         m_s.Run("click SummonWindow/BackButton");
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
@@ -584,7 +587,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
     }
 
     // Job 15, typed: a tap on the gold mine's resource icon collects what it has made since the account
-    // began into the gold meter (on the server's record too).
+    // began into the gold meter (on the server's record too); its claim icon then floats over it.
     [Fact]
     public void CollectGoldFromTheMine()
     {
@@ -597,6 +600,9 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         m_s.Tap(mine.Tile);
         Assert.True(GameManager.CurrentPlayer.gold > gold, "nothing collected");
         Assert.True(m_s.Until(() => (long)m_s.Player["gold"] > recorded), "HarvestBuilding not recorded");
+        // The mine's claim icon shows in the resource icon's stead; the icons made at the dungeon's load raised nothing.
+        Assert.True(m_s.Until(() => HostLogin.Shown("gold_mine_popup") != null), "no icon over the mine");
+        Assert.DoesNotContain(m_s.Exceptions, e => e.Contains("BuildingPopup"));
     }
 
     // Job 20, typed: a tap on the lair selects it and its panel shows; the panel's info button opens its stats window

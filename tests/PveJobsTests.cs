@@ -74,6 +74,9 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
         // The first defense raid, opened as a won first attack leaves it (a record of no plunder yet).
         m_session.Me.Player["completed_defense_raids"]["pve_defend_01"] = new JObject { ["gold_plundered"] = 0, ["stone_plundered"] = 0, ["victory"] = false, ["immortal_captured"] = false };
         GameManager.CurrentPlayer.completed_defense_raids["pve_defend_01"] = new PlayerData.CompletedPVERaidRecord();
+        // Ten more goblins in the army (as summoning leaves them), to deploy by the entrance.
+        m_session.Me.Player["army"]["army_list"][0]["count"] = (int)m_session.Me.Player["army"]["army_list"][0]["count"] + 10;
+        GameManager.CurrentPlayer.army.army_list[0].count += 10;
         OpenCampaign();
         Type("click pve_defend_01/DefenseRaidRoot/StartRaidButton");
 
@@ -81,6 +84,35 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
         Assert.Equal("pve_defend_01", GameManager.DefenseRaid.raid_name);
         Assert.False(GameManager.DefenseRaid.IsScheduleRaid);
         Assert.Equal(GameManager.CurrentPlayer.dungeon_name, GameManager.PvpPlayer.dungeon_name);
+
+        // The army's goblins deployed by the entrance meet the waves; the first deploy starts the fight, and the first
+        // wave's three come in at the entrance at once.
+        Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<DeployButton>().Any(b => b.CreatureType == "goblin"), 5));
+        for (int i = 0; i < 20 && HostLogin.Shown("TutorialWindowAnchor/ColliderBackground") != null; i++)
+            Type("click TutorialWindowAnchor/ColliderBackground");
+        Type("click DeployWindow/Grid/goblin; tap " + BesideEntrance());
+        IntVector2 entrance = GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_entrance").Tile;
+        Func<Creature[]> attackers = () => GameManager.CreatureManager.Creatures.Where(c => c.Team == Creature.TeamType.Offensive).ToArray();
+        Assert.True(Pump(() => attackers().Length == 3, 2), attackers().Length + " attackers");
+        Assert.All(attackers(), c => Assert.True(Math.Abs(c.Tile.x - entrance.x) + Math.Abs(c.Tile.y - entrance.y) <= 2));
+        for (int i = 0; i < 9; i++)
+            Type("tap " + BesideEntrance());
+
+        // Both waves beaten, the fight ends by itself: the scoreboard shows the win, and the server records it.
+        Func<string, string> board = name => HostLogin.Shown("ScoreboardWindow/" + name)?.GetComponent<UILabel>().text;
+        Assert.True(Pump(() => board("WavesLabel") == "Waves 2/2", 90), Host.Commands.Screen());
+        Assert.Equal(StringTables.Ui["SCOREBOARD_HEADING_WIN"], board("VictoryDefeatLabel"));
+        Assert.True(Pump(() => (bool)m_session.Me.Player["completed_defense_raids"]["pve_defend_01"]["victory"], 5));
+    }
+
+    // The screen point of a deploy tile nearest the dungeon's entrance.
+    static string BesideEntrance()
+    {
+        IntVector2 entrance = GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_entrance").Tile;
+        var points = Enumerable.Range(1, Screen.height / 20 - 1).SelectMany(y => Enumerable.Range(1, Screen.width / 20 - 1).Select(x => new Vector2(x * 20, y * 20)));
+        Vector2 best = points.Select(p => new { p, cube = InputController.GetDeployCubeFromScreenPos(p) }).Where(c => c.cube != null && c.cube.IsFlat && !c.cube.IsRaised)
+            .OrderBy(c => Math.Abs(c.cube.Position.x - entrance.x) + Math.Abs(c.cube.Position.y - entrance.y)).First().p;
+        return (int)best.x + " " + (int)best.y;
     }
 
     [Fact]

@@ -147,6 +147,9 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(Pump(() => (long)m_session.Me.Player["mana"] == mana - 20, 5), Host.Commands.Screen());
         Assert.Equal(mana - 20, GameManager.CurrentPlayer.mana);
         Assert.Equal(experience + 1, (long)m_session.Me.Player["spell_tiers"][0]["experience"]);
+        // The spell's panel shows its uses left while it lasts, and goes when it ends.
+        Assert.NotNull(HostLogin.Shown("ActiveSpellUI/SharedRoot/UseCounterLabel"));
+        Assert.True(Pump(() => HostLogin.Shown("ActiveSpellUI/SharedRoot/UseCounterLabel") == null, 10), Host.Commands.Screen());
         LeaveRaid();
     }
 
@@ -196,6 +199,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(gold > 0);
         // The reveal runs on to the loot row: the gold won shows in its display.
         Assert.True(Pump(() => Host.Commands.Screen().Contains("GoldResourceDisplay/Gold/Text: " + DkUtil.FormatShortAmountText(gold)), 10), Host.Commands.Screen());
+        Assert.Contains("SpellsLabel: " + StringTables.Ui["SCOREBOARD_ROW_SPELLS_USED_LABEL", 1u], Host.Commands.Screen());   // the lightning cast
         Type("click ReturnButton");
         Assert.True(InDungeon(), Host.Commands.Screen());
     }
@@ -481,16 +485,33 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
     [Fact]
     public void Job35_AGoblinWalkingIntoTheOpponentsSpikeTrapSpendsItOnTheServer()
     {
-        // The opponent's spike trap lies between its entrance (where raiders land) and its heart.
+        // The opponent's spike trap lies next to its entrance (where raiders land), then its guild lair, which holds two
+        // goblins its guild donated, where its heart was; the heart is moved behind the lair.
         GameServer.Account rival = Rival("Trap Keep", 5000);
-        JObject trap = ((JArray)rival.Player["dungeons"][0]["buildings"]).OfType<JObject>().Single(b => (string)b["type"] == "trap_spike");
+        JArray buildings = (JArray)rival.Player["dungeons"][0]["buildings"];
+        JObject trap = buildings.OfType<JObject>().Single(b => (string)b["type"] == "trap_spike");
         trap["position"] = new JObject { ["x"] = 9, ["y"] = 12 };
+        JObject heart = buildings.OfType<JObject>().Single(b => (string)b["type"] == "dungeon_heart");
+        JObject lair = (JObject)heart.DeepClone();
+        lair["type"] = "guild_lair";
+        lair["tier"] = 0;
+        buildings.Add(lair);
+        heart["position"] = new JObject { ["x"] = 9, ["y"] = 6 };
+        JObject guild = new JObject { ["creature"] = "goblin", ["count"] = 2 };
+        rival.Player["army"]["guild_army_list"] = new JArray(guild);
         m_server.Accounts.Save(rival);
         EnterPvpRaid("Trap Keep");
 
         DeployGoblin();
         Assert.True(Pump(() => (bool)trap["consumed"], 10), Host.Commands.Screen());
-        LeaveRaid();
+        // The lair sends its goblins at the raiders; each killed leaves the owner's troops, also after the fight's end.
+        DeployGoblin();
+        DeployGoblin();
+        Assert.True(Pump(() => GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_MINION).Any(c => c.IsGuildDefender), 20), Host.Commands.Screen());
+        QuitToScoreboard();
+        Assert.True(Pump(() => (int)guild["count"] < 2, 30), Host.Commands.Screen());
+        Type("click ReturnButton");
+        Assert.True(InDungeon(), Host.Commands.Screen());
     }
 
     // Jobs 42, 43: a test raid left by the leave button and its prompt before any action goes straight home.
@@ -541,6 +562,9 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         uint had = GameManager.CurrentPlayer.gems;
         GameManager.CurrentPlayer.gems = 0;
         Type("click PremiumButton");
+        // The window shows the bonuses the server pays (boosts.json: gold and stone +50%, battle points +25%).
+        foreach (string label in new[] { "GoldLabel: 150%", "StoneLabel: 150%", "PointsLabel: 125%" })
+            Assert.Contains(label, Host.Commands.Screen());
         Type("click PremiumWindow/ConfirmButton");
         Pump(() => false, 0.3);
         Assert.Contains("STORE_NOT_ENOUGH_GEMS_TEXT", Host.Commands.Screen());

@@ -258,7 +258,7 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
         Click("LeftButtonSlot/Button1");
         Assert.True(InDungeon(), Host.Commands.Screen());
         Assert.Equal("Victim Keep", GameManager.CurrentPlayer.dungeon_name);
-        // The visit's scene has its creatures' manager and its tutorial windows: only the popups' own fault is left.
-        Assert.DoesNotContain(thrown, e => !e.Contains("BuildingPopup.OnEnable"));
+        // The visit's scene has its creatures' manager and its tutorial windows; the building icons start hidden.
+        Assert.Empty(thrown);
     }
 }

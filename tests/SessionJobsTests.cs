@@ -34,6 +34,14 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
             Server = HostLogin.Server("127.0.0.12", 18012, 19312, m_dir, extra);
         }
 
+        // The game's next start on this device: the server down meanwhile, the host's scenes again from TitleScreen.
+        public void StartAgain(Action setUp = null)
+        {
+            Server.Stop();
+            HostLogin.Title(m_dir, setUp);
+            Start();
+        }
+
         // The server goes down (its players' connections end) and comes back with these settings.
         public void Restart(params string[] extra)
         {
@@ -159,6 +167,14 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         User("click Button2");
         Assert.False(DialogWindow.IsShowing());
         Assert.True(HostLogin.InDungeon());
+
+        // A window closed by its own back button takes its back-key entry with it: the next back asks to quit.
+        User("click HUD/UpgradesButton");
+        Assert.True(Pump(() => BuildUIController.Instance.AvailableUpgradesWindow.activeSelf, 5));
+        User("click AvailableUpgradesWindow/BackButton", "back");
+        Assert.False(BuildUIController.Instance.AvailableUpgradesWindow.activeSelf);
+        Assert.True(Host.Commands.Screen().Contains(StringTables.Ui["DIALOG_QUIT_APP_TEXT"]), Host.Commands.Screen());
+        User("click Button2");
     }
 
     [Fact]
@@ -616,10 +632,10 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
     }
 
     [Fact]
-    public void Job75And76_ThePlatformSignInFailsTheSocialNetworksConnectsAndDisconnects()
+    public void Job75And76_ThePlatformSignsInByItsSettingTheSocialNetworkConnectsAndDisconnects()
     {
-        // The platform's button in the settings: not signed in, it tries the sign-in again (refused by the stand-in)
-        // instead of showing the platform's achievements.
+        // The platform's button in the settings: not signed in, it tries the sign-in again (refused by the stand-in
+        // without its setting) instead of showing the platform's achievements.
         User("click SettingsButton", "click GameCenterButton");
         Assert.False(SocialController.Instance.GC_IsUserAuthenticated());
         Assert.True(Hud("SettingsWindow").activeSelf);
@@ -641,5 +657,38 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         Assert.True(Pump(() => !m_session.Edit()["platform_ids"].Any(), 5));
         Assert.Equal(signedOut, toggle.Label.text);
         User("click SettingsWindow/CloseButton");
+
+        // At a start not signed in, the keeper past the tutorial is offered free gems (every eighth start); with the
+        // platform's setting (PLATFORM_SIGN_IN) Connect signs in as this device's platform player, the game logs in
+        // again by that id and the server grants the gems.
+        long gems = (long)m_session.Edit()["player"]["gems"] + GameManager.CoreData.social_incentive_gem_rewards;
+        m_session.StartAgain(() => PlayerPrefs.SetInt("social_incentive_times_attempted", 8));
+        Assert.True(BackIn(), Host.Commands.Screen());
+        Assert.True(Pump(() => Host.Commands.Screen().Contains(StringTables.Ui["DIALOG_SOCIAL_INCENTIVE_GEMS_TITLE"]), 10), Host.Commands.Screen());
+        Environment.SetEnvironmentVariable("PLATFORM_SIGN_IN", "1");
+        User("click ImageButton1");
+        string platformId = PlayerPrefs.GetString("EngineStandIn.PlatformPlayerId");
+        Assert.True(Pump(() => m_session.Edit()["platform_ids"].Any(t => (string)t == platformId), 20), Host.Commands.Screen());
+        Assert.True(m_session.InDungeon(30), Host.Commands.Screen());
+        Assert.Equal(gems, (long)m_session.Edit()["player"]["gems"]);
+
+        // The next start signs in by itself and logs in by the same id to the same account, granted nothing more.
+        m_session.StartAgain();
+        Assert.True(BackIn(), Host.Commands.Screen());
+        Assert.True(SocialController.Instance.GC_IsUserAuthenticated());
+        Assert.Equal(platformId, SocialController.Instance.UserIDAndroidPlatform);
+        Assert.Equal(gems, (long)m_session.Edit()["player"]["gems"]);
+        // The menu's platform buttons reach the platform's own boards and achievements screens.
+        User("click PlatformLeaderboardButton", "click PlatformAchievementsButton");
+        Assert.Contains("com.zalvazo.android.GamesServices.showLeaderboards", AndroidJavaObject.calls);
+        Assert.Contains("com.zalvazo.android.GamesServices.showAchievements", AndroidJavaObject.calls);
+        // The settings' platform switch (shown signed out: its first click signs in) signs out; the game drops the
+        // connection and logs back in, not signed in.
+        User("click SettingsButton", "click Google Play Button", "click Google Play Button");
+        Assert.Contains("com.zalvazo.android.GamesServices.signOut", AndroidJavaObject.calls);
+        Environment.SetEnvironmentVariable("PLATFORM_SIGN_IN", null);
+        Assert.True(Pump(() => LoadingScreen.GetState() != LoadingScreen.State.Null, 10), Host.Commands.Screen());
+        Assert.True(m_session.InDungeon(30), Host.Commands.Screen());
+        Assert.False(SocialController.Instance.GC_IsUserAuthenticated());
     }
 }

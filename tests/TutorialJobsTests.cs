@@ -66,7 +66,8 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
         Vector3 beside = Camera.main.WorldToScreenPoint(new Vector3(chicken.Tile.x - 2.5f, 0f, chicken.Tile.y + 0.5f));
         User("tap " + (int)beside.x + " " + (int)beside.y);
         Assert.Equal(chicken.MaxHitPoints, chicken.HitPoints);
-        Assert.Equal("10", GameObject.Find("UseCounterLabel").GetComponent<UILabel>().text);
+        // (The spell's panel stays hidden in the main tutorial; its counter is kept all the same.)
+        Assert.Equal("10", ActiveSpellUI.Instance.UseCounterLabel.text);
         // Each tap on the chicken deals the spell's damage (half its health) and spends one of its taps; the second
         // squishes it, and with no defender left standing the step ends the combat.
         Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(chicken.Tile.x + 0.5f, 0f, chicken.Tile.y + 0.5f));

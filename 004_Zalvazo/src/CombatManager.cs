@@ -59,6 +59,7 @@ public class CombatManager
   private string m_playerImmortalStr = string.Empty;
   private string m_opponentImmortalStr = string.Empty;
   private bool m_haveServerSession = false;
+  private readonly List<List<Creature>> m_waveAttackers = new List<List<Creature>>();
 
   public event Action OnCombatStart;
   public event Action OnCombatEnd;
@@ -320,6 +321,11 @@ public class CombatManager
       {
         GameManager.CurrentPlayer.ResetRaidedResources();
       }
+
+      if (GameManager.DefenseRaid != null)
+      {
+        SpawnDefenseRaidWaves();
+      }
     }
 
     // The music is guarded separately because it is marked as started even when the loop is not
@@ -336,6 +342,28 @@ public class CombatManager
     }
 
     m_started = true;
+  }
+
+  /// <summary>
+  /// Each wave's attackers come in at the dungeon's entrance delay_s after the start; each one
+  /// that comes in is kept with its wave.
+  /// </summary>
+  private void SpawnDefenseRaidWaves()
+  {
+    List<Building> entrances = GameManager.Layout.GetValidEntrances();
+    for (int wave = 0; wave < GameManager.DefenseRaid.waves.Count; wave++)
+    {
+      PVEDefenseRaidData.Wave w = GameManager.DefenseRaid.waves[wave];
+      m_waveAttackers.Add(new List<Creature>());
+      foreach (ArmyData.ArmyCreature attacker in w.creatures)
+      {
+        for (uint i = 0; i < attacker.count; i++)
+        {
+          GameManager.JobManager.AddRaidSpawnJob(attacker.creature, 0, entrances[0], SyncClock.Current, (uint)(w.delay_s * 1000), Creature.TeamType.Offensive,
+            (type, team, creature, building, n) => m_waveAttackers[n].Add(creature), index => entrances[index], 0, wave);
+        }
+      }
+    }
   }
 
   public void MarkCombatForEnd()
@@ -858,6 +886,22 @@ public class CombatManager
     // The army is destroyed only when no offensive creature remains and no troops are left to
     // deploy.
     return !GameManager.CurrentPlayer.army.HasAvailableTroops(ArmyType.ARMY_BOTH);
+  }
+
+  /// <summary>
+  /// Counts, in order, the defense raid's waves whose attackers have all come in and died; true
+  /// once every wave is beaten.
+  /// </summary>
+  public bool CheckForWavesBeaten()
+  {
+    PVEDefenseRaidData raid = GameManager.DefenseRaid;
+    while (raid.NumWavesCompleted < m_waveAttackers.Count
+      && !GameManager.CreatureManager.SpawnJobs.Exists(j => j.wave == raid.NumWavesCompleted)
+      && m_waveAttackers[(int)raid.NumWavesCompleted].All(c => c == null || c.Dead))
+    {
+      raid.NumWavesCompleted++;
+    }
+    return m_started && raid.NumWavesCompleted == raid.waves.Count;
   }
 
   public bool CheckForTotalDestruction()

@@ -171,6 +171,7 @@ public class TurnManager
               || GameManager.CombatManager.CheckForTotalDestruction() // everything is destroyed (creatures, spells, building)
               || ( GameManager.DefenseRaid != null && GameManager.CombatManager.DestroyedHeart())			  // our heart is destroyed so stop all defense
 			  || ( GameManager.CombatType == CombatType.PVE_DEFENSE && GameManager.CombatManager.DestroyedHeart()) //or our mega defense heart
+			  || ( GameManager.DefenseRaid != null && GameManager.CombatManager.CheckForWavesBeaten())	  // every wave of attackers is beaten
 			)
 			{
 				// Reached only in live play outside the scouting tutorial; a replay ends instead

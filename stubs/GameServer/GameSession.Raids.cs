@@ -30,9 +30,11 @@ namespace GameServer
             public bool Bot;                 // a PvP raid on a bot dungeon of the data folder
             public uint? ScheduledId;        // the daily raid's schedule id
             public JObject Deployed = new JObject();   // creature -> count taken from the army
+            public JObject Spells = new JObject();     // spell -> times cast
         }
 
         Match m_match;
+        Match m_ended;                       // the last fight settled: its defenders' kills may still come
 
         bool HandleRaid(MessageType type, Message msg)
         {
@@ -93,6 +95,7 @@ namespace GameServer
                         JObject known = List(Player, "spell_tiers").OfType<JObject>().FirstOrDefault(t => (string)t["spell_type"] == cast.name);
                         if (known != null)
                             known["experience"] = ((long?)known["experience"] ?? 0) + ((long?)tier["exp_per_use"] ?? 0);
+                        m_match.Spells[cast.name] = ((int?)m_match.Spells[cast.name] ?? 0) + 1;
                         return true;
                     }
                 case MessageType.MsgType_CombatManaPurchase:
@@ -159,9 +162,11 @@ namespace GameServer
                     }
                 case MessageType.MsgType_GuildDefenderKilled:
                     {
-                        // A guild defender that dies leaves the defender's guild troops.
+                        // A guild defender that dies leaves the defender's guild troops, also when the
+                        // report comes after the fight's end.
                         string name = Wire.Unpack<GuildDefenderKilled>(msg).name;
-                        Account owner = m_match == null ? null : m_match.Defense ? m_account : m_match.Opponent;
+                        Match match = m_match ?? m_ended;
+                        Account owner = match == null ? null : match.Defense ? m_account : match.Opponent;
                         JObject troop = owner != null ? List((JObject)owner.Player["army"], "guild_army_list").OfType<JObject>().FirstOrDefault(c => (string)c["creature"] == name) : null;
                         if (troop == null)
                             return false;
@@ -344,8 +349,8 @@ namespace GameServer
 
         /// <summary>
         /// Settles a fight from what the client reports: the damage percent and the buildings hit.
-        /// Destroying the heart (or holding out, in a defense) is a victory; loot scales with the
-        /// damage. Both records take the result; the replay is kept for RequestReplay.
+        /// Destroying the heart (or, in a defense, holding it through every wave) is a victory; loot
+        /// scales with the damage. Both records take the result; the replay is kept for RequestReplay.
         /// </summary>
         bool OnCombatEnd(CombatEnd end)
         {
@@ -360,12 +365,13 @@ namespace GameServer
                 return false;
             }
             m_match = null;
+            m_ended = match;
 
             // A raid left before any action (a scout) took nothing: its summary shows it, and nothing else is recorded.
             bool skip = end.end_type == CombatEndType.COMBAT_END_SKIP;
             uint percent = skip ? 0 : Math.Min(100u, end.percent);
             bool heartDown = !skip && HeartHit(match.Dungeon, end);
-            bool victory = !skip && (match.Defense ? !heartDown : heartDown);
+            bool victory = !skip && (match.Defense ? !heartDown && end.num_waves_complete >= ((JArray)PveFile(match.RaidName)["waves"]).Count : heartDown);
             long now = Server.NowMs();
             string replayName = m_account.AccountId + "_" + now;
             if (end.replaySpecified && end.replay != null)
@@ -397,6 +403,7 @@ namespace GameServer
                 ["elo_delta"] = trophies,
                 ["allow_revenge"] = false,
                 ["raid_type"] = match.Defense ? 0 : 1,
+                ["spells"] = match.Spells,
             };
             // The premium bonus the scoreboard offers: the premium boost's shares of this raid's
             // takings (boosts.json), added only when the player buys it (purchase_premium).
