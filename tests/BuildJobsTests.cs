@@ -722,6 +722,8 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
     public void UpgradeTheHeartForItsGoldAloneAndPageThroughItsUnlocks()
     {
         Building heart = Owned("dungeon_heart");
+        // An imp comes free first (job 18's digs end): with none free, the purchase offers a rush instead.
+        Assert.True(m_s.Until(() => GameManager.JobManager.CountFreeWorkers > 0, 30), "no imp came free");
         lock (m_s.Server.Accounts.Lock)
             m_s.Player["gold"] = m_s.Player["stone"] = 5000;
         GameManager.CurrentPlayer.gold = GameManager.CurrentPlayer.stone = 5000;
