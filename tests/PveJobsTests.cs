@@ -90,13 +90,14 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
         Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<DeployButton>().Any(b => b.CreatureType == "goblin"), 5));
         for (int i = 0; i < 20 && HostLogin.Shown("TutorialWindowAnchor/ColliderBackground") != null; i++)
             Type("click TutorialWindowAnchor/ColliderBackground");
-        Type("click DeployWindow/Grid/goblin; tap " + BesideEntrance());
         IntVector2 entrance = GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_entrance").Tile;
+        string beside = BesideEntrance(entrance);
+        Type("click DeployWindow/Grid/goblin; tap " + beside);
         Func<Creature[]> attackers = () => GameManager.CreatureManager.Creatures.Where(c => c.Team == Creature.TeamType.Offensive).ToArray();
         Assert.True(Pump(() => attackers().Length == 3, 2), attackers().Length + " attackers");
         Assert.All(attackers(), c => Assert.True(Math.Abs(c.Tile.x - entrance.x) + Math.Abs(c.Tile.y - entrance.y) <= 2));
         for (int i = 0; i < 9; i++)
-            Type("tap " + BesideEntrance());
+            Type("tap " + beside);
 
         // Both waves beaten, the fight ends by itself: the scoreboard shows the win, and the server records it.
         Func<string, string> board = name => HostLogin.Shown("ScoreboardWindow/" + name)?.GetComponent<UILabel>().text;
@@ -106,9 +107,8 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
     }
 
     // The screen point of a deploy tile nearest the dungeon's entrance.
-    static string BesideEntrance()
+    static string BesideEntrance(IntVector2 entrance)
     {
-        IntVector2 entrance = GameManager.Layout.Buildings.Find(b => b.Type == "dungeon_entrance").Tile;
         var points = Enumerable.Range(1, Screen.height / 20 - 1).SelectMany(y => Enumerable.Range(1, Screen.width / 20 - 1).Select(x => new Vector2(x * 20, y * 20)));
         Vector2 best = points.Select(p => new { p, cube = InputController.GetDeployCubeFromScreenPos(p) }).Where(c => c.cube != null && c.cube.IsFlat && !c.cube.IsRaised)
             .OrderBy(c => Math.Abs(c.cube.Position.x - entrance.x) + Math.Abs(c.cube.Position.y - entrance.y)).First().p;

@@ -31,6 +31,7 @@ namespace GameServer
             public uint? ScheduledId;        // the daily raid's schedule id
             public JObject Deployed = new JObject();   // creature -> count taken from the army
             public JObject Spells = new JObject();     // spell -> times cast
+            public int Waves;                // a defense raid's wave count
         }
 
         Match m_match;
@@ -320,6 +321,7 @@ namespace GameServer
             {
                 dkprotocol.PVEDefenseRaidSummary summary = Data.DefenseRaids.FirstOrDefault(r => r.raid_name == request.raid_name);
                 match.Defense = true;
+                match.Waves = ((JArray)raid["waves"]).Count;
                 match.Dungeon = View(m_account);
                 match.RaidableGold = summary != null ? summary.gold : 0;
                 match.RaidableStone = summary != null ? summary.stone : 0;
@@ -371,7 +373,7 @@ namespace GameServer
             bool skip = end.end_type == CombatEndType.COMBAT_END_SKIP;
             uint percent = skip ? 0 : Math.Min(100u, end.percent);
             bool heartDown = !skip && HeartHit(match.Dungeon, end);
-            bool victory = !skip && (match.Defense ? !heartDown && end.num_waves_complete >= ((JArray)PveFile(match.RaidName)["waves"]).Count : heartDown);
+            bool victory = !skip && (match.Defense ? !heartDown && end.num_waves_complete >= match.Waves : heartDown);
             long now = Server.NowMs();
             string replayName = m_account.AccountId + "_" + now;
             if (end.replaySpecified && end.replay != null)
