@@ -23,7 +23,7 @@ namespace dkprotocol
     /// </summary>
     [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"result", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
     [global::System.ComponentModel.DefaultValue(FulfillmentStatusNotification.FulfillmentTransactionStatus.processed)]
-    public dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus result { get; set; }
+    public dkprotocol.FulfillmentStatusNotification.FulfillmentTransactionStatus result { get; set; } = FulfillmentStatusNotification.FulfillmentTransactionStatus.processed;
     /// <summary>
     /// Required: a message lacking this id is rejected on read, and a null value cannot be
     /// serialized.
