@@ -198,7 +198,7 @@ public class AvailableUpgradesWindow : FullScreenUIWindow
         switch( m_selected ) {
             case SelectorButtonType.ROOMS:
                 // Rooms and traps are listed only when an imp is free to start the work.
-                if( GameManager.JobManager.CountFreeWorkers < 1 ) {
+                if( GameManager.JobManager == null || GameManager.JobManager.CountFreeWorkers < 1 ) {
                     break;
                 }
 
@@ -226,7 +226,7 @@ public class AvailableUpgradesWindow : FullScreenUIWindow
                 items.AddRange( buildings );
                 break;
             case SelectorButtonType.TRAPS:
-                if( GameManager.JobManager.CountFreeWorkers < 1 ) {
+                if( GameManager.JobManager == null || GameManager.JobManager.CountFreeWorkers < 1 ) {
                     break;
                 }
 
