@@ -97,7 +97,8 @@ public class BadgeController : MonoSingleton<BadgeController>
 			BadgeController.EnableBadge( "achievement_button" );
 		}
 
-		// This reads achievement.type even when the lookup above returned null.
+		// This reads achievement.type only when the lookup above found the achievement.
+		if( achievement != null )
 		switch( achievement.type )
 		{
 			case AchievementEvent.AE_BUILDING_UPGRADE_BY_BUILDING:
