@@ -41,7 +41,10 @@ public class BehaviorBaseConverter : JsonConverter
         Type t;
         // An unknown or missing func yields null rather than an exception, so unrecognised entries
         // load as null.
-        s_funcStringToType.TryGetValue((string)jo["func"], out t);
+        string func = (string)jo["func"];
+        if (func == null)
+            return null;
+        s_funcStringToType.TryGetValue(func, out t);
         if (t == null)
             return null;
         // Deserialising through a reader on the buffered object lets the func field be read first
