@@ -115,7 +115,8 @@ public class BolsterWindow : MonoBehaviour
 	{
 		// The pending delta is already taken from the free workers, so the count shown can never
 		// drop below zero.
-		if( GameManager.JobManager.CountFreeWorkers - m_deltaBolstering - 1 >= 0 )
+		if( GameManager.JobManager.CountFreeWorkers - m_deltaBolstering - 1 >= 0 &&
+			m_building.BuildingData.num_bolstering_imps + m_deltaBolstering + 1 <= m_building.TieredBuildingData.primary_imp_bolster_percents.Count )
 		{
 			m_deltaBolstering++;
 			RefreshUI();
