@@ -94,7 +94,7 @@ public class BoostButton : MonoBehaviour
             this.m_current = BoostButton.GetNextActiveBoost(this.m_activeBoosts, this.m_current);
             if (this.m_current == null || this.m_current.Value == null)
             {
-                yield break;
+                break;
             }
             Boost data = BoostButton.GetBoostData(this.m_current.Value.Type);
             // If no boost data is found the loop does not wait. It only ends when the boost
@@ -102,7 +102,10 @@ public class BoostButton : MonoBehaviour
             if (data != null)
             {
                 this.StatusIcon.spriteName = string.Format("{0}_small", data.icon);
-                this.RevealActiveBoost.Play(0f);
+                if (this.RevealActiveBoost)
+                {
+                    this.RevealActiveBoost.Play(0f);
+                }
                 yield return new WaitForSeconds(this.ItemDelay);
             }
         }
