@@ -34,7 +34,7 @@ public class BuildModeState : IGameState
 		}
 		else
 		{
-			GameObject dungeonMeshGO = GameManager.DungeonMeshController.gameObject;
+			GameObject dungeonMeshGO = GameManager.DungeonMeshController != null ? GameManager.DungeonMeshController.gameObject : null;
 			CreatureSpawnControllerBuild creatureSpawnController = ( CreatureSpawnControllerBuild )GameObject.FindObjectOfType( typeof( CreatureSpawnControllerBuild ) );
 			JobController jobController = ( JobController )GameObject.FindObjectOfType( typeof( JobController ) );
 
