@@ -1690,8 +1690,8 @@ public class BuildUIController : MonoSingleton<BuildUIController>, IInputListene
 		}
 			
 		case State.WhatsNew:
-			// The what's-new window is opened through its own singleton. EndState(WhatsNew) does
-			// nothing, so closing it is handled outside this switch.
+			// The what's-new window is opened through its own singleton. EndState(WhatsNew) only
+			// re-enables multi-touch; closing the window is handled outside this switch.
 			MonoSingleton<WhatsNewWindow>.Instance.OpenWindow();
 			DisableMultiTouch();
 			break;
@@ -1863,15 +1863,24 @@ public class BuildUIController : MonoSingleton<BuildUIController>, IInputListene
 		{
 			Activate(NotificationsWindow, false);
 			Activate(FullscreenOverlay, false);
+			EnableMultiTouch();
 			break;
 		}
 		case State.RateApp:
 		{
 			Activate(FullscreenOverlay, false);
+			EnableMultiTouch();
 			break;
 		}
 		case State.WhatsNew:
+			EnableMultiTouch();
 			break;
+		case State.SlotMachine:
+		{
+			Activate(SlotMachineWindow, false);
+			EnableMultiTouch();
+			break;
+		}
 		case State.Bolster:
 		{
 			Activate(BolsterWindow, false);
@@ -2378,6 +2387,7 @@ public class BuildUIController : MonoSingleton<BuildUIController>, IInputListene
 			m_confirmFunc = null;
 			m_cancelFunc = null;
 			
+			UnityEngine.Object.Destroy(m_confirmCancelButtons);
 			m_confirmCancelButtons = null;
 		}
 	}
