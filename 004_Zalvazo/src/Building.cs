@@ -1243,6 +1243,7 @@ public class Building : IAcceleratedData, IDungeonObject, IStatusObject, ITurnOb
         // values in case they changed.
         m_cachedHasAttack = null;
         m_cachedMaxSensorRadius = null;
+        m_cachedSensorMode = null;
 
         // clear cached path data because something changed
         GameManager.Layout.UpgradeBuilding(this);
