@@ -201,7 +201,9 @@ public class BuildingController : MonoBehaviour {
 
     // Transition between traps states once our animations finish
     if (m_currentlyRunningAnimation != null && m_nextAnimationState != TrapAnimationState.None && !m_currentlyRunningAnimation.isPlaying) {
-      TrapAnimationState = m_nextAnimationState;
+      TrapAnimationState next = m_nextAnimationState;
+      m_nextAnimationState = TrapAnimationState.None;
+      TrapAnimationState = next;
     }
 
     // Hide the health bar when the health is full
@@ -243,10 +245,12 @@ public class BuildingController : MonoBehaviour {
       m_building.TrapPlaced -= OnTrapPlaced;
       m_building.TrapReady -= OnTrapReady;
       m_building.TrapTriggered -= OnTrapTriggered;
+      m_building.TrapCountDownTriggered -= OnTrapCountDownTriggered;
       m_building.TrapRearmed -= OnTrapRearmed;
       m_building.ProjectileFired -= OnBuildingProjectileFired;
       m_building.Attack -= OnBuildingAttack;
       m_building.BuildingSelected -= OnBuildingSelected;
+      m_building.Canceled -= OnBuildingCanceled;
       m_building.RegenConstruction -= m_building_RegenConstruction;
       m_building.DamageReceived -= m_building_DamageReceived;
       m_building.HealingReceived -= m_building_HealingReceived;
@@ -869,7 +873,8 @@ public class BuildingController : MonoBehaviour {
   IEnumerator AnimatedBuildingConstruction() {
     // The real building is hidden while a temporary copy animates in its place; it is shown again
     // after the fake walls are removed.
-    foreach (Renderer r in GetComponentsInChildren<Renderer>()) {
+    Renderer[] hiddenRenderers = GetComponentsInChildren<Renderer>();
+    foreach (Renderer r in hiddenRenderers) {
       r.enabled = false;
     }
 
@@ -961,7 +966,11 @@ public class BuildingController : MonoBehaviour {
     GameObject.Destroy(fakeFloor);
 
     yield return new WaitForSeconds(PlopDelays.RemoveFakeWalls / 30f);//show the building now while the fake roof animates - to match where the new shell/dungeonmesh will be in the construction animation
-    renderer.enabled = true;
+    foreach (Renderer r in hiddenRenderers) {
+      if (r != null) {
+        r.enabled = true;
+      }
+    }
 
     m_buildingMeshController.MarkMeshForUpdate(BuildingMeshController.UpdateType.BuildingAndDungeon);
     GameObject.Destroy(baseTransformObject);
@@ -1675,8 +1684,9 @@ public class BuildingController : MonoBehaviour {
     if (m_currentlyRunningAnimation == null) {
       // This assignment re-enters the TrapAnimationState setter, which may call PlayAnimation
       // again; an empty next state ends at None without further recursion.
-      TrapAnimationState = m_nextAnimationState;
+      TrapAnimationState next = m_nextAnimationState;
       m_nextAnimationState = TrapAnimationState.None;
+      TrapAnimationState = next;
     }
   }
   #endregion
