@@ -104,11 +104,11 @@ public class BuildingMeshController : MonoBehaviour
         // axis.
         return new IntVector2(
             Mathf.Max(
-                EastWalls.Length,
-                WestWalls.Length),
-            Mathf.Max(
                 NorthWalls.Length,
-                SouthWalls.Length));
+                SouthWalls.Length),
+            Mathf.Max(
+                EastWalls.Length,
+                WestWalls.Length));
       }
       return m_footprint;
     }
@@ -334,6 +334,7 @@ public class BuildingMeshController : MonoBehaviour
     MeshFilter filter = gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
     GameObject.Destroy(filter);
     GameObject.Destroy(m_mesh);
+    DestroyWallObjects();
 
     Pieces = null;
     CenterPieces = null;
@@ -888,6 +889,8 @@ public class BuildingMeshController : MonoBehaviour
     // flag when creating static objects.
     m_needStaticGameObjectsCreated = false;
 
+    DestroyWallObjects();
+
     if (m_show)
     {
       // Build the north wall
@@ -1075,6 +1078,7 @@ public class BuildingMeshController : MonoBehaviour
         go.transform.parent = this.transform;
         go.transform.localPosition = Vector3.zero;
         go.transform.localRotation = Quaternion.identity;
+        m_wallObjects.Add(go);
       }
 
     }
@@ -1269,6 +1273,23 @@ public class BuildingMeshController : MonoBehaviour
     return null;
   }
 
+  private void DestroyWallObjects()
+  {
+    foreach (GameObject wall in m_wallObjects)
+    {
+      if (wall != null)
+      {
+        MeshFilter wallFilter = wall.GetComponent<MeshFilter>();
+        if (wallFilter != null)
+        {
+          GameObject.Destroy(wallFilter.sharedMesh);
+        }
+        GameObject.Destroy(wall);
+      }
+    }
+    m_wallObjects.Clear();
+  }
+
   private void UpdateShowing()
   {
     foreach (Renderer renderer in GetComponentsInChildren<Renderer>())
@@ -1322,6 +1343,7 @@ public class BuildingMeshController : MonoBehaviour
 
   private List<GameObject> m_animatedObjects = new List<GameObject>();
   private List<GameObject> m_staticGameObjects = new List<GameObject>();
+  private List<GameObject> m_wallObjects = new List<GameObject>();
   bool m_needStaticGameObjectsCreated = true;
 
 
