@@ -112,7 +112,7 @@ public class CameraController : InputListener
         float x = 0.5f * DesiredViewWidth * GameManager.Layout.Width;
         // Max height is set so that DesiredViewWidth of the layout width fits across the view,
         // plus one unit of margin.
-        m_maxCameraHeight = x / Mathf.Tan(m_camera.fieldOfView * 0.5f * Mathf.Deg2Rad * m_camera.aspect) + 1.0f;
+        m_maxCameraHeight = x / (Mathf.Tan(m_camera.fieldOfView * 0.5f * Mathf.Deg2Rad) * m_camera.aspect) + 1.0f;
 
         m_cameraHeight = StartingCameraHeight;
 
