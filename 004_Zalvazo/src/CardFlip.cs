@@ -59,12 +59,16 @@ public class CardFlip : MonoBehaviour
     {
         m_isPlaying = false;
         Animation.enabled = false;
+        Mode = SwapMode.OnFlip;
     }
 
     public void Spin(uint count = 1)
     {
         // Spinning from the back leaves the faces alone, so only a spin starting on the front
         // shows both sides.
+        if (m_isPlaying)
+            return;
+
         Mode = Face == CardFace.Front ? SwapMode.OnFlip : SwapMode.None;
 
         // Each spin is two half flips, so the card ends on the face it started on.
