@@ -60,6 +60,12 @@ public class CenterScreenMessage : MonoBehaviour
 		FinishCenterMessage();
 	}
 
+	void OnEnable()
+	{
+		// Resume with the next queued message if the display coroutine was stopped while inactive.
+		FinishCenterMessage();
+	}
+
 	// Queues center screen message using two different methods: coroutines and STL Queue
 	public static void QueueCenterMessage(string message, bool isOverridable = false)
 	{
@@ -114,12 +120,12 @@ public class CenterScreenMessage : MonoBehaviour
 		else
 		{
 			// Overridable messages are higher priority so they pop the message queue until no overridable messages are in the queue
-			if (isOverridable || m_messageQueue.Count > m_maxMessageQueueSize)
+			if (isOverridable || m_messageQueue.Count >= m_maxMessageQueueSize)
 			{
 				ClearOverridableMessages();
 
 				// If this overridable message will make the queue too large, dequeue a non-essential message.
-				if (m_messageQueue.Count > m_maxMessageQueueSize)
+				if (m_messageQueue.Count > 0 && m_messageQueue.Count >= m_maxMessageQueueSize)
 				{
 					// Drops the oldest item, which may be one the caller thought essential.
 					m_messageQueue.Dequeue();
