@@ -336,6 +336,7 @@ public class ChallengeListItem : MonoBehaviour
         m_primaryReward.rewardName = displayName;
         m_primaryReward.rewardType = reward;
         m_primaryReward.rewardUnlockType = unlockType;
+        m_primaryReward.unlockData = reward == ChallengeRewardTypes.Unlock ? unlocks[0] : null;
         // Icon and subtitle set on the challenge data take priority over the generated ones.
         m_primaryReward.rewardIconName = string.IsNullOrEmpty(m_data.reward_icon_name) ? iconName : m_data.reward_icon_name;
         m_primaryReward.subtitle = string.IsNullOrEmpty(m_data.subtitle) ? StringTables.Challenges[subTitleKey, m_primaryReward.rewardName] : m_data.subtitle;
