@@ -94,11 +94,8 @@ public class ChallengeWindow : MonoBehaviour
 
         SetCurrentTab(ChallengeTypes.Incomplete);
 
-        // The completed tab is only hidden here and never shown again by this class.
-        if(m_completed.Count == 0)
-        {
-            CompletedTab.SetActive(false);
-        }
+        // The completed tab is only shown while there are completed challenges.
+        CompletedTab.SetActive(m_completed.Count > 0);
     }
 
     public void SetContent()
@@ -111,6 +108,8 @@ public class ChallengeWindow : MonoBehaviour
         }
 
         m_displayedItems.Clear();
+
+        SetSelectedItem(null);
 
         DkUtil.PopulateGrid(ItemGrid.transform, ChallengePrefab, GetDisplayList(), InitListItem);
 
