@@ -753,7 +753,7 @@ internal static class ClientNet
                     Buffer.BlockCopy(tcpMsg.Buffer, tcpMsg.ReadPos, buffer, 0, bufferLength);
 
                     dkprotocol.JsonData response = null;
-                    if (buffer[0] == 31 && buffer[1] == 139)
+                    if (buffer.Length >= 2 && buffer[0] == 31 && buffer[1] == 139)
                     {
                         using (Ionic.Zlib.GZipStream gStream = new Ionic.Zlib.GZipStream(tcpMsg.Stream, Ionic.Zlib.CompressionMode.Decompress))
                         {
@@ -801,7 +801,7 @@ internal static class ClientNet
                     Buffer.BlockCopy(tcpMsg.Buffer, tcpMsg.ReadPos, buffer, 0, bufferLength);
 
                     dkprotocol.FullDataSetResponse response = null;
-                    if (buffer[0] == 31 && buffer[1] == 139)
+                    if (buffer.Length >= 2 && buffer[0] == 31 && buffer[1] == 139)
                     {
                         using (Ionic.Zlib.GZipStream gStream = new Ionic.Zlib.GZipStream(tcpMsg.Stream, Ionic.Zlib.CompressionMode.Decompress))
                         {
@@ -889,7 +889,7 @@ internal static class ClientNet
                     Buffer.BlockCopy(tcpMsg.Buffer, tcpMsg.ReadPos, buffer, 0, bufferLength);
 
                     dkprotocol.MatchmakingResult matchmaking = null;
-                    if (buffer[0] == 31 && buffer[1] == 139)
+                    if (buffer.Length >= 2 && buffer[0] == 31 && buffer[1] == 139)
                     {
                         using (Ionic.Zlib.GZipStream gStream = new Ionic.Zlib.GZipStream(tcpMsg.Stream, Ionic.Zlib.CompressionMode.Decompress))
                         {
@@ -1056,7 +1056,7 @@ internal static class ClientNet
                     Buffer.BlockCopy(tcpMsg.Buffer, tcpMsg.ReadPos, buffer, 0, bufferLength);
 
                     dkprotocol.ChallengePlayerDataResponse response = null;
-                    if (buffer[0] == 31 && buffer[1] == 139)
+                    if (buffer.Length >= 2 && buffer[0] == 31 && buffer[1] == 139)
                     {
                         using (Ionic.Zlib.GZipStream gStream = new Ionic.Zlib.GZipStream(tcpMsg.Stream, Ionic.Zlib.CompressionMode.Decompress))
                         {
@@ -1154,7 +1154,7 @@ internal static class ClientNet
                     Buffer.BlockCopy(tcpMsg.Buffer, tcpMsg.ReadPos, buffer, 0, bufferLength);
 
                     dkprotocol.LeaderboardResponse response = null;
-                    if (buffer[0] == 31 && buffer[1] == 139)
+                    if (buffer.Length >= 2 && buffer[0] == 31 && buffer[1] == 139)
                     {
                         using (Ionic.Zlib.GZipStream gStream = new Ionic.Zlib.GZipStream(tcpMsg.Stream, Ionic.Zlib.CompressionMode.Decompress))
                         {
@@ -1262,7 +1262,7 @@ internal static class ClientNet
                     Buffer.BlockCopy(tcpMsg.Buffer, tcpMsg.ReadPos, buffer, 0, bufferLength);
 
                     dkprotocol.ReplayResponse response = null;
-                    if (buffer[0] == 31 && buffer[1] == 139)
+                    if (buffer.Length >= 2 && buffer[0] == 31 && buffer[1] == 139)
                     {
                         using (Ionic.Zlib.GZipStream gStream = new Ionic.Zlib.GZipStream(tcpMsg.Stream, Ionic.Zlib.CompressionMode.Decompress))
                         {
