@@ -206,6 +206,7 @@ public sealed class Cluck_Off : SpellBehavior
 				creature.AddStatusEffect( StatusFlag.STATUS_CHICKEN, duration );
 				retVal = true;
 			}
+			s_creaturesLeft = m_effectInstances.Count;
 		}
 		return retVal;
 	}
