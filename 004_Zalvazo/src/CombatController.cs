@@ -154,8 +154,8 @@ public class CombatController : InputListener
 			{
 				if (info.SelectedCube != null)
 				{
-					// In the main tutorial the timer keeps growing but nothing deploys, so one
-					// deploy follows at once after the tutorial ends.
+					// In the main tutorial the timer is held at the interval and nothing deploys,
+					// so one deploy follows at once after the tutorial ends.
 					info.DeployTimer += Time.deltaTime;
 					if (info.DeployTimer > info.DeployInterval)
 					{
@@ -167,6 +167,8 @@ public class CombatController : InputListener
 							info.DeployInterval = Mathf.Max(info.DeployInterval / DeployHoldSpeedup, DeployMinDelay);
 							Deploy(info.SelectedCube.Position);
 						}
+						else
+							info.DeployTimer = info.DeployInterval;
 					}
 				}
 			}
