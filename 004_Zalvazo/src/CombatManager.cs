@@ -1102,15 +1102,15 @@ public class CombatManager
 
   protected Creature.TeamType GetEnemyTeamType()
   {   
-    // In a defense raid the enemy is the defensive side, so teams swap relative to a normal
+    // In a defense raid the enemy is the offensive side, so teams swap relative to a normal
     // attack.
-    var enemyTeam = (GameManager.DefenseRaid != null) ? Creature.TeamType.Defensive : Creature.TeamType.Offensive;
+    var enemyTeam = (GameManager.DefenseRaid != null) ? Creature.TeamType.Offensive : Creature.TeamType.Defensive;
     return enemyTeam;
   }
 
   protected Creature.TeamType GetTeamType()
   {
-    var team = (GameManager.DefenseRaid != null) ? Creature.TeamType.Offensive : Creature.TeamType.Defensive;
+    var team = (GameManager.DefenseRaid != null) ? Creature.TeamType.Defensive : Creature.TeamType.Offensive;
     return team;
   }
 }
