@@ -818,7 +818,7 @@ public class Creature : IDungeonObject, IStatusObject, ITurnObject
                     GameManager.Layout.FlattenCube(m_burrowTarget.Position);
                     m_burrowTarget = null;
 
-                    if (!DkUtil.IsCurrentGameState<global::PvpReplayState>())
+                    if (!DkUtil.IsCurrentGameState<global::PvpReplayState>() && CreatureController != null)
                     {
                         AudioController.PostEvent(AudioController.Immortals.Flatten, CreatureController.gameObject);
                     }
