@@ -329,10 +329,11 @@ public class CreatureController : MonoBehaviour
         m_creature_TierUpdated(creature.DisplayTier);
 
         // Uniform scale multiplies whatever scale the prefab already has. The per-axis result in
-        // localScale is computed but never written back to the transform.
+        // localScale is then written back to the transform.
         m_transform.localScale *= creature.CreatureData.display_scale;
         Vector3 localScale = m_transform.localScale;
         localScale.Scale(new Vector3(creature.CreatureData.display_scale_x, creature.CreatureData.display_scale_y, creature.CreatureData.display_scale_z));
+        m_transform.localScale = localScale;
 
         // The creature switch is set before any audio event is posted, so every event plays this
         // creature's variant.
@@ -368,7 +369,7 @@ public class CreatureController : MonoBehaviour
 
                 ImmortalWindow.RevivedImmortal = null;
             }
-            if (DkUtil.IsCurrentGameState<BuildModeState>() && ImmortalWindow.RevivedImmortal == null)
+            else if (DkUtil.IsCurrentGameState<BuildModeState>() && Creature.IsImmortal && ImmortalWindow.RevivedImmortal == null)
             {
                 PostAudioEvent(Audio.Spawn);
                 PostAudioEvent(AudioController.Creatures.Spawn);
