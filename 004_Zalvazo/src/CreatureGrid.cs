@@ -202,10 +202,9 @@ public class CreatureGrid : MonoBehaviour
                 if (buildingCount <= 0 || stationTier < requiredTier)
                 {
                     // Claimable buildings count their tiers one lower so their creatures show the proper requirements
-                    if (DkUtil.IsTypeClaimable(tieredData.home_building))
+                    if (DkUtil.IsTypeClaimable(tieredData.home_building) && requiredTier > 0)
                     {
-                        // If the required tier is 0, this wraps to uint.MaxValue, which then takes
-                        // the level branch below.
+                        // A required tier of 0 is left at 0 and takes the build branch below.
                         requiredTier = requiredTier - 1;
                     }
 
