@@ -88,6 +88,10 @@ public class CreatureGridInfo : MonoBehaviour
 
             DescriptionLabel.transform.localPosition = pos;
         }
+        else if(DescriptionLabel != null)
+        {
+            DescriptionLabel.text = string.Empty;
+        }
 
         // Reset again because the text and stats set above change the content size.
         DragPanel.ResetPosition();
