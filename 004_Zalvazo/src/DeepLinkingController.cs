@@ -154,8 +154,12 @@ public class DeepLinkingController : MonoSingleton<DeepLinkingController>
 
 		string type = pathParams[1];
 		// Offset of type plus two skips the leading slash and the slash after the type, so
-		// "/view/store/gems" yields "store/gems". A bare "/view" throws here, because "view" plus
+		// "/view/store/gems" yields "store/gems". A bare "/view" does nothing, because "view" plus
 		// two is longer than the string.
+		if (url.Length < type.Length + 2)
+		{
+			return false;
+		}
 		string path = url.Substring(type.Length + 2);
 		switch(type)
 		{
