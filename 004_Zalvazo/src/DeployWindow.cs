@@ -308,9 +308,9 @@ public class DeployWindow : MonoBehaviour
 
         DkUtil.CenterGridHorizontally(Grid, MinimumSlotsToDisplay);
         
-        // sort by display order descending
-        // (higher display number should be first)
-        radioButtonGroup.Sort(CompareDeployButtons);
+        // sort by display order ascending, matching the grid
+        // (lower display number should be first)
+        radioButtonGroup.Sort((a, b) => -CompareDeployButtons(a, b));
         
         // Clears the selection when the army has no deployable troops of either type left.
         if (!army.HasAvailableTroops(ArmyType.ARMY_BOTH))
