@@ -1043,6 +1043,7 @@ public class DialogWindow : MonoSingleton<DialogWindow> {
   /// </summary>
   private void HandleClose() {
     if (IsGemSpendTimerShowing) {
+      BackKeyController.RemoveLast(BackKeyController.BackKeyCallbackKey.DIALOG_WINDOW_TIMER_CANCEL);
       StopGemSpendCancelTimer();
     }
 
