@@ -74,7 +74,10 @@ public class DigInfo : MonoBehaviour
 		RegisterForJobEvents(true);
 		
 		
-		m_rushTimer = 0.0f;
+		if (!IsRushCancelTimerShowing)
+		{
+			m_rushTimer = 0.0f;
+		}
 		
 		Refresh();
 	}
