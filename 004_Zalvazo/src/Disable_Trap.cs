@@ -257,11 +257,11 @@ public class Disable_Trap : SpellBehavior
 						//advance through all following tiers to see if we can disable this trap later
 						for (int tierIndex = (int)m_owner.Tier + 1; tierIndex < tsd.tiers.Count; tierIndex++)
 						{
-							// Search mode returns null when a tier adds no new names, so Contains
-							// relies on a non-null result.
+							// Search mode returns null when a tier adds no new names, so the
+							// result is checked before Contains.
 							string s = tsd.tiers[tierIndex].UIExtraFlavorText(SpellData.FlavorTextUse.Search);
 							string targetTypeString = DkUtil.GetBuildingDisplayName(b.Type);
-							if(s.Contains(targetTypeString))
+							if(s != null && s.Contains(targetTypeString))
 							{
 								//found a match so we're done
 								CenterScreenMessage.QueueCenterMessage(
