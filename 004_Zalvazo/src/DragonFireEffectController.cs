@@ -84,7 +84,7 @@ public class DragonFireEffectController : MonoBehaviour
 		BeamStateChanged( false );
 
 		// Start the beam straight ahead
-		BeamEndpointChanged( InputController.ScreenPointToPlanePosition( new Vector2(0.5f, 0.5f), 1.0f), false);
+		BeamEndpointChanged( InputController.ScreenPointToPlanePosition( new Vector2(0.5f * Screen.width, 0.5f * Screen.height), 1.0f), false);
 	}
 
 	/// <summary>
