@@ -273,6 +273,7 @@ public class DungeonBuildingController : MonoBehaviour
 	void OnDestroy ()
 	{
 		LoadingScreen.OnHide -= LoadingScreen_OnHide;
+		GameManager.Layout.BuildingAdded -= m_buildingAdded;
 	}
 	
 	public void LoadingScreen_OnHide()
@@ -301,9 +302,10 @@ public class DungeonBuildingController : MonoBehaviour
 	void Reinit ()
 	{
 		Teardown();
-		// Teardown leaves the handler in place while Init subscribes it again, so it is removed
+		// Teardown leaves the handlers in place while Init subscribes them again, so they are removed
 		// here to avoid a double subscription.
 		LoadingScreen.OnHide -= LoadingScreen_OnHide;
+		GameManager.Layout.BuildingAdded -= m_buildingAdded;
 		Init();
 	}
 	
