@@ -364,6 +364,7 @@ public class DungeonPatchController : MonoBehaviour
 	{
 		// The area bounds are inclusive, so the far corner is the last cube of the patch.
 		List<Building> buildings = m_layout.GetBuildingsInArea( m_origin, m_origin + new IntVector2(m_width - 1, m_height - 1), false);
+		m_trapTriangleIndexLookup.Clear();
 		if( buildings != null )
 		{
 			for( int i = buildings.Count - 1; i >= 0; i-- )
@@ -623,7 +624,7 @@ public class DungeonPatchController : MonoBehaviour
 						
 						// Add posts.
 						AddPostToPatchMesh(position + IntVector2.Up, CubeFace.Left, 0, buildType);
-						AddPostToPatchMesh(position, CubeFace.Right, 1, buildType);
+						AddPostToPatchMesh(position, CubeFace.Left, 1, buildType);
 					}
 					else
 					{
