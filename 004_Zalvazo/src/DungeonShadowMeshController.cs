@@ -21,6 +21,8 @@ public class DungeonShadowMeshController : MonoBehaviour {
 
     private bool m_builtThisFrame = false;
 
+    private bool m_rebuildPending = false;
+
     private bool m_showingBuildings = true;
 
     private void Update() {
@@ -30,6 +32,10 @@ public class DungeonShadowMeshController : MonoBehaviour {
         // Clearing the flag each frame lets at most one Rebuild run per frame, however many
         // callers ask.
         m_builtThisFrame = false;
+        if (m_rebuildPending) {
+            m_rebuildPending = false;
+            Rebuild();
+        }
         // Buildings are shown only at or below the building LOD height; above it only the
         // wall-shadow triangle list is used.
         bool showBuildings = (Camera.main.transform.position.y <= DKQuality.s_buildingLODHeight);
@@ -75,6 +81,7 @@ public class DungeonShadowMeshController : MonoBehaviour {
             return;
         }
         if (m_builtThisFrame) {
+            m_rebuildPending = true;
             return;
         }
         m_vertices.Clear();
