@@ -297,6 +297,7 @@ public class EffectController : MonoBehaviour
 
     public static void TransitionAmbientLight(Color targetColor, AmbientLightTransitionType type, float transitionDuration = 0)
     {
+        s_currentAmbientLight = RenderSettings.ambientLight;
         s_targetAmbientLight = targetColor;
         s_ambientTransitionType = type;
         s_ambientLightTransitionDuration = transitionDuration;
