@@ -52,6 +52,12 @@ public class FastForwardButton : MonoBehaviour
     {
         // The fast-forward time scale must not outlive the button.
         TimeScaleManager.EndTimeScale(TimeScaleSource.FastForward);
+        if (FFWDisOn)
+        {
+            AudioController.PostEvent(AudioController.Ui.FastForwardOff);
+            AudioController.PostEvent(AudioController.Global.FastForwardOff);
+            FFWDisOn = false;
+        }
     }
 
     /// <summary>
