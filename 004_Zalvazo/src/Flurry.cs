@@ -52,17 +52,17 @@ public class Flurry : System.IDisposable
         if (parameters == null) { LogEvent(eventId); return; }
         using (AndroidJavaObject map = MarshalParameters(parameters)) {
             object[] args = new object[] { eventId, map };
-            FlurryAgent.CallStatic<AndroidJavaObject>("logEvent", args);
+            using (FlurryAgent.CallStatic<AndroidJavaObject>("logEvent", args)) { }
         }
     }
     public void LogEvent(string eventId, bool timed) {
         object[] args = new object[] { eventId, timed };
-        FlurryAgent.CallStatic<AndroidJavaObject>("logEvent", args);
+        using (FlurryAgent.CallStatic<AndroidJavaObject>("logEvent", args)) { }
     }
     public void LogEvent(string eventId, Dictionary<string, string> parameters, bool timed) {
         using (AndroidJavaObject map = MarshalParameters(parameters)) {
             object[] args = new object[] { eventId, map, timed };
-            FlurryAgent.CallStatic<AndroidJavaObject>("logEvent", args);
+            using (FlurryAgent.CallStatic<AndroidJavaObject>("logEvent", args)) { }
         }
     }
     public void EndTimedEvent(string eventId, Dictionary<string, string> parameters) {
