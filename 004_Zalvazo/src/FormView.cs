@@ -256,7 +256,7 @@ public class FormView : MonoBehaviour
             }
 
             bool isNameValid = !String.IsNullOrEmpty(dungeonName)
-                               && dungeonName.Trim().Length > GameManager.CoreData.dungeon_name_min_length;
+                               && dungeonName.Trim().Length >= GameManager.CoreData.dungeon_name_min_length;
             Instance.DungeonNameError.gameObject.SetActive(!isNameValid);
             return isNameValid;
         }
@@ -635,6 +635,7 @@ public class FormView : MonoBehaviour
         Vector3 initialCenter = ((BoxCollider)DescriptionInput.collider).center;
         Vector3 newCenter = ((BoxCollider)DescriptionInput.collider).center;
         newCenter.Set(initialCenter.x, -DescriptionPanel.transform.localPosition.y, initialCenter.z);
+        ((BoxCollider)DescriptionInput.collider).center = newCenter;
     }
 
     void OnDescriptionInputChanged()
@@ -1124,16 +1125,20 @@ public class FormView : MonoBehaviour
     }
 
     /// <summary>
-    /// The time zone comes from java.util.TimeZone through the Android bridge, using the short
-    /// display name without daylight time.
+    /// On Android the time zone comes from java.util.TimeZone through the Android bridge, using the short
+    /// display name without daylight time; other platforms use the system standard name.
     /// </summary>
     private static string GetTimeZone()
     {
+        if (Application.platform != RuntimePlatform.Android)
+        {
+            return TimeZone.CurrentTimeZone.StandardName;
+        }
         using (AndroidJavaClass cls_TimeZone = new AndroidJavaClass("java.util.TimeZone"))
         {
             using (AndroidJavaObject timeZone = cls_TimeZone.CallStatic<AndroidJavaObject>("getDefault"))
             {
-                return timeZone.Call<string>("getDisplayName", false, new AndroidJavaClass("java.util.TimeZone").GetStatic<int>("SHORT"));
+                return timeZone.Call<string>("getDisplayName", false, cls_TimeZone.GetStatic<int>("SHORT"));
             }
         }
     }
