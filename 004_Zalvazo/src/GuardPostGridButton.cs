@@ -69,7 +69,7 @@ public abstract class GuardPostGridButton : MonoBehaviour
 
     virtual protected void OnDisable()
     {
-        RefreshBadge(BadgeState.DISABLE);
+        Badge.SetActive(false);
     }
 
     private void OnClick()
