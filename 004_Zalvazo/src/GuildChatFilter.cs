@@ -90,12 +90,16 @@ public class GuildChatFilter
                 for (int jj = 0; jj < replacementText.Length; jj++)
                 {
                     // Case-insensitive culture matching may give a match whose length differs from
-                    // the word's, which could write past the text's end.
+                    // the word's, so writes stop at the text's end.
+                    if (startIndex + jj >= censoredText.Length)
+                    {
+                        break;
+                    }
                     censoredText[startIndex + jj] = replacementText[jj];
                 }
 
                 // Resumes after the masked span, so each occurrence is masked once.
-                startIndex = uncensoredText.IndexOf(censorText, startIndex + replacementText.Length, System.StringComparison.CurrentCultureIgnoreCase);
+                startIndex = uncensoredText.IndexOf(censorText, System.Math.Min(startIndex + replacementText.Length, uncensoredText.Length), System.StringComparison.CurrentCultureIgnoreCase);
             }
         }
 
