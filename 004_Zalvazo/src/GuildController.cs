@@ -48,6 +48,9 @@ public class GuildController : MonoSingleton<GuildController> {
     static string c_PLAYER_PREFS_GUILD_NAME = "guild_name";
 
     static float c_MEMBERSHIP_STATUS_CHANGE_CENTER_SCREEN_MESSAGE_DELAY = 2f;
+
+    // Gold amounts requested by this client, in send order, awaiting a donate reply.
+    private static Queue<uint> m_pendingGoldDonations = new Queue<uint>();
     #endregion GUILD MEMBERSHIP
     //------------------------------------------------------------------------------------------------------------------
 
@@ -336,10 +339,6 @@ public class GuildController : MonoSingleton<GuildController> {
             return;
         }
 
-        // This clears this player's own membership status, even though the call cancels an invite
-        // for another account.
-        SetMembershipStatus(MembershipStatus.NOT_IN_GUILD, string.Empty);
-
         GameManager.PendingGuildData.RemoveInvitee(accountId);
 
         CancelGuildInviteRequest cancelInviteRequest = new CancelGuildInviteRequest();
@@ -575,6 +574,7 @@ public class GuildController : MonoSingleton<GuildController> {
 
         GuildDonateGoldRequest request = new GuildDonateGoldRequest();
         request.amount = amount;
+        m_pendingGoldDonations.Enqueue(amount);
         ClientNet.SendMessageToUEP(MessageType.MsgType_GuildDonateGoldRequest, request, ClientNet.Compression.None);
     }
     #endregion SENDERS
@@ -1230,17 +1230,17 @@ public class GuildController : MonoSingleton<GuildController> {
     //==================================================================================================================
     public static void HandleGuildDonateGoldResponse(GuildDonateGoldResponse msg)
     {
+        uint requestedGold = m_pendingGoldDonations.Count > 0 ? m_pendingGoldDonations.Dequeue() : 0;
+
         switch (msg.status)
         {
             case GuildDonateGoldResponse.ResponseStatus.SUCCESS:
 
-                // The gold deducted is the change in the guild's donated total, not the amount
-                // requested: with a previous total of 1200 and a reply total of 1700, 500 gold is
-                // deducted. This relies on GuildData.goldDonated holding the last total this
-                // client saw, so the order of deduction before overwrite matters.
-                GameManager.CurrentPlayer.DeductResource(ResourceMeter.Resource.Gold, msg.total_gold_donated - GameManager.GuildData.goldDonated, "guild_gold_donation");
-                // The new total must be stored only after the deduction above, since that
-                // deduction reads the old value.
+                // The gold deducted is the amount this client requested, but no more than the rise
+                // in the guild's donated total, since the server takes less when the total reaches
+                // the cap; the rise alone may include other members' donations.
+                GameManager.CurrentPlayer.DeductResource(ResourceMeter.Resource.Gold, Math.Min(requestedGold, msg.total_gold_donated - GameManager.GuildData.goldDonated), "guild_gold_donation");
+                // The guild's new donated total is stored from the reply.
                 GameManager.GuildData.goldDonated = msg.total_gold_donated;
                 break;
         }
