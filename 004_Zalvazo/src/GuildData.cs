@@ -714,6 +714,7 @@ public class GuildData
 		tournamentStatus.points = guildData.tournamentStatus.points;
 		tournamentStatus.state = guildData.tournamentStatus.state;
 		tournamentStatus.totalWins = guildData.tournamentStatus.totalWins;
+		tournamentStatus.bracket = guildData.tournamentStatus.bracket;
 	}
 
 	/// <summary>
@@ -1008,9 +1009,9 @@ public class GuildPerkData
 	{
 		List<int> levels = new List<int>();
 		int perkId = GetPerkID(perkName);
-		// Only ids above 0 are searched; a missing name (-1), and also an id of 0, gives null
-		// rather than an empty list.
-		if (perkId > 0)
+		// Only ids of 0 and above are searched; a missing name (-1) gives null rather than an
+		// empty list.
+		if (perkId >= 0)
 		{
 			for(int i = 0; i < guild_levels.Count; ++i)
 			{
