@@ -552,7 +552,7 @@ public class GuildTournamentViewController : MonoBehaviour
 			else
 			{
 				var payouts = data.elitePayout;
-				for(int i = 0; i < payouts.Count; ++i)
+				for(int i = 0; payouts != null && i < payouts.Count; ++i)
 				{
 					uint rank = (uint)(i+1);
 					guildWinners.Add(CreatePlaceholderEntry(rank, payouts[i].gems, payouts[i].dreadstones));
