@@ -37,15 +37,17 @@ public class GuildWindowFriendsTitleItem : MonoBehaviour
 		{
 			case dkprotocol.GuildInviteRequest.ThirdParty.FACEBOOK:
 				Icon.spriteName = "icon_facebook";
+				Icon.gameObject.SetActive(true);
 				break;
 			case dkprotocol.GuildInviteRequest.ThirdParty.GOOGLE_PLUS:
 				Icon.spriteName = ""; // No valid Google icon
-				// Hidden here, but the other services never reactivate the icon, so reusing a
-				// header after GOOGLE_PLUS leaves the icon hidden.
+				// Hidden here; the other services reactivate the icon when a header is
+				// reused after GOOGLE_PLUS.
 				Icon.gameObject.SetActive(false);
 				break;
 			case dkprotocol.GuildInviteRequest.ThirdParty.GOOGLE_PLAY:
 				Icon.spriteName = "icon_google_play";
+				Icon.gameObject.SetActive(true);
 				break;
 		}
 	}
