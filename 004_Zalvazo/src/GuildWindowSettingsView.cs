@@ -153,8 +153,9 @@ public class GuildWindowSettingsView : MonoBehaviour, IGuildWindowView
 			// does not show stale pending values.
 			GameManager.GuildData.ResetSettings();
 			GameManager.PendingGuildData.ResetSettings();
-			// Refresh runs before OnApply; a pending edit is cleared only after the request, so it
-			// can block the reset values here.
+			// Refresh runs before OnApply; a pending edit is cleared first so it cannot block the
+			// reset values here.
+			ClearHasChanged();
 			GuildController.OnGuildDataReceived(GameManager.GuildData);
 			OnApply();
 		};
