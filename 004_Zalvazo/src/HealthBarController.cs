@@ -152,6 +152,10 @@ public class HealthBarController : MonoBehaviour
         {
             ShowHealthBar(HealthBarLifetime);
         }
+        else if (m_isEnemy)
+        {
+            Invoke("HideHealthBar", HealthBarLifetime);
+        }
     }
 
     private void ShowHealthBar(float durationSeconds)
