@@ -275,6 +275,7 @@ public class HockeyApp : MonoSingleton< HockeyApp > {
             // The crash flag is set inside the using block after the lines are written, so a write
             // that throws leaves it unset.
             PlayerPrefs.SetInt(APP_CRASHED_KEY, 1);
+            PlayerPrefs.Save();
         }
     }
     
@@ -295,15 +296,15 @@ public class HockeyApp : MonoSingleton< HockeyApp > {
         if (args == null || args.ExceptionObject == null)
             return;
         
-        // Only an object whose runtime type is exactly System.Exception passes; any subclass
+        // Only an object that is a System.Exception, or any subclass of it, passes; anything else
         // returns without writing.
-        if(args.ExceptionObject.GetType() != typeof(System.Exception))
+        if(!(args.ExceptionObject is System.Exception))
             return;
         
         System.Exception exception = (System.Exception)args.ExceptionObject;
         
-        // The exception's Source is written as the message line, with its stack trace below it.
-        WriteLogToDisk(exception.Source, exception.StackTrace);
+        // The exception's Message is written as the message line, with its stack trace below it.
+        WriteLogToDisk(exception.Message ?? string.Empty, exception.StackTrace ?? string.Empty);
     }
     #endregion
 }
