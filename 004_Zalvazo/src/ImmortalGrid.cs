@@ -340,14 +340,14 @@ public class ImmortalGrid : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Names that are not immortals are ignored. The old active button is the one in Active or
-	/// RevivingActive state.
+	/// Names that are not immortals are ignored. The old active button is the one in Active,
+	/// RevivingActive or CapturedActive state.
 	/// </summary>
 	private void ImmortalWindow_ImmortalSetActive(string immortal)
 	{
 		if (Creature.IsImmortalByName(immortal))
 		{
-			ImmortalGridButton oldActive = m_buttons.Find(b => b.State == ImmortalWindow.ImmortalStatus.Active || b.State == ImmortalWindow.ImmortalStatus.RevivingActive);
+			ImmortalGridButton oldActive = m_buttons.Find(b => b.State == ImmortalWindow.ImmortalStatus.Active || b.State == ImmortalWindow.ImmortalStatus.RevivingActive || b.State == ImmortalWindow.ImmortalStatus.CapturedActive);
 			ImmortalGridButton newActive = GetButtonByName(immortal);
 
 			SetActive(oldActive, newActive);
@@ -438,6 +438,8 @@ public class ImmortalGrid : MonoBehaviour
 				((ImmortalGridButton)button).ReviveTimeExpired -= RefreshButton;
 			}
 		}
+
+		m_buttons.Clear();
 
 		List<string> owned = DkUtil.GetImmortals(DkUtil.ImmortalType.Owned);
 
