@@ -791,6 +791,10 @@ public class InputController : MonoBehaviour
     /// </summary>
     public static bool IsCubeRaisedForTouch(DungeonCube cube)
     {	
+        if (cube == null){
+            return false;
+        }
+
         if (cube.IsRaised){
             return true;
         }
