@@ -266,8 +266,8 @@ public class JobManager
 
 	public void RemoveBolsterJob( Building building, int numImps )
 	{
-		// Searches only assigned bolster jobs, so unassigned ones for this building are not
-		// removed.
+		// Searches queued bolster jobs first, then assigned ones, so queued jobs are removed
+		// first.
 		List<BolsterJob> jobs = FindBolsterJobsByBuilding(building);
 		if( jobs.Count == 0 )
 			return;
@@ -288,7 +288,7 @@ public class JobManager
 		List<BolsterJob> jobs = FindBolsterJobsByBuilding(building);
 		foreach( BolsterJob job in jobs )
 		{
-			// Only the assigned jobs are moved; queued bolster jobs keep the old tile.
+			// Queued and assigned bolster jobs both move to the building's tile.
 			job.Position = building.Tile;
 		}
 	}
@@ -468,7 +468,9 @@ public class JobManager
 	public List<BolsterJob> FindBolsterJobsByBuilding( Building building )
 	{
 		List<BolsterJob> jobs = new List<BolsterJob>();
-		foreach( Job job in m_jobsAssigned )
+		List<Job> allJobs = new List<Job>(m_jobs);
+		allJobs.AddRange(m_jobsAssigned);
+		foreach( Job job in allJobs )
 		{
 			BolsterJob bolsterJob = job as BolsterJob;
 			if( bolsterJob == null )
