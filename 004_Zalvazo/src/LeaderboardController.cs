@@ -158,9 +158,9 @@ public class LeaderboardController : MonoBehaviour
 
     private void SetData(LeaderboardData data)
     {
-        // Responses arrive through a shared static event, so data for another leaderboard type is
-        // ignored here.
-        if ((data != null) && (data.leaderboard_type == LeaderboardType))
+        // Responses arrive through a shared static event, so data for another leaderboard type or
+        // score type is ignored here.
+        if ((data != null) && (data.leaderboard_type == LeaderboardType) && (data.score_type == ScoreType))
         {
             m_data = data;
             PopulateList(m_data);
@@ -368,7 +368,10 @@ public class LeaderboardController : MonoBehaviour
             YourInfoPanel.alpha = (ownScore) ? 1f : 0f;
         }
 
-        AudioController.PostEvent(AudioController.Voice.LeaderboardShow, 0f);
+        if (leaderboard)
+        {
+            AudioController.PostEvent(AudioController.Voice.LeaderboardShow, 0f);
+        }
     }
 
     /// <summary>
