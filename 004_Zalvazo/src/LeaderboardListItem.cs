@@ -177,7 +177,7 @@ public class LeaderboardListItem : MonoBehaviour
         SetActive(GuildIconParent, true);
         GuildIcon.Set(viewData.GuildIconId);
 
-        // A dreadstone payout on its own does not turn on PayoutParent; only gems or rings do.
+        // Any of gems, dreadstones or rings turns on PayoutParent.
         bool payout = viewData.GemPayout != 0;
         bool dreadstonePayout = viewData.DreadstonePayout != 0;
 
@@ -186,7 +186,7 @@ public class LeaderboardListItem : MonoBehaviour
         bool ringPayout = viewData.RingPayout != 0;
         SetActive(RingPayoutParent, ringPayout);
 
-        SetActive(PayoutParent, payout || ringPayout);
+        SetActive(PayoutParent, payout || dreadstonePayout || ringPayout);
 
         bool rings = viewData.RingCount != 0;
         SetActive(RingCountParent, rings);
@@ -203,8 +203,10 @@ public class LeaderboardListItem : MonoBehaviour
         }
 
         m_playerId = viewData.Id;
+        // Runs before and after m_enableAction changes so a button shown for the old data or
+        // left on in the prefab is hidden.
+        ShowActionButton = false;
         m_enableAction = viewData.ActionEnabled;
-        // Runs after m_enableAction is set so the button state follows the new data.
         ShowActionButton = false;
     }
 
