@@ -28,7 +28,10 @@ public class LeagueOfEvilIcon : MonoBehaviour
         set
         {
             m_stayHidden = value;
-            RefreshWithPlayerData();
+            if (LeagueSource != Source.Replay)
+            {
+                RefreshWithPlayerData();
+            }
         }
     }
 
