@@ -60,6 +60,8 @@ public class LibraryWindow : MonoBehaviour {
     /// </summary>
     private float m_rushCancelTimer = 0f;
 
+    private PlayerData m_eventsPlayer = null;
+
     // ----------------------
 
     private void Start() {
@@ -70,6 +72,9 @@ public class LibraryWindow : MonoBehaviour {
     private void Update() {
         if(GameManager.CurrentPlayer == null) {
             return;
+        }
+        if(m_eventsPlayer != GameManager.CurrentPlayer) {
+            RegisterForEvents(true);
         }
         // Nothing is selected until a player exists, so the first item is picked here once one
         // appears. This assumes the grid has at least one child.
@@ -593,6 +598,7 @@ public class LibraryWindow : MonoBehaviour {
                 GameManager.CurrentPlayer.ResearchSpellEnded += CurrentPlayer_ResearchSpellEnded;
                 GameManager.CurrentPlayer.MaxManaChanged     += CurrentPlayer_MaxManaChanged;
                 GameManager.CurrentPlayer.AchievementUnlocked += CurrentPlayer_AchievementUnlocked;
+                m_eventsPlayer = GameManager.CurrentPlayer;
             }
         }
         else {
@@ -600,6 +606,7 @@ public class LibraryWindow : MonoBehaviour {
                 GameManager.CurrentPlayer.ResearchSpellEnded -= CurrentPlayer_ResearchSpellEnded;
                 GameManager.CurrentPlayer.MaxManaChanged     -= CurrentPlayer_MaxManaChanged;
                 GameManager.CurrentPlayer.AchievementUnlocked -= CurrentPlayer_AchievementUnlocked;
+                m_eventsPlayer = null;
             }
         }
     }
