@@ -48,7 +48,7 @@ public class Loading3DUI : MonoBehaviour
         Object loadingScreenImp = BundleManager.LoadCreature(LoadingScreenImpAssetName);
 
         // This returns null when the creature asset fails to load or is not a GameObject.
-        m_loading3DUI.m_imp = Instantiate( loadingScreenImp ) as GameObject;
+        m_loading3DUI.m_imp = loadingScreenImp != null ? Instantiate( loadingScreenImp ) as GameObject : null;
 
         if(m_loading3DUI.m_imp != null)
         {
