@@ -1079,14 +1079,14 @@ public class LoadingScreen : MonoBehaviour
         {
             yield return new WaitForSeconds(EyesClosedTime);
             Eyes1.SetActive(false);
-            StartCoroutine(AnimateEyesClosed());
+            StartCoroutine("AnimateEyesClosed");
         }
         else
         {
             float randomTime = Random.Range(EyesOpenedTime.x, EyesOpenedTime.y);
             yield return new WaitForSeconds(randomTime);
             Eyes1.SetActive(true);
-            StartCoroutine(AnimateEyesClosed());
+            StartCoroutine("AnimateEyesClosed");
         }
     }
 
@@ -1099,7 +1099,7 @@ public class LoadingScreen : MonoBehaviour
         float randomTime = Random.Range(EyesBackAndForthTime.x, EyesBackAndForthTime.y);
         yield return new WaitForSeconds(randomTime);
         Eyes2.SetActive(!Eyes2.activeInHierarchy);
-        StartCoroutine(AnimateSkullEyes());
+        StartCoroutine("AnimateSkullEyes");
     }
 
     /// <summary>
