@@ -153,6 +153,10 @@ public class LoadingScreenImpController : ImpController
                     yield break;
                 }
             }
+            else
+            {
+                yield break;
+            }
 
             m_handRoot.transform.parent = gameObject.transform;
             // The hand is scaled down to 0.001 and offset -0.17 on y and 0.75 on z within this
