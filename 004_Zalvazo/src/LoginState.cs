@@ -229,10 +229,16 @@ public class LoginState : IGameState
     {
         string path = System.IO.Path.Combine( Application.temporaryCachePath, m_dataCacheFileName );
         bool isOk = false;
-        using( FileStream fileStream = new FileStream( path, FileMode.Create, FileAccess.Write ) )
+        try
         {
-            fileStream.Write( dataMsg, 0, dataMsg.Length );
-            isOk = true;
+            using( FileStream fileStream = new FileStream( path, FileMode.Create, FileAccess.Write ) )
+            {
+                fileStream.Write( dataMsg, 0, dataMsg.Length );
+                isOk = true;
+            }
+        }
+        catch( IOException )
+        {
         }
 
         if( !isOk )
