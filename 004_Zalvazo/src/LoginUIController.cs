@@ -52,6 +52,7 @@ public class LoginUIController : MonoSingleton<LoginUIController>
 			// Runs at most once per singleton lifetime, so repeated calls only queue no-op
 			// actions.
 			if (Instance.m_didAttemptToShow) { return true; }
+			if (GameManager.CurrentPlayer == null) { return true; }
 
 			bool didShow = false;
 
