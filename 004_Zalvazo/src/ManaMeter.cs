@@ -51,8 +51,8 @@ public class ManaMeter : ResourceMeter
         }
         else if (GameManager.CurrentPlayer.MaxMana <= 0)
         {
-            // The handler is removed in OnLibraryBuilt once the cap becomes positive. Until then
-            // it stays attached while the meter is inactive.
+            // The handler is removed in OnLibraryBuilt once the cap becomes positive, or in
+            // OnDestroy. Until then it stays attached while the meter is inactive.
             GameManager.CurrentPlayer.MaxManaChanged += OnLibraryBuilt;
             gameObject.SetActive(false);
         }
@@ -64,6 +64,15 @@ public class ManaMeter : ResourceMeter
         {
             gameObject.SetActive( true );
 
+            GameManager.CurrentPlayer.MaxManaChanged -= OnLibraryBuilt;
+        }
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (GameManager.CurrentPlayer != null)
+        {
             GameManager.CurrentPlayer.MaxManaChanged -= OnLibraryBuilt;
         }
     }

@@ -87,7 +87,7 @@ public class ResourceMeter : MonoBehaviour
         Animating = false;
     }
 
-    private void OnDestroy()
+    protected virtual void OnDestroy()
     {
         GameManager.PlayerDataSet -= OnPlayerDataSet;
         RegisterForUpdates(false);
