@@ -123,6 +123,8 @@ public class MenuBar : MonoBehaviour {
         CancelInvoke("ToggleCollapsed");
         // Invoking ToggleCollapsed toggles rather than closes, so this assumes the bar is open
         // when a menu button is used.
-        Invoke("ToggleCollapsed", AutoCollapseDelay);
+        if (!DkUtil.InMainTutorial) {
+            Invoke("ToggleCollapsed", AutoCollapseDelay);
+        }
     }
 }
