@@ -69,7 +69,6 @@ public class MenuUIController : MonoSingleton<MenuUIController>
     {
         if (MonoSingleton<MenuUIController>.Instance != null)
         {
-            TelemetryManager.LogWindowDisplayed("Settings");
             MonoSingleton<MenuUIController>.Instance.HandleShowGameSettingsWindow(true);
         }
     }
@@ -119,7 +118,6 @@ public class MenuUIController : MonoSingleton<MenuUIController>
     {
         if (MonoSingleton<MenuUIController>.Instance != null)
         {
-            TelemetryManager.LogWindowDisplayed("Achievements");
             MonoSingleton<MenuUIController>.Instance.HandleShowAchievementsWindow(true);
             AudioController.PostEvent(AudioController.UiPanels.AchievementsOpen);
         }
@@ -164,6 +162,10 @@ public class MenuUIController : MonoSingleton<MenuUIController>
     private void HandleShowSubmitNegativeFeedbackForm()
     {
         SetState(State.Settings);
+        if (m_state != State.Settings)
+        {
+            return;
+        }
         SettingsWindow.GetComponentInChildren<SettingsWindow>().ShowNegativeFeedbackForm();
     }
 
