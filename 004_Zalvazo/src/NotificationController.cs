@@ -78,7 +78,7 @@ public class NotificationController : MonoSingleton<NotificationController>
         // -----------
         for (int i = 0; i < GameManager.Layout.Buildings.Count; ++i)
         {
-            if (GameManager.Layout.Buildings[i].IsBuilding)
+            if (!GameManager.Layout.Buildings[i].IsBuilding)
                 ScheduleQuarryFull(GameManager.Layout.Buildings[i]);
         }
 
@@ -319,10 +319,10 @@ public class NotificationController : MonoSingleton<NotificationController>
         if (MonoSingleton<NotificationController>.Instance == null)
             return;
 
-        // One alert per IdleDays entry; all of them share a type with no key, so each call cancels
-        // the previous one and only the last entry (90 days by default) survives.
+        // One alert per IdleDays entry; each is keyed by its day count, so scheduling one does not
+        // cancel the others.
         for (int i = 0; i < MonoSingleton<NotificationController>.Instance.IdleDays.Length; ++i)
-            ScheduleNotification(NotificationType.LONG_TIME_NO_SEE, PlatformNow.AddDays((double)MonoSingleton<NotificationController>.Instance.IdleDays[i]));
+            ScheduleNotification(NotificationType.LONG_TIME_NO_SEE, MonoSingleton<NotificationController>.Instance.IdleDays[i].ToString(), PlatformNow.AddDays((double)MonoSingleton<NotificationController>.Instance.IdleDays[i]));
     }
     
     public static void ScheduleBuildingComplete(Building building)
@@ -378,7 +378,7 @@ public class NotificationController : MonoSingleton<NotificationController>
         // scheduled again under the new tile with the same fire time.
         DateTime fireDate = CancelBuildingComplete(oldPos, type);
         if (fireDate > DateTime.MinValue)
-            ScheduleBuildingComplete(building, fireDate);
+            ScheduleBuildingComplete(building, fireDate.AddMinutes(-c_LOCAL_NOTIFICATION_DELAY_M));
     }
     
     public static DateTime CancelBuildingComplete(IntVector2 position, NotificationType type)
@@ -564,8 +564,8 @@ public class NotificationController : MonoSingleton<NotificationController>
                 // 18,000,000 ms after SyncClock.Current.
                 long fullTime = SyncClock.Current + (long)(hour * 60 * 1000);
 
-                // if building is contained and the expiration time is before or equal the coming time, we continue to hold the older call
-                if (s_quarryFullTimes.ContainsKey(building.BuildingData.type) && s_quarryFullTimes[building.BuildingData.type].Second >= fullTime)
+                // if another building of the type is contained and its expiration time is before or equal the coming time, we continue to hold the older call
+                if (s_quarryFullTimes.ContainsKey(building.BuildingData.type) && s_quarryFullTimes[building.BuildingData.type].Second <= fullTime && s_quarryFullTimes[building.BuildingData.type].First != building.Tile)
                 {
                     return;
                 }
@@ -591,7 +591,7 @@ public class NotificationController : MonoSingleton<NotificationController>
         if (s_quarryFullTimes.ContainsKey(building_type) && s_quarryFullTimes[building_type].First == building.Tile)
         {
             ShowCenterScreenNotification(NotificationType.MINE_QUARRY_FULL, DkUtil.GetBuildingDisplayName(building_type));
-            CancelNotification(NotificationType.MINE_QUARRY_FULL, building_type);
+            CancelNotification(NotificationType.MINE_QUARRY_FULL, DkUtil.GetBuildingDisplayName(GameManager.CoreData.GetTieredBuildingData(building.Type).building_name));
             s_quarryFullTimes.Remove(building_type);
         }
     }
