@@ -168,9 +168,9 @@ public class PerkPipBarEntryFormat : NumberedColumnEntryFormat, IComparable<Perk
                     text = PerkPipBarEntryFormat.PerkPip.c_END_INFIX + text;
                     break;
                 case PerkPipBarEntryFormat.PerkPip.PipType.MIDDLE:
-                    // The fill suffix is added on both sides of the middle infix, so filled and
+                    // The fill suffix is added after the middle infix, so filled and
                     // unfilled middle pips use different names.
-                    text = text + PerkPipBarEntryFormat.PerkPip.c_MIDDLE_INFIX + text;
+                    text = PerkPipBarEntryFormat.PerkPip.c_MIDDLE_INFIX + text;
                     break;
                 default:
                     return "icon_levelup_horny";
