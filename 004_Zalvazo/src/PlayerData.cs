@@ -478,10 +478,10 @@ public class PlayerData
 				SpenderConversionOfferController.GrantReward();
 		}
 
-		// Gold and stone are added for every change type, including after an RCT_SET has already
+		// Gold and stone are added for every change type except RCT_SET, which has already
 		// set them.
-		if( resource.goldSpecified ) AddResource( ResourceMeter.Resource.Gold, resource.gold, "dig_reward" );
-		if( resource.stoneSpecified ) AddResource( ResourceMeter.Resource.Stone, resource.stone, "dig_reward" );
+		if( resource.goldSpecified && resource.change_type != ResourceChangeType.RESOURCE_CHANGE_TOTAL ) AddResource( ResourceMeter.Resource.Gold, resource.gold, "dig_reward" );
+		if( resource.stoneSpecified && resource.change_type != ResourceChangeType.RESOURCE_CHANGE_TOTAL ) AddResource( ResourceMeter.Resource.Stone, resource.stone, "dig_reward" );
 			
 		// The dig listener gets 0 for any resource the message does not carry.
 		if( resource.cube_position != null && DigResourceUpdated != null )
@@ -814,6 +814,8 @@ public class PlayerData
 		StoneChanged = null;
 		MaxStoneChanged = null;
 		DreadstonesChanged = null;
+		CombatPointsDeductableChanged = null;
+		CombatPointsLifetimeChanged = null;
 		
 		ResearchSpellEnded = null;
 		TrainCreatureEnded = null;
@@ -821,6 +823,8 @@ public class PlayerData
 		TrainCreatureStarted = null;
 
 		AchievementUnlocked = null;
+		AchievementClaimed = null;
+		PlayerLevelUpdated = null;
 		ImpSlapTimeUpdated = null;
 		BoostGranted = null;
 		PowerRatingUpdated = null;
