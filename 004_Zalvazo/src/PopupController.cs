@@ -379,7 +379,7 @@ public class PopupController : MonoBehaviour
     {
         // An ongoing research hides the icon; otherwise true if any spell can be researched and
         // its cost is affordable.
-        if (GameManager.CoreData != null && GameManager.CurrentPlayer != null && !string.IsNullOrEmpty(GameManager.CurrentPlayer.research_spell))
+        if (GameManager.CoreData == null || GameManager.CurrentPlayer == null || !string.IsNullOrEmpty(GameManager.CurrentPlayer.research_spell))
             return false;
         List<string> spellTypes = GameManager.CoreData.SpellTypes;
         for (int i = 0; i < spellTypes.Count; i++)
