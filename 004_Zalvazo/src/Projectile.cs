@@ -285,7 +285,7 @@ public class Projectile : ITurnObject
 			direction.z = direction.z * 100 / distance;
 		}
 		else
-			direction = new IntVector3( 1, 0, 0 );
+			direction = new IntVector3( 100, 0, 0 );
 
 		return direction * projectileSpeed / 100;
 	}
