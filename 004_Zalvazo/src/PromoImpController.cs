@@ -86,6 +86,12 @@ public class PromoImpController : MonoBehaviour
 
     private void PlayClips()
     {
+        if (m_vfx != null)
+        {
+            EffectController.Stop(m_vfx);
+            m_vfx = null;
+        }
+
         if (m_state == PromoState.NEW_OFFER)
         {
             m_anim.Play("dance_full");
