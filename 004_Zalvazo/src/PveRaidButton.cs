@@ -73,7 +73,7 @@ public class PveRaidButton : RaidSelectButton
             return;
         }
 
-        PlayerData.CompletedPVERaidRecord pveRecord = GameManager.CurrentPlayer.GetCompletedPveRecord(raid.type, raid.raid_name);
+        PlayerData.CompletedPVERaidRecord pveRecord = GameManager.CurrentPlayer == null ? null : GameManager.CurrentPlayer.GetCompletedPveRecord(raid.type, raid.raid_name);
 
         // Only a won record for the final raid in the campaign switches the button to the
         // completion view. Earlier won raids still show loot.
