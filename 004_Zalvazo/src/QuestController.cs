@@ -111,7 +111,7 @@ public class QuestController {
         // The accept sounds play only when something listens to the event.
         if(OnNewQuestReceived != null)
         {
-			OnNewQuestReceived(quest, QuestController.GetActiveQuests());
+			OnNewQuestReceived(quest, GameManager.CurrentPlayer != null ? QuestController.GetActiveQuests() : new List<PlayerData.QuestInfo>());
 
 			AudioController.PostEvent( AudioController.Ui.QuestAccept );
 			AudioController.PostEvent( AudioController.Voice.QuestAccept, 0.75f );
