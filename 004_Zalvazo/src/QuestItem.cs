@@ -371,6 +371,8 @@ public class QuestItem : MonoBehaviour
         {
           None.Refresh( Data );
           None.SetActive( true );
+          InProgress.SetActive( false );
+          Complete.SetActive( false );
           Payout.SetActive( false );
 
           SetScale( None.Scale );
