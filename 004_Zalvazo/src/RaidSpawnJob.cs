@@ -70,9 +70,12 @@ public class RaidSpawnJob : Job
 				creature = GameManager.CreatureManager.SpawnCreature( creatureType, spawnType, spawnLocation, team, tier, MinionType.MT_MINION );
 
 				// should the creature want to idle around the objective regardless of job?, set it up
-				creature.WanderBuilding = building;
-				// Keeps the creature wandering around the objective tile whatever job it gets.
-				creature.WanderTile = building.Tile;
+				if( creature != null )
+				{
+					creature.WanderBuilding = building;
+					// Keeps the creature wandering around the objective tile whatever job it gets.
+					creature.WanderTile = building.Tile;
+				}
 			}
 			// find the offense spawn location and create
 			else if( (team == Creature.TeamType.Offensive ) && GameManager.CombatManager != null)
