@@ -48,7 +48,7 @@ public class ReplayDialogWindow : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if (Instance != null)
+		if (Instance == this)
 		{
 			Instance = null;
 		}
