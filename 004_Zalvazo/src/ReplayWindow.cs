@@ -50,6 +50,7 @@ public class ReplayWindow : FullScreenUIWindow
 			MonoSingleton<TutorialController>.Instance.StartRevengeBonusHintSequence();
 		}
 
+		currentSelection = string.Empty;
 		OnSelectionChange(StringTables.Ui["REPLAY_DEFENDS"]);
 	}
 
