@@ -2859,11 +2859,11 @@ public static class DkUtil
 					{
 						if (claimableTypes.Count == 1)
 						{
-							AudioController.PostEvent("PLAY_VO_HORNY_" + claimableTypes[0] + "LOW_01");
+							AudioController.PostEvent("PLAY_VO_HORNY_" + new List<string>(adjacentTypes.Keys)[0].ToUpper() + "LOW_01");
 						}
 						else if (upgradeableTypes.Count == 1)
 						{
-							AudioController.PostEvent("PLAY_VO_HORNY_" + upgradeableTypes[0] + "LOW_01");
+							AudioController.PostEvent("PLAY_VO_HORNY_" + new List<string>(adjacentTypes.Keys)[0].ToUpper() + "LOW_01");
 						}
 						else
 						{

@@ -120,7 +120,7 @@ public class RequirementsData
             case AchievementEvent.AE_CLAIM_RESOURCE_BY_BUILDING:
                 //$(Building 1) x $(value) Claim Required
                 string claimBuildingPluralKey = failedAchievement.param1.ToUpper();
-                AudioController.VoiceError.ErrorHolder = string.Format("{0}{1}{2}", "PLAY_VO_HORNY_", StringTables.Building["BUILDING_" + claimBuildingPluralKey].ToUpper(), "LOW_01");
+                AudioController.VoiceError.ErrorHolder = string.Format("{0}{1}{2}", "PLAY_VO_HORNY_", claimBuildingPluralKey, "LOW_01");
                 if (failedAchievement.ranks.Count > requirement.rank && failedAchievement.ranks[(int)requirement.rank].value > 1)
                 {
                     DkUtil.PluralizeKey(ref claimBuildingPluralKey);
