@@ -65,9 +65,8 @@ public class ResourceDrip : BehaviorBase
     /// </summary>
     public override bool IsBuildingDripMaxedOut(Building owner)
     {
-        // The bolster bonus is added after the cap, so a bolstered building can go past max_stored
-        // and never compare equal here.
-        return this.CalcAmount(owner, SyncClock.Current) == this.max_stored;
+        // The bolster bonus is added after the cap, so the capped amount before it is compared.
+        return CalcAmount(owner.TimeOfLastHarvest, this.drip_rate_h, this.max_stored, SyncClock.Current, GameManager.CurrentPlayer) == this.max_stored;
     }
 
 
