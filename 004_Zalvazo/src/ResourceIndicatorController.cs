@@ -43,7 +43,7 @@ public class ResourceIndicatorController : MonoBehaviour
 				// A quantity of exactly 1 delays the icon by NotifySeconds, e.g. 5 gives 5000 ms;
 				// larger quantities show it at once. The timestamp is only set when it was 0.
 				m_resourceVisibleTimestamp = m_resourceQuantity == 1
-					? SyncClock.Current + (long)NotifySeconds * 1000L
+					? SyncClock.Current + (long)(NotifySeconds * 1000L)
 					: SyncClock.Current;
 			}
 		}
@@ -83,6 +83,7 @@ public class ResourceIndicatorController : MonoBehaviour
 			else if (IconShowing)
 			{
 				ActivateComponentObject(Icon, false);
+				OnShowIcon(false);
 			}
 		}
 	}
