@@ -25,6 +25,7 @@ public class RewardWindow : MonoBehaviour
     private string m_reason;
     private RewardWindowState m_state;
     private uint m_pressCount;
+    private bool m_rewardGranted;
 
     private RewardChestController m_chestController;
 
@@ -58,7 +59,7 @@ public class RewardWindow : MonoBehaviour
 
         // OnClaim fires only when the window closes after the reward was granted; closing earlier
         // drops the listeners without calling them.
-        if(OnClaim != null && State == RewardWindowState.End)
+        if(OnClaim != null && (State == RewardWindowState.End || m_rewardGranted))
         {
             OnClaim();
         }
@@ -161,6 +162,7 @@ public class RewardWindow : MonoBehaviour
             case RewardWindowState.Start:
                 RevealPayout.Reset();
                 m_pressCount = 0;
+                m_rewardGranted = false;
                 FooterParent.SetActive(true);
                 FooterLabel.text = StringTables.Ui["REWARD_WINDOW_PROMPT"];
 
@@ -201,6 +203,7 @@ public class RewardWindow : MonoBehaviour
         GameManager.CurrentPlayer.AddResource(ResourceMeter.Resource.Gems, m_reward.gems, m_reason);
         GameManager.CurrentPlayer.AddResource(ResourceMeter.Resource.Gold, m_reward.gold, m_reason);
         GameManager.CurrentPlayer.AddResource(ResourceMeter.Resource.Stone, m_reward.stone, m_reason);
+        m_rewardGranted = true;
 
         yield return new WaitForSeconds(HoldTime);
         State = RewardWindowState.End;
