@@ -24,12 +24,12 @@ public class Scale_Movement_Speed : StatusBehavior
 		if (creature != null)
 		{
 			int moveSpeed = creature.CreatureStats.MovementUnitsPerSecond;
-			// Example: percent 50 on 90 gives 45; 45 % 4 is 1, so the result becomes 46.
+			// Example: percent 50 on 90 gives 45; 45 % 4 is 1, so the result becomes 48.
 			int newValue = Mathf.RoundToInt((percent / 100.0f) * moveSpeed);
 			//nudge values that are not a multiple of 4. Needed so combat logs don't bork.
 			if (newValue % 4 != 0)
 			{
-				newValue += (newValue % 4);
+				newValue += 4 - (newValue % 4);
 			}
 			creature.CreatureStats.MovementUnitsPerSecond = newValue;
 		}
