@@ -113,6 +113,8 @@ public class ScheduledEventData
 
 		foreach(ScheduledEvent sched in schedule)
 		{
+			if(sched == null)
+				continue;
 			for(int c = 0;c < sched.country_codes.Count;c++)
 			{
 				sched.country_codes[c] = sched.country_codes[c].ToLower();
