@@ -93,8 +93,8 @@ public class ScoreboardWindow : MonoBehaviour
 	Dictionary<string, uint> m_creaturesDeployed;
 	/// <summary>
 	/// Spell XP values written by SetupProgressBar for the current spell and read by the bar
-	/// animation in RevealSpells; they are only valid after a setup that returned a nonzero
-	/// duration.
+	/// animation in RevealSpells; each setup first resets them, so a setup that bails out leaves no
+	/// earlier spell's values.
 	/// </summary>
 	uint m_spellStartXp;
 	uint m_spellEndXp;
@@ -433,7 +433,7 @@ public class ScoreboardWindow : MonoBehaviour
 		Transform newTransform;
 
 		// Make a new list item.
-		if (index >= grid.transform.childCount)
+		if (indexInGrid >= grid.transform.childCount)
 		{
 			newItem = (ScoreboardCreatureListItem) Instantiate(MinionListItem);
 			newTransform = newItem.transform;
@@ -445,7 +445,7 @@ public class ScoreboardWindow : MonoBehaviour
 		else
 		{
 			// Or reactivate an old one.
-			newTransform = grid.transform.GetChild(index);
+			newTransform = grid.transform.GetChild(indexInGrid);
 			newItem = newTransform.GetComponent<ScoreboardCreatureListItem>();
 		}
 		newItem.gameObject.SetActive(true);
@@ -652,7 +652,7 @@ public class ScoreboardWindow : MonoBehaviour
 		Transform newTransform;
 
 		// Make a new list item.
-		if (index >= grid.transform.childCount)
+		if (indexInGrid >= grid.transform.childCount)
 		{
 			newItem = (ScoreboardListItem) Instantiate(SpellListItem);
 			newTransform = newItem.transform;
@@ -664,7 +664,7 @@ public class ScoreboardWindow : MonoBehaviour
 		else
 		{
 			// Or activate an old one.
-			newTransform = grid.transform.GetChild(index);
+			newTransform = grid.transform.GetChild(indexInGrid);
 			newItem = newTransform.GetComponent<ScoreboardListItem>();
 		}
 		newItem.gameObject.SetActive(true);
@@ -692,15 +692,19 @@ public class ScoreboardWindow : MonoBehaviour
 
 	float SetupProgressBar(string spell)
 	{
+		//ensure proper start state
+		SpellXPProgressWidget.color = m_spellProgressNormalColor;
+		SpellXPGainText.text = string.Empty;
+		m_spellLeveledUp = false;
+		m_spellStartXp = 0;
+		m_spellEndXp = 0;
+		m_spellMaxXp = 1;
+
 		//incase we clear out before tween is finished
 		if(GameManager.CoreData == null || GameManager.CurrentPlayer == null)
 		{
 			return 0f;
 		}
-
-		//ensure proper start state
-		SpellXPProgressWidget.color = m_spellProgressNormalColor;
-		SpellXPGainText.text = string.Empty;
 
 		//get spell info
 		TieredSpellData spellData = GameManager.CoreData.GetTieredSpellData(spell);
