@@ -537,6 +537,10 @@ public class ShopWindow : FullScreenUIWindow
 	
 	void ShopView_ItemPressed(ShopItemData data)
 	{
+		if (m_showingInfo)
+		{
+			BackKeyController.RemoveLast();
+		}
 		HideInfoOverlay();
 	}
 	
@@ -552,6 +556,7 @@ public class ShopWindow : FullScreenUIWindow
 	{
 		if (m_showingInfo)
 		{
+			BackKeyController.RemoveLast();
 			HideInfoOverlay();
 			
 			AudioController.PostEvent(AudioController.UiPanels.InfoClose);
@@ -763,8 +768,8 @@ public class ShopWindow : FullScreenUIWindow
 	
 	/// <summary>
 	/// HideInfoOverlay snaps the focused button back instantly, whereas CloseInfoOverlay resets it
-	/// normally. Neither one pops the back callback pushed in ShowInfoOverlay;
-	/// InfoOverlay_CloseClicked removes it.
+	/// normally. Neither one pops the back callback pushed in ShowInfoOverlay; their callers remove
+	/// it when the overlay was showing.
 	/// </summary>
 	void HideInfoOverlay()
 	{
