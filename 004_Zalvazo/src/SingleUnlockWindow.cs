@@ -420,9 +420,12 @@ public class SingleUnlockWindow : MonoBehaviour
             ShowCapacityIncreases(m_capacityIncreases);
             return;
         }
-        if (PopUnlockQueue())
+        while (PopUnlockQueue())
         {
-            return;
+            if (m_unlocks.Count > 0)
+            {
+                return;
+            }
         }
 
         m_showingUnlocks = false;
@@ -649,9 +652,13 @@ public class SingleUnlockWindow : MonoBehaviour
 
         StringTable stringTable = StringTables.GetTableByName(stringTableName);
         int from = bar.GetCurrentValue();
-        // GetNextValue must have a value here; bars are only animated after SetValue was given a
-        // next value on level-up.
-        int to = bar.GetNextValue().Value;
+        // A bar that was given no next value on level-up has nothing to animate.
+        var next = bar.GetNextValue();
+        if (!next.HasValue)
+        {
+            yield break;
+        }
+        int to = next.Value;
         // A bar whose value does not change gets no animation and no fill effect.
         if (from == to)
         {
@@ -1334,7 +1341,8 @@ public class SingleUnlockWindow : MonoBehaviour
             entry.AnimateIn.SetDelay(i * CapacityIncreaseRevealInterval);
             // Each entry's reveal is staggered by the reveal interval, and a sound is posted for
             // each one a quarter second after it appears.
-            entry.AnimateIn.LastFrame();
+            entry.AnimateIn.FirstFrame();
+            entry.AnimateIn.Play();
             AudioController.PostEvent(AudioController.Ui.ShowIcon, i * CapacityIncreaseRevealInterval + 0.25f);
         }
 
