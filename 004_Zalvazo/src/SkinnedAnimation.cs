@@ -198,6 +198,19 @@ public class SkinnedAnimation : MonoBehaviour
             }
         }
     }
+    void OnDestroy()
+    {
+        if (m_meshRenderers != null)
+        {
+            foreach (var meshRenderer in m_meshRenderers)
+            {
+                if (meshRenderer != null && meshRenderer.sharedMaterial != null && meshRenderer.sharedMaterial != SharedMaterial)
+                    Destroy(meshRenderer.sharedMaterial);
+            }
+        }
+        if (SharedMaterial != null)
+            Destroy(SharedMaterial);
+    }
     void Update()
     {
         // In step mode the frame follows DebugStepFrame and neither timer nor wrap logic runs.
@@ -430,9 +443,10 @@ public class SkinnedAnimation : MonoBehaviour
             ShowVFX = false;
 
         m_isPlaying = true;
+        bool clipChanged = clip != m_currentClip;
         // Replaying a looping clip keeps the earlier clip as previous, so OnceThenPrevious returns
         // to the right one.
-        if (m_previousClip != m_currentClip)
+        if (clipChanged)
             m_previousClip = m_currentClip;
         m_currentClip = clip;
         m_currentFrame = 0;
@@ -447,7 +461,7 @@ public class SkinnedAnimation : MonoBehaviour
 
         // Start and stop audio post only when the clip changes, so a looping clip does not
         // retrigger them each cycle.
-        if (m_previousClip != CurrentClip)
+        if (clipChanged)
         {
             if (m_previousClip != null)
                 AudioController.PostEvent(m_previousClip.AudioOnStop, owner);
