@@ -307,7 +307,7 @@ public class SkinnedModel : ScriptableObject
 				if (sharedMesh != null)
 				{
 					// The vertex offset of this renderer, used to rebase its triangle indices.
-					int count = list2.Count;
+					int count = list.Count;
 					list.AddRange(sharedMesh.vertices);
 					list2.AddRange(sharedMesh.normals);
 					list3.AddRange(sharedMesh.uv);
