@@ -72,6 +72,7 @@ public class SlapImpController : MonoBehaviour
             // Clock values are in milliseconds, so this gives whole seconds.
             long totalTimeSlapping = (SyncClock.Current - m_startedSlappingTime) / 1000L;
             TelemetryManager.LogImpSlapBuff((long)m_remainingTimeBeforeSlap, totalTimeSlapping);
+            m_remainingTimeBeforeSlap = null;
         }
     }
 
