@@ -50,6 +50,8 @@ public class SocialController
 
     protected void OnDestroy()
     {
+        if (this != SocialController.Instance)
+            return;
         RegisterEvents(false);
         GameManager.PlayerDataSet -= OnPlayerDataSet;
         ClientNet.OnPlayerReceived -= ClientNet_OnPlayerReceived;
@@ -532,6 +534,10 @@ public class SocialController
             UnlinkFacebookAccount unlinkAccount = new UnlinkFacebookAccount();
             unlinkAccount.facebook_id = m_facebookId;
             ClientNet.SendMessageToUEP(MessageType.MsgType_UnlinkFacebookAccount, unlinkAccount);
+
+            PlayerPrefs.DeleteKey("FACEBOOK_ID_KEY");
+            PlayerPrefs.Save();
+            m_facebookId = string.Empty;
         }
     }
 
