@@ -50,10 +50,10 @@ public class SoundEffect : MonoBehaviour
     {
         foreach (DelayedSound sound in Sounds)
         {
-            if (sound.Loop)
+            if (sound.Loop && sound.Played)
             {
                 // Looping sounds never stop on their own, so the end variant is posted on destroy,
-                // whether or not the loop ever started.
+                // once the loop has started.
                 AudioController.SetSwitch(AudioController.Groups.Component, AudioController.Components.S2End, gameObject);
                 AudioController.PostEvent(sound.Sound, gameObject);
             }
