@@ -90,7 +90,10 @@ public class Spell : IInputListener, ITurnObject
 
 		// SpellBehaviors that need to End early will look for ending conditions whenever the turn manager calls their CombatUpdate()
 		if (GameManager.CombatManager != null)
+		{
+			GameManager.CombatManager.OnCombatEnd -= CombatManager_OnCombatEnd;
 			GameManager.CombatManager.OnCombatEnd += CombatManager_OnCombatEnd; 
+		}
 	}
 
 	public void CancelSpell()
@@ -297,7 +300,10 @@ public class Spell : IInputListener, ITurnObject
 	private void OnSpellFinished()
 	{
 		// Removes the spell from turns, ends the spell time scale and resets the light. The
-		// combat-end handler is not unsubscribed here.
+		// combat-end handler is unsubscribed here.
+		if (GameManager.CombatManager != null)
+			GameManager.CombatManager.OnCombatEnd -= CombatManager_OnCombatEnd;
+
 		GameManager.TurnManager.Remove(this);
 
 		TimeScaleManager.EndTimeScale(TimeScaleSource.Spell);
