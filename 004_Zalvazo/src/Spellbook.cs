@@ -112,7 +112,7 @@ public class Spellbook
 			// Behaviors are cloned so that boosts applied to this cast leave the shared spell data
 			// unchanged.
 			BehaviorBase clone = behavior.Clone();
-			clone.ApplyBoosts(Creature.TeamType.Defensive);
+			clone.ApplyBoosts(GameManager.DefenseRaid == null ? Creature.TeamType.Offensive : Creature.TeamType.Defensive);
 			m_activeSpell.Behaviors.Add(clone);
 		}
 
