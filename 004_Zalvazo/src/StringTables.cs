@@ -238,7 +238,7 @@ public static class StringTables
 
     private static string GetPlatformLanguageCode()
     {
-        AndroidJavaClass  jcLanguage = new AndroidJavaClass  ("java.util.Locale");
+        using (AndroidJavaClass  jcLanguage = new AndroidJavaClass  ("java.util.Locale"))
         using (AndroidJavaObject joLanguage = jcLanguage.CallStatic<AndroidJavaObject>("getDefault"))
         {
             return joLanguage.Call<string>("toString");
