@@ -373,12 +373,14 @@ public class SummonWindow : FullScreenUIWindow {
     }
 
     private void RefreshQueue() {
-        // Merges stacks by creature type and skips empty ones. If two stacks share a type, the
-        // later count overwrites the earlier one.
+        // Merges stacks by creature type and skips empty ones. If two stacks share a type, their
+        // counts are added together.
         Dictionary<string, uint> summonQueue = new Dictionary<string, uint>();
         foreach (PlayerData.SummonStack stack in GameManager.CurrentPlayer.summon_queue) {
             if (stack.count > 0) {
-                summonQueue[stack.creature_type] = stack.count;
+                uint existing;
+                summonQueue.TryGetValue(stack.creature_type, out existing);
+                summonQueue[stack.creature_type] = existing + stack.count;
             }
         }
 
