@@ -176,9 +176,9 @@ public class SummonWindowPortal : MonoBehaviour {
         if (pendingTouch != null) {
             // If the hold already fired, the release does nothing, so a long press never causes an
             // extra cancel.
-            if (!pendingTouch.Canceled) {
-                OnCancel(pendingTouch.CreatureType);
+            if (!pendingTouch.Canceled && IsPortalActive && pendingTouch.CreatureType == m_portal.creature_type) {
                 isBeingHeld = false;
+                OnCancel(pendingTouch.CreatureType);
             }
             pendingTouch = null;
         }
