@@ -129,11 +129,12 @@ public class SyncState : IGameState {
         // the client showed survives this sync. If no player existed at start, this sets gems to
         // zero.
         player.gems = m_cachedGems; //don't overwrite the gem balance until the server has received a timestamp from us
+        if (GameManager.CurrentPlayer != null) ClientNet.OnNameDungeonResponseReceived -= GameManager.CurrentPlayer.DungeonNameChanged;
         GameManager.CurrentPlayer = player;
         m_gotPlayerData = true;
 
-        // Subscribes to dungeon name changes on every player received and nothing here
-        // unsubscribes, so each sync adds another handler.
+        // Subscribes the new player to dungeon name changes; the previous player's handler is
+        // removed before the player is replaced.
         if (GameManager.CurrentPlayer != null)
         {
             ClientNet.OnNameDungeonResponseReceived += GameManager.CurrentPlayer.DungeonNameChanged;
@@ -189,6 +190,7 @@ public class SyncState : IGameState {
     {
         GameManager.CsNotifications = noteData;
         m_gotNotifications = true;
+        CheckForGameStart();
     }
 
     private void OnShowSpenderConversionOffer(dkprotocol.ShowSpenderConversionOffer msg)
@@ -206,8 +208,7 @@ public class SyncState : IGameState {
     private void CheckForGameStart()
     {
         // All four responses are needed before leaving; each handler sets its flag and calls here,
-        // so arrival order does not matter. Notifications do not call here, so they must arrive
-        // before the last of the other three.
+        // so arrival order does not matter.
         if (m_gotPlayerData && m_gotSyncClock && m_gotOverrideResponse && m_gotNotifications)
         {
             if (SocialController.isDeviceAmazon())
