@@ -73,8 +73,9 @@ public class TelemetryManager : MonoBehaviour
         else
         {
             // Resuming starts a new single-player session. This resets the start time used by
-            // LogSinglePlayerTimeSpent.
+            // LogSinglePlayerTimeSpent, and the game-only clock so background time is not counted.
             LogSinglePlayerStartGame();
+            m_gameSessionStartTime = SyncClock.Current;
 
             // The URL that brought the app to the foreground is handed over through a pref. An
             // empty value means the resume was not from a URL.
@@ -653,8 +654,8 @@ public class TelemetryManager : MonoBehaviour
             // time to measure from.
             PlayerPrefs.SetString( "versionSavedOnStart", ClientNet.VersionString );
             PlayerPrefs.SetString( m_timeStartAtLevelPrefString, SyncClock.Current.ToString() );
-            // The game-only time counter starts at "0". SaveGameSessionTime adds to it only when
-            // the stored value is non-zero.
+            // The game-only time counter starts at "0". SaveGameSessionTime adds to it once the
+            // session clock has started.
             PlayerPrefs.SetString( m_gameOnlyTimePrefString, "0" );
         }
         else if( string.IsNullOrEmpty( lastSavedClientVersion ) || !lastSavedClientVersion.Equals( ClientNet.VersionString ) )
@@ -1012,8 +1013,8 @@ public class TelemetryManager : MonoBehaviour
     public static void SaveGameSessionTime()
     {
         long gameTimeSecs = GetPlayerPrefStringAsLong( m_gameOnlyTimePrefString );
-        // Time is added only to a non-zero stored total. A stored "0" or a missing value stays 0.
-        if( gameTimeSecs != 0 )
+        // Time is added only once the session clock has started.
+        if( m_gameSessionStartTime > 0 )
         {
             gameTimeSecs += ( SyncClock.Current - m_gameSessionStartTime ) / DateTimeUtil.MILLISECONDS_PER_SECOND;
         }
@@ -1096,7 +1097,8 @@ public class TelemetryManager : MonoBehaviour
         // example, "1/0".
         string wasRevenge = GameManager.CurrentPlayer.m_playerIsSeekingRevenge ? "1" : "0";
         wasRevenge += "/";
-        wasRevenge += m_revengeCapturedImmortalPlayerId == ClientNet.MatchedPlayerId ? "1" : "0";
+        bool recapturingImmortal = m_revengeCapturedImmortalPlayerId == ClientNet.MatchedPlayerId;
+        wasRevenge += recapturingImmortal ? "1" : "0";
         // The stored revenge ID is cleared after it is read, so it applies to one raid only.
         SetRevengeCapturedImmortalPlayerId( 0 );
 
@@ -1123,7 +1125,7 @@ public class TelemetryManager : MonoBehaviour
                 "was_revenge", GameManager.CurrentPlayer.m_playerIsSeekingRevenge ? "true" : "false"
             },
             {
-                "recapturing_immortal", m_revengeCapturedImmortalPlayerId == ClientNet.MatchedPlayerId ? "true" : "false"
+                "recapturing_immortal", recapturingImmortal ? "true" : "false"
             },
             {
                 "evil_gain_loss", GetEvilGainLoss()
