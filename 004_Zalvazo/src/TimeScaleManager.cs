@@ -88,8 +88,9 @@ public static class TimeScaleManager
 			}
 		}
 
-		// Posted on every end with a non-empty list, even when nothing matched the caller.
-		AudioController.PostEvent(AudioController.Global.FastForwardOff);
+		// Posted only for fast-forward ends with a non-empty list, even when nothing matched the caller.
+		if (source == TimeScaleSource.FastForward)
+			AudioController.PostEvent(AudioController.Global.FastForwardOff);
 
 		SetHighestPriorityTimeScale();
 	}
