@@ -11,8 +11,9 @@ public class TimedDisable : MonoBehaviour
         m_elapsed += Time.deltaTime;
         if (m_elapsed > delay)
         {
-            // Only deactivates and never resets m_elapsed, so on reactivation it turns off again
-            // on the next frame.
+            // Resets m_elapsed before deactivating, so on reactivation it waits the full delay
+            // again.
+            m_elapsed = 0f;
             gameObject.SetActive(false);
         }
 	}
