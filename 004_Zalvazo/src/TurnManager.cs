@@ -44,6 +44,7 @@ public class TurnManager
 	{
 		m_turnObjects.Clear();
 		m_turnObjectsPendingRemoval.Clear();
+		m_turnObjectsPendingAdd.Clear();
 		
 		// Resets numbering so the next DoTurn runs as turn 0; replay events are matched against
 		// this counter.
