@@ -33,6 +33,11 @@ public class TutorialDataFactory
 	{
 		TextAsset textAsset = BundleManager.LoadTutorialData("hint_data");
 
+		if (!textAsset)
+		{
+			return new HintData();
+		}
+
 		HintData hintData = JsonConvert.DeserializeObject<HintData>(textAsset.text);
 
 		return hintData;
