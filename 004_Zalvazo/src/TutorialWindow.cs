@@ -449,11 +449,11 @@ public class TutorialWindow : MonoBehaviour
 		}
 
 		// set the correct position.
-		Vector3 newPosition = new Vector3(0.0f, 0.0f, ArrowObject.transform.position.z);
+		Vector3 newPosition = new Vector3(0.0f, 0.0f, ArrowObject.transform.localPosition.z);
 
 		// move to desired location.
 		ArrowObject.transform.localPosition = newPosition;
-		// z keeps the hand's world depth, then the per-gesture offset is added.
+		// z keeps the hand's local depth, then the per-gesture offset is added.
 		ArrowObject.transform.localPosition += offset;
 
 		// rotate
