@@ -143,13 +143,13 @@ public class UIGrid_Shop : MonoBehaviour
 		{
 			Vector3 colliderSize = collider.size;
 
-			// maxPerLine 0 makes this infinity; count includes inactive children.
-			float count = (float)myTrans.childCount / (float)maxPerLine;
+			// maxPerLine 0 means a single line; count includes inactive children.
+			float count = maxPerLine > 0 ? (float)myTrans.childCount / (float)maxPerLine : 1f;
 
 			if ( arrangement == Arrangement.Horizontal )
 			{
-				// The height uses x, the column within the last row, not the row count.
-				colliderSize.y = ( cellHeight + itemSpacing ) * ( x + 1 ) * scale;
+				// The height uses the row count, with a partly filled last row counted as a row.
+				colliderSize.y = ( cellHeight + itemSpacing ) * ( x > 0 ? y + 1 : Mathf.Max( y, 1 ) ) * scale;
 				colliderSize.x = panel.clipRange.z;
 			}
 			else
