@@ -134,6 +134,10 @@ public class UIImage : MonoBehaviour
 					if (asset == null)
 						return (false);
 					
+					if (Release(m_path) && Texture.mainTexture != null && Texture.mainTexture != asset)
+					{
+						Resources.UnloadAsset(Texture.mainTexture);
+					}
 					m_path = path;
 					Retain(m_path);
 					Texture.mainTexture = asset;
@@ -346,10 +350,11 @@ public class UIImage : MonoBehaviour
 		{ return m_imageName; }
 		set
 		{
-			// An empty value clears the image but leaves m_imageName unchanged, so setting the
-			// same name afterwards does not reload.
+			// An empty value clears the image and the stored name, so setting the same name
+			// afterwards reloads it.
 			if (string.IsNullOrEmpty(value))
 			{
+				m_imageName = value;
 				Clear();
 				return;
 			}
