@@ -68,8 +68,8 @@ public class UIShrinkKeepingRatio : MonoBehaviour {
         float newScaleFactor = Mathf.Min(newScale.x / size.x, newScale.y / size.y);
         transform.localScale = new Vector3(newScaleFactor,newScaleFactor,newScaleFactor);
 
-        // With RunOnce the component removes itself after the first fit, so later screen changes
+        // With RunOnce the component removes itself after the first fit in play mode, so later screen changes
         // are not followed.
-        if (RunOnce) { Object.Destroy(this); }
+        if (RunOnce && Application.isPlaying) { Object.Destroy(this); }
     }
 }
