@@ -108,7 +108,10 @@ public class UnitInfo : MonoBehaviour
 
         m_unit = building;
 
-        RegisterForUnitEvents(true);
+        if (isActiveAndEnabled)
+        {
+            RegisterForUnitEvents(true);
+        }
 
         Refresh();
     }
