@@ -181,6 +181,13 @@ public class VictoryDefeatIcons : VictoryDefeatWidget
       RankReveal.Reset();
       RankReveal.LastFrame();
 
+      if (m_isChallenge == true)
+      {
+        RewardObject.SetActive(true);
+        RewardReveal.Reset();
+        RewardReveal.LastFrame();
+      }
+
       // The rank-details label is hidden here because IconResposition would have hidden it before
       // repositioning.
       if (HasLeagueRankChanged())
@@ -210,6 +217,7 @@ public class VictoryDefeatIcons : VictoryDefeatWidget
     {
       // Any challenge data marks this battle as a challenge, and the reward detail text starts
       // empty.
+      m_isChallenge = false;
       if (GameManager.ChallengeData != null)
       {
         m_isChallenge = true;
