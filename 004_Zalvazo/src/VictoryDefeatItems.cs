@@ -476,6 +476,11 @@ public class VictoryDefeatItems : VictoryDefeatWidget
     /// </summary>
     private float SetupProgressBar(string spell)
     {
+      m_spellLeveledUp = false;
+      m_spellStartXp = 0;
+      m_spellEndXp = 0;
+      m_spellXpGain = 0;
+      m_spellMaxXp = 1;
       if (GameManager.CoreData == null || GameManager.CurrentPlayer == null)
       {
         return 0f;
