@@ -127,6 +127,11 @@ public class VisitDungeonState : IGameState {
         if (msg.success && msg.jsonSpecified)
         {
             PlayerData player = JsonConvert.DeserializeObject<PlayerData>(msg.json);
+            if (player == null)
+            {
+                GameStateMachine.GameState = new SyncState(SyncState.SyncType.Build_Mode);
+                return;
+            }
             player.dungeon_name = DkUtil.SanitizePlayerInput(player.dungeon_name);
             player.guild_name = DkUtil.SanitizePlayerInput(player.guild_name);
             //Sanitize all combat summaries
@@ -140,7 +145,7 @@ public class VisitDungeonState : IGameState {
                 cs.player_name = DkUtil.SanitizePlayerInput(cs.player_name);
             }
             
-            // This null check comes after the player was already used for sanitizing.
+            // A null player has already gone back to a normal build sync above.
             if (player != null)
             {
                 GameManager.CurrentPlayer = player;
