@@ -48,7 +48,7 @@ namespace Zalvazo.TcpNet
             TcpClient tcp = new TcpClient();
             IAsyncResult asyncResult = null;
         
-            asyncResult = tcp.BeginConnect(host, port, (ar) => { if(ar != null) { TcpClient tc = (TcpClient)ar.AsyncState; if(tc != null && tc.Client != null) { tc.EndConnect(ar); } } }, null);
+            asyncResult = tcp.BeginConnect(host, port, (ar) => { if(ar != null) { TcpClient tc = (TcpClient)ar.AsyncState; if(tc != null && tc.Client != null) { try { tc.EndConnect(ar); } catch { } } } }, tcp);
 
             try
             {
@@ -223,7 +223,9 @@ namespace Zalvazo.TcpNet
             try
             {
                 IPEndPoint ipep = (IPEndPoint)_tcp.Client.RemoteEndPoint;
+                TcpClient oldTcp = _tcp;
                 _tcp = new TcpClient(ipep.Address.ToString(), ipep.Port);
+                oldTcp.Close();
             }
             catch
             {
@@ -283,6 +285,7 @@ namespace Zalvazo.TcpNet
             }
             catch
             {
+                return false;
             }
 
             _inboundHeader.ResetParse();
@@ -451,7 +454,7 @@ namespace Zalvazo.TcpNet
                 }
                 catch 
                 {
-
+                    return false;
                 }
             }
 
