@@ -31,7 +31,7 @@ namespace Zalvazo.TcpNet
 
         public DataSerializeBuffer(byte[] data)
         {
-            _data = new MemoryStream(data);
+            _data = new MemoryStream(data, 0, data.Length, true, true);
             _writer = new BinaryWriter(_data);
             _reader = new BinaryReader(_data);
             
@@ -102,7 +102,6 @@ namespace Zalvazo.TcpNet
         public void Skip(int bytes)
         {
             _writer.Seek(bytes, SeekOrigin.Current);
-            _reader.ReadBytes(bytes);
         }
 
         /// <summary>
@@ -599,7 +598,7 @@ namespace Zalvazo.TcpNet
         /// </summary>
         private void EnlargeBuffer(int bytes)
         {
-            while (_data.Capacity < (_data.Length + bytes))
+            while (_data.Capacity < (_data.Position + bytes))
             {
                 _data.Capacity += 512;
             }
