@@ -1,4 +1,4 @@
-// The host's part of the BuildDungeon HUD for building up the dungeon (jobs 7-27): the HUD's shop, upgrades and
+// The host's part of the BuildDungeon HUD for building up the dungeon: the HUD's shop, upgrades and
 // summon buttons, the mana, imp, gold, stone and gems meters (with the help bubble), the building's action panel
 // (UnitInfo) and the dig's (DigInfo) with their buttons, and the windows they open: rearm, upgrade, quick-upgrade list,
 // shop, summon, the building's stats (UnitInfoWindow); the build cursor's confirm and cancel buttons. It stands in for
