@@ -8,7 +8,7 @@ using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
 
-// Jobs 7-27 (building up the dungeon, the army, spells and immortals): each through the game's own
+// Building up the dungeon, the army, spells and immortals: each through the game's own
 // controller or window code as the host joins it, in-process on the engine stand-in (the host's
 // scenes), against the server stand-in on loopback (its own address, 127.0.0.9, and save folder).
 // One login serves the class; each test works on its own tiles, buildings and creatures.
@@ -118,7 +118,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
 
     int Rock(int x, int y) { return (int)m_s.Dungeon["rocks"][x][y]; }
 
-    // Job 1, typed: the dungeon's mesh patches are made; the HUD's gold, stone and gems meters hold the player's
+    // Typed: the dungeon's mesh patches are made; the HUD's gold, stone and gems meters hold the player's
     // balances, the imp meter its idle imps; a tap on the gold meter's icon shows the gold help bubble with the storage cap,
     // a tap off the dungeon closes it.
     [Fact]
@@ -143,7 +143,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         return ((JArray)m_s.Dungeon["dig_tags"]).OfType<JObject>().FirstOrDefault(t => (int)t["position"]["x"] == x && (int)t["position"]["y"] == y);
     }
 
-    // Jobs 7 and 8, typed: a tap on soft rock queues a dig, an imp starts it; a tap on the dig opens its panel,
+    // Typed: a tap on soft rock queues a dig, an imp starts it; a tap on the dig opens its panel,
     // whose rush flattens the rock for gems (the server's record too); a second dig cancelled from its panel
     // leaves the rock.
     [Fact]
@@ -174,7 +174,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         return ((JArray)m_s.Dungeon["buildings"]).OfType<JObject>().FirstOrDefault(b => (int)b["position"]["x"] == x && (int)b["position"]["y"] == y);
     }
 
-    // Jobs 9 and 14, typed: the shop's defence page sells a spike trap; its build cursor, dragged onto open floor
+    // Typed: the shop's defence page sells a spike trap; its build cursor, dragged onto open floor
     // and confirmed, twice, puts two traps under construction, paid for (on the server's record too). One,
     // selected and cancelled from its panel and confirmed in the dialog, is removed there and half its cost refunded.
     [Fact]
@@ -219,7 +219,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         return GameManager.Layout.Buildings.Find(b => b.Type == type);
     }
 
-    // Job 13, typed: the trap, held and dragged to open floor, moves there on release; the gold mine, held and
+    // Typed: the trap, held and dragged to open floor, moves there on release; the gold mine, held and
     // dragged onto the stone quarry, swaps the two (on the server's record too).
     [Fact]
     public void MoveATrapAndSwapTwoRooms()
@@ -239,7 +239,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
             && (string)BuildingAt(mineAt.x, mineAt.y)["type"] == "stone_quarry"), "SwapBuildings not recorded");
     }
 
-    // Jobs 10, 11 and 12, typed: a tap harvests the stone quarry's stone, the next selects it; its panel's upgrade
+    // Typed: a tap harvests the stone quarry's stone, the next selects it; its panel's upgrade
     // button opens the upgrade window, whose purchase button pays for the claim and starts it. The
     // quick-upgrade list (the HUD's upgrades button) then offers the job, and its card rushes it for gems
     // to the next tier (on the server's record too).
@@ -279,7 +279,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 27, typed: with mana spent (as a raid's spells leave it: the client's meter and the server's record),
+    // Typed: with mana spent (as a raid's spells leave it: the client's meter and the server's record),
     // the mana meter's add button shows the refill offer, whose purchase fills the meter to its cap for gems
     // (on the server's record too); a full meter offers no refill.
     [Fact]
@@ -299,7 +299,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Null(GameObject.Find("UI Root/HUD/ManaMeter/AddResourceButton"));
     }
 
-    // Job 22, typed: the summon window's creature grid lays out its minion and immortal tables as it opens.
+    // Typed: the summon window's creature grid lays out its minion and immortal tables as it opens.
     [Fact]
     public void TheSummonWindowLaysOutItsCreatureTables()
     {
@@ -333,7 +333,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         return ((JArray)m_s.Player["army"]["army_list"]).OfType<JObject>().Where(c => (string)c["creature"] == creature).Sum(c => (int)c["count"]);
     }
 
-    // Jobs 22 and 23: three goblins summoned by typed clicks in the summon window (the HUD's summon button)
+    // Three goblins summoned by typed clicks in the summon window (the HUD's summon button)
     // fill both portals and the queue and are paid for; one refunded from the queue (typed: its row's cancel button)
     // and one from a portal give their gold back; the window's rush button sends the last into the army for the
     // client's gems (on the server's record too).
@@ -415,7 +415,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         return room;
     }
 
-    // Job 24, typed: a training room bought from the shop and rushed; its panel's training button opens the
+    // Typed: a training room bought from the shop and rushed; its panel's training button opens the
     // training room, where the goblin picked and trained starts the training (paid, on the server's record);
     // a second pick while it runs is refused; cancelled (confirmed in the dialog) it ends; trained again and
     // rushed, the goblin reaches tier 1 for gems (on the server's record too).
@@ -465,7 +465,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         }
     }
 
-    // Job 25, typed: a library bought from the shop (on room dug out beside the floor: rooms keep a tile apart, and
+    // Typed: a library bought from the shop (on room dug out beside the floor: rooms keep a tile apart, and
     // the one spot the starting dungeon leaves for a room holds the training room) and rushed; its library button
     // opens the spell list, where heal picked and researched (the gold short bought with gems) starts the research
     // (on the server's record); rushed, heal becomes known for gems (on the server's record too).
@@ -491,7 +491,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 26, typed: a guard post bought from the shop (on room dug out beside the floor, as the library's) and
+    // Typed: a guard post bought from the shop (on room dug out beside the floor, as the library's) and
     // rushed; its immortals button opens the immortals window, where the warlock picked and bought is hired after
     // the purchase's countdown, unless cancelled in it; hired and set active, it guards the dungeon (on the server's
     // record too).
@@ -523,7 +523,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 26, typed: the active immortal knocked down (set up by code as a lost defence leaves it: the client's
+    // Typed: the active immortal knocked down (set up by code as a lost defence leaves it: the client's
     // army and the server's record); in the guard post's immortals window its revive is rushed for gems, and the
     // server's reply leaves it standing.
     [Fact]
@@ -549,7 +549,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 17, typed: the lair's panel's bolster button opens the bolster window; every free imp added (one more is
+    // Typed: the lair's panel's bolster button opens the bolster window; every free imp added (one more is
     // refused: none is free). Their gold is more than is left: the prompt offers the rest for gems; refused, nothing
     // happens; accepted, the imps bolster the lair; then one is taken off again (on the server's record too).
     [Fact]
@@ -586,7 +586,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.True(m_s.Until(() => (int)BuildingAt(x, y)["num_bolstering_imps"] == free - 1), "RemoveBolsteringImp not recorded");
     }
 
-    // Job 15, typed: a tap on the gold mine's resource icon collects what it has made since the account
+    // Typed: a tap on the gold mine's resource icon collects what it has made since the account
     // began into the gold meter (on the server's record too); its claim icon then floats over it.
     [Fact]
     public void CollectGoldFromTheMine()
@@ -605,7 +605,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.DoesNotContain(m_s.Exceptions, e => e.Contains("BuildingPopup"));
     }
 
-    // Job 20, typed: a tap on the lair selects it and its panel shows; the panel's info button opens its stats window
+    // Typed: a tap on the lair selects it and its panel shows; the panel's info button opens its stats window
     // with its name and hit points; the back key closes it.
     [Fact]
     public void TapTheLairForItsInfo()
@@ -623,7 +623,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Job 16: the moved spike trap, spent as a defended raid leaves it (its record and the client's
+    // The moved spike trap, spent as a defended raid leaves it (its record and the client's
     // data), is rearmed alone from its panel's rearm button (typed), then spent again and rearmed with
     // "rearm all" and the rearm window's confirm (typed; on the server's record too).
     [Fact]
@@ -652,7 +652,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         }
     }
 
-    // Job 18, typed (late: the upgrade it lets through keeps an imp busy): with no imp free (two digs queued),
+    // Typed (late: the upgrade it lets through keeps an imp busy): with no imp free (two digs queued),
     // the gold mine's claim offers a third imp for gems; bought (after the gem countdown) it joins the workers
     // and the claim goes ahead (on the server's record too).
     [Fact]
@@ -677,7 +677,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
             Assert.True((long)m_s.Player["gems"] <= gems - 250, "the imp cost no gems");
     }
 
-    // Job 21, typed: a drag across the dungeon pans the camera the other way; two touches drawn apart zoom it in.
+    // Typed: a drag across the dungeon pans the camera the other way; two touches drawn apart zoom it in.
     [Fact]
     public void DragPansTheCamera()
     {
@@ -689,7 +689,7 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.True(m_s.Until(() => Camera.main.transform.position.y < y - 0.5f), "the pinch did not zoom in");
     }
 
-    // Job 19, typed: the imp meter's add button opens the shop's imps page; a swipe above an imp slaps nothing, a swipe
+    // Typed: the imp meter's add button opens the shop's imps page; a swipe above an imp slaps nothing, a swipe
     // across it slaps it: the speed buff runs for the imps' slap duration (on the server's record too) and the local
     // notification of its end is scheduled.
     [Fact]
@@ -715,14 +715,14 @@ public class BuildJobsTests : IClassFixture<BuildJobsSession>
         Assert.Equal(BuildUIController.State.Initial, BuildUIController.CurrentState);
     }
 
-    // Jobs 11 and 68, typed: the heart's upgrade from its panel charges the one currency the client's cost names, its
+    // Typed: the heart's upgrade from its panel charges the one currency the client's cost names, its
     // gold (on the server's record too); rushed, the unlock window pages through what its tier unlocks, then the tier's
     // achievement shows.
     [Fact]
     public void UpgradeTheHeartForItsGoldAloneAndPageThroughItsUnlocks()
     {
         Building heart = Owned("dungeon_heart");
-        // An imp comes free first (job 18's digs end): with none free, the purchase offers a rush instead.
+        // An imp comes free first (the digs queued for buying an imp end): with none free, the purchase offers a rush instead.
         Assert.True(m_s.Until(() => GameManager.JobManager.CountFreeWorkers > 0, 30), "no imp came free");
         lock (m_s.Server.Accounts.Lock)
             m_s.Player["gold"] = m_s.Player["stone"] = 5000;

@@ -30,12 +30,12 @@ public sealed class EconomyGuildSession : IDisposable
         Host.Commands input = new Host.Commands();
         Assert.True(HostLogin.Login(input), "not in build mode: " + Host.Commands.Screen());
         MyId = Server.Accounts.All().Single().AccountId;
-        // The free gems for connecting a platform account are offered first (job 51): the keeper declines (the
+        // The free gems for connecting a platform account are offered first: the keeper declines (the
         // platform sign-in stand-in is always signed out, so connecting fails); nothing is granted.
         DialogWindow dialog = MonoSingleton<DialogWindow>.Instance;
         IncentiveShown = EconomyGuildJobsTests.Pump(() => dialog.Window.activeInHierarchy && dialog.Title.text == StringTables.Ui["DIALOG_SOCIAL_INCENTIVE_GEMS_TITLE"], 10);
         input.Run("click Button2", 0);
-        // The special offer the server pushed at sync pops up over the dungeon (job 50): the keeper continues.
+        // The special offer the server pushed at sync pops up over the dungeon: the keeper continues.
         SpenderConversionOfferWindow offer = UnityEngine.Object.FindObjectOfType<SpenderConversionOfferController>().OfferWindow;
         OfferShown = EconomyGuildJobsTests.Pump(() => offer.gameObject.activeInHierarchy, 10);
         OfferScreen = Host.Commands.Screen() + " tut=" + MonoSingleton<TutorialController>.Instance.InHint + MonoSingleton<TutorialController>.Instance.InAnyTutorial + " aq=" + ActionQueue.Length + " ach=" + GameManager.CurrentPlayer.GetCachedAchievements().Count + " dlg=" + DialogWindow.IsShowing() + " mtx=" + MTXResolutionCache.AllowNewPurchase();
@@ -62,7 +62,7 @@ public sealed class EconomyGuildSession : IDisposable
     }
 }
 
-// Jobs 47-64 (shop and economy, guilds and tournaments): each through the game's own controller or
+// Shop and economy, guilds and tournaments: each through the game's own controller or
 // window code, in-process on the engine stand-in, against the server stand-in on loopback.
 public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
 {
@@ -569,7 +569,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         Assert.DoesNotContain("damn", said);
     }
 
-    // Job 61, typed: the hall's donate button opens the troop dialog; two goblins tapped and donated (after the
+    // Typed: the hall's donate button opens the troop dialog; two goblins tapped and donated (after the
     // action's countdown) leave the keeper's army for the guild's, and the cooldown that starts is bought off
     // with gems from its overlay (after the rush countdown). Tapped more often than the keeper has goblins,
     // only the goblins there are queued: the rest are donated.
@@ -600,7 +600,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
         Assert.Equal(had, (int)Guild()["army"]["goblin"]);
     }
 
-    // Job 61, typed: with other members' goblins in the guild's pool, the guild lair's panel opens the withdraw
+    // Typed: with other members' goblins in the guild's pool, the guild lair's panel opens the withdraw
     // dialog; two goblins tapped and withdrawn (after the action's countdown) join the keeper's guild army from the
     // pool, and the cooldown is bought off with gems.
     [Fact]
@@ -692,7 +692,7 @@ public class EconomyGuildJobsTests : IClassFixture<EconomyGuildSession>
             .First(g => ((JArray)g["members"]).Any(m => (ulong)m["account"] == m_session.MyId));
     }
 
-    // Job 62, typed: the perks view (from the roster) offers the donation only once the guild has reached the next
+    // Typed: the perks view (from the roster) offers the donation only once the guild has reached the next
     // perk's level: its level follows the achievement ranks the members have earned (a hundred combat points earn
     // the first). Donating the gold the perk still needs with too little gold shows the gold prompt; the rest
     // bought there with gems, the donation goes on: the keeper's gold goes to the guild, the perk bar fills.

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 38-43 (PvE campaign attack and defence, challenges, test raids), each by the user's typed input
+// PvE campaign attack and defence, challenges and test raids, each by the user's typed input
 // from its UI entry, in-process on the engine stand-in (the host's scenes), against the server
 // stand-in on loopback (its own address, 127.0.0.15, and save folder).
 public class PveJobsTests : IClassFixture<PveJobsTests.Session>

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 28-46 (raids, combat, replays and visits): each through the game's own UI handler or
+// Raids, combat, replays and visits: each through the game's own UI handler or
 // controller, in-process on the engine stand-in (the host's scenes), against the server stand-in
 // on loopback (its own address, 127.0.0.10, and save folder).
 public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
@@ -514,7 +514,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(InDungeon(), Host.Commands.Screen());
     }
 
-    // Jobs 42, 43: a test raid left by the leave button and its prompt before any action goes straight home.
+    // A test raid left by the leave button and its prompt before any action goes straight home.
     [Fact]
     public void Job42_TypedTestRaidLeftBeforeAnyActionGoesHome()
     {
@@ -583,7 +583,7 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         Assert.True(GameManager.CurrentPlayer.IsBoostActive(BoostType.BT_GEM_BOOST));
     }
 
-    // Jobs 43 and 46 from the friends list (its link): signed in to the social network there (its legal notice, yes), the list
+    // A visit and a test raid from the friends list (its link): signed in to the social network there (its legal notice, yes), the list
     // opened again shows the friend the setting names; their dungeon visited, then test-raided.
     [Fact]
     public void Job43_46_TypedVisitThenTestRaidOfAFriendsDungeonFromTheFriendsList()

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 44-46 (replays, revenge, visits) by typed input on the host's scenes, in-process on the engine
+// Replays, revenge and visits by typed input on the host's scenes, in-process on the engine
 // stand-in, against the server stand-in on loopback (its own address, 127.0.0.13, and save folder).
 public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
 {

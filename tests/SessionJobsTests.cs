@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs of the session, progression, notification, settings and social area (flow.md §2, jobs 2-6, 65-82),
+// Jobs of the session, progression, notification, settings and social area,
 // through the game's own handlers in-process against the server stand-in on loopback (127.0.0.12).
 public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
 {
@@ -21,7 +21,7 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         public Session()
         {
             Start();
-            // The fourth start: the ringtone offer comes up (job 2); the user puts it off.
+            // The fourth start: the ringtone offer comes up; the user puts it off.
             HostLogin.Title(m_dir, () => PlayerPrefs.SetInt("ringtone_launch_count", 4));
             Host.Commands user = new Host.Commands();
             RingtoneOffered = Pump(() => LoadingScreen.IsRingtoneDialogActive(), 20);

@@ -7,7 +7,7 @@ using Xunit;
 // The engine stand-in is static and the client's login port is fixed: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The first job (issue 8), in-process: the host's scenes and typed input on the engine stand-in, against
+// The first job, in-process: the host's scenes and typed input on the engine stand-in, against
 // the server stand-in on loopback, from the title screen to the HUD over the player's dungeon.
 public class StartTests : IDisposable
 {

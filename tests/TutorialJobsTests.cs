@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The first-time tutorial (flow.md §2, job 4) by the user's typed input on the host, against the server stand-in on
+// The first-time tutorial by the user's typed input on the host, against the server stand-in on
 // loopback (127.0.0.14) started with --tutorial 1: a new account logs in at the tutorial's welcome step.
 public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
 {
