@@ -290,9 +290,9 @@ public class CoreData
     {
         if (DkUtil.InAnyTutorial)
         {
-            int milliseconds;
-            if (MonoSingleton<TutorialController>.Instance.TryGetDigTimeOverride(out milliseconds))
-                return (uint)(milliseconds * 1000L);
+            int seconds;
+            if (MonoSingleton<TutorialController>.Instance.TryGetDigTimeOverride(out seconds))
+                return (uint)(seconds * 1000L);
         }
 
         switch (tileType)
