@@ -94,4 +94,18 @@ public class ProtocolTests
         Assert.True(msg.success);
         Assert.Equal(body, Bytes(msg));
     }
+
+    [Fact]
+    public void DataSerializeBufferReadsAReceivedFrameAfterASkipAndPacksOverItsBytes()
+    {
+        // A received frame: a 2-byte field to skip, then varint fields 3 and 4.
+        var frame = new Zalvazo.TcpNet.DataSerializeBuffer(new byte[] { 0xAA, 0xBB, 3, 4, 5, 6 });
+        frame.Skip(2);
+        Assert.Equal(3U, frame.ParseVarUInt32());
+        Assert.Equal(4U, frame.ParseVarUInt32());
+        // Packing over its existing bytes (length == capacity) writes in place; Buffer hands back the bytes.
+        frame.ResetParse();
+        frame.PackUInt8(9);
+        Assert.Equal(new byte[] { 9, 0xBB, 3, 4, 5, 6 }, frame.Buffer);
+    }
 }
