@@ -67,50 +67,50 @@ public class PerkPipBar : MonoBehaviour
     {
         // Sorting uses CompareTo, so pips end up ordered left to right by local x, and the list
         // index matches the column position.
-        List<PerkPipBarEntryFormat> list = new List<PerkPipBarEntryFormat>(this.ColumnGrid.GetComponentsInChildren<PerkPipBarEntryFormat>());
-        int num = this.m_guildRankForLevel.Count;
-        list.Sort();
-        // num2 counts how many perk levels are already unlocked: the first required level above
+        List<PerkPipBarEntryFormat> pips = new List<PerkPipBarEntryFormat>(this.ColumnGrid.GetComponentsInChildren<PerkPipBarEntryFormat>());
+        int levelCount = this.m_guildRankForLevel.Count;
+        pips.Sort();
+        // unlockedCount counts how many perk levels are already unlocked: the first required level above
         // DisplayUnlockLevel, or every level if none is above it.
-        int num2 = this.m_guildRankForLevel.FindIndex((int guildRankNeeded) => guildRankNeeded > GuildWindowPerksView.DisplayUnlockLevel);
-        if (num2 < 0)
+        int unlockedCount = this.m_guildRankForLevel.FindIndex((int guildRankNeeded) => guildRankNeeded > GuildWindowPerksView.DisplayUnlockLevel);
+        if (unlockedCount < 0)
         {
-            num2 = num;
+            unlockedCount = levelCount;
         }
-        // num3 - 1 equals num2, the index of the next level still to unlock.
-        int num3 = num2 + 1;
-        Vector3 position = list[this.m_guildRankForLevel[0] - 1].transform.position;
-        Vector3 localScale = this.BackgroundBar.transform.localScale;
+        // nextLevelNumber - 1 equals unlockedCount, the index of the next level still to unlock.
+        int nextLevelNumber = unlockedCount + 1;
+        Vector3 position = pips[this.m_guildRankForLevel[0] - 1].transform.position;
+        Vector3 backgroundScale = this.BackgroundBar.transform.localScale;
         // The background spans from the first to the last required level's column, plus a quarter
         // column. Example: levels 2 and 6 give 60 * (6 - 2 + 0.25) = 255.
-        localScale.x = 60f * ((float)this.m_guildRankForLevel[num - 1] - (float)this.m_guildRankForLevel[0] + 0.25f);
-        this.BackgroundBar.transform.localScale = localScale;
+        backgroundScale.x = 60f * ((float)this.m_guildRankForLevel[levelCount - 1] - (float)this.m_guildRankForLevel[0] + 0.25f);
+        this.BackgroundBar.transform.localScale = backgroundScale;
         this.BackgroundBar.transform.position = position;
         this.BackgroundBar.MakePixelPerfect();
         this.BackgroundBar.MarkAsChanged();
         // The progress bar is hidden when nothing is unlocked, or when only the first level is
         // unlocked and it sits exactly at DisplayUnlockLevel, which would give a zero-length bar.
-        if (num2 == 0 || (num2 == 1 && (long)this.m_guildRankForLevel[num2 - 1] == (long)((ulong)GuildWindowPerksView.DisplayUnlockLevel)))
+        if (unlockedCount == 0 || (unlockedCount == 1 && (long)this.m_guildRankForLevel[unlockedCount - 1] == (long)((ulong)GuildWindowPerksView.DisplayUnlockLevel)))
         {
             this.ProgressBar.gameObject.SetActive(false);
         }
         else
         {
             this.ProgressBar.gameObject.SetActive(true);
-            Vector3 localScale2 = this.ProgressBar.transform.localScale;
+            Vector3 progressScale = this.ProgressBar.transform.localScale;
             // The bar ends a quarter column past the pip when the last unlocked level equals
             // DisplayUnlockLevel, and three quarters past otherwise.
-            float num4 = (this.m_guildRankForLevel[num2 - 1] != (long)((ulong)GuildWindowPerksView.DisplayUnlockLevel)) ? 0.75f : 0.25f;
+            float columnsPastPip = (this.m_guildRankForLevel[unlockedCount - 1] != (long)((ulong)GuildWindowPerksView.DisplayUnlockLevel)) ? 0.75f : 0.25f;
             // The progress bar is clamped so it never extends past the background bar.
-            localScale2.x = Mathf.Min(60f * ((float)GuildWindowPerksView.DisplayUnlockLevel - (float)this.m_guildRankForLevel[0] + num4), localScale.x);
-            this.ProgressBar.transform.localScale = localScale2;
+            progressScale.x = Mathf.Min(60f * ((float)GuildWindowPerksView.DisplayUnlockLevel - (float)this.m_guildRankForLevel[0] + columnsPastPip), backgroundScale.x);
+            this.ProgressBar.transform.localScale = progressScale;
             this.ProgressBar.transform.position = position;
             this.ProgressBar.MakePixelPerfect();
             this.ProgressBar.MarkAsChanged();
         }
         // The potential bar shows only when a next level exists and DisplayGuildLevel has already
         // reached it.
-        if (num2 == num || this.m_guildRankForLevel[num3 - 1] > (long)((ulong)GuildWindowPerksView.DisplayGuildLevel))
+        if (unlockedCount == levelCount || this.m_guildRankForLevel[nextLevelNumber - 1] > (long)((ulong)GuildWindowPerksView.DisplayGuildLevel))
         {
             this.PotentialProgressBar.gameObject.SetActive(false);
         }
@@ -119,7 +119,7 @@ public class PerkPipBar : MonoBehaviour
             this.PotentialProgressBar.gameObject.SetActive(true);
             // With nothing unlocked the potential bar stays unmirrored and unscaled. Otherwise it
             // is flipped and stretched back from the next level's pip toward DisplayUnlockLevel.
-            if (num2 == 0)
+            if (unlockedCount == 0)
             {
                 this.PotentialProgressBar.transform.rotation = Quaternion.identity;
                 this.PotentialProgressBar.GetComponent<UIAnchor>().absoluteOffset = new Vector2(-15f, 0f);
@@ -128,57 +128,57 @@ public class PerkPipBar : MonoBehaviour
             {
                 this.PotentialProgressBar.transform.rotation = Quaternion.Euler(PerkPipBar.c_MIRROR_IMAGE);
                 this.PotentialProgressBar.GetComponent<UIAnchor>().absoluteOffset = new Vector2(20.5f, 0f);
-                Vector3 localScale3 = this.PotentialProgressBar.transform.localScale;
-                localScale3.x = 60f * ((float)this.m_guildRankForLevel[num3 - 1] - (float)GuildWindowPerksView.DisplayUnlockLevel + 0.1f);
-                this.PotentialProgressBar.transform.localScale = localScale3;
+                Vector3 potentialScale = this.PotentialProgressBar.transform.localScale;
+                potentialScale.x = 60f * ((float)this.m_guildRankForLevel[nextLevelNumber - 1] - (float)GuildWindowPerksView.DisplayUnlockLevel + 0.1f);
+                this.PotentialProgressBar.transform.localScale = potentialScale;
             }
-            this.PotentialProgressBar.GetComponent<UIAnchor>().widgetContainer = list[this.m_guildRankForLevel[num3 - 1] - 1].Background;
+            this.PotentialProgressBar.GetComponent<UIAnchor>().widgetContainer = pips[this.m_guildRankForLevel[nextLevelNumber - 1] - 1].Background;
             this.PotentialProgressBar.MakePixelPerfect();
             this.PotentialProgressBar.MarkAsChanged();
         }
         // The first pip is hidden unless exactly one level is unlocked, since in that case it is
         // reused as the level indicator below.
-        if (num2 != 1)
+        if (unlockedCount != 1)
         {
-            int index = this.m_guildRankForLevel[0] - 1;
-            list[index].Enabled = false;
+            int firstPipIndex = this.m_guildRankForLevel[0] - 1;
+            pips[firstPipIndex].Enabled = false;
         }
-        if (num2 == 0)
+        if (unlockedCount == 0)
         {
             this.PerkLevel.Label.gameObject.SetActive(false);
         }
         else
         {
             this.PerkLevel.Label.gameObject.SetActive(true);
-            int index2 = this.m_guildRankForLevel[num2 - 1] - 1;
-            list[index2].Type = PerkPipBarEntryFormat.PerkPip.PipType.INDICATOR;
-            list[index2].Enabled = true;
-            this.PerkLevel.Anchor.widgetContainer = list[index2].Background;
-            this.PerkLevel.Label.text = num2.ToString();
+            int indicatorPipIndex = this.m_guildRankForLevel[unlockedCount - 1] - 1;
+            pips[indicatorPipIndex].Type = PerkPipBarEntryFormat.PerkPip.PipType.INDICATOR;
+            pips[indicatorPipIndex].Enabled = true;
+            this.PerkLevel.Anchor.widgetContainer = pips[indicatorPipIndex].Background;
+            this.PerkLevel.Label.text = unlockedCount.ToString();
             this.PerkLevel.Label.MakePixelPerfect();
             this.PerkLevel.Label.MarkAsChanged();
         }
-        if (num2 < num)
+        if (unlockedCount < levelCount)
         {
             // The last level's pip is drawn as an unfilled right cap, but only while it is still
             // locked.
-            int index3 = this.m_guildRankForLevel[num - 1] - 1;
-            list[index3].Type = PerkPipBarEntryFormat.PerkPip.PipType.RIGHT;
-            list[index3].Filled = false;
-            list[index3].Enabled = true;
+            int lastPipIndex = this.m_guildRankForLevel[levelCount - 1] - 1;
+            pips[lastPipIndex].Type = PerkPipBarEntryFormat.PerkPip.PipType.RIGHT;
+            pips[lastPipIndex].Filled = false;
+            pips[lastPipIndex].Enabled = true;
         }
-        // Middle pips cover levels 2 to num-1. The indicator pip is skipped, and only pips below
+        // Middle pips cover levels 2 to levelCount-1. The indicator pip is skipped, and only pips below
         // the unlocked count are filled.
-        for (int i = 2; i < num; i++)
+        for (int i = 2; i < levelCount; i++)
         {
-            if (i != num2)
+            if (i != unlockedCount)
             {
-                int index4 = this.m_guildRankForLevel[i - 1] - 1;
-                list[index4].Type = PerkPipBarEntryFormat.PerkPip.PipType.MIDDLE;
-                list[index4].Enabled = true;
-                if (i < num2)
+                int middlePipIndex = this.m_guildRankForLevel[i - 1] - 1;
+                pips[middlePipIndex].Type = PerkPipBarEntryFormat.PerkPip.PipType.MIDDLE;
+                pips[middlePipIndex].Enabled = true;
+                if (i < unlockedCount)
                 {
-                    list[index4].Filled = true;
+                    pips[middlePipIndex].Filled = true;
                 }
             }
         }
