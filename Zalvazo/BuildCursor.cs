@@ -190,30 +190,30 @@ public class BuildCursor
 	public bool FindBestNearbyPosition()
 	{
 		List<DungeonCube> surroundingCubes = GameManager.Layout.GetSurroundingCubes(Position, false);
-		IntVector2 position = Position;
-		int num = 0;
-		foreach (DungeonCube item in surroundingCubes)
+		IntVector2 bestPosition = Position;
+		int bestRank = 0;
+		foreach (DungeonCube cube in surroundingCubes)
 		{
-			if (item.IsBuildable)
+			if (cube.IsBuildable)
 			{
-				position = item.Position;
-				num = 3;
+				bestPosition = cube.Position;
+				bestRank = 3;
 				break;
 			}
-			if (item.IsRaised && item.IsMutable && num < 3)
+			if (cube.IsRaised && cube.IsMutable && bestRank < 3)
 			{
-				position = item.Position;
-				num = 2;
+				bestPosition = cube.Position;
+				bestRank = 2;
 			}
-			else if ((item.IsPassable || item.ContainsObstruction) && num < 2)
+			else if ((cube.IsPassable || cube.ContainsObstruction) && bestRank < 2)
 			{
-				position = item.Position;
-				num = 1;
+				bestPosition = cube.Position;
+				bestRank = 1;
 			}
 		}
 		// Position is set even when no candidate matched, which leaves it unchanged.
-		Position = position;
-		if (num == 3)
+		Position = bestPosition;
+		if (bestRank == 3)
 		{
 			return true;
 		}
@@ -233,9 +233,9 @@ public class BuildCursor
 		m_isActive = isActive;
 		if (m_tagParent != null)
 		{
-			foreach (Transform item in m_tagParent)
+			foreach (Transform child in m_tagParent)
 			{
-				Object.Destroy(item.gameObject);
+				Object.Destroy(child.gameObject);
 			}
 		}
 		if (m_isActive)
@@ -262,10 +262,10 @@ public class BuildCursor
 
 	private void CreateCursorObject()
 	{
-		GameObject gameObject = BuildManager.LoadBuildingPrefab(m_buildingData.building_name);
-		if (gameObject != null)
+		GameObject buildingPrefab = BuildManager.LoadBuildingPrefab(m_buildingData.building_name);
+		if (buildingPrefab != null)
 		{
-			m_tagObject = (GameObject)Object.Instantiate(gameObject);
+			m_tagObject = (GameObject)Object.Instantiate(buildingPrefab);
 		}
 		if (m_tagObject != null)
 		{
@@ -312,44 +312,44 @@ public class BuildCursor
 				}
 				if (m_buildingFootprint == IntVector2.One && m_buildingMesh.WallType == BuildingWallType.RaisedBuilding)
 				{
-					GameObject gameObject2 = Object.Instantiate(Resources.Load("shared_dirt_trap")) as GameObject;
-					gameObject2.transform.parent = m_tagObject.transform;
-					gameObject2.transform.localPosition = Vector3.zero;
+					GameObject dirtTrap = Object.Instantiate(Resources.Load("shared_dirt_trap")) as GameObject;
+					dirtTrap.transform.parent = m_tagObject.transform;
+					dirtTrap.transform.localPosition = Vector3.zero;
 					if (!DKQuality.s_useHalfSizedTextures)
 					{
-						BundleManager.ReplaceTexturesInPrefab(gameObject2);
+						BundleManager.ReplaceTexturesInPrefab(dirtTrap);
 					}
-					m_dirtRenderer = gameObject2.GetComponentInChildren<Renderer>();
+					m_dirtRenderer = dirtTrap.GetComponentInChildren<Renderer>();
 				}
 			}
 		}
 		if (!DkUtil.InMainTutorial)
 		{
-			GameObject gameObject3 = Object.Instantiate(Resources.Load("UI/SelectionArrows")) as GameObject;
-			gameObject3.transform.parent = m_tagParent;
-			gameObject3.transform.localPosition = new Vector3((float)Footprint.x / 2f, 0f, (float)Footprint.y / 2f);
-			SelectionArrows component = gameObject3.GetComponent<SelectionArrows>();
-			if (component != null)
+			GameObject selectionArrowsObject = Object.Instantiate(Resources.Load("UI/SelectionArrows")) as GameObject;
+			selectionArrowsObject.transform.parent = m_tagParent;
+			selectionArrowsObject.transform.localPosition = new Vector3((float)Footprint.x / 2f, 0f, (float)Footprint.y / 2f);
+			SelectionArrows selectionArrows = selectionArrowsObject.GetComponent<SelectionArrows>();
+			if (selectionArrows != null)
 			{
-				component.Height -= CursorOffset.y;
-				component.SetBuildingFootprint(Footprint);
+				selectionArrows.Height -= CursorOffset.y;
+				selectionArrows.SetBuildingFootprint(Footprint);
 			}
 		}
 		// A new building previews tier 0; a moved building uses its own tier.
-		int num = ((MovingBuilding != null) ? MovingBuilding.Tier : 0);
-		BuildingData tier = m_buildingData.GetTier(num);
+		int tierIndex = ((MovingBuilding != null) ? MovingBuilding.Tier : 0);
+		BuildingData tier = m_buildingData.GetTier(tierIndex);
 		// The range is measured from the footprint centre, so half the larger side is added to the
 		// sensor radius.
-		float num2 = tier.GetSensorRadius() + Mathf.Max(Footprint.x, Footprint.y) / 2f;
-		if (tier.HasAttack() && num2 > 0.5f)
+		float range = tier.GetSensorRadius() + Mathf.Max(Footprint.x, Footprint.y) / 2f;
+		if (tier.HasAttack() && range > 0.5f)
 		{
-			GameObject gameObject4 = Object.Instantiate(Resources.Load("UI/RangeCircle")) as GameObject;
-			gameObject4.transform.parent = m_tagParent;
-			gameObject4.transform.localPosition = new Vector3((float)Footprint.x / 2f, 0f, (float)Footprint.y / 2f);
-			m_rangeCircleController = gameObject4.GetComponent<RangeCircleController>();
+			GameObject rangeCircle = Object.Instantiate(Resources.Load("UI/RangeCircle")) as GameObject;
+			rangeCircle.transform.parent = m_tagParent;
+			rangeCircle.transform.localPosition = new Vector3((float)Footprint.x / 2f, 0f, (float)Footprint.y / 2f);
+			m_rangeCircleController = rangeCircle.GetComponent<RangeCircleController>();
 			if (m_rangeCircleController != null)
 			{
-				m_rangeCircleController.Range = num2;
+				m_rangeCircleController.Range = range;
 				m_rangeCircleController.Tile = Position + Footprint / 2;
 				m_rangeCircleController.Height -= CursorOffset.y;
 				SensorMode? sensorMode = tier.GetSensorMode();
@@ -364,14 +364,14 @@ public class BuildCursor
 			m_buildButtons = (GameObject)Object.Instantiate(Resources.Load("UI/BuildButtons"));
 			if (m_buildButtons != null)
 			{
-				BuildButtonsController component2 = m_buildButtons.GetComponent<BuildButtonsController>();
-				component2.AttachToGameObject(m_tagObject, new Vector3(0f, 2.5f, Footprint.y * 0.5f), m_buildingFootprint.x);
-				m_confirmButton = component2.ConfirmButton;
+				BuildButtonsController buildButtonsController = m_buildButtons.GetComponent<BuildButtonsController>();
+				buildButtonsController.AttachToGameObject(m_tagObject, new Vector3(0f, 2.5f, Footprint.y * 0.5f), m_buildingFootprint.x);
+				m_confirmButton = buildButtonsController.ConfirmButton;
 			}
 		}
 		// Puts every spawned child on the cursor's layer so they all render and pick together.
-		Transform[] componentsInChildren = m_tagParent.GetComponentsInChildren<Transform>(true);
-		foreach (Transform transform in componentsInChildren)
+		Transform[] childTransforms = m_tagParent.GetComponentsInChildren<Transform>(true);
+		foreach (Transform transform in childTransforms)
 		{
 			transform.gameObject.layer = m_tagParent.gameObject.layer;
 		}
@@ -379,13 +379,13 @@ public class BuildCursor
 
 	private void UpdateMaterialProperties(bool canBuild)
 	{
-		DungeonBuildingController component = GameManager.DungeonMeshController.GetComponent<DungeonBuildingController>();
-		Color value = (canBuild ? component.buildingCanBePlacedBaseColor : component.buildingCannotBePlacedBaseColor);
+		DungeonBuildingController dungeonBuildingController = GameManager.DungeonMeshController.GetComponent<DungeonBuildingController>();
+		Color tintColor = (canBuild ? dungeonBuildingController.buildingCanBePlacedBaseColor : dungeonBuildingController.buildingCannotBePlacedBaseColor);
 		// This sets the colour on a shared material, so every user of that material is tinted.
-		m_buildingMesh.SharedMaterial.SetColor("_TintOverride", value);
+		m_buildingMesh.SharedMaterial.SetColor("_TintOverride", tintColor);
 		if (m_dirtRenderer != null)
 		{
-			m_dirtRenderer.material.SetColor("_TintOverride", value);
+			m_dirtRenderer.material.SetColor("_TintOverride", tintColor);
 		}
 	}
 
