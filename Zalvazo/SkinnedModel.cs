@@ -43,12 +43,12 @@ public class SkinnedModel : ScriptableObject
 				{
 					return 0;
 				}
-				int num = a[0];
+				int hash = a[0];
 				for (int i = 1; i < a.Length; i++)
 				{
-					num ^= a[i];
+					hash ^= a[i];
 				}
-				return num;
+				return hash;
 			}
 		}
 
@@ -84,16 +84,16 @@ public class SkinnedModel : ScriptableObject
 		public int[] GetTrianglesAtTier(int tier)
 		{
 			EnsureCacheExists();
-			int[] array = m_cachedTriLists[tier];
-			if (array != null)
+			int[] tierTriangles = m_cachedTriLists[tier];
+			if (tierTriangles != null)
 			{
-				return array;
+				return tierTriangles;
 			}
-			int num = TrianglesLengthByTier[tier];
-			array = new int[num];
-			Array.Copy(Triangles, array, num);
-			m_cachedTriLists[tier] = array;
-			return array;
+			int length = TrianglesLengthByTier[tier];
+			tierTriangles = new int[length];
+			Array.Copy(Triangles, tierTriangles, length);
+			m_cachedTriLists[tier] = tierTriangles;
+			return tierTriangles;
 		}
 
 		/// <summary>
@@ -103,30 +103,30 @@ public class SkinnedModel : ScriptableObject
 		/// </summary>
 		public int[] GetTrianglesAtTier(int[] displayTierArray)
 		{
-			int[] value = null;
-			if (m_cachedTriListsComp.TryGetValue(displayTierArray, out value))
+			int[] tierTriangles = null;
+			if (m_cachedTriListsComp.TryGetValue(displayTierArray, out tierTriangles))
 			{
-				return value;
+				return tierTriangles;
 			}
-			List<int> list = new List<int>();
-			foreach (int num in displayTierArray)
+			List<int> selectedTriangles = new List<int>();
+			foreach (int displayTier in displayTierArray)
 			{
-				int num2 = num - 1;
-				if (num2 >= TrianglesLengthByTier.Length)
+				int tierIndex = displayTier - 1;
+				if (tierIndex >= TrianglesLengthByTier.Length)
 				{
 					continue;
 				}
-				int num3 = ((num2 - 1 < 0) ? 0 : TrianglesLengthByTier[num2 - 1]);
-				int num4 = TrianglesLengthByTier[num2];
-				for (int j = num3; j < num4; j++)
+				int start = ((tierIndex - 1 < 0) ? 0 : TrianglesLengthByTier[tierIndex - 1]);
+				int end = TrianglesLengthByTier[tierIndex];
+				for (int j = start; j < end; j++)
 				{
-					list.Add(Triangles[j]);
+					selectedTriangles.Add(Triangles[j]);
 				}
 			}
-			value = list.ToArray();
+			tierTriangles = selectedTriangles.ToArray();
 			// The caller's array becomes the key, so changing it afterwards corrupts the lookup.
-			m_cachedTriListsComp[displayTierArray] = value;
-			return value;
+			m_cachedTriListsComp[displayTierArray] = tierTriangles;
+			return tierTriangles;
 		}
 
 		/// <summary>
@@ -183,18 +183,18 @@ public class SkinnedModel : ScriptableObject
 		/// </summary>
 		public bool Contains(BoneSet boneSet)
 		{
-			int num = 0;
+			int ownIndex = 0;
 			for (int i = 0; i < boneSet.Size; i++)
 			{
-				while (num < Size && GetAt(num) < boneSet.GetAt(i))
+				while (ownIndex < Size && GetAt(ownIndex) < boneSet.GetAt(i))
 				{
-					num++;
+					ownIndex++;
 				}
-				if (num == Size || GetAt(num) != boneSet.GetAt(i))
+				if (ownIndex == Size || GetAt(ownIndex) != boneSet.GetAt(i))
 				{
 					return false;
 				}
-				num++;
+				ownIndex++;
 			}
 			return true;
 		}
@@ -223,22 +223,22 @@ public class SkinnedModel : ScriptableObject
 		/// </summary>
 		public int MergedSize(BoneSet boneSet)
 		{
-			int num = 0;
-			int num2 = 0;
-			int num3 = Size;
-			while (num2 < boneSet.Size)
+			int ownIndex = 0;
+			int otherIndex = 0;
+			int mergedSize = Size;
+			while (otherIndex < boneSet.Size)
 			{
-				while (num < Size && GetAt(num) < boneSet.GetAt(num2))
+				while (ownIndex < Size && GetAt(ownIndex) < boneSet.GetAt(otherIndex))
 				{
-					num++;
+					ownIndex++;
 				}
-				if (num == Size || GetAt(num) != boneSet.GetAt(num2))
+				if (ownIndex == Size || GetAt(ownIndex) != boneSet.GetAt(otherIndex))
 				{
-					num3++;
+					mergedSize++;
 				}
-				num2++;
+				otherIndex++;
 			}
-			return num3;
+			return mergedSize;
 		}
 
 		/// <summary>
@@ -246,17 +246,17 @@ public class SkinnedModel : ScriptableObject
 		/// </summary>
 		public void Merge(BoneSet boneSet)
 		{
-			int num = 0;
+			int ownIndex = 0;
 			for (int i = 0; i < boneSet.Size; i++)
 			{
-				while (num < Size && GetAt(num) < boneSet.GetAt(i))
+				while (ownIndex < Size && GetAt(ownIndex) < boneSet.GetAt(i))
 				{
-					num++;
+					ownIndex++;
 				}
-				if (num == Size || GetAt(num) != boneSet.GetAt(i))
+				if (ownIndex == Size || GetAt(ownIndex) != boneSet.GetAt(i))
 				{
-					bones.Insert(num, boneSet.GetAt(i));
-					num++;
+					bones.Insert(ownIndex, boneSet.GetAt(i));
+					ownIndex++;
 				}
 			}
 		}
@@ -292,13 +292,13 @@ public class SkinnedModel : ScriptableObject
 	/// </summary>
 	public void SetModels(SkinnedMeshRenderer[] meshRenderers, int[,] remapArrays)
 	{
-		List<Vector3> list = new List<Vector3>();
-		List<Vector3> list2 = new List<Vector3>();
-		List<Vector2> list3 = new List<Vector2>();
-		List<Vector2> list4 = new List<Vector2>();
-		List<Color32> list5 = new List<Color32>();
-		List<int> list6 = new List<int>();
-		List<int> list7 = new List<int>();
+		List<Vector3> positions = new List<Vector3>();
+		List<Vector3> normals = new List<Vector3>();
+		List<Vector2> uvs = new List<Vector2>();
+		List<Vector2> weights = new List<Vector2>();
+		List<Color32> indices = new List<Color32>();
+		List<int> triangles = new List<int>();
+		List<int> triangleLengths = new List<int>();
 		for (int i = 0; i < meshRenderers.Length; i++)
 		{
 			if (meshRenderers[i] != null)
@@ -307,30 +307,30 @@ public class SkinnedModel : ScriptableObject
 				if (sharedMesh != null)
 				{
 					// The vertex offset of this renderer, used to rebase its triangle indices.
-					int count = list.Count;
-					list.AddRange(sharedMesh.vertices);
-					list2.AddRange(sharedMesh.normals);
-					list3.AddRange(sharedMesh.uv);
+					int vertexOffset = positions.Count;
+					positions.AddRange(sharedMesh.vertices);
+					normals.AddRange(sharedMesh.normals);
+					uvs.AddRange(sharedMesh.uv);
 					for (int j = 0; j < sharedMesh.boneWeights.Length; j++)
 					{
 						// Only the first two weights are kept. The third is later taken as 1 - w0
 						// - w1, and a fourth bone is dropped.
-						Vector4 value = new Vector2(sharedMesh.boneWeights[j].weight0, sharedMesh.boneWeights[j].weight1);
-						list4.Add(value);
-						Color32 item = new Color32((byte)(remapArrays[i, sharedMesh.boneWeights[j].boneIndex0] & 0xFF), (byte)(remapArrays[i, sharedMesh.boneWeights[j].boneIndex1] & 0xFF), (byte)(remapArrays[i, sharedMesh.boneWeights[j].boneIndex2] & 0xFF), (byte)(remapArrays[i, sharedMesh.boneWeights[j].boneIndex3] & 0xFF));
-						list5.Add(item);
+						Vector4 weight = new Vector2(sharedMesh.boneWeights[j].weight0, sharedMesh.boneWeights[j].weight1);
+						weights.Add(weight);
+						Color32 boneIndices = new Color32((byte)(remapArrays[i, sharedMesh.boneWeights[j].boneIndex0] & 0xFF), (byte)(remapArrays[i, sharedMesh.boneWeights[j].boneIndex1] & 0xFF), (byte)(remapArrays[i, sharedMesh.boneWeights[j].boneIndex2] & 0xFF), (byte)(remapArrays[i, sharedMesh.boneWeights[j].boneIndex3] & 0xFF));
+						indices.Add(boneIndices);
 					}
 					for (int k = 0; k < sharedMesh.triangles.Length; k++)
 					{
-						list6.Add(count + sharedMesh.triangles[k]);
+						triangles.Add(vertexOffset + sharedMesh.triangles[k]);
 					}
 				}
 			}
 			// Added even for null renderers, so there is always one tier boundary per renderer
 			// slot.
-			list7.Add(list6.Count);
+			triangleLengths.Add(triangles.Count);
 		}
-		m_modelDatas = SplitSkinnedMeshes(list, list2, list3, list4, list5, list6, list7);
+		m_modelDatas = SplitSkinnedMeshes(positions, normals, uvs, weights, indices, triangles, triangleLengths);
 	}
 
 	/// <summary>
@@ -339,31 +339,31 @@ public class SkinnedModel : ScriptableObject
 	/// </summary>
 	public void SetStaticMeshData(MeshFilter[] meshes, int tier)
 	{
-		Mesh[] value = null;
-		m_sharedMeshesPerTier.TryGetValue(tier, out value);
-		if (value == null)
+		Mesh[] tierMeshes = null;
+		m_sharedMeshesPerTier.TryGetValue(tier, out tierMeshes);
+		if (tierMeshes == null)
 		{
-			value = new Mesh[m_modelDatas.Length];
-			for (int i = 0; i < value.Length; i++)
+			tierMeshes = new Mesh[m_modelDatas.Length];
+			for (int i = 0; i < tierMeshes.Length; i++)
 			{
-				value[i] = new Mesh();
-				if (value[i] != null && m_modelDatas[i] != null)
+				tierMeshes[i] = new Mesh();
+				if (tierMeshes[i] != null && m_modelDatas[i] != null)
 				{
-					value[i].vertices = m_modelDatas[i].Positions;
-					value[i].normals = m_modelDatas[i].Normals;
-					value[i].uv = m_modelDatas[i].Uvs;
-					value[i].uv2 = m_modelDatas[i].Weights;
-					value[i].colors32 = m_modelDatas[i].Indices;
-					value[i].triangles = m_modelDatas[i].GetTrianglesAtTier(tier);
+					tierMeshes[i].vertices = m_modelDatas[i].Positions;
+					tierMeshes[i].normals = m_modelDatas[i].Normals;
+					tierMeshes[i].uv = m_modelDatas[i].Uvs;
+					tierMeshes[i].uv2 = m_modelDatas[i].Weights;
+					tierMeshes[i].colors32 = m_modelDatas[i].Indices;
+					tierMeshes[i].triangles = m_modelDatas[i].GetTrianglesAtTier(tier);
 				}
 			}
-			m_sharedMeshesPerTier.Add(tier, value);
+			m_sharedMeshesPerTier.Add(tier, tierMeshes);
 		}
-		for (int j = 0; j < value.Length; j++)
+		for (int j = 0; j < tierMeshes.Length; j++)
 		{
-			if (meshes[j] != null && value[j] != null)
+			if (meshes[j] != null && tierMeshes[j] != null)
 			{
-				meshes[j].sharedMesh = value[j];
+				meshes[j].sharedMesh = tierMeshes[j];
 			}
 		}
 	}
@@ -395,75 +395,75 @@ public class SkinnedModel : ScriptableObject
 
 	private ModelData[] SplitSkinnedMeshes(List<Vector3> positions, List<Vector3> normals, List<Vector2> uvs, List<Vector2> weights, List<Color32> indices, List<int> triangles, List<int> triangleLengths)
 	{
-		int count = positions.Count;
-		List<BoneInteraction>[] array = new List<BoneInteraction>[count];
-		for (int i = 0; i < count; i++)
+		int vertexCount = positions.Count;
+		List<BoneInteraction>[] vertexBones = new List<BoneInteraction>[vertexCount];
+		for (int i = 0; i < vertexCount; i++)
 		{
-			array[i] = new List<BoneInteraction>();
-			float x = weights[i].x;
-			if (x > 0f)
+			vertexBones[i] = new List<BoneInteraction>();
+			float firstWeight = weights[i].x;
+			if (firstWeight > 0f)
 			{
-				BoneInteraction boneInteraction = new BoneInteraction();
-				boneInteraction.index = indices[i].r;
-				boneInteraction.weight = x;
-				array[i].Add(boneInteraction);
+				BoneInteraction firstBone = new BoneInteraction();
+				firstBone.index = indices[i].r;
+				firstBone.weight = firstWeight;
+				vertexBones[i].Add(firstBone);
 			}
-			float y = weights[i].y;
-			if (y > 0f)
+			float secondWeight = weights[i].y;
+			if (secondWeight > 0f)
 			{
-				BoneInteraction boneInteraction2 = new BoneInteraction();
-				boneInteraction2.index = indices[i].g;
-				boneInteraction2.weight = y;
-				array[i].Add(boneInteraction2);
+				BoneInteraction secondBone = new BoneInteraction();
+				secondBone.index = indices[i].g;
+				secondBone.weight = secondWeight;
+				vertexBones[i].Add(secondBone);
 			}
 			// The third bone's weight is whatever remains of 1. For example, 0.5 and 0.3 give 0.2.
-			float num = 1f - x - y;
-			if (num > 0f)
+			float thirdWeight = 1f - firstWeight - secondWeight;
+			if (thirdWeight > 0f)
 			{
-				BoneInteraction boneInteraction3 = new BoneInteraction();
-				boneInteraction3.index = indices[i].b;
-				boneInteraction3.weight = num;
-				array[i].Add(boneInteraction3);
+				BoneInteraction thirdBone = new BoneInteraction();
+				thirdBone.index = indices[i].b;
+				thirdBone.weight = thirdWeight;
+				vertexBones[i].Add(thirdBone);
 			}
 		}
 		// One bone set per triangle, keeping only sets that no other set contains. A new set
 		// replaces any sets it covers.
-		List<BoneSet> list = new List<BoneSet>();
-		int num2 = 0;
+		List<BoneSet> boneSets = new List<BoneSet>();
+		int triangleStart = 0;
 		foreach (int triangleLength in triangleLengths)
 		{
-			for (; num2 < triangleLength; num2 += 3)
+			for (; triangleStart < triangleLength; triangleStart += 3)
 			{
 				BoneSet boneSet = new BoneSet();
-				foreach (BoneInteraction item in array[triangles[num2]])
+				foreach (BoneInteraction interaction in vertexBones[triangles[triangleStart]])
 				{
-					boneSet.AddUnique(item.index);
+					boneSet.AddUnique(interaction.index);
 				}
-				foreach (BoneInteraction item2 in array[triangles[num2 + 1]])
+				foreach (BoneInteraction interaction in vertexBones[triangles[triangleStart + 1]])
 				{
-					boneSet.AddUnique(item2.index);
+					boneSet.AddUnique(interaction.index);
 				}
-				foreach (BoneInteraction item3 in array[triangles[num2 + 2]])
+				foreach (BoneInteraction interaction in vertexBones[triangles[triangleStart + 2]])
 				{
-					boneSet.AddUnique(item3.index);
+					boneSet.AddUnique(interaction.index);
 				}
 				boneSet.Sort();
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < boneSets.Count; j++)
 				{
-					if (list[j].Contains(boneSet))
+					if (boneSets[j].Contains(boneSet))
 					{
 						boneSet = null;
 						break;
 					}
-					if (boneSet.Contains(list[j]))
+					if (boneSet.Contains(boneSets[j]))
 					{
-						list.RemoveAt(j);
+						boneSets.RemoveAt(j);
 						j--;
 					}
 				}
 				if (boneSet != null)
 				{
-					list.Add(boneSet);
+					boneSets.Add(boneSet);
 				}
 			}
 		}
@@ -471,137 +471,137 @@ public class SkinnedModel : ScriptableObject
 		// fewer. It stops when no pair fits.
 		while (true)
 		{
-			int num3 = 0;
-			int num4 = 0;
-			int num5 = -1;
-			for (int k = 0; k < list.Count; k++)
+			int bestFirst = 0;
+			int bestSecond = 0;
+			int bestShared = -1;
+			for (int k = 0; k < boneSets.Count; k++)
 			{
-				for (int l = k + 1; l < list.Count; l++)
+				for (int l = k + 1; l < boneSets.Count; l++)
 				{
-					int num6 = list[k].MergedSize(list[l]);
-					if (num6 <= 23)
+					int mergedSize = boneSets[k].MergedSize(boneSets[l]);
+					if (mergedSize <= 23)
 					{
 						// The number of bones shared by the pair. A result of 0 still counts, so
 						// disjoint sets merge too.
-						int num7 = list[k].Size + list[l].Size - num6;
-						if (num7 > num5)
+						int sharedCount = boneSets[k].Size + boneSets[l].Size - mergedSize;
+						if (sharedCount > bestShared)
 						{
-							num3 = k;
-							num4 = l;
-							num5 = num7;
+							bestFirst = k;
+							bestSecond = l;
+							bestShared = sharedCount;
 						}
 					}
 				}
 			}
-			if (num5 < 0)
+			if (bestShared < 0)
 			{
 				break;
 			}
-			list[num3].Merge(list[num4]);
-			list.RemoveAt(num4);
+			boneSets[bestFirst].Merge(boneSets[bestSecond]);
+			boneSets.RemoveAt(bestSecond);
 			// Looked up by reference because removing entries shifts indices. A merged set may now
 			// cover others, which are then dropped.
-			BoneSet a = list[num3];
-			for (int m = 0; m < list.Count; m++)
+			BoneSet mergedSet = boneSets[bestFirst];
+			for (int m = 0; m < boneSets.Count; m++)
 			{
-				if (m == list.IndexOf(a))
+				if (m == boneSets.IndexOf(mergedSet))
 				{
 					continue;
 				}
-				if (a.Contains(list[m]))
+				if (mergedSet.Contains(boneSets[m]))
 				{
-					list.RemoveAt(m);
+					boneSets.RemoveAt(m);
 					m--;
 				}
 			}
 		}
-		ModelData[] array2 = new ModelData[list.Count];
-		int num8 = triangles.Count / 3;
+		ModelData[] modelDatas = new ModelData[boneSets.Count];
+		int triangleCount = triangles.Count / 3;
 		// Marks triangles already assigned, so each triangle lands in exactly one sub-mesh, the
 		// first whose bones cover it.
-		bool[] array3 = new bool[num8];
-		for (int n = 0; n < list.Count; n++)
+		bool[] assigned = new bool[triangleCount];
+		for (int n = 0; n < boneSets.Count; n++)
 		{
 			ModelData modelData = new ModelData();
-			array2[n] = modelData;
-			List<Vector3> list2 = new List<Vector3>();
-			List<Vector3> list3 = new List<Vector3>();
-			List<Vector2> list4 = new List<Vector2>();
-			List<Vector2> list5 = new List<Vector2>();
-			List<Color32> list6 = new List<Color32>();
-			List<int> list7 = new List<int>();
-			List<int> list8 = new List<int>();
-			List<int> list9 = new List<int>();
-			num2 = 0;
-			foreach (int triangleLength2 in triangleLengths)
+			modelDatas[n] = modelData;
+			List<Vector3> subPositions = new List<Vector3>();
+			List<Vector3> subNormals = new List<Vector3>();
+			List<Vector2> subUvs = new List<Vector2>();
+			List<Vector2> subWeights = new List<Vector2>();
+			List<Color32> subIndices = new List<Color32>();
+			List<int> subTriangles = new List<int>();
+			List<int> subTriangleLengths = new List<int>();
+			List<int> subVertices = new List<int>();
+			triangleStart = 0;
+			foreach (int triangleLength in triangleLengths)
 			{
-				while (num2 < triangleLength2)
+				while (triangleStart < triangleLength)
 				{
-					if (array3[num2 / 3])
+					if (assigned[triangleStart / 3])
 					{
-						num2 += 3;
+						triangleStart += 3;
 						continue;
 					}
-					bool flag = true;
-					for (int num9 = 0; num9 < 3 && flag; num9++)
+					bool covered = true;
+					for (int corner = 0; corner < 3 && covered; corner++)
 					{
-						foreach (BoneInteraction item4 in array[triangles[num2 + num9]])
+						foreach (BoneInteraction interaction in vertexBones[triangles[triangleStart + corner]])
 						{
-							flag &= list[n].ContainsBone(item4.index);
+							covered &= boneSets[n].ContainsBone(interaction.index);
 						}
 					}
-					array3[num2 / 3] = flag;
-					if (flag)
+					assigned[triangleStart / 3] = covered;
+					if (covered)
 					{
-						for (int num10 = 0; num10 < 3; num10++)
+						for (int corner = 0; corner < 3; corner++)
 						{
-							int num11 = triangles[num2 + num10];
+							int vertex = triangles[triangleStart + corner];
 							// Compacts vertices into the sub-mesh. The linear IndexOf makes this
 							// quadratic in the vertex count.
-							int num12 = list9.IndexOf(num11);
-							if (num12 < 0)
+							int subVertex = subVertices.IndexOf(vertex);
+							if (subVertex < 0)
 							{
-								list9.Add(num11);
-								num12 = list9.Count - 1;
+								subVertices.Add(vertex);
+								subVertex = subVertices.Count - 1;
 							}
-							list7.Add(num12);
+							subTriangles.Add(subVertex);
 						}
 					}
-					num2 += 3;
+					triangleStart += 3;
 				}
 				// Records this sub-mesh's running triangle count at each original tier boundary,
 				// so the tier layout is kept.
-				list8.Add(list7.Count);
+				subTriangleLengths.Add(subTriangles.Count);
 			}
-			foreach (int item5 in list9)
+			foreach (int vertex in subVertices)
 			{
-				list2.Add(positions[item5]);
-				list3.Add(normals[item5]);
-				list4.Add(uvs[item5]);
-				float[] array4 = new float[3];
-				byte[] array5 = new byte[3];
-				for (int num13 = 0; num13 < array[item5].Count; num13++)
+				subPositions.Add(positions[vertex]);
+				subNormals.Add(normals[vertex]);
+				subUvs.Add(uvs[vertex]);
+				float[] vertexWeights = new float[3];
+				byte[] boneSlots = new byte[3];
+				for (int interactionIndex = 0; interactionIndex < vertexBones[vertex].Count; interactionIndex++)
 				{
-					array4[num13] = array[item5][num13].weight;
+					vertexWeights[interactionIndex] = vertexBones[vertex][interactionIndex].weight;
 					// Stores slots local to this bone set rather than global bone indices.
-					array5[num13] = list[n].FindBone(array[item5][num13].index);
+					boneSlots[interactionIndex] = boneSets[n].FindBone(vertexBones[vertex][interactionIndex].index);
 				}
-				list5.Add(new Vector2(array4[0], array4[1]));
-				list6.Add(new Color32(array5[0], array5[1], array5[2], 0));
+				subWeights.Add(new Vector2(vertexWeights[0], vertexWeights[1]));
+				subIndices.Add(new Color32(boneSlots[0], boneSlots[1], boneSlots[2], 0));
 			}
-			modelData.Positions = list2.ToArray();
-			modelData.Normals = list3.ToArray();
-			modelData.Uvs = list4.ToArray();
-			modelData.Weights = list5.ToArray();
-			modelData.Indices = list6.ToArray();
-			modelData.Triangles = list7.ToArray();
-			modelData.TrianglesLengthByTier = list8.ToArray();
-			modelData.Bones = new int[list[n].Size];
-			for (int num14 = 0; num14 < modelData.Bones.Length; num14++)
+			modelData.Positions = subPositions.ToArray();
+			modelData.Normals = subNormals.ToArray();
+			modelData.Uvs = subUvs.ToArray();
+			modelData.Weights = subWeights.ToArray();
+			modelData.Indices = subIndices.ToArray();
+			modelData.Triangles = subTriangles.ToArray();
+			modelData.TrianglesLengthByTier = subTriangleLengths.ToArray();
+			modelData.Bones = new int[boneSets[n].Size];
+			for (int slot = 0; slot < modelData.Bones.Length; slot++)
 			{
-				modelData.Bones[num14] = list[n].GetAt(num14);
+				modelData.Bones[slot] = boneSets[n].GetAt(slot);
 			}
 		}
-		return array2;
+		return modelDatas;
 	}
 }
