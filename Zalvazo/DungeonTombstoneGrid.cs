@@ -172,8 +172,8 @@ public class DungeonTombstoneGrid
 			{
 				for (col = 0; col < cols; ++col)
 				{
-					Tombstone tombstone1 = m_tombstones[row, col];
-					if (tombstone == tombstone1)
+					Tombstone slotTombstone = m_tombstones[row, col];
+					if (tombstone == slotTombstone)
 						return true;
 				}
 			}
@@ -196,13 +196,13 @@ public class DungeonTombstoneGrid
 
 		public bool DestroyTombstone(Tombstone tombstone)
 		{
-			for (int index1 = 0; index1 < m_tombstones.GetLength(0); ++index1)
+			for (int slotX = 0; slotX < m_tombstones.GetLength(0); ++slotX)
 			{
-				for (int index2 = 0; index2 < m_tombstones.GetLength(1); ++index2)
+				for (int slotY = 0; slotY < m_tombstones.GetLength(1); ++slotY)
 				{
-					if (m_tombstones[index1, index2] == tombstone)
+					if (m_tombstones[slotX, slotY] == tombstone)
 					{
-						m_tombstones[index1, index2] = null;
+						m_tombstones[slotX, slotY] = null;
 						tombstone.OnDestroyed();
 						--Count;
 						return true;
@@ -215,21 +215,21 @@ public class DungeonTombstoneGrid
 		private IntVector2 GetNearestEmptyCoords(IntVector3 targetMoveGridPos)
 		{
 			IntVector2 result = IntVector2.Zero;
-			int num1 = int.MaxValue;
+			int nearestSqrDistance = int.MaxValue;
 			// 25 is half of the 50-unit slot, so this is the centre of slot (0,0).
 			IntVector3 position = new IntVector3(Tile.x, 0, Tile.y) * 100 + new IntVector3(25, 0, 25);
-			for (int index1 = 0; index1 < 2; ++index1)
+			for (int slotX = 0; slotX < 2; ++slotX)
 			{
-				for (int index2 = 0; index2 < 2; ++index2)
+				for (int slotY = 0; slotY < 2; ++slotY)
 				{
-					if (m_tombstones[index1, index2] == null)
+					if (m_tombstones[slotX, slotY] == null)
 					{
-						IntVector3 stackMoveGridPos = position + new IntVector3(index1, 0, index2) * 50;
-						int num2 = (stackMoveGridPos - targetMoveGridPos).sqrMagnitude;
-						if (num2 < num1)
+						IntVector3 stackMoveGridPos = position + new IntVector3(slotX, 0, slotY) * 50;
+						int sqrDistance = (stackMoveGridPos - targetMoveGridPos).sqrMagnitude;
+						if (sqrDistance < nearestSqrDistance)
 						{
-							result = new IntVector2(index1, index2);
-							num1 = num2;
+							result = new IntVector2(slotX, slotY);
+							nearestSqrDistance = sqrDistance;
 						}
 					}
 				}
