@@ -30,22 +30,22 @@ public class DungeonPathGrid
 		m_pathGrid = new PathNode[m_width, m_height];
 		// Building and slope weights apply only outside build mode; in build mode every tile keeps
 		// the default weight of 10.
-		bool flag = !DkUtil.IsCurrentGameState<BuildModeState>();
-		for (int index1 = 0; index1 < m_width; ++index1)
+		bool outsideBuildMode = !DkUtil.IsCurrentGameState<BuildModeState>();
+		for (int tileX = 0; tileX < m_width; ++tileX)
 		{
-			for (int index2 = 0; index2 < m_height; ++index2)
+			for (int tileY = 0; tileY < m_height; ++tileY)
 			{
-				DungeonCube dungeonCube = layout[index1, index2];
-				PathNode pathNode = new PathNode(index1, index2);
-				if (flag)
+				DungeonCube dungeonCube = layout[tileX, tileY];
+				PathNode pathNode = new PathNode(tileX, tileY);
+				if (outsideBuildMode)
 				{
-					Building buildingAt = layout.GetBuildingAt(pathNode.Position);
-					if (buildingAt != null)
+					Building building = layout.GetBuildingAt(pathNode.Position);
+					if (building != null)
 					{
-						if (buildingAt.IsObstruction || buildingAt.IsBurrowable)
-							pathNode.Weight = buildingAt.PathingWeight;
-						if (buildingAt.Tier == -1 
-						    && buildingAt.Type.Contains("trap_barrier"))
+						if (building.IsObstruction || building.IsBurrowable)
+							pathNode.Weight = building.PathingWeight;
+						if (building.Tier == -1 
+						    && building.Type.Contains("trap_barrier"))
 						{
 							pathNode.IsBarrierUnderConstruction = true;
 						}
@@ -58,13 +58,13 @@ public class DungeonPathGrid
 				pathNode.IsPassable = dungeonCube.IsPassable;
 				pathNode.Cube = dungeonCube;
 				pathNode.ContainsObstruction = dungeonCube.ContainsObstruction;
-				m_pathGrid[index1, index2] = pathNode;
+				m_pathGrid[tileX, tileY] = pathNode;
 			}
 		}
 		// Building removal is only tracked when weights came from buildings, which matches the
-		// flag used above.
+		// outsideBuildMode flag used above.
 		layout.CubeStateChanged += new CubeStateChangedHandler(layout_CubeStateChanged);
-		if (!flag)
+		if (!outsideBuildMode)
 			return;
 		layout.BuildingRemoved += new BuildingRemovedHandler(layout_BuildingRemoved);
 	}
@@ -211,8 +211,8 @@ public class DungeonPathGrid
 		{
 			return false;
 		}
-		PathNode pathNode1 = m_pathGrid[pathParams.PathStart.x, pathParams.PathStart.y];
-		if (pathParams.AtGoal(pathNode1))
+		PathNode startNode = m_pathGrid[pathParams.PathStart.x, pathParams.PathStart.y];
+		if (pathParams.AtGoal(startNode))
 		{
 			if (pathParams.ReturnPath)
 				pathParams.Path = new List<IntVector2>();
@@ -233,11 +233,11 @@ public class DungeonPathGrid
 				m_pathGrid[overrideTile.x, overrideTile.y].Pass = m_pass;
 			}
 		}
-		pathNode1.Pass = m_pass;
-		pathNode1.Steps = 0;
-		pathNode1.PathWeight = 0;
-		CalcDist(pathNode1, pathParams.TileEnd);
-		m_openList.Add(pathNode1);
+		startNode.Pass = m_pass;
+		startNode.Steps = 0;
+		startNode.PathWeight = 0;
+		CalcDist(startNode, pathParams.TileEnd);
+		m_openList.Add(startNode);
 		// The open list is sorted by descending Cost, so taking the last element always yields the
 		// cheapest node.
 		while (m_openList.Count > 0)
@@ -284,8 +284,8 @@ public class DungeonPathGrid
 				}
 				// ParentX and ParentY hold offsets to the parent, so adding them to the position
 				// steps back one tile along the path.
-				PathNode pathNode2 = !pathParams.RemoveLastNode ? nextOpenNode : m_pathGrid[nextOpenNode.Position.x + nextOpenNode.ParentX, nextOpenNode.Position.y + nextOpenNode.ParentY];
-				pathParams.PathCost = pathNode2.Steps > 0 ? pathNode2.PathWeight : 0;
+				PathNode finalNode = !pathParams.RemoveLastNode ? nextOpenNode : m_pathGrid[nextOpenNode.Position.x + nextOpenNode.ParentX, nextOpenNode.Position.y + nextOpenNode.ParentY];
+				pathParams.PathCost = finalNode.Steps > 0 ? finalNode.PathWeight : 0;
 				return true;
 			}
 			// In ALWAYS_PATH mode, nodes reached through impassable tiles wait in a separate list.
@@ -433,13 +433,13 @@ public class DungeonPathGrid
 
 	public void layout_CubeStateChanged(DungeonCube cube)
 	{
-		IntVector2 intVector2 = new IntVector2(cube.Position.x, cube.Position.y);
-		PathNode pathNode = m_pathGrid[intVector2.x, intVector2.y];
+		IntVector2 tile = new IntVector2(cube.Position.x, cube.Position.y);
+		PathNode pathNode = m_pathGrid[tile.x, tile.y];
 		pathNode.IsPassable = cube.IsPassable;
 		pathNode.ContainsObstruction = cube.ContainsObstruction;
 		// Weight is not reset in build mode, or while a building sits on the tile, because the
 		// building's weight takes precedence.
-		if (DkUtil.IsCurrentGameState<BuildModeState>() || GameManager.Layout.GetBuildingOn(intVector2) != null)
+		if (DkUtil.IsCurrentGameState<BuildModeState>() || GameManager.Layout.GetBuildingOn(tile) != null)
 			return;
 		pathNode.Weight = cube.IsFlat ? 10 : 50;
 	}
