@@ -90,7 +90,7 @@ public class PerkPipBar : MonoBehaviour
         this.BackgroundBar.MarkAsChanged();
         // The progress bar is hidden when nothing is unlocked, or when only the first level is
         // unlocked and it sits exactly at DisplayUnlockLevel, which would give a zero-length bar.
-        if (unlockedCount == 0 || (unlockedCount == 1 && (long)this.m_guildRankForLevel[unlockedCount - 1] == (long)((ulong)GuildWindowPerksView.DisplayUnlockLevel)))
+        if (unlockedCount == 0 || (unlockedCount == 1 && this.m_guildRankForLevel[unlockedCount - 1] == GuildWindowPerksView.DisplayUnlockLevel))
         {
             this.ProgressBar.gameObject.SetActive(false);
         }
@@ -100,7 +100,7 @@ public class PerkPipBar : MonoBehaviour
             Vector3 progressScale = this.ProgressBar.transform.localScale;
             // The bar ends a quarter column past the pip when the last unlocked level equals
             // DisplayUnlockLevel, and three quarters past otherwise.
-            float columnsPastPip = (this.m_guildRankForLevel[unlockedCount - 1] != (long)((ulong)GuildWindowPerksView.DisplayUnlockLevel)) ? 0.75f : 0.25f;
+            float columnsPastPip = (this.m_guildRankForLevel[unlockedCount - 1] != GuildWindowPerksView.DisplayUnlockLevel) ? 0.75f : 0.25f;
             // The progress bar is clamped so it never extends past the background bar.
             progressScale.x = Mathf.Min(60f * ((float)GuildWindowPerksView.DisplayUnlockLevel - (float)this.m_guildRankForLevel[0] + columnsPastPip), backgroundScale.x);
             this.ProgressBar.transform.localScale = progressScale;
@@ -110,7 +110,7 @@ public class PerkPipBar : MonoBehaviour
         }
         // The potential bar shows only when a next level exists and DisplayGuildLevel has already
         // reached it.
-        if (unlockedCount == levelCount || this.m_guildRankForLevel[nextLevelNumber - 1] > (long)((ulong)GuildWindowPerksView.DisplayGuildLevel))
+        if (unlockedCount == levelCount || this.m_guildRankForLevel[nextLevelNumber - 1] > GuildWindowPerksView.DisplayGuildLevel)
         {
             this.PotentialProgressBar.gameObject.SetActive(false);
         }
