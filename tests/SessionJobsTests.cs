@@ -366,6 +366,22 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         Assert.Contains(m_session.Edit()["player"]["completed_quests"], q => (string)q["quest_key"] == quest.quest_key);
         User("click QuestWindow/BackButton");
         m_session.Edit(r => ((JArray)r["player"]["completed_quests"]).Clear());   // the data's two quests stay to be handed out
+
+        // The next quest's chest closed by the back key while its paid gems are held (before TAP_TO_CONTINUE) claims too.
+        Assert.True(Pump(() => player.active_quests.Count > 0 && player.active_quests[0] != quest, 5));
+        quest = player.active_quests[0];
+        m_session.Edit(r => r["player"]["active_quests"][0]["status"] = 2);
+        QuestController.HandleQuestComplete(new dkprotocol.NotifyQuestComplete { quest_id = quest.quest_key, rank = quest.rank });
+        uint paid = player.gems + 5;
+        User("click QuestButton", "click ClaimButton");
+        Assert.True(Pump(() => { User("click ChestCollider"); return !footer.activeSelf; }, 5), Host.Commands.Screen());
+        Assert.True(Pump(() => player.gems == paid, 10), Host.Commands.Screen());
+        User("back");
+        Assert.False(window.activeSelf);
+        Assert.True(Pump(() => (long)m_session.Edit()["player"]["gems"] == gems + 10, 5), "server gems " + m_session.Edit()["player"]["gems"] + ", not " + (gems + 10));
+        Assert.Contains(m_session.Edit()["player"]["completed_quests"], q => (string)q["quest_key"] == quest.quest_key);
+        User("click QuestWindow/BackButton");
+        m_session.Edit(r => ((JArray)r["player"]["completed_quests"]).Clear());
     }
 
     [Fact]
