@@ -390,6 +390,29 @@ public class RaidJobsTests : IClassFixture<RaidJobsTests.Session>
         }
     }
 
+    // With an immortal, the deploy window still picks the first minion after it: a tap on the map with no button
+    // pressed deploys a goblin from the army on the server, not the immortal.
+    [Fact]
+    public void TypedTapWithAnImmortalDeploysAGoblinFromTheArmyOnTheServer()
+    {
+        GiveImmortal();
+        try
+        {
+            EnterPvpRaid("Pick Keep");
+            int army = (int)m_session.Me.Player["army"]["army_list"][0]["count"];
+            Vector2 at = DeployPoint();
+            Type("tap " + at.x + " " + at.y);
+
+            Assert.True(Pump(() => (int)m_session.Me.Player["army"]["army_list"][0]["count"] == army - 1, 5), Host.Commands.Screen());
+            Assert.Empty(GameManager.CreatureManager.GetAllCreaturesOfMinionType(MinionType.MT_ACTIVE_IMMORTAL));
+            LeaveRaid();
+        }
+        finally
+        {
+            TakeImmortal();
+        }
+    }
+
     [Fact]
     public void Job33_TypedReviveBringsTheKnockedDownImmortalBackForGemsOnTheServer()
     {
