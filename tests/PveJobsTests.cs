@@ -53,7 +53,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
     }
 
     [Fact]
-    public void Job38_TypedCampaignAttackFightsTheFirstRaidsDungeonAndALockedRaidDoesNotStart()
+    public void TypedCampaignAttackFightsTheFirstRaidsDungeonAndALockedRaidDoesNotStart()
     {
         OpenCampaign();
         // A raid not yet reached shows its lock, not its start button.
@@ -69,7 +69,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
     }
 
     [Fact]
-    public void Job39_TypedCampaignDefenseSendsItsWavesAgainstTheOwnDungeon()
+    public void TypedCampaignDefenseSendsItsWavesAgainstTheOwnDungeon()
     {
         // The first defense raid, opened as a won first attack leaves it (a record of no plunder yet).
         m_session.Me.Player["completed_defense_raids"]["pve_defend_01"] = new JObject { ["gold_plundered"] = 0, ["stone_plundered"] = 0, ["victory"] = false, ["immortal_captured"] = false };
@@ -116,7 +116,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
     }
 
     [Fact]
-    public void Job41_TypedChallengeFromTheRaidWindowLoadsItsFixedDungeon()
+    public void TypedChallengeFromTheRaidWindowLoadsItsFixedDungeon()
     {
         Type("click RaidButton; click ChallengeRaidButton");
         Assert.True(Pump(() => HostLogin.Shown("ChallengeWindow/SelectButton") != null, 3), Host.Commands.Screen());
@@ -128,7 +128,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
     }
 
     [Fact]
-    public void Job42_TypedTestYourDungeonFightsTheOwnLayoutForGoldAndTooLittleGoldIsRefused()
+    public void TypedTestYourDungeonFightsTheOwnLayoutForGoldAndTooLittleGoldIsRefused()
     {
         long gold = (long)m_session.Me.Player["gold"];
         uint had = GameManager.CurrentPlayer.gold;
@@ -149,7 +149,7 @@ public class PveJobsTests : IClassFixture<PveJobsTests.Session>
     }
 
     [Fact]
-    public void Job43_TypedTestRaidOfAGuildMembersDungeonFromTheRoster()
+    public void TypedTestRaidOfAGuildMembersDungeonFromTheRoster()
     {
         // The keeper leads a guild that another keeper has joined (as their own requests would have left it).
         GameServer.Account member = m_server.Accounts.FindOrCreate("J10c-member", null, null, GameServer.Server.NowMs());

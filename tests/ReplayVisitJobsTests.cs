@@ -137,7 +137,7 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
     }
 
     [Fact]
-    public void Job44_TheVictimWatchesTheRaidOnTheirDungeonFastForwarded()
+    public void TheVictimWatchesTheRaidOnTheirDungeonFastForwarded()
     {
         Assert.True(m_session.ToldOfTheAttack);
         OpenDefenseLog();
@@ -160,7 +160,7 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
     }
 
     [Fact]
-    public void Job45_RevengeRaidsTheRaiderAndThatRaidReplaysFromTheAttacksTab()
+    public void RevengeRaidsTheRaiderAndThatRaidReplaysFromTheAttacksTab()
     {
         OpenDefenseLog();
         Click("ReplayWindow/ReplayPanel/DragPanel/Grid/0/RevengeButton");
@@ -189,7 +189,7 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
     }
 
     [Fact]
-    public void Job45_RevengeOnAShieldedRaiderIsRefusedWithTheCaveInNotice()
+    public void RevengeOnAShieldedRaiderIsRefusedWithTheCaveInNotice()
     {
         lock (m_session.Server.Accounts.Lock)
         {
@@ -216,7 +216,7 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
     }
 
     [Fact]
-    public void Job44_AReplayTheServerNoLongerHoldsLeavesThePlayerInTheDungeon()
+    public void AReplayTheServerNoLongerHoldsLeavesThePlayerInTheDungeon()
     {
         string replay = Path.Combine(m_session.Dir, "saves", "replays", (string)m_session.Victim.Player["combat_summaries"][0]["replay_name"] + ".bin");
         File.Move(replay, replay + ".gone");
@@ -235,7 +235,7 @@ public class ReplayVisitJobsTests : IClassFixture<ReplayVisitJobsTests.Session>
     }
 
     [Fact]
-    public void Job46_AVisitFromTheLeaderboardShowsTheOtherDungeonAndTheButtonHomeReturns()
+    public void AVisitFromTheLeaderboardShowsTheOtherDungeonAndTheButtonHomeReturns()
     {
         if (ReplayDialogWindow.IsWindowOpen)
             Click("ReplayDialogWindow/Window/CloseButton");

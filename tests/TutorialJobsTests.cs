@@ -46,7 +46,7 @@ public class TutorialJobsTests : IClassFixture<TutorialJobsTests.Session>
     public TutorialJobsTests(Session session) { m_session = session; }
 
     [Fact]
-    public void Job4_TypedTutorialRunsTheScoutRaidAndTheGuidedStepsSavedOnTheServer()
+    public void TypedTutorialRunsTheScoutRaidAndTheGuidedStepsSavedOnTheServer()
     {
         // The scout raid opens on the welcome step, which hands on to the raid's introduction.
         Assert.True(Pump(() => Step() == TutorialSequenceID.TUTORIAL_FAKE_RAID_INTRO, 40), Host.Commands.Screen());
