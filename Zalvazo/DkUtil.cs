@@ -2857,11 +2857,7 @@ public static class DkUtil
 
 					if (adjacentTypes.Count == 1)
 					{
-						if (claimableTypes.Count == 1)
-						{
-							AudioController.PostEvent("PLAY_VO_HORNY_" + new List<string>(adjacentTypes.Keys)[0].ToUpper() + "LOW_01");
-						}
-						else if (upgradeableTypes.Count == 1)
+						if (claimableTypes.Count == 1 || upgradeableTypes.Count == 1)
 						{
 							AudioController.PostEvent("PLAY_VO_HORNY_" + new List<string>(adjacentTypes.Keys)[0].ToUpper() + "LOW_01");
 						}
