@@ -407,7 +407,7 @@ public class QuestItem : MonoBehaviour
           SetScale( Complete.Scale );
 
           Payout.Refresh( Data );
-          Payout.SetActive( false );
+          Payout.SetActive( true );
           None.SetActive( false );
         }
         break;

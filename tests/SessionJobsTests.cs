@@ -112,6 +112,11 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         return UnityEngine.Object.FindObjectsOfType<GameObject>().First(g => g.name == name);
     }
 
+    static object Part(object holder, string field)
+    {
+        return holder.GetType().GetField(field, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(holder);
+    }
+
     [Fact]
     public void Job2_TheRingtoneOfferComesEveryFourthStartAndLaterPutsItOff()
     {
@@ -353,7 +358,12 @@ public class SessionJobsTests : IClassFixture<SessionJobsTests.Session>
         m_session.Edit(r => r["player"]["active_quests"][0]["status"] = 2);
         QuestController.HandleQuestComplete(new dkprotocol.NotifyQuestComplete { quest_id = quest.quest_key, rank = quest.rank });
         long gems = (long)m_session.Edit()["player"]["gems"];
-        User("click QuestButton", "click ClaimButton");
+        User("click QuestButton");
+        // The completed quest's card shows its reward (its payout part, an inspector-set part of the card).
+        object payout = Part(Hud("QuestWindow").GetComponentInChildren<QuestItem>(), "Payout");
+        Assert.True(((GameObject)Part(payout, "Parent")).activeSelf);
+        Assert.Equal("5", ((UILabel)Part(payout, "Label")).text);
+        User("click ClaimButton");
         // Taps on the spawned chest (three) open it; once its gems are paid, a tap closes the window and claims.
         GameObject window = Hud("RewardWindow");
         Assert.True(window.activeSelf);
