@@ -1888,7 +1888,7 @@ public class PlayerData
 		
 		// Update league
 		league.league_id = summary.attacker_league_id;
-		league.rank = summary.attacker_league_id;
+		league.rank = summary.attacker_rank_id;
 
 		// Update win streak
 		if( summary.victory )
