@@ -106,13 +106,6 @@ public class OneOffCombat : AttackBehavior
     {
         UpdateResult result = UpdateResult.NoOp;
 
-        // Once the special attack has fired, this behavior does nothing more, including the
-        // lifetime-damage kill check below.
-        if (m_executed)
-        {
-            return result;
-        }
-
         // check to see if this creature has dealt more damage to the player than this creature is allowed and is not in a middle of an action
         if (this.max_lifetime_damage > 0 && owner.GlobalCooldown == 0 && m_lifetimeDamage > this.max_lifetime_damage)
         {
@@ -121,6 +114,13 @@ public class OneOffCombat : AttackBehavior
             owner.Kill( owner, DamageType.DMG_NORMAL );
 
             return UpdateResult.Exec;
+        }
+
+        // Once the special attack has fired, this behavior does nothing more than the
+        // lifetime-damage kill check above.
+        if (m_executed)
+        {
+            return result;
         }
 
         if (m_endAttackTimer > 0)
