@@ -1063,8 +1063,8 @@ public class DungeonLayout
     
     public Creature GetClosestVisibleCreature(IntVector3 moveGridPos, int radiusInTiles, Creature.TeamType teamFilter, List<string> ignoreList = null, List<string> threatList = null)
     {
-        // Uses Observe so line of sight is checked. The threat list is not passed on.
-        return GetClosestCreature(moveGridPos, radiusInTiles, teamFilter, LineOfSight.Observe, ignoreList);        
+        // Uses Observe so line of sight is checked.
+        return GetClosestCreature(moveGridPos, radiusInTiles, teamFilter, LineOfSight.Observe, ignoreList, threatList);        
     }
 
     public List<Creature> GetClosestVisibleCreatures(IntVector3 moveGridPos, int radiusInTiles, Creature.TeamType teamFilter, 
@@ -1081,7 +1081,7 @@ public class DungeonLayout
         usedExtent.Clamp(IntVector2.Zero, dungeonMax);
 
         // Clamp it between 0 and width/height before getting in creature grids
-        List<Creature> creatures = CreatureGrid.GetCreaturesInArea(extent, usedExtent, teamFilter, ignoreList:ignoreList, threatList: null);
+        List<Creature> creatures = CreatureGrid.GetCreaturesInArea(extent, usedExtent, teamFilter, ignoreList:ignoreList, threatList: threatList);
         int totalCreatures = 0;
         if ( creatures != null)
         {
