@@ -136,7 +136,7 @@ public class DungeonShadowMeshController : MonoBehaviour {
             }
             ShadowMeshData mesh = building.BuildingMeshController.ShadowMesh;
             if (mesh != null) {
-                AddBuildingShadowToMesh(mesh, building.BuildingMeshController.transform.position, Quaternion.identity,
+                AddBuildingShadowToMesh(mesh, transform.InverseTransformPoint(building.BuildingMeshController.transform.position), Quaternion.identity,
                     m_vertices, m_uvs, m_triangles);
             }
         }
