@@ -147,9 +147,9 @@ public class HelpDialog : MonoBehaviour
         // Waits so the labels have their final text metrics before they are measured.
         yield return new WaitForEndOfFrame();
 
-        // AttachedObject must still be alive here. Show checks it only before the first yield, and
-        // this line dereferences it.
-        var camera = NGUITools.FindCameraForLayer(AttachedObject.gameObject.layer);
+        // The attached object may be gone by now, as Show allows; the dialog's own layer then
+        // finds the camera.
+        var camera = NGUITools.FindCameraForLayer((AttachedObject != null ? AttachedObject.gameObject : this.gameObject).layer);
         var pixelSizeAdjustment = GetPixelSizeAdjustment(this.gameObject);
 
         var descriptionLabel = Labels[(int)LabelTypes.Description];
@@ -271,8 +271,9 @@ public class HelpDialog : MonoBehaviour
 
         var tweenPosition = transform.GetComponent<TweenPosition>();
         tweenPosition.Reset();
-        var attachedObjectBounds = GetWidgetScreenBounds(this.AttachedObject, camera);
-        // The slide starts half the target's height away on the open side and settles at zero.
+        var attachedObjectBounds = this.AttachedObject != null ? GetWidgetScreenBounds(this.AttachedObject, camera) : new Bounds();
+        // The slide starts half the target's height away on the open side and settles at zero (no
+        // slide once the target is gone).
         var offsetY = attachedObjectBounds.extents.y * ((anchor == Pivot.Bottom) ? -1 : 1);
         transform.localPosition = new Vector3(0, offsetY, 0);
         tweenPosition.from = transform.localPosition;
