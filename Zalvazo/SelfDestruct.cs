@@ -40,11 +40,11 @@ public class SelfDestruct : MonoBehaviour
     {
         DetonateLogic = null;
     }
-    public void AddRemoteDetonator(System.Action trigger)
+    public void AddRemoteDetonator(ref System.Action trigger)
     {
         trigger += Destruct;
     }
-    public void RemoveRemoteDetonator(System.Action trigger)
+    public void RemoveRemoteDetonator(ref System.Action trigger)
     {
         trigger -= Destruct;
     }
