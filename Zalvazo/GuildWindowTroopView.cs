@@ -65,6 +65,8 @@ public class GuildWindowTroopView : MonoBehaviour, IGuildWindowView
 	private void OnDisable()
 	{
 		ClearQueue();
+		if (m_countdown > 0f)
+			CancelAction();
 	}
 	
 	protected virtual void OnStarted() {}
